@@ -1,0 +1,43 @@
+using System;
+using Assets.scripts.mastermind.hol.chat;
+using Assets.scripts.mastermind.hol.net;
+using mastermind.core.net;
+using mastermind.core.util;
+using strange.extensions.command.impl;
+
+namespace Assets.scripts.mastermind.hol.chat.commands
+{
+	public class LightCommand : Command
+	{
+		private string _color;
+		private Action< bool > _callback;
+
+		public LightCommand (string color, Action<bool> callback)
+		{
+			_color = color;
+			_callback = callback;
+		}
+		public override void Execute() 
+		{
+			// Assumes a UnityServerRequest exists in the scene; none found leaves r null and the
+			// request call throws.
+			IServerRequest r = UnityEngine.Object.FindObjectOfType< UnityServerRequest >();
+			string hostname;
+			// The host depends on the environment; the port and path stay the same for both.
+			if (AppSettings.Instance.IsProdEnv ()) 
+				hostname = "203.0.113.81";
+			else
+				hostname = "10.1.10.200";
+			
+			string url = String.Format ("http://{0}:8008/light/token=aaaa&text={1}", hostname, _color);
+
+			r.StartRequest (url, ResponseParser, null, null, null);
+		}
+		private void ResponseParser(bool success, System.Collections.Generic.Dictionary<string,string> headers, byte[] response)
+		{
+			// Reports true whatever the request outcome, so callers cannot tell a failed signal
+			// from a sent one.
+			_callback (true);
+		}
+	}
+}

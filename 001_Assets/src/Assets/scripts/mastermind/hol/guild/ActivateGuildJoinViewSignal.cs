@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace Assets.scripts.mastermind.hol.guild
+{
+    /// <summary>
+    /// Tells the join view it has become the visible guild view.
+    /// </summary>
+    public class ActivateGuildJoinViewSignal : Signal { }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using mastermind.hol.main;
+using mastermind.hol.gamedata.controller.character;
+using strange.extensions.command.impl;
+using Assets.scripts.mastermind.hol.common;
+
+namespace Assets.scripts.mastermind.hol.nav.commands
+{
+	/// <summary>
+	/// Startup hook for NavContext; currently does no work.
+	/// </summary>
+	public class NavStartupCommand : Command
+	{
+		public NavStartupCommand()
+		{
+		}
+
+		public override void Execute()
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,39 @@
+using mastermind.hol.gamedata.models.goal;
+
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.popups;
+using strange.extensions.mediation.impl;
+
+namespace Assets.scripts.mastermind.hol.widgets
+{
+    public class SoftCurrencyWidgetMediator: Mediator {
+
+        [Inject]
+        public SoftCurrencyWidget View { get; set; }
+
+        [Inject]
+        public IPopupManager PopupManager { get; set; }
+
+        public override void OnRegister()
+        {
+            base.OnRegister();
+
+            EventDelegate.Add(View.PlusButton.onClick, OnPlusClick);
+        }
+
+        public override void OnRemove()
+        {
+            base.OnRemove();
+
+            EventDelegate.Remove(View.PlusButton.onClick, OnPlusClick);
+        }
+
+        private void OnPlusClick()
+        {
+            // The plus button shows an info popup rather than a shop, keyed by
+            // SOFT_CURRENCY_WIDGET.
+            var popup = PopupManager.LoadPopup<ErrorPopupView>(Popups.Error);
+            popup.Populate(ctx: "SOFT_CURRENCY_WIDGET");
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Assets.scripts.privevel.hol.net;
+using privevel.gamedata.models.common;
+using privevel.hol.gamedata.models.common;
+using privevel.hol.gamedata.models.goal;
+using privevel.hol.gamedata.net;
+using strange.extensions.command.impl;
+using System.Collections.Generic;
+
+namespace Assets.scripts.privevel.hol.events.commands
+{
+    public class ClaimGoalRewardCommand : Command
+    {
+        [Inject]
+        public IStaticGoal StaticGoal { get; set; }
+
+        public override void Execute()
+        {
+            // Retain keeps the command alive until the server callback arrives; every callback
+            // path must call Release.
+            Retain();
+            new ClaimQuestRewardsServerCommand(OnClaimComplete, StaticGoal.Id).StartRequest();
+        }
+
+        /// <summary>
+        /// Releases whatever the outcome, so a failed claim does not leave the command retained.
+        /// </summary>
+        private void OnClaimComplete(bool success, List<IRemoteModel> serverresultobjects, FlashInfo flashinfo)
+        {
+            Release();
+        }
+    }
+}

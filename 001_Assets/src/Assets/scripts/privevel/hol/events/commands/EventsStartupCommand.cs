@@ -1,0 +1,44 @@
+using privevel.hol.common;
+using privevel.hol.gamedata.models.leaderboard.view;
+using privevel.hol.main;
+using strange.extensions.command.impl;
+using System.Linq;
+
+namespace Assets.scripts.privevel.hol.events.commands
+{
+    public class EventsStartupCommand : Command
+    {
+        [Inject]
+        public StartSignalParams StartSignalParams {get; set; }
+
+        [Inject]
+        public LoadEventSignal LoadEventSignal { get; set; }
+
+        [Inject]
+        public EventsShowMainViewSignal EventsShowMainViewSignal { get; set; }
+
+        /// <summary>
+        /// Always returns to the main list first, then opens a single event only if the start
+        /// params name a leaderboard that matches a current event.
+        /// </summary>
+        public override void Execute()
+        {
+            // The cast throws if the start params are not LoadEventsSignalParams.
+            var leaderboard = ((LoadEventsSignalParams) StartSignalParams).StaticLeaderboard;
+
+            EventsShowMainViewSignal.Dispatch(null);
+
+            if (leaderboard != null)
+            {
+                // If no current event matches the leaderboard id, nothing opens and the main list
+                // stays shown.
+                var eventModel = MainEventManager.GetEvents().FirstOrDefault(x => x.StaticLeaderboardId == leaderboard.Id);
+
+                if (eventModel != null)
+                {
+                    LoadEventSignal.Dispatch(eventModel);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using privevel.core.util;
+using privevel.hol.gamedata.models.goal;
+using privevel.hol.gamedata.net;
+
+namespace Assets.scripts.privevel.hol.net
+{
+    /// <summary>
+    /// Refills a resource, sending the resource type as a key-style string followed by the amount.
+    /// </summary>
+    internal class RefillResourceServerCommand : JSONServerCommand
+    {
+        public RefillResourceServerCommand(ServerCommandCallback callback, ResourceType resourceType, int amount) 
+            : base(callback, new object[]{resourceType.ToString().TitleCaseToKey(),amount})
+        {
+            
+        }
+        
+        protected override string EndPoint
+        {
+            // The path starts with a slash, so the formatted URL contains "//" after the base
+            // endpoint.
+            get { return string.Format("{0}/{1}", base.EndPoint,"/player/refill-resource"); }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using Helpshift;
+
+namespace Assets.scripts.privevel.hol.util
+{
+	public class MMHelpshift : MonoBehaviour
+	{
+		protected void Start()
+		{
+			// The user identifier is set after install, tying tickets to this device's identifier.
+			var hs = HelpshiftSdk.getInstance ();
+			hs.install("HELPSHIFT_API_KEY",
+				"support-desk.example",
+				"HELPSHIFT_APP_ID");
+			hs.setUserIdentifier(privevel.core.util.MMDeviceIdentifier.DeviceIdentifier);
+		}
+
+		public static void ShowSupport()
+		{
+			HelpshiftSdk.getInstance().showFAQs();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+{
+    /// <summary>
+    /// Signal with no payload that opens the castle rewards popup.
+    /// </summary>
+    public class ShowKohRewardsPopupSignal : strange.extensions.signal.impl.Signal
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Assets.scripts.mastermind.hol.player.model;
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Carries the action to run afterwards.
+	/// </summary>
+	public class CheckPlayerNameAndExecuteSignal : Signal<BaseContextAction>
+	{
+
+	}
+}

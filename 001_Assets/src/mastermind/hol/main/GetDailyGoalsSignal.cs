@@ -1,0 +1,12 @@
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Raised with no payload.
+	/// </summary>
+	public class GetDailyGoalsSignal : Signal
+	{
+		
+	}
+}

@@ -1,0 +1,13 @@
+using mastermind.hol.gamedata.models.raidboss;
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Raised with no payload.
+	/// </summary>
+	public class GetRaidBossInfoSignal : Signal
+	{
+		
+	}
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Raised with no payload.
+	/// </summary>
+	public class PlayerLevelUpSignal : Signal
+	{
+	}
+}

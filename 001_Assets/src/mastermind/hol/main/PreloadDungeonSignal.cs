@@ -1,0 +1,13 @@
+using mastermind.hol.model;
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Raised with no payload.
+	/// </summary>
+	public class PreloadDungeonSignal : Signal
+	{
+
+	}
+}

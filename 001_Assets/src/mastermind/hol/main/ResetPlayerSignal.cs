@@ -1,0 +1,13 @@
+using mastermind.gamedata.models.player;
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Raised with no payload.
+	/// </summary>
+	public class ResetPlayerSignal : Signal
+	{
+
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace mastermind.hol.main
+{
+	/// <summary>
+	/// Parameterless; a distinct type so only default-view listeners receive it.
+	/// </summary>
+	public class TownDefaultViewSelectedSignal : Signal
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using strange.extensions.signal.impl;
+
+namespace privevel.hol.worldmap_castle
+{
+    /// <summary>
+    /// Signal carrying an int, dispatched when the castle details view is shown.
+    /// </summary>
+    public class WorldMapCastleDetailsViewShownSignal : Signal<int>
+    {
+    }
+}
