@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.dungeon;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.dungeon;
 using strange.extensions.context.api;
 using strange.extensions.mediation.api;
 using UnityEngine;
-using privevel.core.util;
+using mastermind.core.util;
 using System.Linq;
 
 public static class DungeonBuilder

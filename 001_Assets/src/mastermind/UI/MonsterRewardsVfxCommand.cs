@@ -8,7 +8,6 @@ using mastermind.hol.battle.model;
 using mastermind.hol.battle.view;
 using mastermind.hol.battlesim;
 using mastermind.hol.battlesim.model;
-using mastermind.hol.battlesim.view;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
@@ -16,9 +15,7 @@ using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.loot;
 using mastermind.hol.gamedata.models.property;
 using mastermind.hol.main;
-using mastermind.main;
 
-using Pathfinding.Serialization.JsonFx;
 
 using strange.extensions.command.impl;
 

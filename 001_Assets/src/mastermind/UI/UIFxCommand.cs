@@ -8,13 +8,10 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.models.loot;
-using mastermind.hol.gamedata.models.texture;
 using mastermind.hol.main;
-using mastermind.main;
 using strange.extensions.command.impl;
 using UnityEngine;
 using Assets.scripts.mastermind.hol.main;
-using Assets.scripts.mastermind.hol.gui;
 
 namespace mastermind.UI
 {

@@ -8,7 +8,6 @@ using ProtoBuf;
 
 namespace mastermind.hol.gamedata.models.dungeon
 {
-    using mastermind.hol.gamedata.factories;
 
     /// <summary>
     /// Static data for one monster type, read from JSON or protobuf.

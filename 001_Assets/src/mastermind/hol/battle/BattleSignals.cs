@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using mastermind.hol.battlesim.commands.common;
 using mastermind.hol.battlesim.model;
 using UnityEngine;
 using mastermind.core.util;

@@ -11,7 +11,6 @@ using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.battle.model;
-using mastermind.hol.gamedata.models.animation.data;
 using mastermind.hol.util;
 using mastermind.hol.battle.view;
 using Assets.scripts.mastermind.hol.util;

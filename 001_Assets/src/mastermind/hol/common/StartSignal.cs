@@ -1,4 +1,3 @@
-using mastermind.gamedata.models.battlesim;
 using UnityEngine;
 using strange.extensions.signal.impl;
 

@@ -1,6 +1,5 @@
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.popups.equipment;
-using Assets.scripts.mastermind.hol.popups.upgrade;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.equipment;
@@ -10,7 +9,6 @@ using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
-using mastermind.hol.gamedata.models.granular;
 using strange.extensions.pool.impl;
 
 using System.Linq;

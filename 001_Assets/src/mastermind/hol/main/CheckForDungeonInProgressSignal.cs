@@ -1,4 +1,3 @@
-using mastermind.hol.model;
 using strange.extensions.signal.impl;
 
 namespace mastermind.hol.main

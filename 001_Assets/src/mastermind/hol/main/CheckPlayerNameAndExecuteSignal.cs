@@ -1,4 +1,3 @@
-using Assets.scripts.mastermind.hol.player.model;
 using strange.extensions.signal.impl;
 
 namespace mastermind.hol.main

@@ -1,4 +1,3 @@
-using Assets.scripts.mastermind.hol.itemdetails.popup;
 using mastermind.hol.gamedata.models.equipment;
 using strange.extensions.signal.impl;
 

@@ -1,5 +1,4 @@
 using mastermind.hol.battlesim;
-using mastermind.hol.model;
 
 namespace mastermind.hol.main
 {

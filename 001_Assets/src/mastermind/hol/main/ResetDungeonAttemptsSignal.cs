@@ -1,5 +1,6 @@
+using UnityEngine;
+using strange.extensions.context.impl;
 using mastermind.hol.battlesim;
-using mastermind.hol.model;
 using strange.extensions.signal.impl;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.dungeon;
@@ -25,6 +26,14 @@ namespace mastermind.hol.main
 	/// Raised with no payload.
 	/// </summary>
 	public class LoadBattleSceneSignal : Signal
+	{
+	}
+
+	/// <summary>
+	/// StrangeIoC signal carrying one int; listeners must take a single int parameter in that
+	/// order.
+	/// </summary>
+	public class ResetDungeonAttemptsSignal : Signal<int>
 	{
 	}
 }

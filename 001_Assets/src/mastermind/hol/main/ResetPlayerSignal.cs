@@ -1,4 +1,3 @@
-using mastermind.gamedata.models.player;
 using strange.extensions.signal.impl;
 
 namespace mastermind.hol.main

@@ -1,5 +1,3 @@
-using mastermind.hol.gamedata.model;
-using mastermind.hol.gamedata.models.harvester;
 using Newtonsoft.Json;
 using mastermind.hol.gamedata.net;
 using mastermind.hol.gamedata.models.common;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Assets.scripts.mastermind.hol.common;
 using mastermind.hol.main;
 using mastermind.hol.util;
-using mastermind.hol.gamedata.models.settings;
 using Assets.scripts.mastermind.hol.town;
 
 namespace mastermind.hol.town

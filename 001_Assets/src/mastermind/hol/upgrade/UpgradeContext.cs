@@ -2,7 +2,6 @@ using UnityEngine;
 
 using mastermind.hol.main;
 using mastermind.hol.common;
-using mastermind.hol.helpers;
 
 using strange.extensions.command.api;
 using Assets.scripts.mastermind.hol.upgrade_enhance;

@@ -2,10 +2,6 @@ using strange.extensions.command.impl;
 using mastermind.hol.main;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models;
-using mastermind.hol.heroes.hero;
-using mastermind.hol.helpers;
-using mastermind.hol.main.battle;
-using mastermind.hol.gamedata.models.shares;
 using mastermind.hol.gamedata.models.equipment;
 
 namespace mastermind.hol.upgrade

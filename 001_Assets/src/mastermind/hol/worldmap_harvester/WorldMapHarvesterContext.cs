@@ -12,21 +12,14 @@ using mastermind.hol.main;
 using Assets.scripts.mastermind.hol.nav;
 using Assets.scripts.mastermind.hol.nav.bottombar;
 using Assets.scripts.mastermind.hol.nav.topbar;
-using Assets.scripts.mastermind.hol.popups.base_popups;
 using Assets.scripts.mastermind.hol.widgets;
-using hol_worldmap_scenarios;
 using mastermind.gamedata.models.common;
 using mastermind.hol.common;
-using mastermind.hol.common.third_party_classes.strange.command;
-using mastermind.hol.controller.commands;
-using mastermind.hol.controller.signals;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.serverobject;
 using mastermind.hol.net;
 using mastermind.hol.util;
 using mastermind.hol.worldmap_castle.commands;
-using mastermind.hol.worldmap_castle.signals;
 using mastermind.hol.worldmap_castle.views;
 
 namespace mastermind.hol.worldmap_harvester

@@ -1,8 +1,8 @@
 using UnityEngine;
-using privevel.hol.gamedata.models.item;
-using Assets.scripts.privevel.UI;
+using mastermind.hol.gamedata.models.item;
+using Assets.scripts.mastermind.UI;
 
-namespace privevel.hol.equipment
+namespace mastermind.hol.equipment
 {
     public class MaterialView : strange.extensions.mediation.impl.View
     {

@@ -1,4 +1,4 @@
-namespace privevel.hol.nav
+namespace mastermind.hol.nav
 {
 	using main;
 	using strange.extensions.command.impl;

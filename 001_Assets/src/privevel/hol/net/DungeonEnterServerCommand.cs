@@ -1,8 +1,8 @@
-using privevel.gamedata.util;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 
-namespace privevel.hol.net
+namespace mastermind.hol.net
 {
     /// <summary>
     /// Skips the data reload popup, so a game data update does not interrupt entering a dungeon.

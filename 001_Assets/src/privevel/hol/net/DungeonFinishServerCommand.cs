@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using privevel.gamedata.util;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 
-namespace privevel.hol.net
+namespace mastermind.hol.net
 {
     /// <summary>
     /// Skips the data reload popup so the result reaches the callback even when game data is out of

@@ -1,11 +1,11 @@
-using Assets.scripts.privevel.hol.battle.model;
-using privevel.gamedata.util;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using Assets.scripts.mastermind.hol.battle.model;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 
-namespace privevel.hol.net
+namespace mastermind.hol.net
 {
     /// <summary>
     /// Flattens QuitDungeonParams into six positional parameters. quitParams must not be null.

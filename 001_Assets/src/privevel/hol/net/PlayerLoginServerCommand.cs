@@ -1,7 +1,7 @@
-using Assets.scripts.privevel.hol.popups;
-using privevel.hol.gamedata.net;
+using Assets.scripts.mastermind.hol.popups;
+using mastermind.hol.gamedata.net;
 
-namespace privevel.hol.net
+namespace mastermind.hol.net
 {
     /// <summary>
     /// Login request with no payload. Its failures show the LOGIN_FAILED popup instead of the

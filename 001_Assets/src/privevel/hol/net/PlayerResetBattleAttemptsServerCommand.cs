@@ -1,8 +1,8 @@
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.net;
-using privevel.hol.net;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.net;
 
-namespace privevel.hol.net
+namespace mastermind.hol.net
 {
     /// <summary>
     /// Resets battle attempts

@@ -1,15 +1,15 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.net;
-using privevel.hol.common;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.dungeon;
-using privevel.hol.gamedata.models.property;
-using privevel.hol.gamedata.net;
-using privevel.hol.main;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.net;
+using mastermind.hol.common;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.dungeon;
+using mastermind.hol.gamedata.models.property;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.main;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
-namespace privevel.hol.popups
+namespace mastermind.hol.popups
 {
     /// <summary>
     /// Sends the reset request that matches the dungeon type when the buy button is pressed.

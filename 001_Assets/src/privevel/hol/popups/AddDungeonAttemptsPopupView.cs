@@ -1,10 +1,10 @@
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.dungeon;
-using privevel.hol.gamedata.models.localization;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.dungeon;
+using mastermind.hol.gamedata.models.localization;
 
-namespace privevel.hol.popups
+namespace mastermind.hol.popups
 {
-    using Assets.scripts.privevel.UI;
+    using Assets.scripts.mastermind.UI;
     using UnityEngine;
 	
     /// <summary>

@@ -1,10 +1,10 @@
-using Assets.scripts.privevel.hol.common;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.property;
-using privevel.hol.main;
+using Assets.scripts.mastermind.hol.common;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.property;
+using mastermind.hol.main;
 using strange.extensions.mediation.impl;
 
-namespace privevel.hol.popups
+namespace mastermind.hol.popups
 {
     /// <summary>
     /// Equips the shown loot and closes the popup once the equip succeeds.

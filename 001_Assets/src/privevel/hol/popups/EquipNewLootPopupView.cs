@@ -1,11 +1,11 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.UI;
-using privevel.core.util;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.equipment;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.UI;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.equipment;
 using UnityEngine;
 
-namespace privevel.hol.popups
+namespace mastermind.hol.popups
 {
     /// <summary>
     /// Shows a piece of loot: name, class and slot, power, rarity pips, icon and skill icon.

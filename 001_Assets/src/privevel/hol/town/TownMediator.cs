@@ -1,29 +1,24 @@
 using System;
 using System.Collections.Generic;
-using Assets.scripts.privevel.hol.bg;
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.tutorial;
-using privevel.core.json;
-using privevel.core.util;
-using privevel.hol.battle;
-using privevel.hol.battle.view;
-using privevel.hol.battlesim.model;
-using privevel.hol.gamedata.controller;
-using privevel.hol.gamedata.json;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.animation;
-using privevel.hol.gamedata.models.battle;
-using privevel.hol.gamedata.models.config;
-using privevel.hol.gamedata.models.dungeon;
-using privevel.hol.gamedata.models.hero;
-using privevel.hol.gamedata.models.property;
-using privevel.hol.gamedata.models.reward;
-using privevel.hol.gamedata.models.user;
-using privevel.hol.main;
+using Assets.scripts.mastermind.hol.bg;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.tutorial;
+using mastermind.core.util;
+using mastermind.hol.battle;
+using mastermind.hol.battle.view;
+using mastermind.hol.battlesim.model;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.animation;
+using mastermind.hol.gamedata.models.battle;
+using mastermind.hol.gamedata.models.config;
+using mastermind.hol.gamedata.models.dungeon;
+using mastermind.hol.gamedata.models.hero;
+using mastermind.hol.gamedata.models.property;
+using mastermind.hol.main;
 using UnityEngine;
-using Assets.scripts.privevel.hol.battle.view;
+using Assets.scripts.mastermind.hol.battle.view;
 
-namespace privevel.hol.town
+namespace mastermind.hol.town
 {
     public class TownMediator : strange.extensions.mediation.impl.Mediator
     {

@@ -1,14 +1,14 @@
 using System;
 using System.Runtime.InteropServices;
-using privevel.core.util;
-using privevel.hol.common;
-using privevel.hol.main;
+using mastermind.core.util;
+using mastermind.hol.common;
+using mastermind.hol.main;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using UnityEngine;
-using privevel.hol.gamedata.models;
+using mastermind.hol.gamedata.models;
 
-namespace privevel.hol.util
+namespace mastermind.hol.util
 {
 	public class MMBridgeMessage
 	{
@@ -141,7 +141,7 @@ namespace privevel.hol.util
 
 				break;
 			case MMBridgeMessage.UPDATE_CRASH_DESCRIPTION:
-				string rollingLog = privevel.core.util.Logger.RollingLog();
+				string rollingLog = mastermind.core.util.Logger.RollingLog();
 				AndroidBridge().Call("SetCrashDescription", rollingLog);
 				break;
 			default:

@@ -1,15 +1,14 @@
-using privevel.hol.common;
-using privevel.hol.common.commands;
-using privevel.hol.worldmap;
-using privevel.hol.worldmap_castle.commands;
-using privevel.hol.worldmap_castle.views;
-using Assets.scripts.privevel.hol.common.commands;
-using Assets.scripts.privevel.hol.worldmap.common;
-using Assets.scripts.privevel.hol.worldmap_castle;
-using Assets.scripts.privevel.hol.worldmap_castle.commands;
+using mastermind.hol.common;
+using mastermind.hol.worldmap;
+using mastermind.hol.worldmap_castle.commands;
+using mastermind.hol.worldmap_castle.views;
+using Assets.scripts.mastermind.hol.common.commands;
+using Assets.scripts.mastermind.hol.worldmap.common;
+using Assets.scripts.mastermind.hol.worldmap_castle;
+using Assets.scripts.mastermind.hol.worldmap_castle.commands;
 using UnityEngine;
 
-namespace privevel.hol.worldmap_castle
+namespace mastermind.hol.worldmap_castle
 {
     /// <summary>
     /// Context for the castle world map; it extends the normal world map bindings with castle
@@ -34,7 +33,7 @@ namespace privevel.hol.worldmap_castle
             // Bound cross-context so a deep link raised from another context reaches this one.
             injectionBinder.Bind<DeepLinkCastleSignal>().ToSingleton().CrossContext();
 
-            mediationBinder.Bind<WorldMapCastleView>().To<Assets.scripts.privevel.hol.worldmap_castle.WorldMapCastleMediator>();
+            mediationBinder.Bind<WorldMapCastleView>().To<Assets.scripts.mastermind.hol.worldmap_castle.WorldMapCastleMediator>();
             mediationBinder.Bind<WorldMapCastleNodeContainerView>().To<WorldMapCastleNodeContainerMediator>();
             mediationBinder.Bind<WorldMapCastleNodeView>().To<WorldMapCastleNodeMediator>();
             mediationBinder.Bind<WorldMapCastleDetailsView>().To<WorldMapCastleDetailsMediator>();

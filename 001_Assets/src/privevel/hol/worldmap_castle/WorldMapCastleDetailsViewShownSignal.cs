@@ -1,6 +1,6 @@
 using strange.extensions.signal.impl;
 
-namespace privevel.hol.worldmap_castle
+namespace mastermind.hol.worldmap_castle
 {
     /// <summary>
     /// Signal carrying an int, dispatched when the castle details view is shown.

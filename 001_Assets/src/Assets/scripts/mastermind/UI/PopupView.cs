@@ -1,10 +1,7 @@
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.gui;
 using Assets.scripts.mastermind.hol.main;
 using mastermind.core.util;
-using mastermind.gui.json;
 using mastermind.hol.main;
-using mastermind.hol.main.command;
 using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 using UnityEngine;

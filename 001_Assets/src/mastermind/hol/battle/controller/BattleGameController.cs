@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using mastermind.core.util;
 using mastermind.hol.battlesim.model;
-using mastermind.hol.battlesim.commands.common;
-using mastermind.hol.battlesim.model.common;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.battle.view;

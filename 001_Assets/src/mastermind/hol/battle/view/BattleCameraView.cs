@@ -4,8 +4,6 @@ using mastermind.hol.battlesim.commands;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.utils;
-using mastermind.hol.visual;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -3,8 +3,6 @@ using System.Linq;
 using Assets.scripts.mastermind.hol.common.view;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.logic;
-using mastermind.hol.logic.settings;
 using mastermind.hol.settings;
 using strange.extensions.mediation.impl;
 using UnityEngine;

@@ -7,7 +7,6 @@ using mastermind.core.util;
 using mastermind.hol.battle.model;
 using mastermind.hol.battlesim;
 using mastermind.hol.battlesim.model;
-using mastermind.hol.battlesim.model.interfaces;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.loot;
 using mastermind.hol.gamedata.models.player;

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 
 using mastermind.core.util;
-using mastermind.hol.controller.vfxgraphs;
-using mastermind.hol.gamedata.extensions;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.gamedata.models.character;
 using mastermind.hol.gamedata.models.loot;
-using mastermind.hol.gamedata.models.skills;
 
 using strange.extensions.mediation.impl;
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.settings.model;
-using mastermind.core.logging.interfaces;
 using mastermind.core.util;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models.property;
-using mastermind.hol.gamedata.models.stats;
 using mastermind.hol.gamedata.util;
 using strange.extensions.mediation.impl;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.util;
-using Holoville.HOTween;
 using mastermind.gamedata.util;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;

@@ -1,4 +1,3 @@
-using mastermind.common.extensions;
 using mastermind.gamedata.util;
 using mastermind.hol.battle;
 using mastermind.hol.battlesim.model;

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.scripts.mastermind.hol.battle.view;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.http;
-using mastermind.resource;
 using UnityEngine;
-using Utility;
 
 namespace mastermind.hol.battle.view 
 {

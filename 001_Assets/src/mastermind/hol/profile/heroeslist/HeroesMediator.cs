@@ -5,8 +5,6 @@ using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.notifications;
-using mastermind.hol.heroes;
-using mastermind.hol.heroes.detailpage;
 using mastermind.hol.main;
 using mastermind.hol.net;
 using strange.extensions.mediation.impl;

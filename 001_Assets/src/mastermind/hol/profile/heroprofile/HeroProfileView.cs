@@ -6,10 +6,7 @@ using mastermind.gamedata.util;
 using mastermind.core.util;
 
 using Assets.scripts.mastermind.UI;
-using Assets.scripts.mastermind.hol.stage.HeroStage;
 using Assets.scripts.mastermind.hol.profile.inventory;
-using Assets.scripts.mastermind.hol.profile.HeroProfile;
-using Assets.scripts.mastermind.hol.UI;
 using Assets.scripts.mastermind.hol.notifications;
 
 using mastermind.hol.profile.inventory;
@@ -17,8 +14,6 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.item;
-using mastermind.hol.gamedata.models.gacha;
-using mastermind.hol.gamedata.models.skill;
 using mastermind.hol.gamedata.models.property;
 using mastermind.hol.gamedata.models.notifications;
 

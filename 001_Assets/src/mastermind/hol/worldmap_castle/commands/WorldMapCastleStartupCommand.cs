@@ -7,7 +7,6 @@ using Assets.scripts.mastermind.hol.worldmap.commands;
 using mastermind.hol.gamedata.models.property;
 using Assets.scripts.mastermind.hol.nav.topbar;
 using mastermind.gamedata.models.common;
-using mastermind.hol.main.views;
 using mastermind.gamedata.models.castles;
 using Assets.scripts.mastermind.hol.common.commands;
 using mastermind.hol.gamedata.models;

@@ -7,8 +7,6 @@ using mastermind.hol.gamedata.models.dungeon;
 using Assets.scripts.mastermind.hol.worldmap.common;
 using mastermind.hol.worldmap_castle.views;
 using strange.extensions.command.impl;
-using Framework.Extensions;
-using Framework.ObjectPool;
 using Assets.scripts.mastermind.hol.worldmap_castle.models;
 using UnityEngine;
 using strange.extensions.command.api;

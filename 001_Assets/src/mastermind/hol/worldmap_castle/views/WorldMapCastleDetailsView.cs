@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.scripts.mastermind.hol.common.view;
 using Assets.scripts.mastermind.hol.worldmap.common;
 using mastermind.gamedata.models.castles;
-using mastermind.core.data;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.castles;
 using mastermind.hol.gamedata.models.dungeon;

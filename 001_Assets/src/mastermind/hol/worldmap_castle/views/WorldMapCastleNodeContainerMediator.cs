@@ -4,13 +4,11 @@ using Assets.scripts.mastermind.hol.net;
 using Assets.scripts.mastermind.hol.popups.playerinfo;
 using Assets.scripts.mastermind.hol.worldmap;
 using Assets.scripts.mastermind.hol.worldmap.common;
-using mastermind.hol.common.cultures;
 using mastermind.hol.gamedata.models.castles;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.worldmap;
 using UnityEngine;
 using Assets.scripts.mastermind.hol.main;
-using Assets.scripts.mastermind.hol.worldmap_castle.model;
 using Assets.scripts.mastermind.hol.worldmap_castle.models;
 
 namespace mastermind.hol.worldmap_castle.views

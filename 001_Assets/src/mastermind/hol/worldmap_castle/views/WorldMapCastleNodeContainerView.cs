@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.scripts.mastermind.hol.worldmap.ui;
 using mastermind.gamedata.models.castles;
-using mastermind.core.models;
 using mastermind.hol.gamedata.models.dungeon;
 using UnityEngine;
 using strange.extensions.mediation.impl;

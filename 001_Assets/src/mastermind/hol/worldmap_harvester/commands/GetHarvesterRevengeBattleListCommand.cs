@@ -1,20 +1,15 @@
 using System.Collections.Generic;
 using UnityEngine;
 using strange.extensions.signal.impl;
-using Assets.scripts.mastermind.hol.net.request;
 using mastermind.hol.net;
 using mastermind.gamedata.models.common;
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.serverobject;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.requests;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.pvp;
 using Assets.scripts.mastermind.hol.net;
-using Assets.scripts.mastermind.hol.popups.base_popups;
 using mastermind.hol.gamedata.net;
-using Assets.scripts.mastermind.hol.popups.boosts;
 using mastermind.hol.worldmap_harvester.views;
 using Logger = mastermind.core.util.Logger;
 

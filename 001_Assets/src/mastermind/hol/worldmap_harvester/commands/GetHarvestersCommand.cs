@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using strange.extensions.signal.impl;
-using Assets.scripts.mastermind.hol.net.request;
 using mastermind.hol.net;
 using mastermind.gamedata.models.common;
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.serverobject;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.requests;
 using mastermind.hol.gamedata.net;
 using Logger = mastermind.core.util.Logger;
 

@@ -8,7 +8,6 @@ using Assets.scripts.mastermind.hol.nav;
 using mastermind.hol.gamedata.models;
 using Assets.scripts.mastermind.hol.widgets;
 using mastermind.gamedata.models.harvester;
-using mastermind.hol.gamedata.models.regions;
 using Assets.scripts.mastermind.hol.popups;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.property;

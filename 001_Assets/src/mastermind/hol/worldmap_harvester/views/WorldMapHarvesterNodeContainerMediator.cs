@@ -9,7 +9,6 @@ using mastermind.core.util;
 using mastermind.gamedata.models.common;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.common;
-using mastermind.hol.common.interfaces;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.item;

@@ -2,24 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Assets.scripts.privevel.hol.battle.view;
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.settings.controllers;
-using Assets.scripts.privevel.hol.settings.model;
-using privevel.core;
-using privevel.core.util;
-using privevel.hol.battle.model;
-using privevel.hol.battlesim.model;
-using privevel.hol.common;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.animation;
-using privevel.hol.gamedata.models.battle;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.property;
+using Assets.scripts.mastermind.hol.battle.view;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.settings.model;
+using mastermind.core;
+using mastermind.core.util;
+using mastermind.hol.battle.model;
+using mastermind.hol.battlesim.model;
+using mastermind.hol.common;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.animation;
+using mastermind.hol.gamedata.models.battle;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.property;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
-namespace privevel.hol.battle.view
+namespace mastermind.hol.battle.view
 {
     public class BattleCharacterMediator : Mediator
     {

@@ -2,36 +2,34 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
-using Assets.scripts.privevel.hol.battle.model;
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.gamedata.models;
-using Assets.scripts.privevel.hol.net;
-using Assets.scripts.privevel.hol.popups;
-using Assets.scripts.privevel.hol.tutorial;
-using Assets.scripts.privevel.hol.util;
-using privevel.core.keyvaluestore;
-using privevel.core.net;
-using privevel.core.util;
-using privevel.gamedata.models.common;
-using privevel.gamedata.util;
-using privevel.hol.common;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.util;
-using privevel.hol.main;
-using privevel.hol.popups;
-using privevel.hol.util;
+using Assets.scripts.mastermind.hol.battle.model;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.net;
+using Assets.scripts.mastermind.hol.popups;
+using Assets.scripts.mastermind.hol.tutorial;
+using Assets.scripts.mastermind.hol.util;
+using mastermind.core.net;
+using mastermind.core.util;
+using mastermind.gamedata.models.common;
+using mastermind.gamedata.util;
+using mastermind.hol.common;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.util;
+using mastermind.hol.main;
+using mastermind.hol.popups;
+using mastermind.hol.util;
 using Newtonsoft.Json;
 using strange.extensions.context.impl;
 using strange.framework.api;
 using UnityEngine;
-using CommandResponse = privevel.hol.gamedata.models.net.CommandResponse;
-using Logger = privevel.core.util.Logger;
+using CommandResponse = mastermind.hol.gamedata.models.net.CommandResponse;
+using Logger = mastermind.core.util.Logger;
 using RuntimePlatform = UnityEngine.RuntimePlatform;
 
-namespace privevel.hol.gamedata.net
+namespace mastermind.hol.gamedata.net
 {
     /// <summary>
     /// Base for every signed JSON request to the game server. Subclasses choose the endpoint

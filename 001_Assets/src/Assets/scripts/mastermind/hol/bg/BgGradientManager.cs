@@ -1,4 +1,3 @@
-using mastermind.hol.bg;
 using UnityEngine;
 using Assets.scripts.mastermind.hol.util;
 

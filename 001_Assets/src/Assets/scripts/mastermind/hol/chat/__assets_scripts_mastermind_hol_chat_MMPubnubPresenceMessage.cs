@@ -1,7 +1,5 @@
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.chat;
-using mastermind.hol.gamedata.models.competitiveleagueweekly;
-using mastermind.hol.gamedata.models.shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;

@@ -2,7 +2,6 @@ using System;
 using Assets.scripts.mastermind.hol.chat;
 using Assets.scripts.mastermind.hol.net;
 using Assets.scripts.mastermind.hol.net.clientutil;
-using mastermind.core.model;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.notifications;
 using UnityEngine;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.common.model;
-using Assets.scripts.mastermind.hol.common.signal;
 using Assets.scripts.mastermind.hol.gamecenter.net;
 using Assets.scripts.mastermind.hol.gamecenter.view;
 using Assets.scripts.mastermind.hol.net;

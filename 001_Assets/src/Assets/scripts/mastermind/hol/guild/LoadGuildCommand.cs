@@ -1,6 +1,5 @@
 using Assets.scripts.mastermind.hol.bg;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.gauntlet;
 using Assets.scripts.mastermind.hol.nav;
 using Assets.scripts.mastermind.hol.nav.bottombar;
 using Assets.scripts.mastermind.hol.widgets;

@@ -1,5 +1,3 @@
-using Assets.scripts.mastermind.core;
-using Assets.scripts.mastermind.core.model;
 using UnityEngine;
 
 namespace Assets.scripts.mastermind.hol.heroes

@@ -1,7 +1,5 @@
 using Assets.scripts.mastermind.UI;
-using mastermind.hol.gamedata.data;
 using mastermind.hol.gamedata.models;
-using Assets.scripts.mastermind.UI.action_sheet;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.models.equipment;

@@ -47,7 +47,7 @@ namespace Assets.scripts.mastermind.hol.iap
 		{
 			// The remote metadata can turn on every store item for one bundle version, overriding
 			// the DisableIap game property.
-			bool forceAllIapActive = (RemoteDataModel.Instance.GameMetadata != null && RemoteDataModel.Instance.GameMetadata.EnableAllIapForBundleShortVersion == mastermind.hol.util.MMBridge.Instance.GetBundleShortVersion());
+			bool forceAllIapActive = (RemoteDataModel.Instance.GameMetadata != null && RemoteDataModel.Instance.GameMetadata.EnableAllIapForBundleShortVersion == global::mastermind.hol.util.MMBridge.Instance.GetBundleShortVersion());
 			if (StaticGameProp.DisableIap != 0 && !forceAllIapActive)
 			{
 				View.PopulateDisabledInfo();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using mastermind.hol.util;
-using mastermind.core.managers;
 using mastermind.core.util;
 using mastermind.hol.local_notifications;
 

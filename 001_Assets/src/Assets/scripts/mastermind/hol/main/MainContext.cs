@@ -1,10 +1,6 @@
 using System.Linq;
 using Assets.scripts.mastermind.hol.nav.commands;
 using Assets.scripts.mastermind.hol.gamecenter.controller;
-using Assets.scripts.mastermind.hol.downloader;
-using AssetBundles;
-using Assets.scripts.mastermind.hol.assetbundles;
-using Assets.scripts.mastermind.hol.assets.util;
 using Assets.scripts.mastermind.hol.events;
 using Assets.scripts.mastermind.hol.home;
 using Assets.scripts.mastermind.hol.popups;
@@ -13,12 +9,9 @@ using Assets.scripts.mastermind.hol.tutorial;
 using global::mastermind.hol.main;
 using global::mastermind.hol.nav;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.tutorial.signal;
 using Assets.scripts.mastermind.hol.main.controller;
 using global::mastermind.hol.town;
 using strange.extensions.injector.api;
-using mastermind.socket.signal;
-using Assets.scripts.mastermind.hol.socket;
 using UnityEngine;
 
 namespace Assets.scripts.mastermind.hol.main

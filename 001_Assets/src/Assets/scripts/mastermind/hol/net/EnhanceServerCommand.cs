@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using mastermind.hol.gamedata.model;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.equipment;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.guild.views;
 using Assets.scripts.mastermind.hol.net;
 using mastermind.gamedata.models.common;
 using mastermind.hol.gamedata.models;

@@ -1,5 +1,4 @@
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.leaderboard.views;
 using Assets.scripts.mastermind.hol.util;
 using Assets.scripts.mastermind.UI;
 using mastermind.core.util;

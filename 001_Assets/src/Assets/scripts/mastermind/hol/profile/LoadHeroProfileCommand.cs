@@ -1,14 +1,10 @@
 using Assets.scripts.mastermind.hol.bg;
-using Assets.scripts.mastermind.hol.gamedata.models;
 using Assets.scripts.mastermind.hol.heroes;
-using Assets.scripts.mastermind.hol.hud;
 using Assets.scripts.mastermind.hol.nav;
 using Assets.scripts.mastermind.hol.widgets;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.models.content;
 using mastermind.hol.main;
-using mastermind.hol.main.trays;
 using mastermind.hol.nav;
 using strange.extensions.command.impl;
 using UnityEngine;

@@ -5,7 +5,6 @@ using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.net;
 using mastermind.hol.main;
-using mastermind.hol.net.commands;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
 using System.Linq;

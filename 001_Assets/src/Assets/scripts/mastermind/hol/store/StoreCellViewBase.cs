@@ -5,7 +5,6 @@ using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.guild;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.localization;
-using mastermind.hol.gamedata.models.user;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.store.prefabs;
 using mastermind.hol.util;

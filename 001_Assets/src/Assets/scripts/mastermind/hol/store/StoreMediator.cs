@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using Assets.scripts.mastermind.hol.nav;
 using Assets.scripts.mastermind.hol.nav.topbar;
+using Assets.scripts.mastermind.hol.store.prefabs;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.guild;

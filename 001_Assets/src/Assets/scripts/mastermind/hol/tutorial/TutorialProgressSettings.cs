@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 using mastermind.core.util;
 
 namespace Assets.scripts.mastermind.hol.tutorial

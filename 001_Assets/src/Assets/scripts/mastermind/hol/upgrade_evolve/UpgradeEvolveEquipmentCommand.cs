@@ -6,13 +6,10 @@ using strange.extensions.signal.impl;
 using mastermind.gamedata.models.common;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.gamedata.net.request;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.net;
-using Assets.scripts.mastermind.gamedata;
 using Assets.scripts.mastermind.hol.net;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models.user;
 using Assets.scripts.mastermind.hol.common;
 
 namespace Assets.scripts.mastermind.hol.upgrade_evolve

@@ -11,7 +11,6 @@ using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.gamedata.models.property;
 using Assets.scripts.mastermind.hol.common;
 using mastermind.hol.gamedata.models;
-using Assets.scripts.mastermind.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.core.util;
 

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Collections.Generic;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models.util;
 using mastermind.hol.gamedata.util;
 using mastermind.hol.util;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.popups;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models.party;
 using mastermind.hol.popups;
 using strange.extensions.mediation.impl;
 

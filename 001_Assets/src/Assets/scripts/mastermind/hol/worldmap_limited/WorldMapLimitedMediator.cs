@@ -2,7 +2,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.worldmap.common;
-using Assets.scripts.mastermind.hol.worldmap_limited.models;
 using Assets.scripts.mastermind.hol.worldmap_limited.popups;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;

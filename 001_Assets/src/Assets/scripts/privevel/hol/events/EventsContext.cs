@@ -1,15 +1,15 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.events.commands;
-using Assets.scripts.privevel.hol.events.league;
-using Assets.scripts.privevel.hol.events.league.goals;
-using Assets.scripts.privevel.hol.events.league.ranking;
-using Assets.scripts.privevel.hol.events.league.rewards.final;
-using Assets.scripts.privevel.hol.events.main;
-using privevel.hol.common;
-using privevel.hol.main;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.events.commands;
+using Assets.scripts.mastermind.hol.events.league;
+using Assets.scripts.mastermind.hol.events.league.goals;
+using Assets.scripts.mastermind.hol.events.league.ranking;
+using Assets.scripts.mastermind.hol.events.league.rewards.final;
+using Assets.scripts.mastermind.hol.events.main;
+using mastermind.hol.common;
+using mastermind.hol.main;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.events
+namespace Assets.scripts.mastermind.hol.events
 {
     internal class EventsContext : ContentContext
     {

@@ -1,10 +1,10 @@
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.models.leaderboard;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.main;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.leaderboard;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.main;
 using strange.extensions.signal.impl;
 
-namespace Assets.scripts.privevel.hol.events
+namespace Assets.scripts.mastermind.hol.events
 {
     public class LoadEventSignal : Signal<IMainEventDisplayModel>
     {

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
-using privevel.hol.gamedata.models.leaderboard;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.gamedata.models.notifications;
-using privevel.hol.main;
+using mastermind.hol.gamedata.models.leaderboard;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.gamedata.models.notifications;
+using mastermind.hol.main;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
 // ReSharper disable InconsistentNaming
-namespace Assets.scripts.privevel.hol.events
+namespace Assets.scripts.mastermind.hol.events
 {
     public class EventsMediator : Mediator
     {
@@ -88,7 +88,7 @@ namespace Assets.scripts.privevel.hol.events
             }
             catch (System.NullReferenceException)
             {
-                global::privevel.core.util.Logger.Error("NullReferenceException on ShowMainView ");
+                global::mastermind.core.util.Logger.Error("NullReferenceException on ShowMainView ");
             }
         }
     }

@@ -1,11 +1,11 @@
-using Assets.scripts.privevel.hol.events.league;
-using Assets.scripts.privevel.hol.events.main;
+using Assets.scripts.mastermind.hol.events.league;
+using Assets.scripts.mastermind.hol.events.main;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
 // ReSharper disable InconsistentNaming
 
-namespace Assets.scripts.privevel.hol.events
+namespace Assets.scripts.mastermind.hol.events
 {
     /// <summary>
     /// Holds the main event list and the single-event league view, only one of which is shown at a

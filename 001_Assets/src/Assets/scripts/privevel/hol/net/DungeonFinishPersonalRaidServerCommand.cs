@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using privevel.gamedata.util;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Sends the raid results positionally and skips the data reload popup so the finish is always

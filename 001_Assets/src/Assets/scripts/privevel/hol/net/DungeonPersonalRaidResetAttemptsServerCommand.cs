@@ -1,6 +1,6 @@
-using privevel.hol.gamedata.net;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// The class name differs from the file name, so search by the class name.

@@ -1,8 +1,8 @@
-using privevel.gamedata.util;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Skips the data reload popup, so the raid start result is always delivered.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.net;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Reports the end of a PvP match; the argument array order is the order the server receives

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using privevel.core.util;
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.net;
+using mastermind.core.util;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.net;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Enters a PvP battle; the source type picks both the URL suffix and the first payload value.

@@ -1,6 +1,6 @@
-using privevel.hol.gamedata.net;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Fetches another player's info without blocking input, and the request can be dismissed.

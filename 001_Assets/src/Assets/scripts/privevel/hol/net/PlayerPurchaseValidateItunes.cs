@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using privevel.core.util;
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
+using mastermind.core.util;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Validates an iTunes purchase. Unlike the Google version, no error code is passed to the

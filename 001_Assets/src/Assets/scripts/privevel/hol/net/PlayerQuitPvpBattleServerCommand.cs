@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using privevel.core.util;
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.net;
+using mastermind.core.util;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Reports leaving a PvP match early, with the heroes used and whether it counts as a loss.

@@ -1,7 +1,7 @@
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.net;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Starts a PvP battle with no payload; the request can be dismissed and the reload popup is

@@ -1,8 +1,8 @@
-using privevel.core.util;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.net;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Refills a resource, sending the resource type as a key-style string followed by the amount.

@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using privevel.core.net;
-using privevel.core.util;
+using mastermind.core.net;
+using mastermind.core.util;
 using UnityEngine;
-using Logger = privevel.core.util.Logger;
+using Logger = mastermind.core.util.Logger;
 
-namespace Assets.scripts.privevel.hol.net
+namespace Assets.scripts.mastermind.hol.net
 {
     /// <summary>
     /// Sends a POST through Unity's WWW inside a coroutine, so this component must be on an active

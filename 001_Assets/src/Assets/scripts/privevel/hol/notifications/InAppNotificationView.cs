@@ -1,7 +1,7 @@
-using privevel.hol.gamedata.models.notifications;
+using mastermind.hol.gamedata.models.notifications;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.notifications
+namespace Assets.scripts.mastermind.hol.notifications
 {
     /// <summary>
     /// Badge showing a notification count, hidden whenever that count is zero or less.

@@ -1,11 +1,10 @@
-using privevel.core.platform.uiRouting;
-using privevel.core.util;
-using privevel.hol.gamedata.models.localization;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models.localization;
 using strange.extensions.mediation;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     /// <summary>
     /// Update-required popup; its button opens the store URL taken from localization.

@@ -1,7 +1,7 @@
-using Assets.scripts.privevel.UI;
+using Assets.scripts.mastermind.UI;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     /// <summary>
     /// View holding the single button of the update popup.

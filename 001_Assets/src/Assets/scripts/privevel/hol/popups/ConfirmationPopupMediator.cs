@@ -1,7 +1,7 @@
-using Assets.scripts.privevel.hol.common;
+using Assets.scripts.mastermind.hol.common;
 using strange.extensions.mediation.impl;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     /// <summary>
     /// Generic two-button confirmation popup that dismisses itself and then calls the matching

@@ -1,6 +1,6 @@
-using Assets.scripts.privevel.UI;
+using Assets.scripts.mastermind.UI;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     using UI;
     using UnityEngine;

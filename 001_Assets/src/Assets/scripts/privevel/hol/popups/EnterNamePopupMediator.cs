@@ -1,10 +1,9 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.net;
-using privevel.core.platform.uiRouting;
-using privevel.core.util;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.net;
+using mastermind.core.util;
 using strange.extensions.mediation.impl;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     /// <summary>
     /// Sends a name change when OK is tapped, then closes the popup.

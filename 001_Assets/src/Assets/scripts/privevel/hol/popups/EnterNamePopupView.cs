@@ -1,8 +1,8 @@
 using System;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
-    using scripts.privevel.UI;
+    using scripts.mastermind.UI;
     using UnityEngine;
 
     /// <summary>

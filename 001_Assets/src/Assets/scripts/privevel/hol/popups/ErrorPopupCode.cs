@@ -1,4 +1,4 @@
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     /// <summary>
     /// Client-only error codes used as string keys for error popups.

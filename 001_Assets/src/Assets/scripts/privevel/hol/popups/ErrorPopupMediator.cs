@@ -1,11 +1,11 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.common.commands;
-using privevel.hol.gamedata.models.error;
-using privevel.hol.gamedata.models.property;
-using privevel.hol.main;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.common.commands;
+using mastermind.hol.gamedata.models.error;
+using mastermind.hol.gamedata.models.property;
+using mastermind.hol.main;
 using strange.extensions.mediation.impl;
 
-namespace Assets.scripts.privevel.hol.popups
+namespace Assets.scripts.mastermind.hol.popups
 {
     /// <summary>
     /// Plays the error sound when shown and runs the configured button action on OK.
@@ -40,7 +40,7 @@ namespace Assets.scripts.privevel.hol.popups
 
         private void ErrorPopup()
         {
-            global::privevel.hol.main.SfxManager.Play(StaticGameProp.ErrorSfx);
+            global::mastermind.hol.main.SfxManager.Play(StaticGameProp.ErrorSfx);
         }
 
         private void OnOkayButtonClick()

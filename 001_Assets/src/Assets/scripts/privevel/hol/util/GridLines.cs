@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.util
+namespace Assets.scripts.mastermind.hol.util
 {
 	/// <summary>
 	/// Simple line-grid drawn using GL class

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.scripts.privevel.hol.common;
-using privevel.core.util;
+using Assets.scripts.mastermind.hol.common;
+using mastermind.core.util;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.util
+namespace Assets.scripts.mastermind.hol.util
 {
 	public class InertiaUtil
 	{

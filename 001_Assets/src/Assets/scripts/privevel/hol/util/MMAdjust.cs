@@ -1,12 +1,12 @@
 using System;
 using com.adjust.sdk;
-using Assets.scripts.privevel.hol.iap.models;
+using Assets.scripts.mastermind.hol.iap.models;
 using UnityEngine;
-using privevel.core.util;
-using Assets.scripts.privevel.hol.build;
-using privevel.hol.gamedata.util;
+using mastermind.core.util;
+using Assets.scripts.mastermind.hol.build;
+using mastermind.hol.gamedata.util;
 
-namespace Assets.scripts.privevel.hol.util
+namespace Assets.scripts.mastermind.hol.util
 {
 	public class MMAdjust : Adjust
 	{

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.scripts.privevel.hol.iap.models;
-using privevel.core.util;
+using Assets.scripts.mastermind.hol.iap.models;
+using mastermind.core.util;
 
-namespace Assets.scripts.privevel.hol.util
+namespace Assets.scripts.mastermind.hol.util
 {
 	public class MMFacebook : MonoBehaviour
 	{

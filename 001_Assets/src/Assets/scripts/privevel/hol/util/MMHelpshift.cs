@@ -1,7 +1,7 @@
 using UnityEngine;
 using Helpshift;
 
-namespace Assets.scripts.privevel.hol.util
+namespace Assets.scripts.mastermind.hol.util
 {
 	public class MMHelpshift : MonoBehaviour
 	{
@@ -12,7 +12,7 @@ namespace Assets.scripts.privevel.hol.util
 			hs.install("HELPSHIFT_API_KEY",
 				"support-desk.example",
 				"HELPSHIFT_APP_ID");
-			hs.setUserIdentifier(privevel.core.util.MMDeviceIdentifier.DeviceIdentifier);
+			hs.setUserIdentifier(mastermind.core.util.MMDeviceIdentifier.DeviceIdentifier);
 		}
 
 		public static void ShowSupport()

@@ -1,13 +1,13 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.worldmap.common;
-using Assets.scripts.privevel.hol.worldmap_castle.commands;
-using Assets.scripts.privevel.hol.worldmap_castle.models;
-using privevel.core.util;
-using privevel.gamedata.models.castles;
-using privevel.hol.gamedata.models;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.worldmap.common;
+using Assets.scripts.mastermind.hol.worldmap_castle.commands;
+using Assets.scripts.mastermind.hol.worldmap_castle.models;
+using mastermind.core.util;
+using mastermind.gamedata.models.castles;
+using mastermind.hol.gamedata.models;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.worldmap_castle
+namespace Assets.scripts.mastermind.hol.worldmap_castle
 {
     /// <summary>
     /// Mediator for the castle world map HUD: world name, castles owned, reward rate, time left,
@@ -53,8 +53,8 @@ namespace Assets.scripts.privevel.hol.worldmap_castle
             // before the HUD is filled.
             View.NodeView.Initialize(View.CameraView.GetComponent<Camera>());
 
-            View.NewReportNotification.RegisterInAppNotification(global::privevel.hol.gamedata.models.notifications.InAppNotificationManager.CastlesReports);
-            View.NewRewardsNotification.RegisterInAppNotification(global::privevel.hol.gamedata.models.notifications.InAppNotificationManager.CastlesKohRewards);
+            View.NewReportNotification.RegisterInAppNotification(global::mastermind.hol.gamedata.models.notifications.InAppNotificationManager.CastlesReports);
+            View.NewRewardsNotification.RegisterInAppNotification(global::mastermind.hol.gamedata.models.notifications.InAppNotificationManager.CastlesKohRewards);
 
             // Castle changes from polling refresh only the HUD; the time label refreshes every
             // frame in Update.

@@ -1,10 +1,10 @@
-using Assets.scripts.privevel.hol.notifications;
-using Assets.scripts.privevel.hol.worldmap.common;
-using privevel.hol.worldmap_castle.views;
+using Assets.scripts.mastermind.hol.notifications;
+using Assets.scripts.mastermind.hol.worldmap.common;
+using mastermind.hol.worldmap_castle.views;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.worldmap_castle
+namespace Assets.scripts.mastermind.hol.worldmap_castle
 {
     public class WorldMapCastleView : View
     {

@@ -9,7 +9,6 @@ using mastermind.hol.battle;
 using mastermind.hol.battlesim;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.battle.model;
-using mastermind.hol.battlesim.view;
 using mastermind.hol.battle.view;
 using strange.extensions.command.impl;
 

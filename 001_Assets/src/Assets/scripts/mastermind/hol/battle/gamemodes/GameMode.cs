@@ -9,14 +9,11 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.net;
 using mastermind.hol.gamedata.models.net;
-using mastermind.hol.gamedata.models.statics;
 using mastermind.hol.gamedata.models.raidboss;
 using Assets.scripts.mastermind.hol.net;
 using Assets.scripts.mastermind.hol.battle.model;
 using mastermind.hol.battlesim;
 using mastermind.hol.util;
-using Assets.Plugins.mastermind.gamedata.models.raidboss;
-using mastermind.hol.controls;
 
 
 namespace Assets.scripts.mastermind.hol.battle.gamemodes

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Plugins.mastermind.gamedata.models.raidboss;
 using Assets.scripts.mastermind.hol.util;
 using mastermind.gamedata.models.common;
 using mastermind.hol.battlesim;
@@ -17,7 +16,6 @@ using mastermind.hol.gamedata.net;
 using mastermind.hol.main;
 using Assets.scripts.mastermind.hol.net;
 using System.Linq;
-using mastermind.hol.common.singletons;
 using Assets.scripts.mastermind.hol.battle.model;
 using strange.extensions.context.impl;
 

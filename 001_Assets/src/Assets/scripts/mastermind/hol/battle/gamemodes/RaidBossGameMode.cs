@@ -1,6 +1,5 @@
 namespace Assets.scripts.mastermind.hol.battle.gamemodes
 {
-    using Assets.Plugins.mastermind.gamedata.models.raidboss;
     using Assets.scripts.mastermind.hol.battle.model;
     using Assets.scripts.mastermind.hol.net;
     using Assets.scripts.mastermind.hol.util;

@@ -5,7 +5,6 @@ using mastermind.hol.battle.controller;
 using mastermind.hol.battle.model;
 using mastermind.hol.battle.view;
 using mastermind.hol.battlesim.commands;
-using mastermind.hol.battlesim.commands.common;
 using mastermind.hol.battlesim.commands.visualfx;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models;

@@ -1,17 +1,10 @@
 using System;
-using Assets.scripts.mastermind.hol.battle.gameboard;
 using Assets.scripts.mastermind.hol.common;
 using mastermind.hol.battle;
 using mastermind.hol.battle.view;
 using mastermind.hol.battlesim;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
-using mastermind.hol.components;
-using mastermind.hol.gamedata.data.battle;
-using mastermind.hol.ui.common;
-using mastermind.hol.ui.common.impl;
-using mastermind.http;
-using Pathfinding;
 using UnityEngine;
 using System.Collections;
 

@@ -4,12 +4,9 @@ using mastermind.core.util;
 using mastermind.gamedata.util;
 using mastermind.hol.battle;
 using mastermind.hol.battle.view;
-using mastermind.hol.battlesim.commands.common;
 using mastermind.hol.battlesim.commands.visualfx;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.gamedata.models.entity;
-using mastermind.util;
 using UnityEngine;
 
 namespace Assets.scripts.mastermind.hol.battle.visualfx

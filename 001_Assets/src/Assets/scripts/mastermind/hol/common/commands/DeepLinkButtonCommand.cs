@@ -1,12 +1,9 @@
 using Assets.scripts.mastermind.hol.common.commands;
 using mastermind.core;
 using mastermind.core.util;
-using mastermind.gamedata.models.honor;
-using mastermind.gamedata.models.pvp;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.error;
 using mastermind.hol.gamedata.models.item;
-using mastermind.hol.gamedata.models.model;
 using mastermind.hol.main;
 using strange.extensions.command.impl;
 using strange.extensions.signal.impl;

@@ -1,5 +1,4 @@
 using mastermind.core;
-using mastermind.gamedata.models.limited;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.main;

@@ -1,7 +1,6 @@
 using Assets.scripts.mastermind.hol.net;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
-using mastermind.hol.gamedata.models.battle.report;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.goal;

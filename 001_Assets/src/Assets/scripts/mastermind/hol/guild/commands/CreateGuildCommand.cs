@@ -2,7 +2,6 @@ using Assets.scripts.mastermind.hol.net;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.net;
 using mastermind.gamedata.models.common;
-using mastermind.gamedata.models.errors;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
 

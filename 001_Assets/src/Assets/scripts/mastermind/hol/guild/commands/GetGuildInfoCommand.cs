@@ -3,7 +3,6 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.net;
 using mastermind.gamedata.models.common;
-using mastermind.gamedata.models.errors;
 using strange.extensions.command.impl;
 using System;
 

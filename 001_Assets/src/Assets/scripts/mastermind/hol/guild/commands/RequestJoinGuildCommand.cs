@@ -4,9 +4,7 @@ using Assets.scripts.mastermind.hol.common;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.net;
-using mastermind.hol.gamedata.net.request_params;
 using mastermind.gamedata.models.common;
-using mastermind.hol.gamedata.models.track_changed;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
 

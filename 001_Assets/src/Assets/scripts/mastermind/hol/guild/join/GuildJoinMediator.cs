@@ -5,8 +5,6 @@ using Assets.scripts.mastermind.hol.guild;
 using Assets.scripts.mastermind.hol.popups;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.main;
-using mastermind.hol.gamedata.net.request_params;
-using mastermind.hol.gamedata.models.track_changed;
 using strange.extensions.mediation.impl;
 using System.ComponentModel;
 

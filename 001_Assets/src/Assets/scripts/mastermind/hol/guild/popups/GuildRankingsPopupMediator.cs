@@ -3,7 +3,6 @@ using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.guild;
 using mastermind.hol.gamedata.util;
 using Assets.scripts.mastermind.hol.net;
-using mastermind.hol.gamedata.data;
 
 namespace Assets.scripts.mastermind.hol.guild.popups
 {

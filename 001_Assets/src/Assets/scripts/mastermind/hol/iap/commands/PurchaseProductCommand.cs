@@ -2,7 +2,6 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.iap;
-using mastermind.hol.gamedata.proxies;
 using mastermind.hol.main;
 using strange.extensions.command.impl;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using mastermind.hol.gamedata.util;
 using System.Collections.Generic;
-using mastermind.core.models;
 using mastermind.core.util;
 using mastermind.core.net;
 using mastermind.hol.gamedata.models;

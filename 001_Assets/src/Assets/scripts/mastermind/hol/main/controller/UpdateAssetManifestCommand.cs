@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq; // used for Linq expressions
-using mastermind.core.application;
 using mastermind.core.util;
 using mastermind.gamedata.util;
 using mastermind.hol.common;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using mastermind.hol.main;
-using mastermind.hol.gamedata.controller.character;
 using strange.extensions.command.impl;
 using Assets.scripts.mastermind.hol.common;
 

@@ -1,4 +1,3 @@
-using mastermind.hol.gamedata.model;
 using Newtonsoft.Json;
 using mastermind.hol.gamedata.net;
 using mastermind.hol.gamedata.models.common;

@@ -3,7 +3,6 @@ using mastermind.hol.main;
 using System.Collections.Generic;
 using mastermind.hol.gamedata.models.item;
 using System;
-using mastermind.hol.gamedata.models.item.how_to_get;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.iap;
 using Assets.scripts.mastermind.hol.iap;

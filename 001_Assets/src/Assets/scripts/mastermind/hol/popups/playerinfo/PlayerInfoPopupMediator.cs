@@ -8,12 +8,10 @@ using mastermind.hol.gamedata.models.pvp;
 using mastermind.hol.gamedata.models.tutorial;
 using mastermind.hol.gamedata.util;
 using mastermind.hol.main;
-using mastermind.hol.protobuff.gamedata.signal;
 
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.guild.member.members;
 using Assets.scripts.mastermind.hol.net;
-using Assets.scripts.mastermind.hol.popups.profile;
 using Assets.scripts.mastermind.hol.profile.heroprofile;
 using Assets.scripts.mastermind.hol.util;
 

@@ -1,6 +1,5 @@
 using mastermind.core.util;
 using mastermind.gamedata.models.common;
-using mastermind.gamedata.net;
 using mastermind.gamedata.util;
 using mastermind.hol.equipment;
 using mastermind.hol.gamedata.models;

@@ -1,4 +1,3 @@
-using mastermind.core.log;
 using mastermind.hol.equipment;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.equipment;

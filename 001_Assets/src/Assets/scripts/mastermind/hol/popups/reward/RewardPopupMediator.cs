@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.scripts.mastermind.hol.byzantine;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.main;
 using Assets.scripts.mastermind.hol.popups.playerinfo;

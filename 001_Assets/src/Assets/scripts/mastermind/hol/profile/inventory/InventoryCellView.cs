@@ -10,7 +10,6 @@ using mastermind.core.util;
 
 using Assets.scripts.mastermind.UI;
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.profile.model;
 using Assets.scripts.mastermind.hol.settings.model;
 using Assets.scripts.mastermind.hol.profile.inventory;
 using Assets.scripts.mastermind.hol.util;
@@ -18,7 +17,6 @@ using Assets.scripts.mastermind.hol.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.property;
-using mastermind.hol.gamedata.models.skill;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.main;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using mastermind.net;
 using Newtonsoft.Json;
 using Preferences = mastermind.hol.persistence.Preferences;
 

@@ -1,6 +1,5 @@
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
-using mastermind.hol.gamedata.models.banner;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.goal;

@@ -1,6 +1,5 @@
 using System;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models.banner;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.goal;

@@ -3,7 +3,6 @@ using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.guild;
 using mastermind.hol.gamedata.models.item;
-using mastermind.hol.gamedata.models.item.localization;
 using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.gamedata.models.notifications;
 using Assets.scripts.mastermind.UI;

@@ -4,7 +4,6 @@ using Assets.scripts.mastermind.hol.popups;
 using Assets.scripts.mastermind.hol.store.popups;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.item;
-using mastermind.hol.gamedata.models.item.localization;
 using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.main;
 

@@ -8,7 +8,6 @@ using mastermind.hol.gamedata.models.guild;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.gamedata.models.notifications;
-using mastermind.hol.gamedata.models.user;
 using mastermind.hol.gamedata.util;
 using mastermind.hol.popups;
 using mastermind.hol.store;

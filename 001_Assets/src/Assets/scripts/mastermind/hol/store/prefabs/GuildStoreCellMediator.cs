@@ -1,7 +1,6 @@
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.popups;
 using mastermind.hol.gamedata.models.guild;
-using mastermind.hol.gamedata.models.user;
 using mastermind.hol.store;
 
 namespace Assets.scripts.mastermind.hol.store.prefabs

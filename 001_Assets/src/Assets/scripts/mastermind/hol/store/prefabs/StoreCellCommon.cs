@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Assets.Plugins.mastermind.gamedata.models.common;
 using Assets.scripts.mastermind.hol.common;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;

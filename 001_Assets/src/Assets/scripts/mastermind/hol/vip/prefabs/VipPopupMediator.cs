@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.common.commands;
 using Assets.scripts.mastermind.hol.main;
+using mastermind.hol.main;
 using Assets.scripts.mastermind.hol.vip;
 using mastermind.gamedata.models.vip_level;
 using mastermind.hol.gamedata.models;

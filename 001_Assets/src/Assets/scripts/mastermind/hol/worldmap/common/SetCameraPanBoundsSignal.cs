@@ -1,6 +1,5 @@
 using strange.extensions.signal.impl;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models.ran;
 using mastermind.hol.gamedata.models.player;
 using mastermind.core.util;
 

@@ -5,7 +5,6 @@ using Assets.scripts.mastermind.hol.chat;
 using Assets.scripts.mastermind.hol.build;
 using mastermind.hol.gamedata.models.chat;
 using System.Linq;
-using mastermind.hol.gamedata.models.object_container.array;
 using mastermind.hol.gamedata.util;
 using mastermind.hol.gamedata.models;
 

@@ -10,7 +10,6 @@ using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.castles;
 using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models.exception;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.property;
 using mastermind.hol.gamedata.util;

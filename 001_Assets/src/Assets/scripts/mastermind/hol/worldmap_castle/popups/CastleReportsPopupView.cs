@@ -8,7 +8,6 @@ using UnityEngine;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.notifications;
 using mastermind.hol.gamedata.models.pvp;
-using mastermind.hol.stories.signals;
 
 namespace Assets.scripts.mastermind.hol.worldmap_castle.popups
 {

@@ -1,6 +1,5 @@
 using Assets.scripts.mastermind.hol.net;
 using Assets.scripts.mastermind.hol.net.player;
-using Assets.scripts.mastermind.hol.worldmap_castle.model;
 using mastermind.hol.gamedata.models;
 using strange.extensions.mediation.impl;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using mastermind.core.util;
 using mastermind.hol.common;
 using mastermind.hol.main;
-using mastermind.hol.worldmap.common;
 using Assets.scripts.mastermind.hol.bg;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.popups;

@@ -1,6 +1,4 @@
 using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.dungeon.common;
-using Assets.scripts.mastermind.hol.dungeon.models;
 using Assets.scripts.mastermind.hol.worldmap;
 using Assets.scripts.mastermind.hol.worldmap.common;
 using Assets.scripts.mastermind.hol.worldmap_raidboss.models;

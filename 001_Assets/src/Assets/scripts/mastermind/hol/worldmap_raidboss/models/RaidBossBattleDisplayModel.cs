@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Plugins.mastermind.gamedata.models.goal;
-using Assets.Plugins.mastermind.gamedata.models.player;
-using Assets.Plugins.mastermind.gamedata.models.raidboss;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.goal;

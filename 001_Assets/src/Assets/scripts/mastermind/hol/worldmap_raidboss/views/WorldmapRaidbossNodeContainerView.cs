@@ -1,6 +1,5 @@
 using Assets.scripts.mastermind.hol.worldmap.common;
 using mastermind.core.util;
-using Assets.scripts.mastermind.hol.worldmap.models;
 using Assets.scripts.mastermind.hol.worldmap_raidboss.common;
 using Assets.scripts.mastermind.hol.worldmap_raidboss.models;
 

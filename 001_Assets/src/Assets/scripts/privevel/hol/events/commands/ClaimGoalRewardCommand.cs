@@ -1,12 +1,12 @@
-using Assets.scripts.privevel.hol.net;
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.net;
+using Assets.scripts.mastermind.hol.net;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.net;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
 
-namespace Assets.scripts.privevel.hol.events.commands
+namespace Assets.scripts.mastermind.hol.events.commands
 {
     public class ClaimGoalRewardCommand : Command
     {

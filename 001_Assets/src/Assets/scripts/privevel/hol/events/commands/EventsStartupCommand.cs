@@ -1,10 +1,10 @@
-using privevel.hol.common;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.main;
+using mastermind.hol.common;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.main;
 using strange.extensions.command.impl;
 using System.Linq;
 
-namespace Assets.scripts.privevel.hol.events.commands
+namespace Assets.scripts.mastermind.hol.events.commands
 {
     public class EventsStartupCommand : Command
     {

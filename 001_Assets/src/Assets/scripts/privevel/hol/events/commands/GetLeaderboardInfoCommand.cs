@@ -1,9 +1,9 @@
 using System;
-using Assets.scripts.privevel.hol.net;
-using privevel.hol.gamedata.models.property;
+using Assets.scripts.mastermind.hol.net;
+using mastermind.hol.gamedata.models.property;
 using strange.extensions.command.impl;
 
-namespace Assets.scripts.privevel.hol.events.commands
+namespace Assets.scripts.mastermind.hol.events.commands
 {
     internal class GetLeaderboardInfoCommand : Command
     {

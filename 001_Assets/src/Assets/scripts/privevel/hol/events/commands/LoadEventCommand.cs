@@ -1,14 +1,13 @@
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using UnityEngine;
-using privevel.hol.widgets;
-using Assets.scripts.privevel.hol.nav;
-using Assets.scripts.privevel.hol.widgets;
-using privevel.frontend.scenes;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.main;
+using mastermind.hol.widgets;
+using Assets.scripts.mastermind.hol.nav;
+using Assets.scripts.mastermind.hol.widgets;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.main;
 
-namespace Assets.scripts.privevel.hol.events.commands
+namespace Assets.scripts.mastermind.hol.events.commands
 {
     public class LoadEventCommand : Command
     {

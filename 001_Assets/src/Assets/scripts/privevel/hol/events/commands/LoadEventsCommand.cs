@@ -1,21 +1,20 @@
 using strange.extensions.command.impl;
-using privevel.hol.common;
-using privevel.hol.gamedata.models.base_models.animation;
+using mastermind.hol.common;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.events.commands
+namespace Assets.scripts.mastermind.hol.events.commands
 {
-    using privevel.hol.nav;
-    using privevel.hol.nav.bottombar;
-    using privevel.hol.nav.topbar;
-    using privevel.hol.widgets;
+    using mastermind.hol.nav;
+    using mastermind.hol.nav.bottombar;
+    using mastermind.hol.nav.topbar;
+    using mastermind.hol.widgets;
 
-    using Assets.scripts.privevel.hol.bg;
-    using Assets.scripts.privevel.hol.common;
-    using Assets.scripts.privevel.hol.nav;
-    using Assets.scripts.privevel.hol.widgets;
+    using Assets.scripts.mastermind.hol.bg;
+    using Assets.scripts.mastermind.hol.common;
+    using Assets.scripts.mastermind.hol.nav;
+    using Assets.scripts.mastermind.hol.widgets;
 
-    using global::privevel.hol.main;
+    using global::mastermind.hol.main;
 
 
     public class LoadEventsCommand : Command

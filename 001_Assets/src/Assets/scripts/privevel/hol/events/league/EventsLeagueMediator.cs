@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.main;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.main;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.events.league
+namespace Assets.scripts.mastermind.hol.events.league
 {
     public class EventsLeagueMediator : Mediator
     {

@@ -1,16 +1,15 @@
 using System.Collections;
 using System.ComponentModel;
-using Assets.scripts.privevel.hol.events.league.goals;
-using Assets.scripts.privevel.hol.events.league.ranking;
-using Assets.scripts.privevel.hol.events.league.rewards;
-using Assets.scripts.privevel.hol.notifications;
-using gamedataUtil = privevel.hol.gamedata.util;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.gamedata.models.RemoteModels;
+using Assets.scripts.mastermind.hol.events.league.goals;
+using Assets.scripts.mastermind.hol.events.league.ranking;
+using Assets.scripts.mastermind.hol.events.league.rewards;
+using Assets.scripts.mastermind.hol.notifications;
+using gamedataUtil = mastermind.hol.gamedata.util;
+using mastermind.hol.gamedata.models.leaderboard.view;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.events.league
+namespace Assets.scripts.mastermind.hol.events.league
 {
     /// <summary>
     /// Shows one event in goal, ranking and reward tabs, and keeps its subscriptions and time label

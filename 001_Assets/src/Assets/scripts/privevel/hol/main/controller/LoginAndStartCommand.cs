@@ -1,37 +1,37 @@
-namespace Assets.scripts.privevel.hol.main.controller {
+namespace Assets.scripts.mastermind.hol.main.controller {
     using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using Assets.scripts.privevel.hol.chat;
-    using Assets.scripts.privevel.hol.common;
-    using Assets.scripts.privevel.hol.gamecenter;
-    using Assets.scripts.privevel.hol.popups;
-    using Assets.scripts.privevel.hol.tutorial;
-    using Assets.scripts.privevel.hol.util;
-    using Assets.scripts.privevel.hol.worldmap_castle.models;
-    using global::privevel.core.util;
-    using global::privevel.gamedata.models.common;
-    using global::privevel.gamedata.util;
-    using global::privevel.hol.battle;
-    using global::privevel.hol.common;
-    using global::privevel.hol.gamedata.models;
-    using global::privevel.hol.gamedata.models.battle;
-    using global::privevel.hol.gamedata.models.chat;
-    using global::privevel.hol.gamedata.models.common;
-    using global::privevel.hol.gamedata.models.dungeon;
-    using global::privevel.hol.gamedata.models.hero;
-    using global::privevel.hol.gamedata.models.leaderboard.view;
-    using global::privevel.hol.gamedata.models.localization;
-    using global::privevel.hol.gamedata.models.matchmaking;
-    using global::privevel.hol.gamedata.models.metadataItemModels;
-    using global::privevel.hol.gamedata.models.notifications;
-    using global::privevel.hol.gamedata.models.property;
-    using global::privevel.hol.gamedata.net;
-    using global::privevel.hol.local_notifications;
-    using global::privevel.hol.main;
-    using global::privevel.hol.net;
-    using global::privevel.hol.util;
+    using Assets.scripts.mastermind.hol.chat;
+    using Assets.scripts.mastermind.hol.common;
+    using Assets.scripts.mastermind.hol.gamecenter;
+    using Assets.scripts.mastermind.hol.popups;
+    using Assets.scripts.mastermind.hol.tutorial;
+    using Assets.scripts.mastermind.hol.util;
+    using Assets.scripts.mastermind.hol.worldmap_castle.models;
+    using global::mastermind.core.util;
+    using global::mastermind.gamedata.models.common;
+    using global::mastermind.gamedata.util;
+    using global::mastermind.hol.battle;
+    using global::mastermind.hol.common;
+    using global::mastermind.hol.gamedata.models;
+    using global::mastermind.hol.gamedata.models.battle;
+    using global::mastermind.hol.gamedata.models.chat;
+    using global::mastermind.hol.gamedata.models.common;
+    using global::mastermind.hol.gamedata.models.dungeon;
+    using global::mastermind.hol.gamedata.models.hero;
+    using global::mastermind.hol.gamedata.models.leaderboard.view;
+    using global::mastermind.hol.gamedata.models.localization;
+    using global::mastermind.hol.gamedata.models.matchmaking;
+    using global::mastermind.hol.gamedata.models.metadataItemModels;
+    using global::mastermind.hol.gamedata.models.notifications;
+    using global::mastermind.hol.gamedata.models.property;
+    using global::mastermind.hol.gamedata.net;
+    using global::mastermind.hol.local_notifications;
+    using global::mastermind.hol.main;
+    using global::mastermind.hol.net;
+    using global::mastermind.hol.util;
     using strange.extensions.command.impl;
     using UnityEngine;
 
@@ -175,8 +175,8 @@ namespace Assets.scripts.privevel.hol.main.controller {
 
             // Loading is switched to synchronous with its own concurrency limit for the whole
             // startup, and switched back to async once the last step has run.
-            global::privevel.hol.common.AssetLoader.UseAsync = false;
-            global::privevel.hol.common.AssetLoader.MaxConcurrentLoadRequests = StaticGameProp.SyncMaxConcurrentAssetLoads;
+            global::mastermind.hol.common.AssetLoader.UseAsync = false;
+            global::mastermind.hol.common.AssetLoader.MaxConcurrentLoadRequests = StaticGameProp.SyncMaxConcurrentAssetLoads;
 
             var loadingSteps = new PairList<LoadingSequence, Action<Action>> {
 				{ LoadingSequence.LOAD_UIVFX, this.PreloadUiVfx },
@@ -208,8 +208,8 @@ namespace Assets.scripts.privevel.hol.main.controller {
                 }
             }
 
-            global::privevel.hol.common.AssetLoader.UseAsync = true;
-            global::privevel.hol.common.AssetLoader.MaxConcurrentLoadRequests = StaticGameProp.AsyncMaxConcurrentAssetLoads;
+            global::mastermind.hol.common.AssetLoader.UseAsync = true;
+            global::mastermind.hol.common.AssetLoader.MaxConcurrentLoadRequests = StaticGameProp.AsyncMaxConcurrentAssetLoads;
 
             // The command is released only after the async loader settings are restored.
             this.Release();

@@ -1,8 +1,8 @@
-namespace Assets.scripts.privevel.hol.main.controller {
-    using global::privevel.hol.common;
-    using global::privevel.hol.util;
+namespace Assets.scripts.mastermind.hol.main.controller {
+    using global::mastermind.hol.common;
+    using global::mastermind.hol.util;
     using strange.extensions.command.impl;
-    using global::privevel.core.util;
+    using global::mastermind.core.util;
 
     /// <summary>
     /// Handles an OS memory warning: it asks the asset loader to flush its cache and logs the

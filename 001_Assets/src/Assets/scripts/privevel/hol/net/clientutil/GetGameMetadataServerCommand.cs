@@ -1,14 +1,14 @@
 using System.Collections.Generic;
-using privevel.core.util;
-using privevel.gamedata.util;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using mastermind.core.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 
-namespace Assets.scripts.privevel.hol.net.clientutil
+namespace Assets.scripts.mastermind.hol.net.clientutil
 {
     /// <summary>
     /// The metadata endpoint returns {success, output} instead of the standard command response.

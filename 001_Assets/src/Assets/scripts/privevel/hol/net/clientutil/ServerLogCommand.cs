@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using privevel.gamedata.util;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 
-namespace Assets.scripts.privevel.hol.net.clientutil
+namespace Assets.scripts.mastermind.hol.net.clientutil
 {
     /// <summary>
     /// Sends one log entry as a type and its data. It has no input block, no error popup and no

@@ -1,14 +1,14 @@
 using System.Collections.Generic;
-using Assets.scripts.privevel.hol.net.clientutil;
-using privevel.core.util;
-using privevel.gamedata.util;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
-using privevel.hol.gamedata.util;
+using Assets.scripts.mastermind.hol.net.clientutil;
+using mastermind.core.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
+using mastermind.hol.gamedata.util;
 using Newtonsoft.Json;
 
-namespace Assets.scripts.privevel.hol.net.debuging
+namespace Assets.scripts.mastermind.hol.net.debuging
 {
     /// <summary>
     /// Fetches real metadata but sets both bundle versions to 99.99.99. This should drive the

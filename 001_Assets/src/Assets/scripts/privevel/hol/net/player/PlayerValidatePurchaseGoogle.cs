@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using privevel.core.util;
-using privevel.gamedata.models.common;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.net;
-using privevel.hol.gamedata.net;
+using mastermind.core.util;
+using mastermind.gamedata.models.common;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.net;
+using mastermind.hol.gamedata.net;
 
-namespace Assets.scripts.privevel.hol.net.player
+namespace Assets.scripts.mastermind.hol.net.player
 {
     /// <summary>
     /// Validates a Google Play purchase and reports success, whether to retry, and the error code

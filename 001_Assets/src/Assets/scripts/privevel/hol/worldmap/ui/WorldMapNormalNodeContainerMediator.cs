@@ -1,11 +1,11 @@
-using Assets.scripts.privevel.hol.worldmap.common;
+using Assets.scripts.mastermind.hol.worldmap.common;
 using System.Collections.Generic;
 using UnityEngine;
-using privevel.hol.worldmap;
-using Assets.scripts.privevel.hol.common;
-using privevel.hol.gamedata.models.dungeon;
+using mastermind.hol.worldmap;
+using Assets.scripts.mastermind.hol.common;
+using mastermind.hol.gamedata.models.dungeon;
 
-namespace Assets.scripts.privevel.hol.worldmap.ui
+namespace Assets.scripts.mastermind.hol.worldmap.ui
 {
     /// <summary>
     /// Mediator for the container of normal map nodes; forwards act signals to the view and clears

@@ -1,14 +1,12 @@
-using Assets.scripts.privevel.hol.worldmap.common;
-using privevel.hol.gamedata.models.dungeon;
-using privevel.hol.gamedata.models.potion;
-using privevel.hol.gamedata.models.user;
-using privevel.hol.worldmap;
+using Assets.scripts.mastermind.hol.worldmap.common;
+using mastermind.hol.gamedata.models.dungeon;
+using mastermind.hol.worldmap;
 using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.worldmap.ui
+namespace Assets.scripts.mastermind.hol.worldmap.ui
 {
     /// <summary>
     /// Mediator for one normal node: a tap loads the dungeon view, and a shown-dungeon signal

@@ -1,12 +1,12 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.worldmap.common;
-using privevel.core.util;
-using privevel.hol.gamedata.models.dungeon;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.worldmap.common;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models.dungeon;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Assets.scripts.privevel.hol.worldmap.ui
+namespace Assets.scripts.mastermind.hol.worldmap.ui
 {
     /// <summary>
     /// Map node for a normal dungeon group; the first dungeon in the group drives the label, marker

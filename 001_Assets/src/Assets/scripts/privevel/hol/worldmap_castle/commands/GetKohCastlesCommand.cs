@@ -1,10 +1,10 @@
-using privevel.hol.gamedata.models.common;
-using Assets.scripts.privevel.hol.net;
+using mastermind.hol.gamedata.models.common;
+using Assets.scripts.mastermind.hol.net;
 using System;
-using privevel.hol.gamedata.net;
-using privevel.gamedata.models.common;
+using mastermind.hol.gamedata.net;
+using mastermind.gamedata.models.common;
 
-namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
 {
     /// <summary>
     /// Signal carrying the callback the command runs once the request returns.

@@ -1,16 +1,14 @@
-using privevel.hol.gamedata.models.alert;
-using privevel.hol.main;
-using privevel.hol.gamedata.models;
-using privevel.hol.worldmap.commands;
+using mastermind.hol.main;
+using mastermind.hol.gamedata.models;
 using strange.extensions.command.impl;
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.bg;
-using Assets.scripts.privevel.hol.nav;
-using Assets.scripts.privevel.hol.popups;
-using Assets.scripts.privevel.hol.worldmap_castle.models;
-using privevel.hol.gamedata.models.property;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.bg;
+using Assets.scripts.mastermind.hol.nav;
+using Assets.scripts.mastermind.hol.popups;
+using Assets.scripts.mastermind.hol.worldmap_castle.models;
+using mastermind.hol.gamedata.models.property;
 
-namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
 {
     /// <summary>
     /// Opens the castle map scene, or shows an error popup when the player is below the minimum
@@ -40,7 +38,7 @@ namespace Assets.scripts.privevel.hol.worldmap_castle.commands
         public LoadWorldMapCastleSignal LoadWorldMapCastleSignal { get; set; }
 
         [Inject]
-        public global::privevel.hol.gamedata.models.IRemoteDataModel RemoteDataModel { get; set; }
+        public global::mastermind.hol.gamedata.models.IRemoteDataModel RemoteDataModel { get; set; }
 
         [Inject]
         public IRemoteCastleModel RemoteCastleModel { get; set; }

@@ -1,16 +1,16 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.guild.models;
-using Assets.scripts.privevel.hol.guild.popups;
-using Assets.scripts.privevel.hol.popups;
-using Assets.scripts.privevel.hol.worldmap_castle.models;
-using privevel.gamedata.models.castles;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.castles;
-using privevel.hol.gamedata.models.guild;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.guild.models;
+using Assets.scripts.mastermind.hol.guild.popups;
+using Assets.scripts.mastermind.hol.popups;
+using Assets.scripts.mastermind.hol.worldmap_castle.models;
+using mastermind.gamedata.models.castles;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.castles;
+using mastermind.hol.gamedata.models.guild;
 using strange.extensions.command.impl;
 using System.Collections.Generic;
 
-namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
 {
     public class ShowKohRankingsSignal : strange.extensions.signal.impl.Signal
     {

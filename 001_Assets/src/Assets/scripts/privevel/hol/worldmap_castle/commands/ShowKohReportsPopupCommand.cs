@@ -1,13 +1,13 @@
 using System.Linq;
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.popups;
-using Assets.scripts.privevel.hol.pvp.commands;
-using Assets.scripts.privevel.hol.worldmap_castle.popups;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.pvp;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.popups;
+using Assets.scripts.mastermind.hol.pvp.commands;
+using Assets.scripts.mastermind.hol.worldmap_castle.popups;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.pvp;
 using strange.extensions.command.impl;
 
-namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
 {
     public class ShowKohReportsPopupSignal : strange.extensions.signal.impl.Signal
     {

@@ -1,14 +1,14 @@
 using System.Linq;
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.popups;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.popups;
 
 using strange.extensions.command.impl;
-using Assets.scripts.privevel.hol.worldmap_castle.models;
-using Assets.scripts.privevel.hol.worldmap_castle.popups;
-using privevel.hol.gamedata.models.pvp;
+using Assets.scripts.mastermind.hol.worldmap_castle.models;
+using Assets.scripts.mastermind.hol.worldmap_castle.popups;
+using mastermind.hol.gamedata.models.pvp;
 
 
-namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
 {
     
     /// <summary>

@@ -1,4 +1,4 @@
-namespace Assets.scripts.privevel.hol.worldmap_castle.commands
+namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
 {
     /// <summary>
     /// Signal with no payload that opens the castle rewards popup.

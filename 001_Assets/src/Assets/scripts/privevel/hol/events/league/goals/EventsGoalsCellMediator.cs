@@ -1,7 +1,7 @@
-using Assets.scripts.privevel.hol.util;
+using Assets.scripts.mastermind.hol.util;
 using strange.extensions.mediation.impl;
 
-namespace Assets.scripts.privevel.hol.events.league.goals
+namespace Assets.scripts.mastermind.hol.events.league.goals
 {
     public class EventsGoalsCellMediator : Mediator
     {

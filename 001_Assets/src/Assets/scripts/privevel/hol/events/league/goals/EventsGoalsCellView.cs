@@ -1,11 +1,11 @@
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.leaderboard.view;
 using strange.extensions.mediation.impl;
-using Logger = privevel.core.util.Logger;
+using Logger = mastermind.core.util.Logger;
 
-namespace Assets.scripts.privevel.hol.events.league.goals
+namespace Assets.scripts.mastermind.hol.events.league.goals
 {
-    using Assets.scripts.privevel.UI;
+    using Assets.scripts.mastermind.UI;
 
     using UnityEngine;
 

@@ -1,14 +1,14 @@
-using Assets.scripts.privevel.hol.common;
-using Assets.scripts.privevel.hol.util;
-using Assets.scripts.privevel.hol.widgets;
-using privevel.hol.common;
-using privevel.hol.gamedata.models.common;
-using privevel.hol.gamedata.models.leaderboard.view;
-using privevel.hol.main;
-using privevel.hol.nav;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.util;
+using Assets.scripts.mastermind.hol.widgets;
+using mastermind.hol.common;
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.main;
+using mastermind.hol.nav;
 using strange.extensions.mediation.impl;
 
-namespace Assets.scripts.privevel.hol.events.league.goals
+namespace Assets.scripts.mastermind.hol.events.league.goals
 {
     public class EventsGoalsDetailsMediator : Mediator
     {

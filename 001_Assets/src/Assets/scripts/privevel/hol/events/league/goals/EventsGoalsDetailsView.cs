@@ -1,14 +1,14 @@
 using System.ComponentModel;
-using Assets.scripts.privevel.hol.common.view;
-using Assets.scripts.privevel.hol.util;
-using privevel.hol.gamedata.models;
-using privevel.hol.gamedata.models.goal;
-using privevel.hol.gamedata.models.leaderboard.view;
+using Assets.scripts.mastermind.hol.common.view;
+using Assets.scripts.mastermind.hol.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.leaderboard.view;
 using strange.extensions.mediation.impl;
 
-namespace Assets.scripts.privevel.hol.events.league.goals
+namespace Assets.scripts.mastermind.hol.events.league.goals
 {
-    using Assets.scripts.privevel.hol.common.view;
+    using Assets.scripts.mastermind.hol.common.view;
 
     using UnityEngine;
 
