@@ -1,0 +1,79 @@
+// Replacement for NGUI (headless): EventDelegate, the callback lists that NGUI controls run
+// (UIButton.onClick, UIToggle.onChange, UIInput.onSubmit, tween onFinished ...).
+using System.Collections.Generic;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	Callback mCallback;
+
+	public EventDelegate() { }
+	public EventDelegate(Callback call) { mCallback = call; }
+
+	public bool Execute()
+	{
+		if (mCallback == null) return false;
+		mCallback();
+		return true;
+	}
+
+	public override bool Equals(object obj)
+	{
+		if (obj is Callback) return mCallback != null && mCallback.Equals(obj);
+		var other = obj as EventDelegate;
+		return other != null && (ReferenceEquals(this, other) || (mCallback != null && mCallback.Equals(other.mCallback)));
+	}
+
+	public override int GetHashCode() { return mCallback != null ? mCallback.GetHashCode() : 0; }
+
+	/// <summary>Runs every delegate of the list in order; a delegate may remove itself or others while it runs.</summary>
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		for (int i = 0; i < list.Count; )
+		{
+			var del = list[i];
+			if (del == null) { list.RemoveAt(i); continue; }
+			del.Execute();
+			if (i >= list.Count) break;
+			if (list[i] != del) continue; // the list changed under us
+			++i;
+		}
+	}
+
+	/// <summary>Replaces the whole list with this one callback.</summary>
+	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null) return null;
+		var del = new EventDelegate(callback);
+		list.Clear();
+		list.Add(del);
+		return del;
+	}
+
+	/// <summary>Adds the callback unless the list already holds it; returns its delegate.</summary>
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null) return null;
+		foreach (var d in list) if (d != null && d.Equals(callback)) return d;
+		var del = new EventDelegate(callback);
+		list.Add(del);
+		return del;
+	}
+
+	public static void Add(List<EventDelegate> list, EventDelegate ev)
+	{
+		if (list == null || ev == null) return;
+		foreach (var d in list) if (d != null && d.Equals(ev)) return;
+		list.Add(ev);
+	}
+
+	public static bool Remove(List<EventDelegate> list, Callback callback)
+	{
+		if (list == null) return false;
+		for (int i = 0; i < list.Count; ++i)
+			if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
+		return false;
+	}
+}
