@@ -6,6 +6,7 @@ using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.models.dungeon;
 using Assets.scripts.mastermind.hol.settings.model;
 using mastermind.hol.gamedata.models.battle;
+using mastermind.hol.gamedata.models.property;
 
 /// <summary>
 /// Collects every effect, sound and icon asset key a battle needs, so they can be loaded before the

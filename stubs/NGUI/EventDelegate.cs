@@ -8,6 +8,9 @@ public class EventDelegate
 
 	Callback mCallback;
 
+	/// <summary>A one-shot delegate is removed from its list after it has run once.</summary>
+	public bool oneShot;
+
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
 
@@ -36,6 +39,7 @@ public class EventDelegate
 			var del = list[i];
 			if (del == null) { list.RemoveAt(i); continue; }
 			del.Execute();
+			if (del.oneShot) list.Remove(del);
 			if (i >= list.Count) break;
 			if (list[i] != del) continue; // the list changed under us
 			++i;
@@ -55,9 +59,15 @@ public class EventDelegate
 	/// <summary>Adds the callback unless the list already holds it; returns its delegate.</summary>
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{
+		return Add(list, callback, false);
+	}
+
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+	{
 		if (list == null) return null;
 		foreach (var d in list) if (d != null && d.Equals(callback)) return d;
 		var del = new EventDelegate(callback);
+		del.oneShot = oneShot;
 		list.Add(del);
 		return del;
 	}

@@ -372,7 +372,7 @@ namespace mastermind.hol.common
 				// start a second flush.
 				_cacheFlushRunning = true;
 
-				ProfilingUtil.StartStopwatch(ProfilingMetric.AssetCacheFlush);
+				ProfilingUtil.StartStopwatch(ProfilingMetric.AssetCacheFlush, string.Empty);
 				ProfilingUtil.StoreMemoryUsageData(ProfilingMetric.AssetCacheFlush, "mem_flush_start");
 					
 				FlushLoadedBundleCache();

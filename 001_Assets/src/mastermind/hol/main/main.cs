@@ -69,7 +69,7 @@ namespace mastermind.hol.main
             // requests finish later. Every path has to reach OnGameMetadata, or the command is
             // never released.
             Retain();
-            ContentSceneManager.UnloadAllScenes(disableLodSystem:false);
+            ContentSceneManager.UnloadAllScenes(destroy:false);
             LocalizationModel.Instance.LoadEmbeddedStrings(EmbeddedStringsLoader.LoadLocalizations(), EmbeddedStringsLoader.LoadTranslations());
             RootSceneManager.LoadLevel("loader", OnLoaderSceneLoaded, null, true);
         }

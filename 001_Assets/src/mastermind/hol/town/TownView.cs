@@ -392,7 +392,7 @@ namespace mastermind.hol.town
             {
                 if (sceneObject.AnimationManager != null)
                 {
-                    sceneObject.AnimationManager.PlayAnimation(characterAnimation);
+                    sceneObject.AnimationManager.PlayAnimation(characterAnimation, -1);
                 }
             }
         }

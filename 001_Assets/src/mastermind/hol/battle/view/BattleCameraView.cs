@@ -4,6 +4,7 @@ using mastermind.hol.battlesim.commands;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
+using mastermind.hol.gamedata.models.property;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using Random = UnityEngine.Random;

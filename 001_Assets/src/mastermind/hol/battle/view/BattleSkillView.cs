@@ -74,6 +74,30 @@ namespace mastermind.hol.battle.view
         /// </summary>
         public bool OnCooldown { get { return _fillPercent > 0.0f; } }
 
+        /// <summary>
+        /// Binds the button to a hero's skill: the icon, whether the skill needs a target, and the
+        /// timers that drive the fill (the skill's cooldown, its startup delay and the caster's
+        /// global cooldown). A null skill leaves the button without stats.
+        /// </summary>
+        public void Populate(IBattleSkill battleSkill, PlayerEquipment playerEquipment)
+        {
+            BattleSkill = battleSkill;
+            PlayerEquipment = playerEquipment;
+            Selected = false;
+            _fillPercent = 0.0f;
+            _displayFillPercent = 0.0f;
+            if (BattleSkill == null)
+                return;
+
+            IsNoneTypeSkillTarget = BattleSkill.Skill.StaticSkill.UiTargetType == SkillUiTargetType.None;
+            _tripList = new TripList<Func<bool>, Func<double>, Func<double>>();
+            _tripList.Add(BattleSkill.IsCooldownActive, BattleSkill.CooldownSecondsRemaining, BattleSkill.CooldownSeconds);
+            _tripList.Add(BattleSkill.IsStartupDelayActive, BattleSkill.StartupDelaySecondsRemaining, BattleSkill.StartupDelaySeconds);
+            _tripList.Add(BattleSkill.Caster.IsGlobalCooldownActive, BattleSkill.Caster.GlobalCooldownSecondsRemaining, BattleSkill.GlobalCooldownSeconds);
+            SkillLabel.SetKey(BattleSkill.Skill.StaticSkill.DisplayName);
+            AtlasLoader.Instance.LoadAtlasForSprite(BattleSkill.Skill.StaticSkill.Icon, SetIconAtlas);
+        }
+
         public void FlashSkillFlash()
         {
             _flashAlpha = 0.0f;

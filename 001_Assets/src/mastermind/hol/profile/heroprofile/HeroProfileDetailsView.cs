@@ -160,7 +160,7 @@ namespace mastermind.hol.profile.heroprofile
                     equipment, 
                     null, 
                     LastSeenTime, 
-                    showLevel: true);
+                    useAtlasCache: true);
 
                 ItemCellViews[i].EquipmentTappedSignal.AddListener(OnEquipmentSelected);
                 // Clears any selection left over from a previous hero.
@@ -188,7 +188,7 @@ namespace mastermind.hol.profile.heroprofile
             {                                
                 // Clears the cells and detaches the tap listener, so the next populate starts with
                 // no listeners.
-                ItemCellViews[i].PopulateEquipment(null, null, null, showLevel: false);
+                ItemCellViews[i].PopulateEquipment(null, null, null, useAtlasCache: false);
                 ItemCellViews[i].EquipmentTappedSignal.RemoveListener(OnEquipmentSelected);
             }
 

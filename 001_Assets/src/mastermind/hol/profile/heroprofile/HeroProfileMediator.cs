@@ -227,10 +227,10 @@ namespace mastermind.hol.profile.heroprofile
         private void LoadInventory(InventorySortConfig inventorySortConfig)
         {
             View.Inventory.InventoryCellViewConfig = new Assets.scripts.mastermind.hol.profile.inventory.InventoryCellViewConfig(
-                showEquipIcon: true,
-                showQuantityLabel: false,
-                showLevel: true,
-                showCircleBackground: false);
+                selectable: true,
+                showInfo: false,
+                showPowerDiff: true,
+                canTapAndHold: false);
 
             // Filter and sort functions come from the config. Both lists are ordered descending by
             // the sort key.

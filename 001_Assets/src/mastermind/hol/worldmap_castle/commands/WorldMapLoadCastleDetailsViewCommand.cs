@@ -3,6 +3,7 @@ using mastermind.gamedata.models.common;
 using Assets.scripts.mastermind.hol.common;
 using mastermind.gamedata.util;
 using mastermind.hol.gamedata.models.castles;
+using mastermind.gamedata.models.castles;
 using mastermind.hol.gamedata.models.dungeon;
 using Assets.scripts.mastermind.hol.worldmap.common;
 using mastermind.hol.worldmap_castle.views;

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using mastermind.hol.gamedata.models.castles;
+using mastermind.gamedata.models.castles;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.core.util;
 using Assets.scripts.mastermind.hol.common.view;

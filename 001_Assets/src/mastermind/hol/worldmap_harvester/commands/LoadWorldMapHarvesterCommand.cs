@@ -73,7 +73,7 @@ namespace mastermind.hol.worldmap_harvester.commands
             if (RemoteDataModel.Player.Level < StaticGameProp.HarvesterMinLevel)
             {
                 var errorPopup = PopupManager.LoadPopup<Assets.scripts.mastermind.hol.popups.ErrorPopupView>(Popups.Error);
-				errorPopup.Populate(error: "INSUFFICIENT_HARVESTER_MIN_LEVEL", showButton: true);
+				errorPopup.Populate(null, null, "INSUFFICIENT_HARVESTER_MIN_LEVEL");
                 // The error branch releases at once since nothing asynchronous follows.
                 Release();
             }

@@ -51,7 +51,7 @@ namespace mastermind.hol.worldmap_harvester.commands
 
             // The intro is only attempted when the start params ask for it; if it loads, the
             // started signal waits for its dismissal, otherwise it fires at once.
-            if (StartSignalParams.TryShowIntroPopup && PopupManager.LoadIntroPopup(IntroCode, StaticGameProp.WorldMapHarvesterIntroNumSessions, StaticGameProp.WorldMapHarvesterIntroPerSession))
+            if (((LoadWorldMapSignalParams) StartSignalParams).TryShowIntroPopup && PopupManager.LoadIntroPopup(IntroCode, StaticGameProp.WorldMapHarvesterIntroNumSessions, StaticGameProp.WorldMapHarvesterIntroPerSession))
             {
                 PopupManager.AddDismissCallback(OnIntroDismissed);
             }

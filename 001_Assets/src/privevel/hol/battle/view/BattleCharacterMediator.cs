@@ -805,7 +805,7 @@ namespace mastermind.hol.battle.view
                 holBattleCharacter.BattleHeroConfig.Character,
                 animRequest.Name);
 
-            _animationManager.PlayAnimation(animation, animRequest.Priority, animRequest.AnimationSpeed, animRequest.AnimationId, pauseAnimation: false, completeHandler: null);
+            _animationManager.PlayAnimation(animation, animRequest.Priority, animRequest.AnimationSpeed, animRequest.AnimationId, stopQueue: false, completeCallback: null);
         }
 
         private void onAnimationStop(IHolBattleCharacter holBattleCharacter, uint animationId)

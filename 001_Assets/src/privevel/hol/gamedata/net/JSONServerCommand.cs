@@ -77,7 +77,7 @@ namespace mastermind.hol.gamedata.net
 
         #region Constructors
 
-        public JSONServerCommand(ServerCommandCallback callback, object[] postParams = null)
+        public JSONServerCommand(ServerCommandCallback callback, params object[] postParams)
         {
             _callback = callback;
             _postParams = postParams;

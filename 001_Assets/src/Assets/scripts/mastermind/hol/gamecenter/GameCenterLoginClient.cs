@@ -30,6 +30,34 @@ namespace Assets.scripts.mastermind.hol.gamecenter
 			return gameCenterPlayer;
 		}
 
+		/// <summary>
+		/// Game Center exists only on iOS; this Android build never signs in to it.
+		/// </summary>
+		public bool IsAuthenticated()
+		{
+			return false;
+		}
+
+		public void Logout()
+		{
+			Logger.Log("GameCenterLoginClient: Logout()");
+		}
+
+		public void ShowAchievements()
+		{
+			Logger.Log("GameCenterLoginClient: ShowAchievements()");
+		}
+
+		public void RevealAchievement(string id)
+		{
+			Logger.Log("GameCenterLoginClient: RevealAchievement({0})", id);
+		}
+
+		public void UnlockAchievement(string id)
+		{
+			Logger.Log("GameCenterLoginClient: UnlockAchievement({0})", id);
+		}
+
 		public void PlayerAuthCanceled(string response)
 		{
 		}

@@ -8,6 +8,7 @@ using mastermind.hol.gamedata.models.iap;
 using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.iap.prefabs;
 using mastermind.hol.gamedata.models.property;
+using mastermind.hol.gamedata.models.notifications;
 
 namespace Assets.scripts.mastermind.hol.iap
 {

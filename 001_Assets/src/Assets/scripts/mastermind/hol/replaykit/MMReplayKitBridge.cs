@@ -41,7 +41,7 @@ namespace Assets.scripts.mastermind.hol.replaykit
 		}
 
 		// method called by the client to start recording the screen and microphone
-		public void StartScreenRecording(bool enableMic)
+		public void StartScreenRecording(bool enableMic = true)
 		{
 			#if !UNITY_EDITOR && UNITY_IOS
 			ReplayKitStartScreenRecording(enableMic);

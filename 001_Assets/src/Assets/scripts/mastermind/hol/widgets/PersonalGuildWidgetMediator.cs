@@ -33,7 +33,7 @@ namespace Assets.scripts.mastermind.hol.widgets
             // There is no refill for this currency; the plus button shows an info popup keyed by
             // its context string.
             var popup = PopupManager.LoadPopup<ErrorPopupView>(Popups.Error);
-            popup.Populate(ctx: "PERSONAL_GUILD_WIDGET");
+            popup.Populate(null, null, "PERSONAL_GUILD_WIDGET", true);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Assets.scripts.mastermind.hol.widgets
             // Power cannot be bought; the plus button shows an info popup with the POWER_WIDGET
             // context.
             var popup = PopupManager.LoadPopup<ErrorPopupView>(Popups.Error);
-            popup.Populate(ctx: "POWER_WIDGET");
+            popup.Populate(null, null, "POWER_WIDGET", true);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Assets.scripts.mastermind.hol.widgets
             // The plus button shows an info popup rather than a shop, keyed by
             // SOFT_CURRENCY_WIDGET.
             var popup = PopupManager.LoadPopup<ErrorPopupView>(Popups.Error);
-            popup.Populate(ctx: "SOFT_CURRENCY_WIDGET");
+            popup.Populate(null, null, "SOFT_CURRENCY_WIDGET", true);
         }
     }
 }

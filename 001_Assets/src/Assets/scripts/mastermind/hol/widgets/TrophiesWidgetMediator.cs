@@ -30,7 +30,7 @@ namespace Assets.scripts.mastermind.hol.widgets
         {
             // The plus button shows an info popup keyed by TROPHY_WIDGET.
             var popup = PopupManager.LoadPopup<ErrorPopupView>(Popups.Error);
-            popup.Populate(ctx: "TROPHY_WIDGET");
+            popup.Populate(null, null, "TROPHY_WIDGET", true);
         }
     }
 }

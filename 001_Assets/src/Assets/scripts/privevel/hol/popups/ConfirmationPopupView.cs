@@ -24,7 +24,7 @@ namespace Assets.scripts.mastermind.hol.popups
         internal EventDelegate.Callback OnConfirm;
         internal EventDelegate.Callback OnCancel;
 
-        public void Populate(string message, string confirm, EventDelegate.Callback onConfirm, string cancel, EventDelegate.Callback onCancel)
+        public void Populate(string message, string confirm, EventDelegate.Callback onConfirm, string cancel, EventDelegate.Callback onCancel = null)
         {
             ConfirmLabel.text = confirm;
             CancelLabel.text = cancel;

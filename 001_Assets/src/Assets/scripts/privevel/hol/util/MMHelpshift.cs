@@ -12,7 +12,7 @@ namespace Assets.scripts.mastermind.hol.util
 			hs.install("HELPSHIFT_API_KEY",
 				"support-desk.example",
 				"HELPSHIFT_APP_ID");
-			hs.setUserIdentifier(mastermind.core.util.MMDeviceIdentifier.DeviceIdentifier);
+			hs.setUserIdentifier(global::mastermind.core.util.MMDeviceIdentifier.DeviceIdentifier);
 		}
 
 		public static void ShowSupport()

@@ -2,6 +2,7 @@ using Assets.scripts.mastermind.hol.battle.model;
 using Assets.scripts.mastermind.hol.util;
 using mastermind.core.util;
 using mastermind.hol.battlesim.model;
+using mastermind.hol.battle.model;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.main;
 using mastermind.hol.util;

@@ -14,6 +14,7 @@ using Assets.scripts.mastermind.hol.net;
 using Assets.scripts.mastermind.hol.battle.model;
 using mastermind.hol.battlesim;
 using mastermind.hol.util;
+using mastermind.gamedata.models.harvester;
 
 
 namespace Assets.scripts.mastermind.hol.battle.gamemodes
@@ -89,6 +90,14 @@ namespace Assets.scripts.mastermind.hol.battle.gamemodes
         }
 
         public virtual string OpponentPlayerName
+        {
+            get{ return null; }
+        }
+
+        /// <summary>
+        /// The harvester being raided; only harvester fights have one.
+        /// </summary>
+        public virtual PlayerHarvesterBattleListItem OpponentPlayer
         {
             get{ return null; }
         }

@@ -1,5 +1,7 @@
 using Assets.scripts.mastermind.hol.battle.gamemodes;
 using mastermind.gamedata.models.common;
+using mastermind.gamedata.models.harvester;
+using mastermind.hol.gamedata.models;
 using mastermind.hol.common;
 using mastermind.hol.main;
 using strange.extensions.context.impl;
@@ -41,6 +43,27 @@ namespace Assets.scripts.mastermind.hol.battle.model
             else 
             {
                 throw new Exception("Harvester and Revenge Unique id's are 0");
+            }
+        }
+
+        /// <summary>
+        /// The raided harvester from the player's match list, looked up by the id this fight was
+        /// entered with (the harvester id first, as when entering); null when the list lacks it.
+        /// </summary>
+        public override PlayerHarvesterBattleListItem OpponentPlayer
+        {
+            get
+            {
+                PlayerHarvesterPvpMatchList matchList = RemoteDataModel.Instance.PlayerHarvesterPvpMatchList;
+                if (matchList == null)
+                {
+                    return null;
+                }
+                if (_harvesterUniqueId > 0)
+                {
+                    return matchList.HarvesterBattleList != null ? matchList.HarvesterBattleList.Find(x => x.UniqueId == _harvesterUniqueId) : null;
+                }
+                return matchList.RevengeBattleList != null ? matchList.RevengeBattleList.Find(x => x.UniqueId == _revengeUniqueId) : null;
             }
         }
 

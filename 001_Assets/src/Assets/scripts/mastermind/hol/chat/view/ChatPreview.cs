@@ -42,7 +42,7 @@ namespace Assets.scripts.mastermind.hol.chat.view
 
         protected void OnEnable()
         {
-            ChatManager.Instance.Subscribe(ChannelNames());
+            ChatManager.Instance.Subscribe(ChannelNames(), null);
             _messages = new List<ChatMessage>();
             EventDelegate.Add(ChatButton.onClick, OnChatTapped);
             ChatManager.Instance.ChatMessageRecieved += ChatMessageRecieved;

@@ -52,7 +52,7 @@ namespace Assets.scripts.mastermind.hol.fight.commands
             {
                 PopupManager
                     .LoadPopup<ErrorPopupView>(Popups.Error)
-                    .Populate(message: "INSUFFICIENT_PVP_MIN_LEVEL", autoClose: true);
+                    .Populate(null, null, "INSUFFICIENT_PVP_MIN_LEVEL");
                 Release();
             }
             else
@@ -80,8 +80,8 @@ namespace Assets.scripts.mastermind.hol.fight.commands
                         });
                         // Released only after both loads and all UI signals have finished.
                         Release();
-                    }, preloadScenes: false);
-                }, preloadScenes: false);
+                    }, destroyOthers: false);
+                }, destroyOthers: false);
             }
             
         }

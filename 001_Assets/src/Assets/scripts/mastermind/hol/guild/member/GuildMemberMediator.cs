@@ -203,13 +203,13 @@ namespace Assets.scripts.mastermind.hol.guild.member
             if (RemoteDataModel.Instance.Guild != null
                 && View.ManageView.AutoJoinToggle.value != RemoteDataModel.Instance.Guild.Autojoin)
             {
-                new GuildChangeAutojoinSettingServerCommand(guildAutoJoin: View.ManageView.AutoJoinToggle.value).StartRequest();
+                new GuildChangeAutojoinSettingServerCommand(null, View.ManageView.AutoJoinToggle.value).StartRequest();
             }
         }
 
         private void OnDenyAllClick()
         {
-            new GuildRejectAllJoinServerCommand().StartRequest();
+            new GuildRejectAllJoinServerCommand(null).StartRequest();
         }
 
         private void OnLeaveGuild()
@@ -223,7 +223,7 @@ namespace Assets.scripts.mastermind.hol.guild.member
 
         private void OnConfirmLeaveGuild()
         {
-            new GuildLeaveServerCommand().StartRequest();
+            new GuildLeaveServerCommand(null).StartRequest();
         }
 
         private void OnGuildMemberSelected(GuildMember member)
@@ -250,7 +250,7 @@ namespace Assets.scripts.mastermind.hol.guild.member
         /// </summary>
         private void OnMotdSubmit()
         {
-            new GuildEditMotdServerCommand(guildMOTD: View.MembersView.MotdInput.value).StartRequest();
+            new GuildEditMotdServerCommand(null, View.MembersView.MotdInput.value).StartRequest();
             View.MembersView.MotdLabel.text = View.MembersView.MotdInput.value;
 
             View.MembersView.MotdLabel.gameObject.SetActive(true);
@@ -275,7 +275,7 @@ namespace Assets.scripts.mastermind.hol.guild.member
         /// </summary>
         private void OnRecruitmentMsgSubmit()
         {
-            new GuildEditRecruitmentMsgCommand(guildRecruitmentMsg: View.ManageView.RecruitmentMsgInput.value).StartRequest();
+            new GuildEditRecruitmentMsgCommand(null, View.ManageView.RecruitmentMsgInput.value).StartRequest();
             View.ManageView.RecruitmentMsgLabel.text = View.ManageView.RecruitmentMsgInput.value;
 
             View.ManageView.RecruitmentMsgLabel.gameObject.SetActive(true);

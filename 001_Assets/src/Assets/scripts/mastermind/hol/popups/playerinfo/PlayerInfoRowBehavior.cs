@@ -68,7 +68,7 @@ namespace Assets.scripts.mastermind.hol.popups.playerinfo
                 var cell = go.GetComponent<InventoryCellView>();
                 cell.ViewConfig = _inventoryCellViewConfig;
                 NGUITools.SetLayer(cell.gameObject, gameObject.layer);
-                cell.PopulateEquipment(e);
+                cell.PopulateEquipment(e, null, null);
                 // Cell taps are passed up through EquipmentSelectedSignal, which the mediator
                 // listens to.
                 cell.EquipmentTappedSignal.AddListener(OnEquipmentSelected);

@@ -18,5 +18,14 @@ namespace Assets.scripts.mastermind.hol.settings.model {
         public override string PersistentSettingsFilename() {
             return "user_settings.json";
         }
+
+        // Read and written by property name, as AppSettings does, for the settings screen rows.
+        public TValue Get<TValue>(string name) {
+            return (TValue)typeof(UserSetting).GetProperty(name).GetValue(Settings, null);
+        }
+
+        public void Set<TValue>(string name, TValue value) {
+            typeof(UserSetting).GetProperty(name).SetValue(Settings, value, null);
+        }
     }
 }

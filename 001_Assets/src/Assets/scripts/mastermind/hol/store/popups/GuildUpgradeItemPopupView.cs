@@ -36,7 +36,7 @@ namespace Assets.scripts.mastermind.hol.store.popups
             Item = item;
             NameLabel.SetKey(item.DisplayName);
             var rank = item.GetCurrentUpgradeRank(GuildStore.PlayerItemRanks);
-            var nextRank = item.GetNextUpgradeRank(GuildStore.PlayerItemRanks);
+            var nextRank = item.GetNextUpgradeRank();
             // Reset on each populate because the locked branch below may turn it on.
             LockedDescLabel.gameObject.SetActive(false);
 

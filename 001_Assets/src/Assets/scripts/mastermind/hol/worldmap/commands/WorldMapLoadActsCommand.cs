@@ -60,7 +60,7 @@ namespace Assets.scripts.mastermind.hol.worldmap.commands
 		[Inject] public BackButtonNavSignal BackButtonNavSignal { get; set; }
 		[Inject] public WorldMapLoadActsSignal WorldMapLoadActsSignal { get; set; }
 
-		[Inject(ContextKeys.CONTENT_SCENE_MANAGER)] public ISceneManager ContentSceneManager { get; set; }
+		[Inject(SceneManagers.CONTENT_SCENE_MANAGER)] public ISceneManager ContentSceneManager { get; set; }
 		[Inject] public IBgGradientManager BgGradientManager { get; set; }
 		[Inject] public WorldMapToggleNodesSignal WorldMapToggleNodesSignal { get; set; }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
 using mastermind.hol.gamedata.models.castles;
+using mastermind.gamedata.models.castles;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 using Assets.scripts.mastermind.UI;

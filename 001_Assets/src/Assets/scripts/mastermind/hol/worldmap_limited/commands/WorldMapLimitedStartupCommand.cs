@@ -67,7 +67,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_limited.commands
             CameraZoomToSignal.Dispatch(StaticGameProp.LimitedWorldCameraZoomDefaultStart, StaticGameProp.LimitedWorldCameraZoomDefaultEnd);
 
             // The intro popup is tried only when the start params ask for it.
-            if (StartSignalParams.TryShowIntroPopup)
+            if (((LoadWorldMapSignalParams) StartSignalParams).TryShowIntroPopup)
             {
                 PopupManager.LoadIntroPopup(IntroCode, StaticGameProp.WorldMapLimitedIntroNumSessions, StaticGameProp.WorldMapLimitedIntroPerSession);
             }
@@ -76,17 +76,17 @@ namespace Assets.scripts.mastermind.hol.worldmap_limited.commands
             // node list.
             WorldMapLimitedRefreshNodesSignal.Dispatch();
 
-            Vector3 panPosition = StartSignalParams.CameraSnapToPosition;
+            Vector3 panPosition = ((LoadWorldMapSignalParams) StartSignalParams).CameraSnapToPosition;
             // Vector3.zero means no snap position was given, so a snap exactly to the world origin
             // cannot be requested.
-            if(StartSignalParams.CameraSnapToPosition != Vector3.zero)
+            if(((LoadWorldMapSignalParams) StartSignalParams).CameraSnapToPosition != Vector3.zero)
             {
                 CameraPanToSignal.Dispatch(panPosition.ToMMVector3());
             }
 
             // A deep-linked dungeon overrides the default pan by focusing its node and opening its
             // detail view.
-            IStaticDungeon staticDungeon = StartSignalParams.StaticDungeon;
+            IStaticDungeon staticDungeon = ((LoadWorldMapSignalParams) StartSignalParams).StaticDungeon;
             if(staticDungeon != null)
             {
                 WorldMapLimitedDeepLinkSignal.Dispatch(staticDungeon);

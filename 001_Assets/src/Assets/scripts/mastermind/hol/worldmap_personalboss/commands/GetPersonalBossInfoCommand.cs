@@ -27,7 +27,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_personalboss.commands
                 // The time is stamped before the request, so a failed request still blocks retries
                 // for the window.
                 _lastTime = DateTime.Now;
-                new DungeonPersonalRaidInfoServerCommand().StartRequest();
+                new DungeonPersonalRaidInfoServerCommand(null).StartRequest();
             }
         }
     }

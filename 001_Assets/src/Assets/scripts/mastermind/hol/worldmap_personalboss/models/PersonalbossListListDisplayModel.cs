@@ -5,6 +5,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_personalboss.models
     using global::mastermind.hol.gamedata.models.dungeon;
     using System.Collections.Generic;
     using System.Linq;
+    using global::Assets.scripts.mastermind.hol.worldmap_raidboss.models;
 
     /// <summary>
     /// Display model for one personal raid boss dungeon, with one battle entry per battle number.

@@ -190,8 +190,8 @@ namespace Assets.scripts.mastermind.hol.worldmap_raidboss.views
             {
                 NGUITools.Destroy(RewardsTable.transform.GetChild(0));
             }
-            RewardIconLabelView.AddCurrencyRewards(RewardsTable, RewardPrefab, Battle.CurrencyRewards);
-            RewardIconLabelView.AddLootRewards(RewardsTable, RewardPrefab, Battle.LootCategoryGroupId);
+            RewardIconLabelView.AddCurrencyRewards(RewardsTable, RewardPrefab, Battle.CurrencyRewards, 1.0f);
+            RewardIconLabelView.AddLootRewards(RewardsTable, RewardPrefab, Battle.LootCategoryGroupId, 1.0f);
 
             // Lays out the freshly added entries.
             RewardsTable.Reposition();

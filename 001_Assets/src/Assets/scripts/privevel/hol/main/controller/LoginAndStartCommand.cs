@@ -23,8 +23,6 @@ namespace Assets.scripts.mastermind.hol.main.controller {
     using global::mastermind.hol.gamedata.models.hero;
     using global::mastermind.hol.gamedata.models.leaderboard.view;
     using global::mastermind.hol.gamedata.models.localization;
-    using global::mastermind.hol.gamedata.models.matchmaking;
-    using global::mastermind.hol.gamedata.models.metadataItemModels;
     using global::mastermind.hol.gamedata.models.notifications;
     using global::mastermind.hol.gamedata.models.property;
     using global::mastermind.hol.gamedata.net;

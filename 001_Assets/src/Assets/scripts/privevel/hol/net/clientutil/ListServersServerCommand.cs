@@ -25,7 +25,8 @@ namespace Assets.scripts.mastermind.hol.net.clientutil
     /// </summary>
     public class ListServersServerCommand : JSONServerCommand
     {
-        private const string QaServerBase = "http://qa.gameserver.example/";
+        // The host is named by the shipped settings; AppSettings itself is loaded only after the listing.
+        private static string QaServerBase { get { return JsonConvert.DeserializeObject<AppSetting>(UnityEngine.Resources.Load<UnityEngine.TextAsset>(AppSettings.Instance.PersistentSettingsFilename().Split('.')[0]).text).ServerPickerUrl; } }
         private readonly Action<bool, List<ServerConfig>> _localCallback;
 
         public ListServersServerCommand(Action<bool, List<ServerConfig>> callback)

@@ -48,7 +48,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
             if (RemoteDataModel.Player.Level < StaticGameProp.KohCastleMinLevel)
             {
                 PopupManager.LoadPopup<ErrorPopupView>(Popups.Error)
-                    .Populate(errorTextKey: "INSUFFICIENT_KOH_CASTLE_MIN_LEVEL");
+                    .Populate(null, null, "INSUFFICIENT_KOH_CASTLE_MIN_LEVEL");
             }
             else
             {

@@ -33,7 +33,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
             if (!RemoteDataModel.Instance.Player.IsGuildMember)
             {
                 PopupManager.LoadPopup<ErrorPopupView>(Popups.Error)
-                    .Populate(errorTextKey: "CANNOT_ATTACK_NOT_IN_GUILD");
+                    .Populate(null, null, "CANNOT_ATTACK_NOT_IN_GUILD");
 
                 return;
             }

@@ -41,7 +41,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_castle.commands
             {
             ErrorPopupView errorPopup = PopupManager.LoadPopup<ErrorPopupView>(Popups.Error);
             errorPopup.Populate(
-                errorTextKey: "OPPONENT_HAS_NO_ACTIVE_CASTLES");
+                null, null, "OPPONENT_HAS_NO_ACTIVE_CASTLES");
           
             }
             else

@@ -4,10 +4,10 @@ using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.util;
 using Assets.scripts.mastermind.UI;
 using UnityEngine;
-using models = global::mastermind.hol.gamedata.models;
 
 namespace Assets.scripts.mastermind.hol.guild.member.manage
 {
+    using models = global::mastermind.hol.gamedata.models;
     /// <summary>
     /// Manage page showing the auto-join setting, tag, recruitment message and pending join
     /// requests; it refreshes itself on GuildChanged while active.

@@ -38,13 +38,13 @@ namespace Assets.scripts.mastermind.hol.guild.member.manage
         private void OnApprove()
         {
             ClearNew();
-            new GuildAcceptJoinServerCommand(guildRequesterId: View.GuildRequester.RequesterId).StartRequest();
+            new GuildAcceptJoinServerCommand(null, View.GuildRequester.RequesterId).StartRequest();
         }
 
         private void OnDeny()
         {
             ClearNew();
-            new GuildRejectJoinServerCommand(guildRequesterId: View.GuildRequester.RequesterId).StartRequest();
+            new GuildRejectJoinServerCommand(null, View.GuildRequester.RequesterId).StartRequest();
         }
 
         private void OnPreview()

@@ -31,16 +31,16 @@ namespace Assets.scripts.mastermind.hol.profile.heroprofile.DetailsViews
         /// <summary>
         /// Both prefabs are deactivated at once; they serve only as templates for cloning.
         /// </summary>
-        public ProfileDetailsStatsViewBase(UILabel headerPrefab, TView detailsPrefab, Func<IRemoteDataModel, int, IEnumerable<TModel>> dataProvider, Action<TView, string> initFunc, Action<TView, TModel> updateFunc)
+        public ProfileDetailsStatsViewBase(UILabel headerPrefab, TView detailsPrefab, Func<IRemoteDataModel, int, IEnumerable<TModel>> getPlayerStatsAffixesFunc, Action<TView, string> setAffixFunc, Action<TView, TModel> updateAffixFunc = null)
         {
             _headerPrefab = headerPrefab;
             _headerPrefab.gameObject.SetActive(false);
             _detailsPrefab = detailsPrefab;
             _detailsPrefab.gameObject.SetActive(false);
 
-            this._dataProvider = dataProvider;
-            this._initFunc = initFunc;
-            _updateFunc = updateFunc;
+            this._dataProvider = getPlayerStatsAffixesFunc;
+            this._initFunc = setAffixFunc;
+            _updateFunc = updateAffixFunc;
         }
 
         /// <summary>

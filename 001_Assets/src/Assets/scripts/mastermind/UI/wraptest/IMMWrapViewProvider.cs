@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using mastermind.hol.battle;
+
+namespace Assets.scripts.mastermind.UI.wraptest
+{
+	public interface IMMWrapViewProvider
+	{
+		void CellForIndex(GameObject cell, MMWrapViewIndex index, IMMWrapViewLayout layout);
+		int Total { get; }
+	}
+}

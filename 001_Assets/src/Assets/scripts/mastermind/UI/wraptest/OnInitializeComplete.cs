@@ -1,0 +1,4 @@
+namespace Assets.scripts.mastermind.UI.wraptest
+{
+	public delegate void OnInitializeComplete();
+}

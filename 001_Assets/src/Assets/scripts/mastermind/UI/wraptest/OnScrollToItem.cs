@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Assets.scripts.mastermind.UI.wraptest
+{
+	public delegate void OnScrollToItem(GameObject cell);
+}

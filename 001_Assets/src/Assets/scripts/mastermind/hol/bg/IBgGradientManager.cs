@@ -1,0 +1,10 @@
+using UnityEngine;
+using Assets.scripts.mastermind.hol.util;
+
+namespace Assets.scripts.mastermind.hol.bg
+{
+	public interface IBgGradientManager
+	{
+		void SetVisible(bool showGradient);
+	}
+}

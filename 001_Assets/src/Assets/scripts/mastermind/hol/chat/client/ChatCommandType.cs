@@ -1,0 +1,8 @@
+namespace Assets.scripts.mastermind.hol.chat.client
+{
+	public enum ChatCommandType
+	{
+		Light,
+		Whisper
+	}
+}

@@ -1,0 +1,14 @@
+using mastermind.core.util;
+using mastermind.hol.common;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.scripts.mastermind.hol.common
+{
+	public interface IAtlasLoader
+	{
+		void LoadAtlasForSprite(string spriteName, Action<UIAtlas>callback);
+		void LoadCachedAtlasForSprite(string spriteName, Action<UIAtlas, bool>callback);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Assets.scripts.mastermind.hol.common
+{
+	public delegate void PopupEventHandler(GameObject popup);
+}

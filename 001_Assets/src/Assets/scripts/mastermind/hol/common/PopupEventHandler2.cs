@@ -1,0 +1,4 @@
+namespace Assets.scripts.mastermind.hol.common
+{
+	public delegate void PopupEventHandler2();
+}

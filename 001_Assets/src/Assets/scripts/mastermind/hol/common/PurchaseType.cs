@@ -1,0 +1,8 @@
+namespace Assets.scripts.mastermind.hol.common
+{
+	public enum PurchaseType
+	{
+		StoreItem,
+		GuildItem
+	}
+}

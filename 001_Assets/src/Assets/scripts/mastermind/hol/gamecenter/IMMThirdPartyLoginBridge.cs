@@ -1,0 +1,18 @@
+using System;
+using mastermind.core.util;
+using UnityEngine;
+using Logger = mastermind.core.util.Logger;
+
+namespace Assets.scripts.mastermind.hol.gamecenter
+{
+	public interface IMMThirdPartyLoginBridge
+	{
+		void Authenticate(bool attemptLogin);
+		bool IsAuthenticated();
+		event EventHandler<ThirdPartyLoginEventArgs>OnAuthenticated;
+		void RevealAchievement(string id);
+		void UnlockAchievement(string id);
+		void Logout();
+		void ShowAchievements();
+	}
+}

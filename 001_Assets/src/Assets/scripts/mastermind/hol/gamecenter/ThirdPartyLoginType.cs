@@ -1,0 +1,9 @@
+namespace Assets.scripts.mastermind.hol.gamecenter
+{
+	public enum ThirdPartyLoginType
+	{
+		None,
+		Gamecenter,
+		Googleplay
+	}
+}

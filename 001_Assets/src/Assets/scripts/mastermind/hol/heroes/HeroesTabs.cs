@@ -1,0 +1,9 @@
+namespace Assets.scripts.mastermind.hol.heroes
+{
+	public enum HeroesTabs
+	{
+		Profile,
+		Inventory,
+		Material
+	}
+}

@@ -1,0 +1,11 @@
+namespace Assets.scripts.mastermind.hol.popups.reward
+{
+	public enum RewardPopupCloseAction
+	{
+		Close,
+		Continue,
+		Quit,
+		UpgradeFromClose,
+		UpgradeFromQuit
+	}
+}

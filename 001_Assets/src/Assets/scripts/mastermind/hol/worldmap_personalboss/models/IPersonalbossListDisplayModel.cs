@@ -1,0 +1,17 @@
+using System;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.dungeon;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.scripts.mastermind.hol.worldmap_raidboss.models;
+
+namespace Assets.scripts.mastermind.hol.worldmap_personalboss.models
+{
+	public interface IPersonalbossListDisplayModel : IBossListDisplayModel
+	{
+		List<IPersonalbossBattleDisplayModel>Battles { get; }
+		void Update(global::mastermind.hol.gamedata.models.raidboss.PlayerRaidBossDungeon playerRaidBossDungeon);
+		global::mastermind.hol.gamedata.models.dungeon.DungeonCooldownInfo CooldownInfo { get; set; }
+		IStaticDungeon StaticDungeon { get; }
+	}
+}

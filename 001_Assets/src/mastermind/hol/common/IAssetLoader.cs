@@ -1,0 +1,27 @@
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.util;
+using mastermind.core.util;
+using mastermind.gamedata.util;
+using mastermind.hol.gamedata.util;
+using Newtonsoft.Json;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+namespace mastermind.hol.common
+{
+	public interface IAssetLoader
+	{
+		string AtlasForSprite(string sprite);
+		bool AutoCacheManagementEnabled { get; set; }
+		event EventHandler CacheFlushed;
+		bool CanFlush { get; set; }
+		void GetLoadedAssetByKey(string key, Action<ILoadedAsset, bool>callback);
+		void GetLoadedAssetsByKeys(List<string>keys, Action<Dictionary<string, ILoadedAsset>, int>callback);
+		void IngestManifest(string json, string version);
+		WhitelistDictionary<string, ILoadedAsset>LoadedBundlesCache { get; }
+		void ScheduleCacheFlush();
+	}
+}

@@ -1,0 +1,4 @@
+namespace mastermind.hol.main
+{
+	public delegate void BaseContextAction(bool success);
+}

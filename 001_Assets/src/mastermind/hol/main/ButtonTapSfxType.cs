@@ -1,0 +1,29 @@
+namespace mastermind.hol.main
+{
+	public enum ButtonTapSfxType
+	{
+		None,
+		AddEnhanceMaterial,
+		BackButtonTap,
+		ButtonTap,
+		BuyStoreItem,
+		ClaimQuestChest,
+		ClaimQuestGold,
+		CloseButtonTap,
+		DungeonGoalSelect,
+		InfoButtonTap,
+		InvGridTap,
+		MapDotTap,
+		NavTap,
+		RemoveEnhanceMaterial,
+		RewardIconTap,
+		SellItemGold,
+		TabTap,
+		ChatButtonTap,
+		DungeonActTap,
+		DungeonMarkerTap,
+		HarvesterMineTap,
+		RaidBossMarkerTap,
+		DifficultyArrowTap
+	}
+}

@@ -1,0 +1,8 @@
+namespace mastermind.hol.profile.inventory
+{
+	public enum InventoryType
+	{
+		Equipment,
+		Material
+	}
+}

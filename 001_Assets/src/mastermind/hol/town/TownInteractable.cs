@@ -1,0 +1,15 @@
+namespace mastermind.hol.town
+{
+	public enum TownInteractable
+	{
+		Guild,
+		Harvester,
+		Heroes,
+		Limited,
+		Pve,
+		Pvp,
+		RaidBoss,
+		Castle,
+		PersonalBoss
+	}
+}

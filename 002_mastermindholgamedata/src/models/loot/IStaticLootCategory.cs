@@ -1,0 +1,16 @@
+using mastermind.hol.gamedata.models.common;
+using mastermind.hol.gamedata.models.dungeon;
+
+namespace mastermind.hol.gamedata.models.loot
+{
+    /// <summary>
+    /// A row of the loot_category table.
+    /// </summary>
+    public interface IStaticLootCategory : IStaticModel
+    {
+        int GroupId { get; }
+        int LootId { get; }
+        bool IsFeatured { get; }
+        IStaticLoot Loot { get; }
+    }
+}

@@ -1,0 +1,222 @@
+// Stand-in for the game's server: the one player's state, kept in memory. It is seeded from a plain
+// data file (stubs/GameServer/player.json) whose sections are the models in the shape the client
+// parses, by client type ("user", "player", "player_hero_list", "player_equipment_list",
+// "player_item_list", "player_goal_list", "player_dungeon_list", "player_chat_block_list"), plus
+// "server": the server's own names (for the server picker) and the app and asset versions it
+// reports in the game metadata. Endpoints change these models and send back the changed ones.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServerStandIn
+{
+	public sealed class PlayerState
+	{
+		/// <summary>
+		/// The regenerating resources: the name the client sends (snake_case of ResourceType), the
+		/// player's field holding its total, and the stem of its game props (_regen_per_minute,
+		/// _refill_cost).
+		/// </summary>
+		private static readonly string[][] Resources =
+		{
+			new[] { "energy", "total_energy" },
+			new[] { "stamina", "total_stamina" },
+			new[] { "spirit", "total_spirit" },
+			new[] { "raid_boss_energy", "total_raidboss_energy" },
+			new[] { "koh_energy", "total_koh_energy" },
+		};
+
+		private readonly JObject _data;
+		private readonly StaticData _staticData;
+
+		public PlayerState(string path, StaticData staticData)
+		{
+			_data = JObject.Parse(File.ReadAllText(path));
+			_staticData = staticData;
+
+			// Resources regenerate from the moment the server starts.
+			double now = Now;
+			foreach (string[] resource in Resources)
+			{
+				if (Player.Value<double?>(resource[0] + "_last_updated").GetValueOrDefault() <= 0)
+				{
+					Player[resource[0] + "_last_updated"] = now;
+				}
+			}
+		}
+
+		public static double Now
+		{
+			get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0; }
+		}
+
+		public JObject Server
+		{
+			get { return Section("server"); }
+		}
+
+		public List<string> ServerNames
+		{
+			get { return Server["names"] is JArray names ? names.Select(x => (string)x).ToList() : new List<string>(); }
+		}
+
+		public JObject User
+		{
+			get { return Section("user"); }
+		}
+
+		public JObject Player
+		{
+			get { return Section("player"); }
+		}
+
+		public JArray List(string clientType, string field)
+		{
+			JObject section = Section(clientType);
+			if (!(section[field] is JArray list))
+			{
+				list = new JArray();
+				section[field] = list;
+			}
+
+			return list;
+		}
+
+		/// <summary>
+		/// A copy of a section as the client receives it: its client_type first, then its fields.
+		/// </summary>
+		public JObject Model(string clientType)
+		{
+			var model = new JObject { ["client_type"] = clientType };
+			model.Merge(Section(clientType));
+			return model;
+		}
+
+		private JObject Section(string name)
+		{
+			if (!(_data[name] is JObject section))
+			{
+				section = new JObject();
+				_data[name] = section;
+			}
+
+			return section;
+		}
+
+		/// <summary>
+		/// The client's name for a resource ("raid_boss_energy", "raidboss_energy", "pve" …) as the
+		/// server's field name, or null for anything that is not a regenerating resource.
+		/// </summary>
+		public static string ResourceName(string name)
+		{
+			switch ((name ?? string.Empty).Replace("_", string.Empty).ToLowerInvariant())
+			{
+				case "energy":
+				case "pve":
+					return "energy";
+				case "stamina":
+				case "pvp":
+					return "stamina";
+				case "spirit":
+					return "spirit";
+				case "raidbossenergy":
+				case "raidbossenergypoint":
+					return "raid_boss_energy";
+				case "kohenergy":
+					return "koh_energy";
+				default:
+					return null;
+			}
+		}
+
+		private static string TotalField(string resource)
+		{
+			return Resources.First(x => x[0] == resource)[1];
+		}
+
+		/// <summary>
+		/// The amount of a resource now: what was last stored plus what regenerated since, at the
+		/// game prop's rate, never regenerating past the total (as the client counts it).
+		/// </summary>
+		public int ResourceNow(string resource)
+		{
+			int amount = Player.Value<int?>(resource).GetValueOrDefault();
+			int total = Player.Value<int?>(TotalField(resource)).GetValueOrDefault();
+			double lastUpdated = Player.Value<double?>(resource + "_last_updated").GetValueOrDefault();
+			double perMinute = _staticData.GamePropNumber(resource + "_regen_per_minute");
+			if (amount >= total || perMinute <= 0 || lastUpdated <= 0)
+			{
+				return amount;
+			}
+
+			long gained = (long)Math.Floor((Now - lastUpdated) / (60.0 / perMinute));
+			return (int)Math.Min(total, amount + Math.Max(0, gained));
+		}
+
+		public int ResourceTotal(string resource)
+		{
+			return Player.Value<int?>(TotalField(resource)).GetValueOrDefault();
+		}
+
+		/// <summary>
+		/// Adds to (or, with a negative amount, takes from) a resource as it stands now.
+		/// </summary>
+		public void AddResource(string resource, int amount)
+		{
+			Player[resource] = Math.Max(0, ResourceNow(resource) + amount);
+			Player[resource + "_last_updated"] = Now;
+		}
+
+		public long Currency(string field)
+		{
+			return Player.Value<long?>(field).GetValueOrDefault();
+		}
+
+		public void AddCurrency(string field, long amount)
+		{
+			Player[field] = Currency(field) + amount;
+		}
+
+		/// <summary>
+		/// Adds experience; each time the experience of the level is full and the static data has
+		/// a next level, the player rises a level, its resource caps become that level's, and the
+		/// capped resources are filled. Records the change of level in the flash info.
+		/// </summary>
+		public void AddXp(int amount, FlashInfo flashInfo)
+		{
+			int oldLevel = Player.Value<int?>("level").GetValueOrDefault(1);
+			int level = oldLevel;
+			int xp = Player.Value<int?>("xp_for_level").GetValueOrDefault() + amount;
+			int needed = Player.Value<int?>("total_xp_for_level").GetValueOrDefault();
+			Dictionary<string, object> next;
+			while (needed > 0 && xp >= needed && (next = _staticData.Row("player_level", "level", level + 1)) != null)
+			{
+				xp -= needed;
+				level++;
+				SetCap(next, "max_energy", "energy");
+				SetCap(next, "max_stamina", "stamina");
+				SetCap(next, "max_spirit", "spirit");
+			}
+
+			Player["xp_for_level"] = xp;
+			Player["level"] = level;
+			if (level != oldLevel)
+			{
+				flashInfo.LeveledUp(oldLevel, level);
+			}
+		}
+
+		private void SetCap(Dictionary<string, object> levelRow, string column, string resource)
+		{
+			int cap = (int)StaticData.Number(levelRow, column);
+			if (cap > 0)
+			{
+				Player[TotalField(resource)] = cap;
+				Player[resource] = Math.Max(ResourceNow(resource), cap);
+				Player[resource + "_last_updated"] = Now;
+			}
+		}
+	}
+}
