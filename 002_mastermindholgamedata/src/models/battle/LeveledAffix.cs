@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
 
 namespace mastermind.hol.gamedata.models.battle

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using mastermind.hol.gamedata.models;
 
 namespace mastermind.hol.gamedata.models.battle
 {

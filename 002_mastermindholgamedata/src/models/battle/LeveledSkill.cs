@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
 
 namespace mastermind.hol.gamedata.models.battle

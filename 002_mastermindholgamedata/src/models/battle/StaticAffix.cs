@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.battle

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 
 namespace mastermind.hol.gamedata.models.battle
 {

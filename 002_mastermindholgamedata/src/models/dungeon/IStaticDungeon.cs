@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using mastermind.core.util;
-using mastermind.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.dungeon_tips;
 using mastermind.hol.gamedata.models.goal;

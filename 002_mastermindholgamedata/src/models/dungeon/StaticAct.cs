@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
 using ProtoBuf;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.dungeon

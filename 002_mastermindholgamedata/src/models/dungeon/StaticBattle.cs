@@ -1,7 +1,6 @@
 using System.Linq;
 using Newtonsoft.Json;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.dungeon

@@ -1,4 +1,3 @@
-using System;
 using mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.equipment

@@ -1,6 +1,5 @@
 using System.Linq;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 
 namespace mastermind.hol.gamedata.models.equipment

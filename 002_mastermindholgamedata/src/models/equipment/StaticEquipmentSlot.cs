@@ -1,4 +1,3 @@
-using System;
 using ProtoBuf;
 using mastermind.hol.gamedata.models.common;
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.item;
 
 namespace mastermind.hol.gamedata.models.equipment

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using ProtoBuf;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.requirement;

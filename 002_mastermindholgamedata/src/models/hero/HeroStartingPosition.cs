@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using ProtoBuf;
 using mastermind.core.util;
-using mastermind.hol.gamedata.models;
 
 namespace mastermind.hol.gamedata.models.hero
 {

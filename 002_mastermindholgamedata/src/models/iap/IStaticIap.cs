@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.goal;
 
 namespace mastermind.hol.gamedata.models.iap

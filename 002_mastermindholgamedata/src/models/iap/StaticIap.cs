@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.goal;
 

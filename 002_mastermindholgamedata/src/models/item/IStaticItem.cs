@@ -1,9 +1,6 @@
-using System;
 using System.Collections.Generic;
 using Assets.Plugins.mastermind.gamedata.models.guild;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.battle;
-using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.gamedata.models.loot;

@@ -1,5 +1,3 @@
-using mastermind.hol.gamedata.models;
-
 namespace mastermind.hol.gamedata.models.leaderboard
 {
     /// <summary>

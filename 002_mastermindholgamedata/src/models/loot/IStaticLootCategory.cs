@@ -1,5 +1,4 @@
 using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.models.dungeon;
 
 namespace mastermind.hol.gamedata.models.loot
 {

@@ -1,7 +1,5 @@
-using System;
 using Newtonsoft.Json;
 using ProtoBuf;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.item;

@@ -1,4 +1,3 @@
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.error;
 
 namespace mastermind.hol.gamedata.models.news

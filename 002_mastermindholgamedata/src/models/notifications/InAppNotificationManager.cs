@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models.iap;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.gamedata.models.leaderboard.view;

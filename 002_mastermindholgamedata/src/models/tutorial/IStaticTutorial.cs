@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 using mastermind.hol.gamedata.models;
 using Microsoft.Data.Sqlite;

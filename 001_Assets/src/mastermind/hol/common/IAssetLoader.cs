@@ -1,14 +1,6 @@
-using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.util;
 using mastermind.core.util;
-using mastermind.gamedata.util;
-using mastermind.hol.gamedata.util;
-using Newtonsoft.Json;
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 
 namespace mastermind.hol.common
 {

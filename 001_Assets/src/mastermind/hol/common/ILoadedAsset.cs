@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using Assets.scripts.mastermind.hol.common;
-using mastermind.core.util;
 
 namespace mastermind.hol.common
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Assets.Plugins.mastermind.gamedata.models.leaderboard.view;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models.goal;
-using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.gamedata.models.notifications;
 
 namespace mastermind.hol.gamedata.models.leaderboard.view

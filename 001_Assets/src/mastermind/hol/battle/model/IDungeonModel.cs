@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.scripts.mastermind.hol.battle.model;
-using mastermind.hol.battle.model;
 using mastermind.hol.gamedata.models.loot;
 
 namespace mastermind.hol.battle.model

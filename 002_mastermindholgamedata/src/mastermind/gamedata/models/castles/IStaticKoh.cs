@@ -1,4 +1,3 @@
-using System;
 using mastermind.hol.gamedata.models;
 
 namespace mastermind.gamedata.models.castles

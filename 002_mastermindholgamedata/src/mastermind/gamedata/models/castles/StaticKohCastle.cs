@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json;
 using ProtoBuf;
 using mastermind.hol.gamedata.models;

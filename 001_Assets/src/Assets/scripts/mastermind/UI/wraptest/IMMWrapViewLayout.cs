@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using mastermind.core.util;
 
 namespace Assets.scripts.mastermind.UI.wraptest
 {

@@ -1,7 +1,4 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
-using mastermind.hol.battle;
 
 namespace Assets.scripts.mastermind.UI.wraptest
 {

@@ -1,6 +1,3 @@
-using UnityEngine;
-using Assets.scripts.mastermind.hol.util;
-
 namespace Assets.scripts.mastermind.hol.bg
 {
 	public interface IBgGradientManager

@@ -1,8 +1,4 @@
-using mastermind.core.util;
-using mastermind.hol.common;
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
 namespace Assets.scripts.mastermind.hol.common
 {

@@ -1,19 +1,9 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using Assets.scripts.mastermind.hol.common;
-using Assets.scripts.mastermind.hol.popups;
-using Assets.scripts.mastermind.hol.popups.equipment;
 using mastermind.hol.equipment;
 using mastermind.hol.gamedata.models.equipment;
 using mastermind.hol.gamedata.models.item;
-using mastermind.hol.gamedata.util;
-using mastermind.hol.store;
 using Assets.scripts.mastermind.UI;
-using Assets.scripts.mastermind.hol.settings.model;
 using UnityEngine;
-using Logger = mastermind.core.util.Logger;
 
 namespace Assets.scripts.mastermind.hol.common
 {

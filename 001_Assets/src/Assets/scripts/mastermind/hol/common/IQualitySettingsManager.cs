@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using mastermind.core.util;
-using mastermind.hol.common;
-using mastermind.hol.gamedata.models.property;
-using UnityEngine;
 
 namespace Assets.scripts.mastermind.hol.common
 {

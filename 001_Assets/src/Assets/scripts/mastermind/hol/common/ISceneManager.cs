@@ -1,11 +1,6 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
-using mastermind.core.util;
 using mastermind.hol.common;
-using UnityEngine;
-using strange.extensions.context.impl;
 
 namespace Assets.scripts.mastermind.hol.common
 {

@@ -1,7 +1,4 @@
 using System;
-using mastermind.core.util;
-using UnityEngine;
-using Logger = mastermind.core.util.Logger;
 
 namespace Assets.scripts.mastermind.hol.gamecenter
 {

@@ -1,8 +1,3 @@
-using Assets.scripts.mastermind.hol.settings.model;
-using mastermind.core.util;
-using mastermind.hol.util;
-using Newtonsoft.Json;
-
 namespace Assets.scripts.mastermind.hol.gamecenter
 {
 	public interface IThirdPartyLoginClient

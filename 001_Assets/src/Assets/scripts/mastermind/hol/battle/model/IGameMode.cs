@@ -1,19 +1,8 @@
-using UnityEngine;
-using System;
 using System.Collections.Generic;
-using mastermind.hol.gamedata.models.common;
-using mastermind.hol.gamedata.models.property;
-using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.net;
-using mastermind.hol.gamedata.models.net;
-using mastermind.hol.gamedata.models.raidboss;
-using Assets.scripts.mastermind.hol.net;
-using Assets.scripts.mastermind.hol.battle.model;
 using mastermind.hol.battlesim;
-using mastermind.hol.util;
 using mastermind.gamedata.models.harvester;
 
 namespace Assets.scripts.mastermind.hol.battle.model

@@ -1,13 +1,3 @@
-using System;
-using System.Collections.Generic;
-using Assets.scripts.mastermind.UI;
-using mastermind.hol.gamedata.models;
-using mastermind.hol.gamedata.models.goal;
-using mastermind.hol.gamedata.models.localization;
-using mastermind.core.util;
-using strange.extensions.mediation.impl;
-using System.Linq;
-using UnityEngine;
 using mastermind.hol.gamedata.models.common;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.iap;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using mastermind.hol.gamedata.models.tutorial;
-using System.Collections.Generic;
 
 namespace Assets.scripts.mastermind.hol.tutorial.steps
 {

@@ -1,19 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
-using Assets.scripts.mastermind.hol.worldmap_castle.commands;
 using mastermind.core.util;
 using mastermind.gamedata.models.castles;
-using mastermind.gamedata.util;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.castles;
-using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.models.dungeon;
-using mastermind.hol.gamedata.models.goal;
-using mastermind.hol.gamedata.models.property;
-using mastermind.hol.gamedata.util;
-using UnityEngine;
 
 namespace Assets.scripts.mastermind.hol.worldmap_castle.models
 {

@@ -1,8 +1,5 @@
-using System;
-using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.dungeon;
 using System.Collections.Generic;
-using System.Linq;
 using Assets.scripts.mastermind.hol.worldmap_raidboss.models;
 
 namespace Assets.scripts.mastermind.hol.worldmap_personalboss.models
