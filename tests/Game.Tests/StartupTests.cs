@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameServerStandIn;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
@@ -63,7 +64,12 @@ namespace Game.Tests
 			}
 			finally
 			{
-				Application.Quit();
+				// Destroying the roots ends the contexts, so later tests start from an empty world.
+				foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
+				{
+					UnityEngine.Object.Destroy(root.gameObject);
+				}
+				Engine.Step();
 				Directory.Delete(work, true);
 			}
 		}
