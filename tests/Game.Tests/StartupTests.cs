@@ -16,76 +16,114 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The start job as the player runs it: scene main, the server picker, metadata, static data,
-	/// login and the preloads, against the game server stand-in on a free loopback port.
+	/// The start and home jobs as the player runs them: scene main, the server picker, metadata,
+	/// static data, login and the preloads, against the game server stand-in on a free loopback
+	/// port, from a copy of the shipped resources and scene listings.
 	/// </summary>
-	public class StartupTests
+	public class StartupTests : IDisposable
 	{
-		private const string ServerPickerOk = "MainContext/PopupManager/PopupContainer/ServerPicker_Container/ServerPickerPopupView(Clone)/OkButton";
+		private const string Popups = "MainContext/PopupManager/PopupContainer/";
+		private const string ServerPickerOk = Popups + "ServerPicker_Container/ServerPickerPopupView(Clone)/OkButton";
+		private const string GameUpdatedReload = Popups + "GameUpdatedPopupView_Container/GameUpdatedPopupView(Clone)/ReloadButton";
+		private const string DailyRewardTable = "MainContext/ContentContainer/HomeContext/HomeView/DailyRewardTable";
+
+		private readonly string _work = Path.Combine(Path.GetTempPath(), "startup-test-" + Guid.NewGuid().ToString("N"));
+		private GameServer _server;
+		private bool _startupComplete;
+
+		/// <summary>
+		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
+		/// on the server picker.
+		/// </summary>
+		private void Start(bool serverReachable = true)
+		{
+			string repo = GameServer.RepositoryRoot;
+			string assets = Path.Combine(_work, "assets");
+			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
+			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
+			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
+			_server = GameServer.Start(0, settingsPath);
+			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
+			var settings = JObject.Parse(File.ReadAllText(settingsPath));
+			settings["ServerUrl"][0]["Url"] = url;
+			settings["ServerPickerUrl"] = url;
+			File.WriteAllText(settingsPath, settings.ToString());
+
+			Engine.Initialize(assets, Path.Combine(_work, "data"));
+			Assert.True(Engine.LoadScene("main"));
+			Engine.Step();
+			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
+			GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f) ? GameObject.Find(ServerPickerOk) : null;
+			Assert.NotNull(ok);
+			UICamera.SimulateTap(ok);
+		}
+
+		/// <summary>
+		/// Runs until startup completes. Static data left loaded by an earlier test in this process
+		/// is out of date against the server's, so the game asks to reload it first, and the
+		/// reload is tapped as a player would.
+		/// </summary>
+		private bool RunUntilStartupComplete()
+		{
+			RunUntil(() => _startupComplete || GameObject.Find(GameUpdatedReload) != null, 120f);
+			if (!_startupComplete && GameObject.Find(GameUpdatedReload) != null)
+			{
+				UICamera.SimulateTap(GameObject.Find(GameUpdatedReload));
+			}
+			return RunUntil(() => _startupComplete, 120f);
+		}
 
 		[Fact]
 		public void StartupReachesHomeAndTownWithTheServersPlayer()
 		{
-			string repo = GameServer.RepositoryRoot;
-			string work = Path.Combine(Path.GetTempPath(), "startup-test-" + Guid.NewGuid().ToString("N"));
-			string assets = Path.Combine(work, "assets");
-			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
-			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
-			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			try
-			{
-				using (var server = GameServer.Start(0, settingsPath))
-				{
-					var settings = JObject.Parse(File.ReadAllText(settingsPath));
-					settings["ServerUrl"][0]["Url"] = server.Url;
-					settings["ServerPickerUrl"] = server.Url;
-					File.WriteAllText(settingsPath, settings.ToString());
+			Start();
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
 
-					Engine.Initialize(assets, Path.Combine(work, "data"));
-					Assert.True(Engine.LoadScene("main"));
-					Engine.Step();
-					bool startupComplete = false;
-					((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => startupComplete = true);
-
-					GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk), 30f);
-					Assert.NotNull(ok);
-					UICamera.SimulateTap(ok);
-					RunUntil(() => startupComplete ? ok : null, 120f);
-					Engine.RunFor(2f);
-
-					Assert.True(startupComplete);
-					Assert.Equal((string)server.State.Player["player_name"], RemoteDataModel.Instance.Player.PlayerName);
-					Assert.NotNull(StaticDataModel.Instance.Get<IStaticHero>(1));
-					Assert.NotNull(GameObject.Find("MainContext/NavContext/NavTopBarView"));
-					Assert.NotNull(GameObject.Find("MainContext/WorldContainer/TownContext/TownView"));
-					GameObject table = GameObject.Find("MainContext/ContentContainer/HomeContext/HomeView/DailyRewardTable");
-					Assert.True(table.transform.childCount > 0);
-				}
-			}
-			finally
-			{
-				// Destroying the roots ends the contexts, so later tests start from an empty world.
-				foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
-				{
-					UnityEngine.Object.Destroy(root.gameObject);
-				}
-				Engine.Step();
-				Directory.Delete(work, true);
-			}
+			Assert.Equal((string)_server.State.Player["player_name"], RemoteDataModel.Instance.Player.PlayerName);
+			Assert.NotNull(StaticDataModel.Instance.Get<IStaticHero>(1));
+			Assert.NotNull(GameObject.Find("MainContext/NavContext/NavTopBarView"));
+			Assert.NotNull(GameObject.Find("MainContext/WorldContainer/TownContext/TownView"));
+			Assert.True(GameObject.Find(DailyRewardTable).transform.childCount > 0);
 		}
 
-		private static GameObject RunUntil(Func<GameObject> found, float seconds)
+		[Fact]
+		public void UnreachableServerShowsTheConnectionErrorAndThePickerAgain()
+		{
+			Start(false);
+			Engine.RunFor(5f);
+
+			Assert.False(_startupComplete);
+			Assert.NotNull(GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)"));
+			Assert.NotNull(GameObject.Find(ServerPickerOk));
+		}
+
+		[Fact]
+		public void ClaimingADailyRewardGrantsItAndShowsTheRewardPopup()
+		{
+			Start();
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			long gold = RemoteDataModel.Instance.Player.SoftCurrency;
+
+			UICamera.SimulateTap(GameObject.Find(DailyRewardTable).transform.GetChild(0).gameObject);
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 10f));
+
+			Assert.True(RemoteDataModel.Instance.Player.SoftCurrency > gold);
+			Assert.Equal(RemoteDataModel.Instance.Player.SoftCurrency, (long)_server.State.Player["soft_currency"]);
+		}
+
+		private static bool RunUntil(Func<bool> done, float seconds)
 		{
 			for (float waited = 0f; waited < seconds; waited += Engine.FrameStep)
 			{
-				GameObject go = found();
-				if (go != null)
+				if (done())
 				{
-					return go;
+					return true;
 				}
 				Engine.Step();
 			}
-			return null;
+			return done();
 		}
 
 		private static void CopyFolder(string from, string to)
@@ -96,6 +134,23 @@ namespace Game.Tests
 				Directory.CreateDirectory(Path.GetDirectoryName(target));
 				File.Copy(file, target);
 			}
+		}
+
+		/// <summary>
+		/// Destroying the roots ends the contexts, so the next test starts from an empty world.
+		/// </summary>
+		public void Dispose()
+		{
+			foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
+			{
+				UnityEngine.Object.Destroy(root.gameObject);
+			}
+			Engine.Step();
+			if (_server != null)
+			{
+				_server.Dispose();
+			}
+			Directory.Delete(_work, true);
 		}
 	}
 }
