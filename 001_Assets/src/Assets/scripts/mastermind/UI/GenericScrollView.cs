@@ -31,10 +31,6 @@ namespace Assets.scripts.mastermind.UI
 			get { return _models.Count; }
 		}
 
-		protected virtual void Update()
-		{
-		}
-
 		public void Populate<T>(IEnumerable<T> models) where T : TModel
 		{
 			_models.Clear();

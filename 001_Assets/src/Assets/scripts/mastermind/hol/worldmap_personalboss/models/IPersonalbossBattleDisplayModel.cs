@@ -5,7 +5,6 @@ namespace Assets.scripts.mastermind.hol.worldmap_personalboss.models
 {
 	public interface IPersonalbossBattleDisplayModel : IBossBattleDisplayModel
 	{
-		bool IsComplete { get; }
 		void Update(BossBattleBase remoteBattle);
 	}
 }

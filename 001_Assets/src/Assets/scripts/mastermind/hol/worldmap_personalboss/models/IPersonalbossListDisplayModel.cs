@@ -8,7 +8,5 @@ namespace Assets.scripts.mastermind.hol.worldmap_personalboss.models
 	{
 		List<IPersonalbossBattleDisplayModel>Battles { get; }
 		void Update(global::mastermind.hol.gamedata.models.raidboss.PlayerRaidBossDungeon playerRaidBossDungeon);
-		global::mastermind.hol.gamedata.models.dungeon.DungeonCooldownInfo CooldownInfo { get; set; }
-		IStaticDungeon StaticDungeon { get; }
 	}
 }

@@ -4,7 +4,6 @@ namespace Assets.scripts.mastermind.hol.worldmap_raidboss.models
 {
 	public interface IRaidBossBattleDisplayModel : IBossBattleDisplayModel
 	{
-		bool IsComplete { get; }
 		void Update(BossBattleBase remoteBattle);
 	}
 }

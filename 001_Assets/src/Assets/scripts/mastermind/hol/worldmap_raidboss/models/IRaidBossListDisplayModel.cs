@@ -9,7 +9,6 @@ namespace Assets.scripts.mastermind.hol.worldmap_raidboss.models
 		List<IRaidBossBattleDisplayModel>Battles { get; }
 		List<IRaidBossRankingDisplayModel>Rankings { get; }
 		List<IRaidBossRewardDisplayModel>Rewards { get; }
-		IStaticDungeon StaticDungeon { get; set; }
 		void Update(RaidBossDungeonList dungeonList, RaidBossDungeon activeDungeon);
 	}
 }
