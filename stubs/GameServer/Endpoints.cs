@@ -37,6 +37,11 @@ namespace GameServerStandIn
 				return Reply.Results(state.Model("player"));
 			});
 
+			// Story dungeons (normal game mode).
+			server.Route("dungeon/enter", request => DungeonEndpoints.Enter(state, staticData, request));
+			server.Route("dungeon/finish", request => DungeonEndpoints.Finish(state, staticData, request));
+			server.Route("dungeon/quit", request => DungeonEndpoints.Quit(state, request));
+
 			// Third-party sign-in links of the user (device account).
 			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));

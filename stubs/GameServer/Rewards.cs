@@ -119,32 +119,39 @@ namespace GameServerStandIn
 		{
 			foreach (var category in staticData.Rows("loot_category", "group_id", groupId))
 			{
-				var loot = staticData.Row("loot", "id", StaticData.Number(category, "loot_id"));
-				int rewardId = (int)StaticData.Number(loot, "reward_id");
-				int quantity = (int)StaticData.Number(loot, "quantity");
-				switch (((string)StaticData.Value(loot, "type") ?? string.Empty).ToLowerInvariant())
-				{
-					case "softcurrency":
-						Currency(state, "soft_currency", quantity, source, flashInfo);
-						break;
-					case "currency":
-						Currency(state, CurrencyByNumber.ElementAtOrDefault(rewardId), quantity, source, flashInfo);
-						break;
-					case "item":
-						Item(state, rewardId, quantity);
-						flashInfo.Item(rewardId, quantity, (JObject)source.DeepClone());
-						break;
-					case "equipment":
-						for (int i = 0; i < Math.Max(1, quantity); i++)
-						{
-							flashInfo.Equipment(Equipment(state, rewardId), rewardId, (JObject)source.DeepClone());
-						}
+				Loot(state, staticData.Row("loot", "id", StaticData.Number(category, "loot_id")), source, flashInfo);
+			}
+		}
 
-						break;
-					default:
-						Console.Error.WriteLine("GameServer: loot {0} of type {1} is not granted", StaticData.Number(loot, "id"), StaticData.Value(loot, "type"));
-						break;
-				}
+		/// <summary>
+		/// Grants one loot row (see LootGroup).
+		/// </summary>
+		public static void Loot(PlayerState state, Dictionary<string, object> loot, JObject source, FlashInfo flashInfo)
+		{
+			int rewardId = (int)StaticData.Number(loot, "reward_id");
+			int quantity = (int)StaticData.Number(loot, "quantity");
+			switch (((string)StaticData.Value(loot, "type") ?? string.Empty).ToLowerInvariant())
+			{
+				case "softcurrency":
+					Currency(state, "soft_currency", quantity, source, flashInfo);
+					break;
+				case "currency":
+					Currency(state, CurrencyByNumber.ElementAtOrDefault(rewardId), quantity, source, flashInfo);
+					break;
+				case "item":
+					Item(state, rewardId, quantity);
+					flashInfo.Item(rewardId, quantity, (JObject)source.DeepClone());
+					break;
+				case "equipment":
+					for (int i = 0; i < Math.Max(1, quantity); i++)
+					{
+						flashInfo.Equipment(Equipment(state, rewardId), rewardId, (JObject)source.DeepClone());
+					}
+
+					break;
+				default:
+					Console.Error.WriteLine("GameServer: loot {0} of type {1} is not granted", StaticData.Number(loot, "id"), StaticData.Value(loot, "type"));
+					break;
 			}
 		}
 

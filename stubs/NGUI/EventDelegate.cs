@@ -1,11 +1,18 @@
 // Replacement for NGUI (headless): EventDelegate, the callback lists that NGUI controls run
-// (UIButton.onClick, UIToggle.onChange, UIInput.onSubmit, tween onFinished ...).
+// (UIButton.onClick, UIToggle.onChange, UIInput.onSubmit, tween onFinished ...). A delegate is
+// either a callback added by code or, as a prefab saves it, a target component and the name of one
+// of its public methods.
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Callback mCallback;
 
 	/// <summary>A one-shot delegate is removed from its list after it has run once.</summary>
@@ -14,8 +21,15 @@ public class EventDelegate
 	public EventDelegate() { }
 	public EventDelegate(Callback call) { mCallback = call; }
 
+	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+
 	public bool Execute()
 	{
+		if (mCallback == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
+		{
+			var method = mTarget.GetType().GetMethod(mMethodName, Type.EmptyTypes);
+			if (method != null) mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, method);
+		}
 		if (mCallback == null) return false;
 		mCallback();
 		return true;
@@ -25,7 +39,8 @@ public class EventDelegate
 	{
 		if (obj is Callback) return mCallback != null && mCallback.Equals(obj);
 		var other = obj as EventDelegate;
-		return other != null && (ReferenceEquals(this, other) || (mCallback != null && mCallback.Equals(other.mCallback)));
+		return other != null && (ReferenceEquals(this, other) || (mCallback != null && mCallback.Equals(other.mCallback))
+			|| (mTarget != null && mTarget == other.mTarget && mMethodName == other.mMethodName));
 	}
 
 	public override int GetHashCode() { return mCallback != null ? mCallback.GetHashCode() : 0; }

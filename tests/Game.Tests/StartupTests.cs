@@ -68,6 +68,8 @@ namespace Game.Tests
 			RunUntil(() => _startupComplete || GameObject.Find(GameUpdatedReload) != null, 120f);
 			if (!_startupComplete && GameObject.Find(GameUpdatedReload) != null)
 			{
+				// The popup's view meets its mediator when it starts, a frame after it appears.
+				Engine.Step();
 				UICamera.SimulateTap(GameObject.Find(GameUpdatedReload));
 			}
 			return RunUntil(() => _startupComplete, 120f);

@@ -67,9 +67,10 @@ namespace Assets.scripts.mastermind.hol.popups.reward
 		public void ShowReward(string title, string description, FlashInfo flashInfo, IGameMode gameMode, IBattleModel battleModel)
 		{
 			Show(title, description, gameMode, false);
-			// Damage is shown only for a reward that ends a fight.
+			// Damage is shown only for a fight against enemies whose health is tracked (boss fights).
+			bool showDamage = gameMode != null && battleModel != null && battleModel.NonPlayerCharacters.Any(x => x.BattleHeroConfig.TrackHealth);
 			DamageView.gameObject.SetActive(true);
-			DamageView.Populate(gameMode != null ? battleModel : null);
+			DamageView.Populate(showDamage ? battleModel : null);
 
 			List<CrateReward> crates = new List<CrateReward>();
 			if (flashInfo.EquipmentEarned != null)
