@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using GameServerStandIn;
+using mastermind.hol.battle.view;
+using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.main;
@@ -46,6 +48,10 @@ namespace Game.Tests
 			Tap(Nodes + "WorldMapNormalNodeView(Clone)/forest_road");
 			Tap(EnterButton);
 			Tap(AutoBattleButton);
+
+			// In the second battle the heroes' figures are the first battle's, taken up again: one each.
+			Assert.True(RunUntil(() => BattleProxy.Instance.Runner.CurrentBattleIndex == 1 && BattleProxy.Instance.IsBattleActive, 120f));
+			Assert.Equal(BattleProxy.Instance.Runner.BattleModel.PlayerCharacters.Count, GameObject.Find("MainContext/BattleContext/BattleContainer").GetComponentsInChildren<BattleCharacterView>().Count(x => x.HolBattleCharacter != null && x.HolBattleCharacter.IsPlayer));
 
 			// Two battles and the dungeon's end, on game time alone.
 			Assert.True(RunUntil(() => GameObject.Find(RewardClose) != null, 180f));

@@ -178,6 +178,12 @@ namespace mastermind.hol.battlesim
 			}
 
 			IBattleCharacterFactory factory = BattleCharacterProvider.Instance.Factory;
+			// The last battle's heroes kept their figures (only enemies and summons give theirs
+			// back when they die); they go back to the factory now, for this battle's heroes.
+			foreach (IBattleCharacter hero in _battleModel.PlayerCharacters.Where(x => x.SummonedBy.IsEmpty()))
+			{
+				factory.ReleaseCharacterGameObject(hero);
+			}
 			List<BattleHeroConfig> configs = config.GetPlayerHeroConfigs().Concat(config.GetNonPlayerHeroConfigs()).ToList();
 			var characters = configs.Select(x => factory.CharacterWithConfig(x)).ToList();
 			_battleModel.Setup(config, characters);
