@@ -6,39 +6,128 @@ using mastermind.hol.battle.view;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.hero;
 using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
 	/// <summary>
-	/// The story-dungeon job as the player runs it, from the program's start: town, world map, act
-	/// 1, the first dungeon, Enter, autobattle; the battles play out on the engine's frame time,
-	/// the dungeon is finished with the server stand-in, the reward popup is closed and the map
-	/// shows again.
+	/// The start, home and dungeon jobs as the player runs them: scene main, the server picker,
+	/// metadata, static data, login and the preloads, against the game server stand-in on a free
+	/// loopback port, from a copy of the shipped resources and scene listings; then the screens'
+	/// taps.
 	/// </summary>
-	public class DungeonTests : IDisposable
+	public class GameJobTests : IDisposable
 	{
 		private const string Popups = "MainContext/PopupManager/PopupContainer/";
 		private const string ServerPickerOk = Popups + "ServerPicker_Container/ServerPickerPopupView(Clone)/OkButton";
 		private const string GameUpdatedReload = Popups + "GameUpdatedPopupView_Container/GameUpdatedPopupView(Clone)/ReloadButton";
+		private const string DailyRewardTable = "MainContext/ContentContainer/HomeContext/HomeView/DailyRewardTable";
 		private const string RewardClose = Popups + "Reward_Container/RewardPopupView(Clone)/CloseButton";
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
 		private const string Nodes = WorldMap + "WorldMapNodeContainer/";
 		private const string EnterButton = WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton";
 		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
 
-		private readonly string _work = Path.Combine(Path.GetTempPath(), "dungeon-test-" + Guid.NewGuid().ToString("N"));
+		private readonly string _work = Path.Combine(Path.GetTempPath(), "game-job-test-" + Guid.NewGuid().ToString("N"));
 		private GameServer _server;
 		private bool _startupComplete;
+
+		/// <summary>
+		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
+		/// on the server picker.
+		/// </summary>
+		private void Start(bool serverReachable = true)
+		{
+			string repo = GameServer.RepositoryRoot;
+			string assets = Path.Combine(_work, "assets");
+			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
+			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
+			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
+			_server = GameServer.Start(0, settingsPath);
+			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
+			var settings = JObject.Parse(File.ReadAllText(settingsPath));
+			settings["ServerUrl"][0]["Url"] = url;
+			settings["ServerPickerUrl"] = url;
+			File.WriteAllText(settingsPath, settings.ToString());
+
+			Engine.Initialize(assets, Path.Combine(_work, "data"));
+			Assert.True(Engine.LoadScene("main"));
+			Engine.Step();
+			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
+			GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f) ? GameObject.Find(ServerPickerOk) : null;
+			Assert.NotNull(ok);
+			UICamera.SimulateTap(ok);
+		}
+
+		/// <summary>
+		/// Runs until startup completes. Static data left loaded by an earlier test in this process
+		/// is out of date against the server's, so the game asks to reload it first, and the
+		/// reload is tapped as a player would.
+		/// </summary>
+		private bool RunUntilStartupComplete()
+		{
+			RunUntil(() => _startupComplete || GameObject.Find(GameUpdatedReload) != null, 120f);
+			if (!_startupComplete && GameObject.Find(GameUpdatedReload) != null)
+			{
+				// The popup's view meets its mediator when it starts, a frame after it appears.
+				Engine.Step();
+				UICamera.SimulateTap(GameObject.Find(GameUpdatedReload));
+			}
+			return RunUntil(() => _startupComplete, 120f);
+		}
+
+		[Fact]
+		public void StartupReachesHomeAndTownWithTheServersPlayer()
+		{
+			Start();
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+
+			Assert.Equal((string)_server.State.Player["player_name"], RemoteDataModel.Instance.Player.PlayerName);
+			Assert.NotNull(StaticDataModel.Instance.Get<IStaticHero>(1));
+			Assert.NotNull(GameObject.Find("MainContext/NavContext/NavTopBarView"));
+			Assert.NotNull(GameObject.Find("MainContext/WorldContainer/TownContext/TownView"));
+			Assert.True(GameObject.Find(DailyRewardTable).transform.childCount > 0);
+		}
+
+		[Fact]
+		public void UnreachableServerShowsTheConnectionErrorAndThePickerAgain()
+		{
+			Start(false);
+			Engine.RunFor(5f);
+
+			Assert.False(_startupComplete);
+			Assert.NotNull(GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)"));
+			Assert.NotNull(GameObject.Find(ServerPickerOk));
+		}
+
+		[Fact]
+		public void ClaimingADailyRewardGrantsItAndShowsTheRewardPopup()
+		{
+			Start();
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			long gold = RemoteDataModel.Instance.Player.SoftCurrency;
+
+			UICamera.SimulateTap(GameObject.Find(DailyRewardTable).transform.GetChild(0).gameObject);
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 10f));
+
+			Assert.True(RemoteDataModel.Instance.Player.SoftCurrency > gold);
+			Assert.Equal(RemoteDataModel.Instance.Player.SoftCurrency, (long)_server.State.Player["soft_currency"]);
+		}
 
 		[Fact]
 		public void FirstDungeonPlaysOutUnderAutobattleAndRewardsThePlayer()
 		{
 			Start();
+			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
 			long gold = (long)_server.State.Player["soft_currency"];
 			int energy = _server.State.ResourceNow("energy");
@@ -80,40 +169,6 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
 			UICamera.SimulateTap(GameObject.Find(path));
 			Engine.RunFor(3f);
-		}
-
-		/// <summary>
-		/// Starts the server stand-in on a free port and the game from a copy of the shipped
-		/// resources and scene listings, taps OK on the server picker and runs until startup has
-		/// completed (tapping reload if static data left by an earlier test is out of date).
-		/// </summary>
-		private void Start()
-		{
-			string repo = GameServer.RepositoryRoot;
-			string assets = Path.Combine(_work, "assets");
-			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
-			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
-			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			_server = GameServer.Start(0, settingsPath);
-			var settings = JObject.Parse(File.ReadAllText(settingsPath));
-			settings["ServerUrl"][0]["Url"] = _server.Url;
-			settings["ServerPickerUrl"] = _server.Url;
-			File.WriteAllText(settingsPath, settings.ToString());
-
-			Engine.Initialize(assets, Path.Combine(_work, "data"));
-			Assert.True(Engine.LoadScene("main"));
-			Engine.Step();
-			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
-			Assert.True(RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f));
-			UICamera.SimulateTap(GameObject.Find(ServerPickerOk));
-			RunUntil(() => _startupComplete || GameObject.Find(GameUpdatedReload) != null, 120f);
-			if (!_startupComplete && GameObject.Find(GameUpdatedReload) != null)
-			{
-				// The popup's view meets its mediator when it starts, a frame after it appears.
-				Engine.Step();
-				UICamera.SimulateTap(GameObject.Find(GameUpdatedReload));
-			}
-			Assert.True(RunUntil(() => _startupComplete, 120f));
 		}
 
 		private static bool RunUntil(Func<bool> done, float seconds)
