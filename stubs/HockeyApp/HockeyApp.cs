@@ -6,15 +6,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class HockeyAppAndroid : MonoBehaviour
+/// <summary>
+/// What both platform bases have: the hooks the project overrides and the recorded calls.
+/// </summary>
+public abstract class HockeyAppBase : MonoBehaviour
 {
 	/// <summary>The calls made to the base, in order, e.g. "SendLogs 2".</summary>
 	public static readonly List<string> Calls = new List<string>();
-
-	protected virtual void StartCrashManager(string urlString, string appID, bool updateManagerEnabled, bool autoSendEnabled)
-	{
-		Calls.Add("StartCrashManager " + appID);
-	}
 
 	// The plugin's own settings are not kept; the project's subclass supplies them.
 	protected virtual string DescriptionForSessionCrash()
@@ -28,11 +26,6 @@ public class HockeyAppAndroid : MonoBehaviour
 	}
 
 	protected virtual string AppID()
-	{
-		return "";
-	}
-
-	protected virtual string PackageName()
 	{
 		return "";
 	}
@@ -44,35 +37,23 @@ public class HockeyAppAndroid : MonoBehaviour
 	}
 }
 
-public class HockeyAppIOS : MonoBehaviour
+public class HockeyAppAndroid : HockeyAppBase
 {
-	/// <summary>The calls made to the base, in order, e.g. "SendLogs 2".</summary>
-	public static readonly List<string> Calls = new List<string>();
+	protected virtual void StartCrashManager(string urlString, string appID, bool updateManagerEnabled, bool autoSendEnabled)
+	{
+		Calls.Add("StartCrashManager " + appID);
+	}
 
-	// The plugin's own settings are not kept; the project's subclass supplies them.
-	protected virtual string DescriptionForSessionCrash()
+	protected virtual string PackageName()
 	{
 		return "";
 	}
+}
 
-	protected virtual string UserIdForSessionCrash()
-	{
-		return "";
-	}
-
-	protected virtual string AppID()
-	{
-		return "";
-	}
-
+public class HockeyAppIOS : HockeyAppBase
+{
 	protected virtual string Secret()
 	{
 		return "";
-	}
-
-	protected virtual IEnumerator SendLogs(List<string> logs)
-	{
-		Calls.Add("SendLogs " + (logs == null ? 0 : logs.Count));
-		return new object[0].GetEnumerator();
 	}
 }
