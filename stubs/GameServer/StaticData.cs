@@ -1,9 +1,9 @@
 // Stand-in for the game's server: its static data. At start the plain SQL text that ships with the
-// game (001_Assets/Data/static_data.sql) is run into a fresh SQLite file in a temp folder; that
-// file's bytes are what the client downloads from static-data/<version> (the file itself is then
-// removed), and the server reads its own rules (goal rewards, refill costs, regen rates, level caps)
-// from an in-memory copy. The version is a hash of the SQL
-// text, so it changes whenever the data does.
+// game (001_Assets/Data/static_data.sql, then the other .sql files beside it by name) is run into
+// a fresh SQLite file in a temp folder; that file's bytes are what the client downloads from
+// static-data/<version> (the file itself is then removed), and the server reads its own rules
+// (goal rewards, refill costs, regen rates, level caps) from an in-memory copy. The version is a
+// hash of the SQL text, so it changes whenever the data does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +26,8 @@ namespace GameServerStandIn
 
 		public StaticData(string sqlPath)
 		{
-			string sql = File.ReadAllText(sqlPath);
+			string sql = string.Concat(new[] { sqlPath }.Concat(Directory.EnumerateFiles(Path.GetDirectoryName(Path.GetFullPath(sqlPath)), "*.sql")
+				.Where(x => Path.GetFileName(x) != Path.GetFileName(sqlPath)).OrderBy(x => x, StringComparer.Ordinal)).Select(File.ReadAllText));
 			Version = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(sql))).ToLowerInvariant();
 			string folder = Path.Combine(Path.GetTempPath(), "gameserver-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);

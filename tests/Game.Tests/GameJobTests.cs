@@ -1,15 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
-using GameServerStandIn;
 using mastermind.hol.battle.view;
 using mastermind.hol.battlesim.model;
-using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.hero;
-using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -23,11 +18,8 @@ namespace Game.Tests
 	/// loopback port, from a copy of the shipped resources and scene listings; then the screens'
 	/// taps.
 	/// </summary>
-	public class GameJobTests : IDisposable
+	public class GameJobTests : GameTestBase
 	{
-		private const string Popups = "MainContext/PopupManager/PopupContainer/";
-		private const string ServerPickerOk = Popups + "ServerPicker_Container/ServerPickerPopupView(Clone)/OkButton";
-		private const string GameUpdatedReload = Popups + "GameUpdatedPopupView_Container/GameUpdatedPopupView(Clone)/ReloadButton";
 		private const string DailyRewardTable = "MainContext/ContentContainer/HomeContext/HomeView/DailyRewardTable";
 		private const string RewardClose = Popups + "Reward_Container/RewardPopupView(Clone)/CloseButton";
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
@@ -35,60 +27,10 @@ namespace Game.Tests
 		private const string EnterButton = WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton";
 		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
 
-		private readonly string _work = Path.Combine(Path.GetTempPath(), "game-job-test-" + Guid.NewGuid().ToString("N"));
-		private GameServer _server;
-		private bool _startupComplete;
-
-		/// <summary>
-		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
-		/// on the server picker.
-		/// </summary>
-		private void Start(bool serverReachable = true)
-		{
-			string repo = GameServer.RepositoryRoot;
-			string assets = Path.Combine(_work, "assets");
-			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
-			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
-			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			_server = GameServer.Start(0, settingsPath);
-			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
-			var settings = JObject.Parse(File.ReadAllText(settingsPath));
-			settings["ServerUrl"][0]["Url"] = url;
-			settings["ServerPickerUrl"] = url;
-			File.WriteAllText(settingsPath, settings.ToString());
-
-			Engine.Initialize(assets, Path.Combine(_work, "data"));
-			Assert.True(Engine.LoadScene("main"));
-			Engine.Step();
-			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
-			GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f) ? GameObject.Find(ServerPickerOk) : null;
-			Assert.NotNull(ok);
-			UICamera.SimulateTap(ok);
-		}
-
-		/// <summary>
-		/// Runs until startup completes. Static data left loaded by an earlier test in this process
-		/// is out of date against the server's, so the game asks to reload it first, and the
-		/// reload is tapped as a player would.
-		/// </summary>
-		private bool RunUntilStartupComplete()
-		{
-			RunUntil(() => _startupComplete || GameObject.Find(GameUpdatedReload) != null, 120f);
-			if (!_startupComplete && GameObject.Find(GameUpdatedReload) != null)
-			{
-				// The popup's view meets its mediator when it starts, a frame after it appears.
-				Engine.Step();
-				UICamera.SimulateTap(GameObject.Find(GameUpdatedReload));
-			}
-			return RunUntil(() => _startupComplete, 120f);
-		}
-
 		[Fact]
 		public void StartupReachesHomeAndTownWithTheServersPlayer()
 		{
-			Start();
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartToHome();
 
 			Assert.Equal((string)_server.State.Player["player_name"], RemoteDataModel.Instance.Player.PlayerName);
 			Assert.NotNull(StaticDataModel.Instance.Get<IStaticHero>(1));
@@ -111,9 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void ClaimingADailyRewardGrantsItAndShowsTheRewardPopup()
 		{
-			Start();
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartToHome();
 			long gold = RemoteDataModel.Instance.Player.SoftCurrency;
 
 			UICamera.SimulateTap(GameObject.Find(DailyRewardTable).transform.GetChild(0).gameObject);
@@ -126,9 +66,7 @@ namespace Game.Tests
 		[Fact]
 		public void FirstDungeonPlaysOutUnderAutobattleAndRewardsThePlayer()
 		{
-			Start();
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartToHome();
 			long gold = (long)_server.State.Player["soft_currency"];
 			int energy = _server.State.ResourceNow("energy");
 
@@ -159,56 +97,6 @@ namespace Game.Tests
 			}
 			Assert.True(RunUntil(() => GameObject.Find(Nodes + "WorldMapNormalNodeView(Clone)/forest_road") != null, 30f));
 			Assert.Null(GameObject.Find("MainContext/BattleContext/UIRoot/BattleHudView"));
-		}
-
-		/// <summary>
-		/// Taps an object once it is there, then lets the game run a few seconds.
-		/// </summary>
-		private static void Tap(string path)
-		{
-			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
-			UICamera.SimulateTap(GameObject.Find(path));
-			Engine.RunFor(3f);
-		}
-
-		private static bool RunUntil(Func<bool> done, float seconds)
-		{
-			for (float waited = 0f; waited < seconds; waited += Engine.FrameStep)
-			{
-				if (done())
-				{
-					return true;
-				}
-				Engine.Step();
-			}
-			return done();
-		}
-
-		private static void CopyFolder(string from, string to)
-		{
-			foreach (string file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
-			{
-				string target = Path.Combine(to, Path.GetRelativePath(from, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(target));
-				File.Copy(file, target);
-			}
-		}
-
-		/// <summary>
-		/// Destroying the roots ends the contexts, so the next test starts from an empty world.
-		/// </summary>
-		public void Dispose()
-		{
-			foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
-			{
-				UnityEngine.Object.Destroy(root.gameObject);
-			}
-			Engine.Step();
-			if (_server != null)
-			{
-				_server.Dispose();
-			}
-			Directory.Delete(_work, true);
 		}
 	}
 }

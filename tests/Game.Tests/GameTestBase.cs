@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using mastermind.hol.common;
+using mastermind.hol.main;
+using Newtonsoft.Json.Linq;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// What the job tests share: the game started as the player starts it (scene main, the server
+	/// picker, metadata, static data, login and the preloads) against the game server stand-in on a
+	/// free loopback port, from a copy of the shipped resources and scene listings; taps; and an
+	/// empty world after each test.
+	/// </summary>
+	public abstract class GameTestBase : IDisposable
+	{
+		protected const string Popups = "MainContext/PopupManager/PopupContainer/";
+		protected const string ServerPickerOk = Popups + "ServerPicker_Container/ServerPickerPopupView(Clone)/OkButton";
+		protected const string GameUpdatedReload = Popups + "GameUpdatedPopupView_Container/GameUpdatedPopupView(Clone)/ReloadButton";
+
+		private readonly string _work = Path.Combine(Path.GetTempPath(), "game-job-test-" + Guid.NewGuid().ToString("N"));
+		protected GameServer _server;
+		protected bool _startupComplete;
+
+		/// <summary>
+		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
+		/// on the server picker.
+		/// </summary>
+		protected void Start(bool serverReachable = true)
+		{
+			string repo = GameServer.RepositoryRoot;
+			string assets = Path.Combine(_work, "assets");
+			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
+			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
+			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
+			_server = GameServer.Start(0, settingsPath);
+			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
+			var settings = JObject.Parse(File.ReadAllText(settingsPath));
+			settings["ServerUrl"][0]["Url"] = url;
+			settings["ServerPickerUrl"] = url;
+			File.WriteAllText(settingsPath, settings.ToString());
+
+			Engine.Initialize(assets, Path.Combine(_work, "data"));
+			Assert.True(Engine.LoadScene("main"));
+			Engine.Step();
+			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
+			GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f) ? GameObject.Find(ServerPickerOk) : null;
+			Assert.NotNull(ok);
+			UICamera.SimulateTap(ok);
+		}
+
+		/// <summary>
+		/// Runs until startup completes. Static data left loaded by an earlier test in this process
+		/// is out of date against the server's, so the game asks to reload it first, and the
+		/// reload is tapped as a player would.
+		/// </summary>
+		protected bool RunUntilStartupComplete()
+		{
+			RunUntil(() => _startupComplete || GameObject.Find(GameUpdatedReload) != null, 120f);
+			if (!_startupComplete && GameObject.Find(GameUpdatedReload) != null)
+			{
+				// The popup's view meets its mediator when it starts, a frame after it appears.
+				Engine.Step();
+				UICamera.SimulateTap(GameObject.Find(GameUpdatedReload));
+			}
+			return RunUntil(() => _startupComplete, 120f);
+		}
+
+		/// <summary>
+		/// Starts the game and runs it until home and town are up.
+		/// </summary>
+		protected void StartToHome()
+		{
+			Start();
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+		}
+
+		/// <summary>
+		/// Taps an object once it is there, then lets the game run a few seconds.
+		/// </summary>
+		protected static void Tap(string path)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			UICamera.SimulateTap(GameObject.Find(path));
+			Engine.RunFor(3f);
+		}
+
+		protected static bool RunUntil(Func<bool> done, float seconds)
+		{
+			for (float waited = 0f; waited < seconds; waited += Engine.FrameStep)
+			{
+				if (done())
+				{
+					return true;
+				}
+				Engine.Step();
+			}
+			return done();
+		}
+
+		private static void CopyFolder(string from, string to)
+		{
+			foreach (string file in Directory.EnumerateFiles(from, "*", SearchOption.AllDirectories))
+			{
+				string target = Path.Combine(to, Path.GetRelativePath(from, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(target));
+				File.Copy(file, target);
+			}
+		}
+
+		/// <summary>
+		/// Destroying the roots ends the contexts, so the next test starts from an empty world.
+		/// </summary>
+		public virtual void Dispose()
+		{
+			foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
+			{
+				UnityEngine.Object.Destroy(root.gameObject);
+			}
+			Engine.Step();
+			if (_server != null)
+			{
+				_server.Dispose();
+			}
+			Directory.Delete(_work, true);
+		}
+	}
+}
