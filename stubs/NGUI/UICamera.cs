@@ -4,6 +4,7 @@
 // into the delegates the game sets. Raycast finds the touchable widget under a screen point.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -58,10 +59,16 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>Taps the object as a finger would: press, release, then click, each sent to the
 	/// object's components. Nothing reaches an inactive object, or a button set isEnabled = false
-	/// (NGUI turns off its collider then).</summary>
+	/// (NGUI turns off its collider then). An object of the 3D world (a collider that takes no UI
+	/// events) gets a one-finger touch at its screen point instead, for the game's own touch code.</summary>
 	public static void SimulateTap(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy) return;
+		if (!IsTouchable(go) && go.GetComponent<Collider>() != null)
+		{
+			TouchWorld(go);
+			return;
+		}
 		foreach (var b in go.GetComponents<UIButton>()) if (!b.touchable) return;
 
 		var touch = new MouseOrTouch { pos = ScreenPoint(go), current = go, pressed = go };
@@ -176,6 +183,26 @@ public class UICamera : MonoBehaviour
 			if (mb != null && !(mb is UIWidget) && (FindHandler(mb.GetType(), "OnClick", null) != null || FindHandler(mb.GetType(), "OnPress", true) != null)) return true;
 		}
 		return false;
+	}
+
+	// Queues a touch at the screen point of the collider's centre, as seen by the enabled world
+	// camera (one without a UICamera) of greatest depth that renders the object's layer and has it
+	// in view.
+	static void TouchWorld(GameObject go)
+	{
+		var centre = go.GetComponent<Collider>().bounds.center;
+		var camera = Camera.allCameras.Where(c => c.GetComponent<UICamera>() == null && (c.cullingMask & (1 << go.layer)) != 0)
+			.LastOrDefault(c =>
+			{
+				var v = c.WorldToViewportPoint(centre);
+				return v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+			});
+		if (camera == null)
+		{
+			Debug.LogWarning("No camera has " + go.name + " in view; the touch is not made.");
+			return;
+		}
+		Engine.Tap(camera.WorldToScreenPoint(centre));
 	}
 
 	// The object's centre in screen pixels (the inverse of the mapping used by Raycast).
