@@ -49,6 +49,8 @@ namespace GameServerStandIn
 					return "hard_currency";
 				case "guildcurrency":
 					return "guild_currency";
+				case "guildrestock":
+					return "guild_restock";
 				case "energy":
 					return "energy";
 				case "stamina":

@@ -260,6 +260,8 @@ public class UIScrollView : MonoBehaviour
 	{
 		if (panel == null) return;
 		var b = bounds;
+		// Empty content (no widgets measured) does not move, as in NGUI.
+		if (b.min.x == b.max.x || b.min.y == b.max.y) return;
 		var clip = panel.finalClipRegion;
 		float hx = clip.z * 0.5f, hy = clip.w * 0.5f;
 		float ox = Mathf.Lerp(b.min.x + hx, b.max.x - hx, x);
