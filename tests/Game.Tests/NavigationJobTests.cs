@@ -1,0 +1,118 @@
+using System;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.common;
+using mastermind.hol.main;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Navigation, the resource widgets, settings, player info and the shared popups, as the player
+	/// taps them from home.
+	/// </summary>
+	public class NavigationJobTests : GameTestBase
+	{
+		private const string Nav = "MainContext/NavContext/";
+		private const string TopBar = Nav + "NavTopBarView/";
+		private const string BottomBar = Nav + "NavBottomBarView/";
+		private const string Back = TopBar + "BackButtonWidget/Button";
+		private const string Confirmation = Popups + "Confirmation_Container/ConfirmationPopupView(Clone)/";
+		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string Refill = Popups + "RefillEnergy_Container/RefillEnergyPopupView(Clone)/";
+
+		private static T Signal<T>()
+		{
+			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
+		}
+
+		private static bool InBar(string widget)
+		{
+			return GameObject.Find(TopBar + widget).transform.localPosition.y == 0f;
+		}
+
+		private static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<UILabel>().text;
+		}
+
+		[Fact]
+		public void BarsAndBackNavigationMoveBetweenScreensAndPopups()
+		{
+			StartToHome();
+			Assert.True(InBar("SettingsWidget") && InBar("ExperienceWidget") && !InBar("BackButtonWidget"));
+			Assert.Null(GameObject.Find(BottomBar + "HomeButton"));
+
+			// Back closes the top popup first (the home news shown at startup).
+			Tap(Back);
+			Assert.Null(GameObject.Find(Popups + "HomeNewsPopupView_Container"));
+
+			// The world map lays the bar out for itself; back returns home.
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Assert.True(InBar("BackButtonWidget") && InBar("PlayerPowerWidget") && !InBar("SettingsWidget"));
+			Tap(Back);
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/ContentContainer/HomeContext") != null, 30f));
+			Assert.True(InBar("SettingsWidget"));
+
+			// Bottom bar: Home from the world map, the quests popup, store and events.
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap(BottomBar + "HomeButton");
+			Assert.True(InBar("SettingsWidget"));
+			Tap(BottomBar + "QuestsButton");
+			Assert.NotNull(GameObject.Find(Popups + "DailyQuests_Container"));
+
+			// With no history left, back asks to quit.
+			Tap(Back);
+			Assert.Null(GameObject.Find(Popups + "DailyQuests_Container"));
+			Tap(Back);
+			Assert.Equal("Leave the game?", Text(Confirmation + "MessageLabel"));
+			Tap(Confirmation + "CancelButton");
+
+			bool store = false, events = false;
+			Signal<LoadStoreSignal>().AddListener(x => store = true);
+			Signal<LoadEventsSignal>().AddListener(x => events = true);
+			Tap(BottomBar + "StoreButton");
+			Tap(Back);
+			Tap(BottomBar + "EventsButton");
+			Assert.True(store && events);
+		}
+
+		[Fact]
+		public void ResourceWidgetsPlusOpenTheirPopupsAndRefillsTakeGems()
+		{
+			StartToHome();
+			Tap(TopBar + "HardCurrencyWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(Popups + "Iap_Container"));
+			Tap(Back);
+			Tap(TopBar + "ExperienceWidget/PlusButton");
+			Assert.Equal("Win dungeons to earn experience and raise your level.", Text(ErrorPopup + "BodyLabel"));
+			Tap(Back);
+			Tap(TopBar + "HarvesterAttemptsWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(ErrorPopup));
+			Tap(Back);
+
+			// Each energy-type resource refills for gems.
+			long gems = _server.State.Currency("hard_currency");
+			foreach (string[] widget in new[] { new[] { "Energy", "energy" }, new[] { "Stamina", "stamina" }, new[] { "Spirit", "spirit" }, new[] { "Raidboss", "raid_boss_energy" }, new[] { "KohEnergy", "koh_energy" } })
+			{
+				int before = _server.State.ResourceNow(widget[1]);
+				Tap(TopBar + widget[0] + "Widget/PlusButton");
+				Tap(Refill + "RefillButton");
+				Assert.True(_server.State.ResourceNow(widget[1]) > before, widget[1]);
+				Assert.Null(GameObject.Find(Refill));
+			}
+			Assert.True(_server.State.Currency("hard_currency") < gems);
+			Assert.Equal(_server.State.Currency("hard_currency"), RemoteDataModel.Instance.Player.HardCurrency);
+
+			// Too few gems: refused, nothing taken, and the error offers gems.
+			_server.State.Player["hard_currency"] = 5;
+			_server.State.Player["energy"] = 0;
+			Tap(TopBar + "EnergyWidget/PlusButton");
+			Tap(Refill + "RefillButton");
+			Assert.Equal(0, _server.State.ResourceNow("energy"));
+			Assert.Equal(5, _server.State.Currency("hard_currency"));
+			Assert.Equal("You do not have enough gems.", Text(ErrorPopup + "BodyLabel"));
+		}
+	}
+}
