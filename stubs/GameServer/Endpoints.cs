@@ -45,6 +45,7 @@ namespace GameServerStandIn
 			// Third-party sign-in links of the user (device account).
 			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
+			NavigationEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
@@ -91,14 +92,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The public profile of a player by id; this server knows its one player.
+		/// The public profile of a player by id: this server's player, or another, seeded one.
 		/// </summary>
 		private static Reply GetPlayerInfo(PlayerState state, Request request)
 		{
 			JObject player = state.Player;
 			if (request.StringParam(0) != (string)player["id"])
 			{
-				return Reply.Failed("INVALID_REQUEST");
+				return NavigationEndpoints.PlayerInfo(request.StringParam(0));
 			}
 
 			return Reply.Results(new JObject

@@ -1,5 +1,9 @@
 using System;
+using System.Globalization;
+using Assets.scripts.mastermind.hol.settings.model;
+using Helpshift;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.common;
 using mastermind.hol.main;
 using strange.extensions.context.impl;
@@ -48,10 +52,10 @@ namespace Game.Tests
 			Tap(Back);
 			Assert.Null(GameObject.Find(Popups + "HomeNewsPopupView_Container"));
 
-			// The world map lays the bar out for itself; back returns home.
+			// The world map lays the bar out for itself; the device's back key returns home.
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
 			Assert.True(InBar("BackButtonWidget") && InBar("PlayerPowerWidget") && !InBar("SettingsWidget"));
-			Tap(Back);
+			Engine.PressKey(KeyCode.Escape);
 			Assert.True(RunUntil(() => GameObject.Find("MainContext/ContentContainer/HomeContext") != null, 30f));
 			Assert.True(InBar("SettingsWidget"));
 
@@ -113,6 +117,97 @@ namespace Game.Tests
 			Assert.Equal(0, _server.State.ResourceNow("energy"));
 			Assert.Equal(5, _server.State.Currency("hard_currency"));
 			Assert.Equal("You do not have enough gems.", Text(ErrorPopup + "BodyLabel"));
+		}
+	
+		private const string Settings = Popups + "SettingsPopupView_Container/SettingsPopupView(Clone)/";
+		private const string Rows = Settings + "SettingsScrollView/UserSettingsTable/";
+		private const string EnterName = Popups + "EnterNamePopupView_Container/EnterNamePopupView(Clone)/";
+
+		private static void Type(string path, string text)
+		{
+			GameObject.Find(path).GetComponent<UIInput>().value = text;
+		}
+
+		private static GameObject Row(string table, int index)
+		{
+			return GameObject.Find(table).transform.GetChild(index).gameObject;
+		}
+
+		[Fact]
+		public void SettingsRenameLanguageSignInAndResetPlayer()
+		{
+			// A player who never chose a name is asked for one before a guarded action; an empty
+			// name is refused, a taken one too, then the name is kept and the action runs.
+			Start();
+			_server.State.Player["player_name_last_updated"] = 0;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap(Back);
+			bool? named = null;
+			Signal<CheckPlayerNameAndExecuteSignal>().Dispatch(x => named = x);
+			Engine.RunFor(1f);
+			Assert.Equal("Choose a name first", Text(EnterName + "HeaderLabel"));
+			Tap(EnterName + "OkayButton");
+			Assert.NotNull(GameObject.Find(EnterName));
+			Type(EnterName + "InputField", "Brenna");
+			Tap(EnterName + "OkayButton");
+			Assert.Equal("That name cannot be used.", Text(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
+			Type(EnterName + "InputField", "Gareth");
+			Tap(EnterName + "OkayButton");
+			Assert.True(named);
+			Assert.Equal("Gareth", RemoteDataModel.Instance.Player.PlayerName);
+			Assert.Equal("Gareth", (string)_server.State.Player["player_name"]);
+
+			// Settings: the player id; sound off, kept in the settings file a restart reads.
+			Tap(TopBar + "SettingsWidget/Button");
+			Assert.Equal("Player ID: p-1001", Text(Settings + "PlayerLabel"));
+			Assert.Equal("Gareth", Text(Rows + "SettingsButtonView(Clone)/KeyLabel"));
+			Tap(Rows + "SettingsBoolView(Clone)/Toggle");
+			Assert.Equal(0f, NGUITools.soundVolume);
+
+			// Support, privacy and terms; Google Play is signed out, its row signs in.
+			HelpshiftSdk.Calls.Clear();
+			Tap(Settings + "SupportButton");
+			Tap(Settings + "PrivacyButton");
+			Tap(Settings + "ToSButton");
+			Assert.NotEmpty(HelpshiftSdk.Calls);
+			Assert.Contains("https://example.com/privacy", Application.OpenedUrls);
+			Assert.Contains("https://example.com/terms", Application.OpenedUrls);
+			AndroidJavaObject.Calls.Clear();
+			Tap(Rows + "SettingsGooglePlayButtonView(Clone)/Button");
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("AuthenticatePlayer"));
+			Assert.Equal("Sign in", Text(Rows + "SettingsGooglePlayButtonView(Clone)/Button/ButtonLabel"));
+			Tap(Settings + "CloseButton");
+			var saved = new UserSettings();
+			saved.LoadPersistentSettingsJson();
+			Assert.False(saved.Settings.SfxEnabled);
+
+			// Another language: the game reloads its data and the town speaks it.
+			Tap(TopBar + "SettingsWidget/Button");
+			UICamera.SimulateTap(Row(Rows, 1).transform.Find("Button").gameObject);
+			Engine.RunFor(1f);
+			const string Locales = Popups + "SettingsLocalePopupView_Container/SettingsLocalePopupView(Clone)/";
+			UICamera.SimulateTap(Row(Locales + "List", 1).transform.Find("Toggle").gameObject);
+			_startupComplete = false;
+			Tap(Locales + "CloseButton");
+			Assert.Equal("fr", LocalizationModel.Instance.CultureInfo.Name);
+			Assert.True(RunUntilStartupComplete());
+			Assert.Equal("Donjons", LocalizationModel.Instance.Get("TOWN_DUNGEONS"));
+
+			// Reset Player (not production): back to the start as a new device.
+			Tap(TopBar + "SettingsWidget/Button");
+			Tap(Settings + "DebugSettingsButton");
+			UICamera.SimulateTap(Row(Rows, 0).transform.Find("Button").gameObject);
+			Engine.RunFor(1f);
+			Tap(ErrorPopup + "OkayButton");
+			Assert.True(RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f));
+		}
+
+		public override void Dispose()
+		{
+			LocalizationModel.Instance.CultureInfo = new CultureInfo(LocalizationModel.DefaultLocale);
+			base.Dispose();
 		}
 	}
 }

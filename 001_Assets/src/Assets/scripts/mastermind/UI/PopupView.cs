@@ -55,6 +55,7 @@ namespace Assets.scripts.mastermind.UI {
 
         protected virtual void OnCloseTapped()
         {
+            CloseTapped.Dispatch();
             // GetType is the concrete subclass, so subclasses dismiss under their own type.
             PopupManager.Instance.DismissPopup(GetType());
         }

@@ -1,0 +1,14 @@
+-- Navigation, settings and VIP (issue 15): the home's VIP tile and the settings' language row are
+-- on; a second language; VIP level 0 (a player without VIP) and the VIP ticket the popup sells.
+INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES
+(92, 'enable_vip', NULL, '1'),
+(139, 'localization_enabled', NULL, '1');
+INSERT INTO locale_setting (id, name, display_name, locale, enabled) VALUES
+(2, 'french', 'LANGUAGE_FRENCH', 'fr', 1);
+INSERT INTO vip_level (id, name, display_name, level, icon, description, hero_affixes) VALUES
+(3, 'vip0', 'VIP_LEVEL_0', 0, 'vip_0', 'VIP_LEVEL_0_DESC', '[]');
+INSERT INTO item (id, name, display_name, limited_tag, type, display_icon, description, plural_display_name, rarity, skill, hero_class, affixes, base_enhance_xp, duration_hours, vip_mode_duration_hours, max_duration_hours, costs, in_store, loot_category_group_id, upgrade_rank_group_id, dungeon_id, how_to_get, display_order) VALUES
+(2901, 'vip_ticket', 'ITEM_VIP_TICKET_NAME', NULL, 6, 'item_vip_ticket', 'ITEM_VIP_TICKET_DESC', 'ITEM_VIP_TICKET_PLURAL', 3, 0, 0, '[]', 0, 0.0, 24.0, 0.0, '[{"type":"HardCurrency","amount":100}]', 1, 0, 0, 0, '[]', 10);
+INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
+(1501, 'player_name_required', 'ERROR_GENERIC_TITLE', 'PLAYER_NAME_REQUIRED', 'ERROR_GENERIC_TITLE', 'ERROR_PLAYER_NAME_REQUIRED_BODY', 'OK_BUTTON', 'None', 0, 1, NULL),
+(1502, 'invalid_player_name', 'ERROR_GENERIC_TITLE', 'INVALID_PLAYER_NAME', 'ERROR_GENERIC_TITLE', 'ERROR_INVALID_PLAYER_NAME_BODY', 'OK_BUTTON', 'None', 0, 1, NULL);

@@ -1,0 +1,61 @@
+// Stand-in for the game's server: the settings' and player info's endpoints. player/change-name
+// renames the player (refusing an empty name or one another player has); the other players'
+// public profiles, which player/get-player-info answers, are plain seeded data
+// (stubs/GameServer/players.json).
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServerStandIn
+{
+	public static class NavigationEndpoints
+	{
+		private static readonly Lazy<JArray> Players = new Lazy<JArray>(() =>
+			(JArray)JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "players.json")))["players"]);
+
+		public static void Register(GameServer server)
+		{
+			server.Route("player/change-name", request => ChangeName(server.State, request));
+		}
+
+		/// <summary>
+		/// params: the new name.
+		/// </summary>
+		private static Reply ChangeName(PlayerState state, Request request)
+		{
+			string name = (request.StringParam(0) ?? string.Empty).Trim();
+			if (name.Length == 0 || Players.Value.Any(x => string.Equals((string)x["player_name"], name, StringComparison.OrdinalIgnoreCase)))
+			{
+				return Reply.Failed("INVALID_PLAYER_NAME");
+			}
+
+			state.Player["player_name"] = name;
+			state.Player["player_name_last_updated"] = (long)PlayerState.Now;
+			return Reply.Results(state.Model("player"));
+		}
+
+		/// <summary>
+		/// The public profile of a seeded player, its equipment in the shape of the player's own.
+		/// </summary>
+		public static Reply PlayerInfo(string id)
+		{
+			var player = (JObject)Players.Value.FirstOrDefault(x => (string)x["id"] == id);
+			if (player == null)
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			var info = (JObject)player.DeepClone();
+			info.AddFirst(new JProperty("client_type", "player_info"));
+			foreach (JObject equipment in info["equipment"])
+			{
+				equipment.Merge(new JObject { ["xp"] = 0, ["stat_boost"] = 0.0, ["num_affixes_unlocked"] = 0, ["affixes"] = new JArray(), ["pvp_defence"] = false, ["time_created"] = player["last_login_time"] });
+			}
+
+			info["enchants"] = new JArray();
+			info["guild_item_ranks"] = new JArray();
+			return Reply.Results(info);
+		}
+	}
+}
