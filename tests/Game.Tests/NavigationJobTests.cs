@@ -1,5 +1,8 @@
 using System;
 using System.Globalization;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.common.commands;
+using Assets.scripts.mastermind.hol.popups.playerinfo;
 using Assets.scripts.mastermind.hol.settings.model;
 using Helpshift;
 using mastermind.hol.gamedata.models;
@@ -202,6 +205,37 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Tap(ErrorPopup + "OkayButton");
 			Assert.True(RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f));
+		}
+
+		[Fact]
+		public void VipNewsAndAnotherPlayersInfoReachTheirTargets()
+		{
+			StartToHome();
+			int deepLinks = 0;
+			bool bought = false;
+			string messaged = null;
+			Signal<DeepLinkButtonSignal>().AddListener((function, target) => deepLinks++);
+			Signal<BuyItemSelectorSignal>().AddListener(item => bought = item.Id == 2901);
+			Signal<MessagePlayerByNameSignal>().AddListener(name => messaged = name);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/ActionButton");
+			Assert.Equal(1, deepLinks);
+
+			// The home's VIP tile opens the VIP popup: activate buys the ticket, progress links on.
+			const string Vip = Popups + "VipPopup_Container/VipPopup(Clone)/";
+			Tap("MainContext/ContentContainer/HomeContext/HomeView/DailyRewardTable/VipHomeButton(Clone)/Button");
+			Tap(Vip + "ActivateButton");
+			Assert.True(bought);
+			Tap(Vip + "ProgressBarButton");
+			Assert.Equal(2, deepLinks);
+
+			// Another, seeded player's profile from the server; chat goes to that player.
+			const string Info = Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/";
+			PopupManager.Instance.LoadPopup<PlayerInfoPopupView>(Assets.scripts.mastermind.hol.common.Popups.PlayerInfo).Populate("Corvin", "p-2002", PlayerInfoPopupView.ViewState.Items);
+			Engine.RunFor(2f);
+			Assert.Equal("Level 11", Text(Info + "Level"));
+			Assert.Equal("Iron Wolves", Text(Info + "GuildNameContainer/GuildNameLabel"));
+			Tap(Info + "ChatButton");
+			Assert.Equal("Corvin", messaged);
 		}
 
 		public override void Dispose()
