@@ -1,0 +1,106 @@
+using System.Linq;
+using mastermind.gamedata.models.harvester;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.worldmap_harvester.views;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The player-against-player jobs as the player runs them: the mines (own mines, raids,
+	/// refreshes, reports and revenge), the castles and the arena's fight screen, against the
+	/// seeded opponents of the server stand-in.
+	/// </summary>
+	public class PvpJobTests : GameTestBase
+	{
+		private const string Town = "MainContext/WorldContainer/TownContext/TownView/Buildings/";
+		private const string ErrorBody = Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel";
+		private const string ErrorOk = Popups + "Error_Container/ErrorPopup(Clone)/OkayButton";
+		private const string Mines = "MainContext/WorldContainer/WorldmapHarvesterContext/";
+		private const string Overlays = Mines + "PopupManager/OverlayContainer/";
+		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
+
+		/// <summary>
+		/// Starts the game with the server's player at the given level.
+		/// </summary>
+		private void StartAtLevel(int level)
+		{
+			Start();
+			_server.State.Player["level"] = level;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+		}
+
+		private JObject Mine(int uniqueId)
+		{
+			return _server.State.List("player_harvester_list", "harvesters").OfType<JObject>().Single(x => (int)x["unique_id"] == uniqueId);
+		}
+
+		/// <summary>
+		/// Taps the map's node of a mine by what it shows: its owner's name, or its action sprite.
+		/// </summary>
+		private static void TapNode(string shown)
+		{
+			System.Func<WorldMapPlayerHarvesterNodeView, bool> which = x => x.GetComponentsInChildren<UILabel>().Any(l => l.text == shown)
+				|| x.GetComponentsInChildren<UISprite>().Any(l => l.spriteName == shown);
+			Assert.True(RunUntil(() => Object.FindObjectsOfType<WorldMapPlayerHarvesterNodeView>().Any(which), 30f));
+			UICamera.SimulateTap(Object.FindObjectsOfType<WorldMapPlayerHarvesterNodeView>().First(which).Button.gameObject);
+			Engine.RunFor(3f);
+		}
+
+		[Fact]
+		public void BelowTheMinimumLevelsTheMinesAndTheArenaStayLocked()
+		{
+			StartToHome();
+
+			Tap(Town + "Harvester");
+			Assert.Equal("The mines open at a higher level.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Tap(ErrorOk);
+			Tap(Town + "Pvp");
+			Assert.Equal("The Arena opens at a higher level.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Assert.Null(GameObject.Find(Mines));
+		}
+
+		[Fact]
+		public void MinesStartClaimRefreshAndRaidAnotherPlayersMine()
+		{
+			StartAtLevel(12);
+			long gems = (long)_server.State.Player["hard_currency"];
+
+			// The map, its intro, the player's mines and the raid targets.
+			Tap(Town + "Harvester");
+			Tap(ErrorOk);
+			Assert.True(RunUntil(() => RemoteDataModel.Instance.PlayerHarvesterPvpMatchList != null && RemoteDataModel.Instance.PlayerHarvesterList != null, 10f));
+			Assert.Equal(new[] { "Brenna", "Corvin", "Dagny" }, RemoteDataModel.Instance.PlayerHarvesterPvpMatchList.HarvesterBattleList.Select(x => x.PlayerName));
+
+			// Start mining the free mine; claim the finished one, less the quarter stolen from it.
+			TapNode("map_pickaxe");
+			Tap(Overlays + "WorldMapHarvesterDetailsView_Container/WorldMapHarvesterDetailsView/StartMiningButton");
+			Assert.Equal("ACTIVE", (string)Mine(1)["state"]);
+			Assert.Equal(HarvesterState.Active, RemoteDataModel.Instance.PlayerHarvesterList.Harvesters.First(x => x.UniqueId == 1).State);
+			TapNode("icon_gem_small");
+			Assert.Equal(gems + 15, (long)_server.State.Player["hard_currency"]);
+			Assert.Equal("AVAILABLE", (string)Mine(2)["state"]);
+
+			// Paid refreshes: other targets, then a new free mine.
+			Tap(Mines + "WorldMapHarvesterView/RefreshButton");
+			Tap(Popups + "HarvesterRefreshView_Container/HarvesterRefreshView(Clone)/RefreshHarvesterBattlesButton");
+			Assert.Equal(new[] { "Eamon", "Fenna", "Brenna" }, RemoteDataModel.Instance.PlayerHarvesterPvpMatchList.HarvesterBattleList.Select(x => x.PlayerName));
+			Tap(Mines + "WorldMapHarvesterView/RefreshButton");
+			Tap(Popups + "HarvesterRefreshView_Container/HarvesterRefreshView(Clone)/RefreshPlayerHarvestersButton");
+			Assert.Equal(gems + 15 - 5 - 10, (long)_server.State.Player["hard_currency"]);
+			Assert.Equal(3, (int)_server.State.List("player_harvester_list", "harvesters")[1]["unique_id"]);
+
+			// Raid Eamon's mine and win: a tenth of its gold is taken.
+			long gold = (long)_server.State.Player["soft_currency"];
+			TapNode("Eamon");
+			Tap(Overlays + "WorldMapHarvesterBattleDetailsView_Container/WorldMapHarvesterBattleDetailsView/FightButton");
+			Tap(AutoBattleButton);
+			Assert.True(RunUntil(() => (bool?)_server.State.Section("player_pvp_battle")["finished"] == true, 180f));
+			Assert.Equal(gold + 80, (long)_server.State.Player["soft_currency"]);
+			Assert.True(RunUntil(() => GameObject.Find(Mines + "WorldMapHarvesterNodeContainer") != null, 60f));
+		}
+	}
+}
