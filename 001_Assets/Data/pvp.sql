@@ -13,7 +13,7 @@ INSERT INTO world_location (id, name, display_name, position) VALUES
 (200105, 'mine5', NULL, '{"x":40,"y":0,"z":-10}'),
 (200106, 'mine6', NULL, '{"x":10,"y":0,"z":30}');
 
--- The fights' dungeons take the first story dungeon's arena, level and starting positions; the
+-- The fights' dungeons (the arena's is of the type that leads back to the fight screen) take the first story dungeon's arena, level and starting positions; the
 -- defending heroes stand on the other side.
 CREATE TEMP TABLE pvp_dungeon AS SELECT * FROM dungeon WHERE id = 5001;
 UPDATE pvp_dungeon SET enemy_hero_starting_positions = '[{"hero_id":1,"position":{"x":6,"y":0,"z":-4.5}},{"hero_id":2,"position":{"x":6,"y":0,"z":-1.5}},{"hero_id":3,"position":{"x":6,"y":0,"z":1.5}},{"hero_id":4,"position":{"x":6,"y":0,"z":4.5}}]',
@@ -21,7 +21,7 @@ UPDATE pvp_dungeon SET enemy_hero_starting_positions = '[{"hero_id":1,"position"
 UPDATE pvp_dungeon SET id = 200001, name = 'mine_raid', display_name = 'DUNGEON_MINE_RAID_NAME', type = 3, group_id = 200001, max_num_attempts_per_recurrence = 3,
 	reset_attempts_cost = '{"type":"HardCurrency","amount":10}', world_locations = '[200101,200102,200103,200104,200105,200106]';
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;
-UPDATE pvp_dungeon SET id = 200002, name = 'arena', display_name = 'DUNGEON_ARENA_NAME', type = 4, group_id = 200002, max_num_attempts_per_recurrence = 0, reset_attempts_cost = NULL, world_locations = '[]';
+UPDATE pvp_dungeon SET id = 200002, name = 'arena', display_name = 'DUNGEON_ARENA_NAME', type = 9, group_id = 200002, max_num_attempts_per_recurrence = 0, reset_attempts_cost = NULL, world_locations = '[]';
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;
 UPDATE pvp_dungeon SET id = 200003, name = 'mine_revenge', display_name = 'DUNGEON_MINE_REVENGE_NAME', type = 6, group_id = 200003;
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;

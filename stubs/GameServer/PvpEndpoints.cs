@@ -17,7 +17,7 @@ namespace GameServerStandIn
 	{
 		// Dungeon types of the fights (the client's DungeonType numbers).
 		private const int HarvesterDungeon = 3;
-		private const int ArenaDungeon = 4;
+		private const int ArenaDungeon = 9;
 		private const int RevengeDungeon = 6;
 		private const int CastleDungeon = 7;
 

@@ -20,6 +20,7 @@ namespace Game.Tests
 		private const string ErrorOk = Popups + "Error_Container/ErrorPopup(Clone)/OkayButton";
 		private const string Mines = "MainContext/WorldContainer/WorldmapHarvesterContext/";
 		private const string Overlays = Mines + "PopupManager/OverlayContainer/";
+		private const string Fight = "MainContext/ContentContainer/FightContext/FightMultiplayerView/";
 		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
 
 		/// <summary>
@@ -101,6 +102,25 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => (bool?)_server.State.Section("player_pvp_battle")["finished"] == true, 180f));
 			Assert.Equal(gold + 80, (long)_server.State.Player["soft_currency"]);
 			Assert.True(RunUntil(() => GameObject.Find(Mines + "WorldMapHarvesterNodeContainer") != null, 60f));
+		}
+
+		[Fact]
+		public void ArenaFightWinsTrophiesAndPromotesToTheNextLeague()
+		{
+			StartAtLevel(5);
+			long gold = (long)_server.State.Player["soft_currency"];
+
+			Tap(Town + "Pvp");
+			Tap(Fight + "FindMatchButton");
+			Assert.Equal("p-2001", (string)_server.State.Section("player_pvp_battle")["match_player_id"]);
+			Tap(AutoBattleButton);
+
+			// Brenna, the nearest in trophies, beaten: 80 + 30 trophies put the player in the silver league.
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "PvpLeaguePromotionView_Container") != null, 180f));
+			Assert.Equal(110, (int)_server.State.Player["trophies"]);
+			Assert.Equal(2, RemoteDataModel.Instance.Player.StaticLeagueId);
+			Assert.Equal(gold + 150, (long)_server.State.Player["soft_currency"]);
+			Assert.True(RunUntil(() => GameObject.Find(Fight + "FindMatchButton") != null, 60f));
 		}
 	}
 }
