@@ -47,6 +47,7 @@ namespace GameServerStandIn
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
 			StoreEndpoints.Register(server);
 			NavigationEndpoints.Register(server);
+			PvpEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
