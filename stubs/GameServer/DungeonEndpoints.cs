@@ -1,10 +1,13 @@
 // Stand-in for the game's server: the story-dungeon endpoints the normal game mode calls
-// (dungeon/enter, dungeon/finish, dungeon/quit). Entering spends the dungeon's energy and the loot
+// (dungeon/enter, dungeon/finish, dungeon/quit, dungeon/continue), the dungeon panel's
+// dungeon/finish-cooldown and dungeon/reset-attempts, and the purchase of limited dungeons
+// (dungeon/purchase, guild/purchase-dungeon). The player keeps one run per dungeon. Entering spends the dungeon's energy and the loot
 // multiplier's price and lays out the run from the static rows: one battle per battle category of
 // the dungeon (battle_num order), each battle's monsters from its monster category group, and each
 // monster's drop picked from its loot category group. Finishing a won run grants the dungeon's,
 // the battles' and the monsters' rewards (scaled by the loot multiplier) with the dungeon as their
-// source in the flash info, and records the dungeon as completed; quitting closes the run.
+// source in the flash info, and records the dungeon as completed; quitting closes the run. A sweep
+// (enter with true after the multiplier) is a VIP's finished, won run of a dungeon already cleared.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +20,19 @@ namespace GameServerStandIn
 		// The client's LootType numbers of the drops this server places on monsters.
 		private const int LootTypeSoftCurrency = 3;
 		private const int LootTypeChest = 4;
+
+		public static void Register(GameServer server)
+		{
+			PlayerState state = server.State;
+			StaticData staticData = server.StaticData;
+			server.Route("dungeon/continue", request => Continue(state, staticData, request));
+			server.Route("dungeon/finish-cooldown", request => FinishCooldown(state, staticData, request));
+			server.Route("dungeon/reset-attempts", request => ResetAttempts(state, staticData, request));
+			server.Route("dungeon/purchase", request => Purchase(state, staticData, request, "player_dungeon_list", "hard_currency"));
+			server.Route("guild/purchase-dungeon", request => state.Player["guild_id"]?.Type == JTokenType.String
+				? Purchase(state, staticData, request, "guild_store", "guild_restock_currency")
+				: Reply.Failed("CANNOT_PERFORM_ACTION_OUTSIDE_OF_GUILD"));
+		}
 
 		/// <summary>
 		/// params: dungeon static id, loot multiplier (and, for a sweep, true).
@@ -38,6 +54,15 @@ namespace GameServerStandIn
 				{
 					return Reply.Failed("INVALID_REQUEST");
 				}
+			}
+
+			JObject info = CooldownInfo(state, StaticData.Number(dungeon, "group_id"));
+			long maxAttempts = StaticData.Number(dungeon, "max_num_attempts_per_recurrence");
+			bool sweep = request.BoolParam(2);
+			if ((maxAttempts > 0 && info.Value<int>("num_attempted") >= maxAttempts) || info.Value<long>("cooldown_end_time") > PlayerState.Now
+				|| !Purchased(state, staticData, dungeon) || (sweep && (!completed.Contains(staticId) || !IsVip(state, StaticData.Number(dungeon, "auto_complete_min_vip_level")))))
+			{
+				return Reply.Failed("INVALID_REQUEST");
 			}
 
 			int energyCost = (int)EventValue(StaticData.Value(dungeon, "energy_cost"));
@@ -66,13 +91,18 @@ namespace GameServerStandIn
 				state.AddCurrency(priceCurrency, -priceAmount);
 			}
 
-			// A new run replaces any run still open.
+			// A new run replaces any run still open, and the dungeon's last run.
 			JArray dungeons = state.List("player_dungeon_list", "dungeons");
 			foreach (JObject open in dungeons.OfType<JObject>().ToList())
 			{
 				if (!open.Value<bool>("finished"))
 				{
 					open["finished"] = true;
+				}
+
+				if (open.Value<int>("static_id") == staticId)
+				{
+					open.Remove();
 				}
 			}
 
@@ -109,17 +139,18 @@ namespace GameServerStandIn
 				battles.Add(new JObject { ["unique_id"] = ++nextBattleId, ["monsters"] = monsters });
 			}
 
-			dungeons.Add(new JObject
+			var run = new JObject
 			{
 				["unique_id"] = uniqueId,
 				["static_id"] = staticId,
 				["time_entered"] = (long)PlayerState.Now,
 				["loot_multiplier"] = multiplier,
-				["finished"] = false,
+				["finished"] = sweep,
 				["battles"] = battles,
-			});
+			};
+			dungeons.Add(run);
 			CountAttempt(state, dungeon);
-			return Reply.Results(state.Model("player"), state.Model("player_dungeon_list"));
+			return sweep ? Grant(state, staticData, run) : Reply.Results(state.Model("player"), state.Model("player_dungeon_list"));
 		}
 
 		/// <summary>
@@ -152,6 +183,14 @@ namespace GameServerStandIn
 				return Reply.Results(state.Model("player_dungeon_list"));
 			}
 
+			return Grant(state, staticData, run);
+		}
+
+		/// <summary>
+		/// Grants a won run's rewards and records its dungeon as completed.
+		/// </summary>
+		private static Reply Grant(PlayerState state, StaticData staticData, JObject run)
+		{
 			int staticId = run.Value<int>("static_id");
 			int multiplier = Math.Max(1, run.Value<int>("loot_multiplier"));
 			var dungeon = staticData.Row("dungeon", "id", staticId);
@@ -240,6 +279,145 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// params: dungeon unique id, heroes controlled, battle number. Takes the continue price
+		/// (game prop dungeon_continue_cost, in gems) and keeps the open run going.
+		/// </summary>
+		public static Reply Continue(PlayerState state, StaticData staticData, Request request)
+		{
+			JObject run = state.List("player_dungeon_list", "dungeons").OfType<JObject>()
+				.FirstOrDefault(x => x.Value<int>("unique_id") == request.IntParam(0) && !x.Value<bool>("finished"));
+			long cost = (long)staticData.GamePropNumber("dungeon_continue_cost");
+			if (run == null)
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			if (state.Currency("hard_currency") < cost)
+			{
+				return Reply.Failed("NOT_ENOUGH_HARD_CURRENCY");
+			}
+
+			state.AddCurrency("hard_currency", -cost);
+			return Reply.Results(state.Model("player"), state.Model("player_dungeon_list"));
+		}
+
+		/// <summary>
+		/// params: dungeon group id. Ends the group's running cooldown for the dungeon's
+		/// finish_cooldown_cost.
+		/// </summary>
+		public static Reply FinishCooldown(PlayerState state, StaticData staticData, Request request)
+		{
+			JObject info = CooldownInfo(state, request.IntParam(0));
+			var dungeon = staticData.Row("dungeon", "group_id", request.IntParam(0));
+			if (dungeon == null || info.Value<long>("cooldown_end_time") <= PlayerState.Now)
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			return Pay(state, StaticData.Value(dungeon, "finish_cooldown_cost"), () => info["cooldown_end_time"] = 0);
+		}
+
+		/// <summary>
+		/// params: dungeon group id. Gives the group's attempts of this recurrence back for the
+		/// dungeon's reset_attempts_cost, as often as max_resets_per_recurrence allows the player.
+		/// </summary>
+		public static Reply ResetAttempts(PlayerState state, StaticData staticData, Request request)
+		{
+			JObject info = CooldownInfo(state, request.IntParam(0));
+			var dungeon = staticData.Row("dungeon", "group_id", request.IntParam(0));
+			long maxAttempts = StaticData.Number(dungeon, "max_num_attempts_per_recurrence");
+			if (dungeon == null || maxAttempts <= 0 || info.Value<int>("num_attempted") < maxAttempts)
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			long maxResets = ParseList(StaticData.Value(dungeon, "max_resets_per_recurrence")).OfType<JObject>()
+				.Where(x => IsVip(state, x.Value<int>("min_vip_level"))).Select(x => x.Value<long>("amount")).DefaultIfEmpty(0).Max();
+			if (info.Value<int>("num_resets") >= maxResets)
+			{
+				return Reply.Failed("OUT_OF_ATTEMPT_RESETS");
+			}
+
+			return Pay(state, StaticData.Value(dungeon, "reset_attempts_cost"), () =>
+			{
+				info["num_attempted"] = 0;
+				info["num_resets"] = info.Value<int>("num_resets") + 1;
+			});
+		}
+
+		/// <summary>
+		/// params: the dungeon item's id. Opens the item's dungeon group for the item's duration
+		/// to the player (or, for the guild, in the guild store's section) for the item's cost.
+		/// </summary>
+		private static Reply Purchase(PlayerState state, StaticData staticData, Request request, string section, string currency)
+		{
+			var item = staticData.Row("item", "id", request.IntParam(0));
+			var dungeon = item == null ? null : staticData.Row("dungeon", "id", StaticData.Number(item, "dungeon_id"));
+			JObject cost = dungeon == null ? null : ParseList(StaticData.Value(item, "costs")).OfType<JObject>().FirstOrDefault();
+			if (cost == null || GuildRestock(cost) != (section == "guild_store"))
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			JObject owner = state.Section(section);
+			if (owner.Value<long>(currency) < cost.Value<long>("amount"))
+			{
+				return Reply.Failed(currency == "hard_currency" ? "NOT_ENOUGH_HARD_CURRENCY" : "NOT_ENOUGH_GUILD_RESTOCK_CURRENCY");
+			}
+
+			owner[currency] = owner.Value<long>(currency) - cost.Value<long>("amount");
+			owner["purchase_dungeon_info"] = new JObject
+			{
+				["group_id"] = StaticData.Number(dungeon, "group_id"),
+				["end_time"] = (long)PlayerState.Now + (long)(Convert.ToDouble(StaticData.Value(item, "duration_hours")) * 3600),
+			};
+			return Reply.Results(state.Model("player"), state.Model(section));
+		}
+
+		/// <summary>
+		/// Takes a price ({"type": …, "amount": …}) from the player, then applies the change.
+		/// </summary>
+		private static Reply Pay(PlayerState state, object price, Action change)
+		{
+			JObject cost = ParseList(price).OfType<JObject>().FirstOrDefault();
+			string currency = cost == null ? "hard_currency" : Rewards.CurrencyName(cost["type"]);
+			long amount = cost == null ? 0 : cost.Value<long>("amount");
+			if (state.Currency(currency) < amount)
+			{
+				return Reply.Failed(currency == "soft_currency" ? "NOT_ENOUGH_SOFT_CURRENCY" : "NOT_ENOUGH_HARD_CURRENCY");
+			}
+
+			state.AddCurrency(currency, -amount);
+			change();
+			return Reply.Results(state.Model("player"), state.Model("player_dungeon_list"));
+		}
+
+		/// <summary>
+		/// Whether the player may enter a dungeon sold in the store: its group bought and open.
+		/// </summary>
+		private static bool Purchased(PlayerState state, StaticData staticData, Dictionary<string, object> dungeon)
+		{
+			JObject cost = ParseList(StaticData.Value(dungeon, "purchase_cost")).OfType<JObject>().FirstOrDefault();
+			if (cost == null)
+			{
+				return true;
+			}
+
+			JToken bought = state.Section(GuildRestock(cost) ? "guild_store" : "player_dungeon_list")["purchase_dungeon_info"];
+			return bought is JObject info && info.Value<long>("group_id") == StaticData.Number(dungeon, "group_id") && info.Value<long>("end_time") > PlayerState.Now;
+		}
+
+		private static bool GuildRestock(JObject cost)
+		{
+			return Rewards.CurrencyName(cost["type"]).Replace("_", string.Empty).ToLowerInvariant() == "guildrestock";
+		}
+
+		private static bool IsVip(PlayerState state, long minVipLevel)
+		{
+			return minVipLevel == 0 || (state.Player.Value<long>("vip_level") >= minVipLevel && state.Player.Value<double>("vip_mode_end_time") > PlayerState.Now);
+		}
+
+		/// <summary>
 		/// A monster's drop: one loot of its loot category group, taken in turn by the monster's
 		/// unique id. Gold is dropped as gold; anything else as a chest holding the loot row.
 		/// </summary>
@@ -276,7 +454,20 @@ namespace GameServerStandIn
 		/// </summary>
 		private static void CountAttempt(PlayerState state, Dictionary<string, object> dungeon)
 		{
-			long groupId = StaticData.Number(dungeon, "group_id");
+			JObject info = CooldownInfo(state, StaticData.Number(dungeon, "group_id"));
+			info["num_attempted"] = info.Value<int>("num_attempted") + 1;
+			long minutes = StaticData.Number(dungeon, "cooldown_minutes");
+			if (minutes > 0)
+			{
+				info["cooldown_end_time"] = (long)PlayerState.Now + minutes * 60;
+			}
+		}
+
+		/// <summary>
+		/// The group's cooldown and attempt counts; the counts start over each UTC day.
+		/// </summary>
+		private static JObject CooldownInfo(PlayerState state, long groupId)
+		{
 			JArray infos = state.List("player_dungeon_list", "cooldown_info");
 			JObject info = infos.OfType<JObject>().FirstOrDefault(x => x.Value<long>("group_id") == groupId);
 			if (info == null)
@@ -285,12 +476,14 @@ namespace GameServerStandIn
 				infos.Add(info);
 			}
 
-			info["num_attempted"] = info.Value<int>("num_attempted") + 1;
-			long minutes = StaticData.Number(dungeon, "cooldown_minutes");
-			if (minutes > 0)
+			if (info.Value<long>("recurrence_end_time") <= PlayerState.Now)
 			{
-				info["cooldown_end_time"] = (long)PlayerState.Now + minutes * 60;
+				info["recurrence_end_time"] = ((long)PlayerState.Now / 86400 + 1) * 86400;
+				info["num_attempted"] = 0;
+				info["num_resets"] = 0;
 			}
+
+			return info;
 		}
 
 		/// <summary>
