@@ -25,7 +25,7 @@ INSERT INTO act (id, name, display_name, dungeon_type, is_active, label_position
 INSERT INTO battle_category (id, name, display_name, dungeon_id, battle_num, battle_group_id, min_spawn_delay_seconds, currency_rewards, loot_category_group_id, raid_boss_difficulty_group_id, description, world_icon) VALUES
 (17201, 'forest_road_hard_battle1', NULL, 17001, 1, 17201, 0.5, '[{"type":"SoftCurrency","amount":100}]', 32, 0, NULL, NULL),
 (17202, 'forest_shrine_battle1', NULL, 17002, 1, 6111, 0.5, '[{"type":"SoftCurrency","amount":20}]', 31, 0, NULL, NULL),
-(17203, 'watch_tower_battle1', NULL, 17003, 1, 6111, 0.5, '[{"type":"SoftCurrency","amount":20}]', 31, 0, NULL, NULL),
+(17203, 'watch_tower_battle1', NULL, 17003, 1, 6143, 0.5, '[{"type":"SoftCurrency","amount":20}]', 31, 0, NULL, NULL),
 (17211, 'bandit_pass_battle1', NULL, 17011, 1, 6122, 0.5, '[{"type":"SoftCurrency","amount":40}]', 31, 0, NULL, NULL),
 (17251, 'crypt_of_bones_battle1', NULL, 17051, 1, 6112, 0.5, '[{"type":"SoftCurrency","amount":40}]', 32, 0, NULL, NULL),
 (17252, 'guild_vault_battle1', NULL, 17052, 1, 6112, 0.5, '[{"type":"SoftCurrency","amount":40}]', 32, 0, NULL, NULL),

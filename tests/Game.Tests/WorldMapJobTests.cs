@@ -1,5 +1,6 @@
 using System.Linq;
-using mastermind.hol.gamedata.models;
+using GameServerStandIn;
+using mastermind.hol.battlesim.model;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,6 +15,7 @@ namespace Game.Tests
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
 		private const string Panel = WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/";
 		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string Battle = "MainContext/BattleContext/UIRoot/";
 		private const string LootView = Popups + "LootView_Container/LootView(Clone)/";
 
 		private static string Label(string path)
@@ -64,6 +66,52 @@ namespace Game.Tests
 			Tap(Popups + "UpgradeEquipmentPrompt_Container/UpgradeEquipmentPrompt(Clone)/ConfirmButton");
 			Assert.Null(GameObject.Find(Popups + "UpgradeEquipmentPrompt_Container"));
 			Assert.Empty(_server.State.List("player_dungeon_list", "dungeons"));
+		}
+
+		[Fact]
+		public void FinishingACooldownAndResettingAttemptsTakeGemsUntilTheResetsRunOut()
+		{
+			Start();
+			long now = (long)PlayerState.Now;
+			JArray infos = _server.State.List("player_dungeon_list", "cooldown_info");
+			infos.Add(new JObject { ["group_id"] = 17002, ["cooldown_end_time"] = now + 3000, ["recurrence_end_time"] = now + 3600, ["num_attempted"] = 1, ["num_resets"] = 0 });
+			_server.State.List("player_dungeon_list", "completed_dungeons").Add(17003);
+			infos.Add(new JObject { ["group_id"] = 17003, ["cooldown_end_time"] = 0, ["recurrence_end_time"] = now + 3600, ["num_attempted"] = 1, ["num_resets"] = 0 });
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap("act1");
+
+			Tap("forest_shrine");
+			Tap(Panel + "FinishCooldownHardCurrencyButton");
+			Assert.Equal(110, _server.State.Currency("hard_currency"));
+			Assert.Equal(0, (long)infos[0]["cooldown_end_time"]);
+			Assert.NotNull(GameObject.Find(Panel + "EnterDungeonButton"));
+
+			Tap("watch_tower");
+			Tap(Panel + "AddAttemptsHardCurrencyButton");
+			Tap(Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton");
+			Assert.Equal(95, _server.State.Currency("hard_currency"));
+			Assert.Equal(0, (int)infos[1]["num_attempted"]);
+
+			// The attempt given back is spent on a run under autobattle, sped up, paused, continued
+			// and left from the pause popup; the one reset is used up.
+			Tap("watch_tower");
+			Tap(Panel + "EnterDungeonButton");
+			Tap(Battle + "BattleStartView/AutoBattleButton");
+			Tap(Battle + "BattleHudView/PauseButton");
+			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/ContinueButton");
+			Assert.True(BattleProxy.Instance.IsBattleActive);
+			float speed = BattleProxy.Instance.Runner.BattleTimer.TimeScale;
+			Tap(Battle + "BattleHudView/SpeedButton");
+			Assert.NotEqual(speed, BattleProxy.Instance.Runner.BattleTimer.TimeScale);
+			Tap(Battle + "BattleHudView/PauseButton");
+			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/QuitButton");
+			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
+			Tap("watch_tower");
+			Tap(Panel + "AddAttemptsHardCurrencyButton");
+			Assert.Equal("You have no attempt resets left for now.", Label(ErrorPopup + "BodyLabel"));
+			Assert.Equal(95, _server.State.Currency("hard_currency"));
 		}
 	}
 }
