@@ -1,7 +1,6 @@
 // Stand-in for the game's server: the story-dungeon endpoints the normal game mode calls
-// (dungeon/enter, dungeon/finish, dungeon/quit, dungeon/continue), the dungeon panel's
-// dungeon/finish-cooldown and dungeon/reset-attempts, and the purchase of limited dungeons
-// (dungeon/purchase, guild/purchase-dungeon). The player keeps one run per dungeon. Entering spends the dungeon's energy and the loot
+// (dungeon/enter, dungeon/finish, dungeon/quit, dungeon/continue) and the dungeon panel's
+// dungeon/finish-cooldown and dungeon/reset-attempts. The player keeps one run per dungeon. Entering spends the dungeon's energy and the loot
 // multiplier's price and lays out the run from the static rows: one battle per battle category of
 // the dungeon (battle_num order), each battle's monsters from its monster category group, and each
 // monster's drop picked from its loot category group. Finishing a won run grants the dungeon's,
@@ -28,10 +27,6 @@ namespace GameServerStandIn
 			server.Route("dungeon/continue", request => Continue(state, staticData, request));
 			server.Route("dungeon/finish-cooldown", request => FinishCooldown(state, staticData, request));
 			server.Route("dungeon/reset-attempts", request => ResetAttempts(state, staticData, request));
-			server.Route("dungeon/purchase", request => Purchase(state, staticData, request, "player_dungeon_list", "hard_currency"));
-			server.Route("guild/purchase-dungeon", request => state.Player["guild_id"]?.Type == JTokenType.String
-				? Purchase(state, staticData, request, "guild_store", "guild_restock_currency")
-				: Reply.Failed("CANNOT_PERFORM_ACTION_OUTSIDE_OF_GUILD"));
 		}
 
 		/// <summary>
@@ -346,35 +341,6 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// params: the dungeon item's id. Opens the item's dungeon group for the item's duration
-		/// to the player (or, for the guild, in the guild store's section) for the item's cost.
-		/// </summary>
-		private static Reply Purchase(PlayerState state, StaticData staticData, Request request, string section, string currency)
-		{
-			var item = staticData.Row("item", "id", request.IntParam(0));
-			var dungeon = item == null ? null : staticData.Row("dungeon", "id", StaticData.Number(item, "dungeon_id"));
-			JObject cost = dungeon == null ? null : ParseList(StaticData.Value(item, "costs")).OfType<JObject>().FirstOrDefault();
-			if (cost == null || GuildRestock(cost) != (section == "guild_store"))
-			{
-				return Reply.Failed("INVALID_REQUEST");
-			}
-
-			JObject owner = state.Section(section);
-			if (owner.Value<long>(currency) < cost.Value<long>("amount"))
-			{
-				return Reply.Failed(currency == "hard_currency" ? "NOT_ENOUGH_HARD_CURRENCY" : "NOT_ENOUGH_GUILD_RESTOCK_CURRENCY");
-			}
-
-			owner[currency] = owner.Value<long>(currency) - cost.Value<long>("amount");
-			owner["purchase_dungeon_info"] = new JObject
-			{
-				["group_id"] = StaticData.Number(dungeon, "group_id"),
-				["end_time"] = (long)PlayerState.Now + (long)(Convert.ToDouble(StaticData.Value(item, "duration_hours")) * 3600),
-			};
-			return Reply.Results(state.Model("player"), state.Model(section));
-		}
-
-		/// <summary>
 		/// Takes a price ({"type": …, "amount": …}) from the player, then applies the change.
 		/// </summary>
 		private static Reply Pay(PlayerState state, object price, Action change)
@@ -393,7 +359,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Whether the player may enter a dungeon sold in the store: its group bought and open.
+		/// Whether the player may enter a dungeon the player buys (store endpoints): its group
+		/// bought and still open. The guild's purchases are kept by the guild store.
 		/// </summary>
 		private static bool Purchased(PlayerState state, StaticData staticData, Dictionary<string, object> dungeon)
 		{
@@ -403,7 +370,12 @@ namespace GameServerStandIn
 				return true;
 			}
 
-			JToken bought = state.Section(GuildRestock(cost) ? "guild_store" : "player_dungeon_list")["purchase_dungeon_info"];
+			if (GuildRestock(cost))
+			{
+				return true;
+			}
+
+			JToken bought = state.List("player_dungeon_list", "dungeons").Parent.Parent["purchase_dungeon_info"];
 			return bought is JObject info && info.Value<long>("group_id") == StaticData.Number(dungeon, "group_id") && info.Value<long>("end_time") > PlayerState.Now;
 		}
 

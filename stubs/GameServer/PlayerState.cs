@@ -94,7 +94,7 @@ namespace GameServerStandIn
 			return model;
 		}
 
-		public JObject Section(string name)
+		private JObject Section(string name)
 		{
 			if (!(_data[name] is JObject section))
 			{
