@@ -113,5 +113,25 @@ namespace Game.Tests
 			Assert.Equal("You have no attempt resets left for now.", Label(ErrorPopup + "BodyLabel"));
 			Assert.Equal(95, _server.State.Currency("hard_currency"));
 		}
+
+		[Fact]
+		public void AVipSweepsAClearedDungeonAndIsRewarded()
+		{
+			Start();
+			_server.State.Player["vip_level"] = 1;
+			_server.State.Player["vip_mode_end_time"] = (long)PlayerState.Now + 86400;
+			long gold = _server.State.Currency("soft_currency");
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			OpenForestRoad();
+
+			Tap(Panel + "AutoCompleteToggle");
+			Assert.True(GameObject.Find(Panel + "AutoCompleteToggle").GetComponent<UIToggle>().value);
+			Tap(Panel + "EnterDungeonButton");
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 10f));
+			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
+			Assert.True(_server.State.Currency("soft_currency") > gold);
+			Assert.Null(GameObject.Find("MainContext/BattleContext"));
+		}
 	}
 }
