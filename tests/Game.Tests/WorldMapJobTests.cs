@@ -68,6 +68,49 @@ namespace Game.Tests
 			Assert.Empty(_server.State.List("player_dungeon_list", "dungeons"));
 		}
 
+		/// <summary>
+		/// Touches an object (a battle character or the ground gets a touch through the battle
+		/// camera) and lets half a second of the battle run.
+		/// </summary>
+		private static void Touch(string path)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			UICamera.SimulateTap(GameObject.Find(path));
+			Engine.RunFor(0.5f);
+		}
+
+		[Fact]
+		public void ABattlePlayedByHandSelectsMovesTargetsAndUsesSkills()
+		{
+			StartToHome();
+			OpenForestRoad();
+			Tap(Panel + "EnterDungeonButton");
+			var actions = new System.Collections.Generic.List<UserActionCommandModel>();
+			var inputs = new System.Collections.Generic.List<UserInputCommandModel>();
+			BattleProxy.Instance.OnUserActionDequeued += (list, battle, tick) => actions.AddRange(list);
+			BattleProxy.Instance.OnUserInputDequeued += (input, battle, tick) => inputs.Add(input);
+			IBattleModel model = BattleProxy.Instance.Runner.BattleModel;
+
+			// Tapping the knight starts the fight with the knight leading.
+			Touch("MainContext/BattleContext/BattleContainer/knight_1");
+			Assert.True(BattleProxy.Instance.IsBattleActive);
+			Assert.Equal("HERO_KNIGHT_NAME", model.SelectedPlayerCharacter.DisplayName);
+
+			Touch("MainContext/BattleContext/BattleContainer/forest_road(Clone)");
+			Assert.Equal(UserInputCommandType.Move, inputs.Last().Type);
+			Assert.Equal(-3f, inputs.Last().Position.z, 1);
+
+			Touch("MainContext/BattleContext/BattleContainer/goblin_1001");
+			Assert.Equal(UserActionCommandType.SelectAutoAttackTarget, actions.Last().Type);
+
+			// The knight's first skill waits for an enemy, then is cast on the one tapped.
+			Touch(Battle + "BattleHudView/BattleSkills/BattleSkillView0/Button");
+			Assert.True(GameObject.Find(Battle + "BattleHudView/BattleSkills/BattleSkillView0").GetComponent<mastermind.hol.battle.view.BattleSkillView>().Selected);
+			Touch("MainContext/BattleContext/BattleContainer/goblin_1001");
+			Assert.Equal(UserInputCommandType.UseSkill, inputs.Last().Type);
+			Assert.False(GameObject.Find(Battle + "BattleHudView/BattleSkills/BattleSkillView0").GetComponent<mastermind.hol.battle.view.BattleSkillView>().Selected);
+		}
+
 		[Fact]
 		public void FinishingACooldownAndResettingAttemptsTakeGemsUntilTheResetsRunOut()
 		{

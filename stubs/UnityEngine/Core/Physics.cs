@@ -73,8 +73,10 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		[SerializeField] Vector3 m_Center;
+		[SerializeField] Vector3 m_Size = Vector3.one;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 		internal override Bounds LocalBox { get { return new Bounds(center, size); } }
 	}
 
