@@ -111,6 +111,55 @@ namespace Game.Tests
 			Assert.False(GameObject.Find(Battle + "BattleHudView/BattleSkills/BattleSkillView0").GetComponent<mastermind.hol.battle.view.BattleSkillView>().Selected);
 		}
 
+		/// <summary>
+		/// Enters the hard forest road (past the low-power prompt, which shows once a session) and
+		/// starts the fight with the knight; the trolls win.
+		/// </summary>
+		private void LoseOnTheHardRoad()
+		{
+			Tap("forest_road");
+			Tap(Panel + "DifficultyRightButton");
+			Tap(Panel + "EnterDungeonButton");
+			if (GameObject.Find(Popups + "UpgradeEquipmentPrompt_Container") != null)
+			{
+				Tap(Popups + "UpgradeEquipmentPrompt_Container/UpgradeEquipmentPrompt(Clone)/CloseButton");
+				LoseOnTheHardRoad();
+				return;
+			}
+
+			Tap("MainContext/BattleContext/BattleContainer/knight_1");
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 120f));
+			Engine.RunFor(1f);
+			Assert.Equal("Defeat", Label(Popups + "Reward_Container/RewardPopupView(Clone)/TitleLabel"));
+		}
+
+		[Fact]
+		public void ALostDungeonIsContinuedForGemsQuitOrLeftForTheSuggestedUpgrade()
+		{
+			StartToHome();
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap("act1");
+			long gems = _server.State.Currency("hard_currency");
+			LoseOnTheHardRoad();
+			const string Defeat = Popups + "Reward_Container/RewardPopupView(Clone)/";
+
+			// Continue takes the gems and the fight goes on from where it was lost.
+			Tap(Defeat + "ContinueButton");
+			Assert.Equal(gems - 20, _server.State.Currency("hard_currency"));
+			Tap("MainContext/BattleContext/BattleContainer/knight_1");
+			Assert.True(RunUntil(() => GameObject.Find(Defeat + "TitleLabel") != null, 120f));
+			Engine.RunFor(1f);
+			Tap(Defeat + "QuitButton");
+			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
+			Assert.Null(GameObject.Find("MainContext/BattleContext"));
+
+			// Upgrade leaves the dungeon for the heroes' equipment.
+			LoseOnTheHardRoad();
+			Tap(Defeat + "UpgradeButton");
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/ContentContainer/HeroesContext") != null, 10f));
+			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
+		}
+
 		[Fact]
 		public void FinishingACooldownAndResettingAttemptsTakeGemsUntilTheResetsRunOut()
 		{
