@@ -1,9 +1,13 @@
 using System.Linq;
 using GameServerStandIn;
 using mastermind.hol.battlesim.model;
+using mastermind.hol.common;
+using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
+using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -158,6 +162,53 @@ namespace Game.Tests
 			Tap(Defeat + "UpgradeButton");
 			Assert.True(RunUntil(() => GameObject.Find("MainContext/ContentContainer/HeroesContext") != null, 10f));
 			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
+		}
+
+		/// <summary>
+		/// The player leaves the game (it goes to the background and is closed) and starts it
+		/// again on the same saved files, against the same server, which the game remembers.
+		/// </summary>
+		private void Restart()
+		{
+			Engine.SetPaused(true);
+			foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
+			{
+				Object.Destroy(root.gameObject);
+			}
+
+			Engine.Step();
+			Engine.Initialize(Engine.AssetsRoot, Engine.DataFolder);
+			Assert.True(Engine.LoadScene("main"));
+			Engine.Step();
+			_startupComplete = false;
+			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+		}
+
+		[Fact]
+		public void ABattleLeftMidwayIsResumedAtTheNextStartOrQuit()
+		{
+			StartToHome();
+			OpenForestRoad();
+			Tap(Panel + "EnterDungeonButton");
+			Tap("MainContext/BattleContext/BattleContainer/knight_1");
+			JObject run = (JObject)_server.State.List("player_dungeon_list", "dungeons").Single();
+			const string Resume = Popups + "ResumeDungeon_Container/ResumeDungeonPopupView(Clone)/";
+
+			Restart();
+			// A tap on a hero starts the saved run again: it is played back up to where it
+			// stopped (the knight leading), and goes on from there.
+			Tap(Resume + "ContinueButton");
+			Tap("MainContext/BattleContext/BattleContainer/ranger_2");
+			Assert.True(BattleProxy.Instance.IsBattleActive);
+			Assert.Equal("HERO_KNIGHT_NAME", BattleProxy.Instance.Runner.BattleModel.SelectedPlayerCharacter.DisplayName);
+			Assert.False(run.Value<bool>("finished"));
+
+			Restart();
+			Tap(Resume + "QuitButton");
+			Assert.True(run.Value<bool>("finished"));
+			Assert.Null(GameObject.Find(Resume));
 		}
 
 		[Fact]

@@ -160,6 +160,15 @@ namespace Assets.scripts.mastermind.hol.main.controller
 			return false;
 		}
 
+		public override void Execute()
+		{
+			// The first check that finds a run in progress handles it; the others are skipped.
+			if (!CheckNewPvp() && !CheckLimitedNormalDungeon() && !CheckRaidBoss())
+			{
+				CheckPersonalBoss();
+			}
+		}
+
 		/// <summary>
 		/// The popup's resume choice acts on the game mode passed in here.
 		/// </summary>
