@@ -88,7 +88,11 @@ namespace Game.Tests
 		{
 			StartToHome();
 			OpenForestRoad();
+
+			// The seeded player is no VIP: no sweep toggle, and Enter goes into the battle.
+			Assert.Null(GameObject.Find(Panel + "AutoCompleteToggle"));
 			Tap(Panel + "EnterDungeonButton");
+			Assert.False((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
 			var actions = new System.Collections.Generic.List<UserActionCommandModel>();
 			var inputs = new System.Collections.Generic.List<UserInputCommandModel>();
 			BattleProxy.Instance.OnUserActionDequeued += (list, battle, tick) => actions.AddRange(list);
@@ -113,6 +117,9 @@ namespace Game.Tests
 			Touch("MainContext/BattleContext/BattleContainer/goblin_1001");
 			Assert.Equal(UserInputCommandType.UseSkill, inputs.Last().Type);
 			Assert.False(GameObject.Find(Battle + "BattleHudView/BattleSkills/BattleSkillView0").GetComponent<mastermind.hol.battle.view.BattleSkillView>().Selected);
+
+			// The goblins fall; their gold and chests fly to the HUD's counters.
+			Assert.True(RunUntil(() => Label(Battle + "BattleHudView/SoftCurrencyLabel") != "0" && Label(Battle + "BattleHudView/CrateLabel") != "0", 60f));
 		}
 
 		/// <summary>
