@@ -2,6 +2,7 @@ using System.Linq;
 using GameServerStandIn;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
+using mastermind.hol.gamedata.models;
 using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
@@ -39,6 +40,12 @@ namespace Game.Tests
 		public void ActsDifficultyLootMultiplierPossibleLootAndTheUpgradePrompt()
 		{
 			StartToHome();
+
+			// Below the limited dungeons' level their map stays shut.
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Limited");
+			Assert.Equal("Elite dungeons open at a higher level.", Label(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
+			Assert.Null(GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext"));
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
 
 			// The second act waits for the chieftain's hall.
@@ -216,6 +223,68 @@ namespace Game.Tests
 			Tap(Resume + "QuitButton");
 			Assert.True(run.Value<bool>("finished"));
 			Assert.Null(GameObject.Find(Resume));
+		}
+
+		/// <summary>
+		/// Taps the limited map's node of the dungeon of that name (the nodes share one name).
+		/// </summary>
+		private static void TapNode(string name)
+		{
+			UICamera.SimulateTap(GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext/WorldMapLimitedNodeContainer").GetComponentsInChildren<UILabel>()
+				.Single(x => x.name == "Label" && x.text == name).transform.parent.Find("Button").gameObject);
+			Engine.RunFor(3f);
+		}
+
+		[Fact]
+		public void LimitedDungeonsOpenAtTheirLevelAreBoughtPreviewedAndPlayed()
+		{
+			const string Limited = "MainContext/WorldContainer/WorldmapLimitedContext/";
+			const string Purchase = Popups + "PurchaseDungeonPopupView_Container/PurchaseDungeonPopupView(Clone)/";
+			Start();
+			_server.State.Player["level"] = 6;
+			_server.State.Player["guild_id"] = "g-3001";
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			long gems = _server.State.Currency("hard_currency");
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Limited");
+			Assert.Equal("Elite dungeons open for a short time. Unlock one to fight for its rare loot.", Label(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
+
+			// The temple to come shows its loot from the upcoming popup.
+			Tap(Limited + "WorldMapLimitedView/UpcomingButton");
+			const string Upcoming = Popups + "UpcomingLimitedDungeons_Container/UpcomingLimitedPopup(Clone)/";
+			Assert.Equal("Sunken Temple", GameObject.Find(Upcoming + "ScrollView/Table").GetComponentInChildren<UILabel>().text);
+			UICamera.SimulateTap(GameObject.Find(Upcoming + "ScrollView/Table").GetComponentInChildren<UIButton>().gameObject);
+			Assert.True(RunUntil(() => GameObject.Find(LootView + "ScrollView/Grid") != null, 5f));
+			Tap(LootView + "CloseButton");
+			Tap(Upcoming + "CloseButton");
+
+			// The guild vault is bought with the guild's restock currency.
+			TapNode("Guild Vault");
+			Tap(Purchase + "GuildRestockButton");
+			Assert.Equal(300, RemoteDataModel.Instance.GuildStore.GuildRestockCurrency);
+
+			// The crypt is locked: its purchase popup previews the loot, then buys it.
+			TapNode("Crypt of Bones");
+			Tap(Purchase + "ViewRewardsButton");
+			Assert.True(GameObject.Find(LootView + "ScrollView/Grid").transform.childCount > 0);
+			Tap(LootView + "CloseButton");
+			TapNode("Crypt of Bones");
+			Tap(Purchase + "HardCurrencyButton");
+			Assert.Equal(gems - 30, _server.State.Currency("hard_currency"));
+
+			// Open now, it is played as a normal dungeon (past the low-power prompt, if not yet seen).
+			TapNode("Crypt of Bones");
+			Tap(Limited + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			if (GameObject.Find(Popups + "UpgradeEquipmentPrompt_Container") != null)
+			{
+				Tap(Popups + "UpgradeEquipmentPrompt_Container/UpgradeEquipmentPrompt(Clone)/CloseButton");
+				TapNode("Crypt of Bones");
+				Tap(Limited + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			}
+
+			Assert.Equal(17051, (int)_server.State.List("player_dungeon_list", "dungeons").Single()["static_id"]);
+			Assert.NotNull(GameObject.Find("MainContext/BattleContext/BattleContainer/knight_1"));
 		}
 
 		[Fact]
