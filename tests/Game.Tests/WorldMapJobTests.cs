@@ -3,6 +3,7 @@ using GameServerStandIn;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
@@ -284,7 +285,28 @@ namespace Game.Tests
 			}
 
 			Assert.Equal(17051, (int)_server.State.List("player_dungeon_list", "dungeons").Single()["static_id"]);
-			Assert.NotNull(GameObject.Find("MainContext/BattleContext/BattleContainer/knight_1"));
+
+			// Left from the pause popup, the dungeon links back to its own map.
+			Tap("MainContext/BattleContext/BattleContainer/knight_1");
+			Tap(Battle + "BattleHudView/PauseButton");
+			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/QuitButton");
+			Assert.True(RunUntil(() => GameObject.Find(Limited + "WorldMapLimitedView") != null, 10f));
+		}
+
+		[Fact]
+		public void ADungeonDeepLinkOpensTheMapOfItsType()
+		{
+			Start();
+			_server.State.Player["level"] = 30;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			var deepLink = ((SignalContext)Context.firstContext).injectionBinder.GetInstance<DeepLinkDungeonSignal>();
+			foreach (var (dungeon, map) in new[] { (5002, "WorldmapContext"), (17051, "WorldmapLimitedContext"), (200001, "WorldmapHarvesterContext"), (200002, "FightContext"), (200004, "WorldmapCastleContext") })
+			{
+				deepLink.Dispatch(new LoadWorldMapSignalParams { StaticDungeon = StaticDataModel.Instance.Get<IStaticDungeon>(dungeon) });
+				Assert.True(RunUntil(() => Object.FindObjectsOfType<Transform>().Any(x => x.name == map && x.gameObject.activeInHierarchy), 10f), map);
+				Engine.RunFor(2f);
+			}
 		}
 
 		[Fact]
