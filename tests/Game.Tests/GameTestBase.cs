@@ -115,7 +115,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Destroying the roots ends the contexts, so the next test starts from an empty world.
+		/// Destroying the roots ends the contexts, so the next test starts from an empty world; the
+		/// run kept in memory for resuming is dropped, so that a run entered in the same second by
+		/// the next test is not taken for it.
 		/// </summary>
 		public virtual void Dispose()
 		{
@@ -124,6 +126,7 @@ namespace Game.Tests
 				UnityEngine.Object.Destroy(root.gameObject);
 			}
 			Engine.Step();
+			mastermind.hol.battlesim.model.PersistentDungeonData.Instance.Clear();
 			if (_server != null)
 			{
 				_server.Dispose();

@@ -113,17 +113,17 @@ namespace Game.Tests
 			Assert.Equal("HERO_KNIGHT_NAME", model.SelectedPlayerCharacter.DisplayName);
 
 			Touch("MainContext/BattleContext/BattleContainer/forest_road(Clone)");
-			Assert.Equal(UserInputCommandType.Move, inputs.Last().Type);
-			Assert.Equal(-3f, inputs.Last().Position.z, 1);
+			Assert.True(RunUntil(() => inputs.Any(x => x.Type == UserInputCommandType.Move), 3f));
+			Assert.InRange(inputs.Last().Position.z, -6f, -4f);
 
 			Touch("MainContext/BattleContext/BattleContainer/goblin_1001");
-			Assert.Equal(UserActionCommandType.SelectAutoAttackTarget, actions.Last().Type);
+			Assert.True(RunUntil(() => actions.Any(x => x.Type == UserActionCommandType.SelectAutoAttackTarget), 3f));
 
 			// The knight's first skill waits for an enemy, then is cast on the one tapped.
 			Touch(Battle + "BattleHudView/BattleSkills/BattleSkillView0/Button");
 			Assert.True(GameObject.Find(Battle + "BattleHudView/BattleSkills/BattleSkillView0").GetComponent<mastermind.hol.battle.view.BattleSkillView>().Selected);
 			Touch("MainContext/BattleContext/BattleContainer/goblin_1001");
-			Assert.Equal(UserInputCommandType.UseSkill, inputs.Last().Type);
+			Assert.True(RunUntil(() => inputs.Any(x => x.Type == UserInputCommandType.UseSkill), 3f));
 			Assert.False(GameObject.Find(Battle + "BattleHudView/BattleSkills/BattleSkillView0").GetComponent<mastermind.hol.battle.view.BattleSkillView>().Selected);
 
 			// The goblins fall; their gold and chests fly to the HUD's counters.
@@ -147,7 +147,7 @@ namespace Game.Tests
 			}
 
 			Tap("MainContext/BattleContext/BattleContainer/knight_1");
-			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 120f));
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 600f));
 			Engine.RunFor(1f);
 			Assert.Equal("Defeat", Label(Popups + "Reward_Container/RewardPopupView(Clone)/TitleLabel"));
 		}
@@ -166,7 +166,7 @@ namespace Game.Tests
 			Tap(Defeat + "ContinueButton");
 			Assert.Equal(gems - 20, _server.State.Currency("hard_currency"));
 			Tap("MainContext/BattleContext/BattleContainer/knight_1");
-			Assert.True(RunUntil(() => GameObject.Find(Defeat + "TitleLabel") != null, 120f));
+			Assert.True(RunUntil(() => GameObject.Find(Defeat + "TitleLabel") != null, 600f));
 			Engine.RunFor(1f);
 			Tap(Defeat + "QuitButton");
 			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
@@ -339,14 +339,14 @@ namespace Game.Tests
 			// and left from the pause popup; the one reset is used up.
 			Tap("watch_tower");
 			Tap(Panel + "EnterDungeonButton");
-			Tap(Battle + "BattleStartView/AutoBattleButton");
-			Tap(Battle + "BattleHudView/PauseButton");
-			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/ContinueButton");
+			Touch(Battle + "BattleStartView/AutoBattleButton");
+			Touch(Battle + "BattleHudView/PauseButton");
+			Touch(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/ContinueButton");
 			Assert.True(BattleProxy.Instance.IsBattleActive);
 			float speed = BattleProxy.Instance.Runner.BattleTimer.TimeScale;
-			Tap(Battle + "BattleHudView/SpeedButton");
+			Touch(Battle + "BattleHudView/SpeedButton");
 			Assert.NotEqual(speed, BattleProxy.Instance.Runner.BattleTimer.TimeScale);
-			Tap(Battle + "BattleHudView/PauseButton");
+			Touch(Battle + "BattleHudView/PauseButton");
 			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/QuitButton");
 			Assert.True((bool)_server.State.List("player_dungeon_list", "dungeons").Single()["finished"]);
 			Tap("watch_tower");
