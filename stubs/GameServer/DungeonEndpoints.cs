@@ -206,7 +206,8 @@ namespace GameServerStandIn
 				completed.Add(staticId);
 			}
 
-			var changed = new List<JObject> { state.Model("player"), state.Model("player_dungeon_list") };
+			EventEndpoints.DungeonWon(state, staticData, staticId);
+			var changed = new List<JObject> { state.Model("player"), state.Model("player_dungeon_list"), state.Model("player_goal_list") };
 			if (flashInfo.HasItems)
 			{
 				changed.Add(state.Model("player_item_list"));
