@@ -59,7 +59,8 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 				{
 					return MainEventState.Active;
 				}
-				return StaticLeaderboard.GetTimeSpanTillStart(null) > TimeSpan.Zero ? MainEventState.Locked : MainEventState.Ended;
+				// A league that never ran is locked; one that ran and stopped has ended.
+				return StaticLeaderboard.GetStartDate(null).UnixTime == 0 ? MainEventState.Locked : MainEventState.Ended;
 			}
 		}
 
@@ -203,8 +204,8 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 		}
 
 		/// <summary>
-		/// The event's goals are the quest goals whose current period starts inside the event's
-		/// time window.
+		/// The goals of a running event are the quest goals whose current period starts inside
+		/// the event's time window, other than the home screen's daily rewards.
 		/// </summary>
 		internal void UpdateGoals()
 		{
@@ -212,12 +213,12 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 			var start = StaticLeaderboard.GetStartDate(null);
 			var end = new MmDateTime(MmDateTime.Now.DateTime + StaticLeaderboard.GetTimeSpanRemaining(null));
 			var goals = new List<IMainEventGoal>();
-			if (goalList != null && goalList.Goals != null)
+			if (goalList != null && goalList.Goals != null && IsActive())
 			{
 				foreach (var playerGoal in goalList.Goals)
 				{
 					var staticGoal = playerGoal.StaticGoal;
-					if (staticGoal == null || staticGoal.ClientDisplayType != ClientDisplayType.Quest)
+					if (staticGoal == null || staticGoal.ClientDisplayType != ClientDisplayType.Quest || staticGoal.HomeDisplayOrder > 0)
 					{
 						continue;
 					}

@@ -15,7 +15,7 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 		private static bool _initialized;
 
 		/// <summary>
-		/// Raised when an event appears or disappears.
+		/// Raised when the events or the player's standings on them are refreshed.
 		/// </summary>
 		public static event Action MainEventsChanged;
 
@@ -29,6 +29,9 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 				model.LeaderboardPageChanged += OnLeaderboardPageChanged;
 				model.PlayerGoalListChanged += OnPlayerGoalListChanged;
 			}
+			// Each login (a data reload too) starts from new display models, on the static data
+			// loaded now; the views of the models before were built by the screens before.
+			_events.Clear();
 			Refresh();
 		}
 
@@ -51,7 +54,6 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 
 		private static void Refresh()
 		{
-			bool changed = false;
 			var infos = RemoteDataModel.Instance.LeaderboardInfoList;
 			var staticLeaderboards = StaticDataModel.Instance.GetWhere<IStaticLeaderboard>(x => true, null);
 			var keep = new HashSet<int>();
@@ -60,14 +62,9 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 				LeaderboardInfo info = infos != null && infos.Leaderboards != null
 					? infos.Leaderboards.FirstOrDefault(x => x.StaticLeaderboardId == staticLeaderboard.Id)
 					: null;
-				// An event shows once it has started; after it ends only while the player has a
-				// standing on it.
-				bool started = staticLeaderboard.IsActive(null) || staticLeaderboard.GetTimeSpanTillStart(null) <= TimeSpan.Zero;
+				// An event shows while it runs; after it ends only while the player has a standing
+				// on it.
 				if (!staticLeaderboard.IsActive(null) && info == null)
-				{
-					started = false;
-				}
-				if (!started)
 				{
 					continue;
 				}
@@ -77,7 +74,6 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 				{
 					displayModel = new MainEventDisplayModel(staticLeaderboard);
 					_events[staticLeaderboard.Id] = displayModel;
-					changed = true;
 				}
 				displayModel.UpdateRemoteInfo(info);
 				UpdatePage(displayModel);
@@ -85,9 +81,8 @@ namespace mastermind.hol.gamedata.models.leaderboard.view
 			foreach (var id in _events.Keys.Where(id => !keep.Contains(id)).ToList())
 			{
 				_events.Remove(id);
-				changed = true;
 			}
-			if (changed && MainEventsChanged != null)
+			if (MainEventsChanged != null)
 			{
 				MainEventsChanged();
 			}

@@ -1,0 +1,142 @@
+using System.Linq;
+using Assets.scripts.mastermind.hol.events;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.goal;
+using mastermind.hol.gamedata.models.leaderboard.view;
+using mastermind.hol.common;
+using mastermind.hol.main;
+using Newtonsoft.Json.Linq;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The events, leaderboards, event goals and daily quests as the player reaches them from the
+	/// bottom bar, against the server stand-in's seeded leagues (events.json).
+	/// </summary>
+	public class EventsJobTests : GameTestBase
+	{
+		private const string Bar = "MainContext/NavContext/NavBottomBarView/";
+		private const string Events = "MainContext/ContentContainer/EventsContext/EventsView/";
+		private const string League = Events + "LeagueView/";
+		private const string Rows = League + "RankingsView/ScrollView/Table/";
+		private const string Details = League + "GoalsView/DetailsView/";
+		private const string Quests = Popups + "DailyQuests_Container/DailyQuestsPopupView(Clone)/GoalTable/";
+		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+
+		/// <summary>
+		/// The event models live on with the process, and the screens built on them end with this
+		/// world: a fresh start of the event models leaves no handlers of its views behind.
+		/// </summary>
+		public override void Dispose()
+		{
+			MainEventManager.Initialize();
+			base.Dispose();
+		}
+
+		private static GameObject[] Children(string path)
+		{
+			return GameObject.Find(path).transform.Cast<Transform>().Select(x => x.gameObject).Where(x => x.activeSelf).ToArray();
+		}
+
+		private static string Label(GameObject cell, string child)
+		{
+			return cell.transform.Find(child).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>
+		/// Opens the events from the bottom bar and one event of the list; returns the list's names.
+		/// </summary>
+		private static string[] OpenEvent(int index)
+		{
+			Tap(Bar + "EventsButton");
+			GameObject[] cells = Children(Events + "MainView/ScrollView/Table");
+			UICamera.SimulateTap(cells[index].transform.Find("Button").gameObject);
+			Engine.RunFor(3f);
+			return cells.Select(x => Label(x, "NameLabel")).ToArray();
+		}
+
+		[Fact]
+		public void EventsListTheLeaguesAndALeagueShowsRanksPagesGoalsAndItsShowMe()
+		{
+			StartToHome();
+			Assert.Equal(new[] { "Weekly league", "Guild league", "Autumn league" }, OpenEvent(0));
+			Assert.Equal("Weekly league", GameObject.Find(League + "HeaderLabel").GetComponent<UILabel>().text);
+			Assert.Equal("5", GameObject.Find(League + "OwnRankView/YourRankLabel").GetComponent<UILabel>().text);
+			Assert.Equal(new[] { "1.", "2.", "3.", "4.", "5.", "" }, Children(Rows).Select(x => Label(x, "ContentContainer/RankLabel")));
+
+			UICamera.SimulateTap(Children(Rows).Last().transform.Find("GetNextPageContainer/GetNextPageButton").gameObject);
+			Engine.RunFor(2f);
+			Assert.Equal("6.", Label(Children(Rows).Single(), "ContentContainer/RankLabel"));
+			Assert.Equal("Fenna", Label(Children(Rows).Single(), "ContentContainer/IconNameTable/NameLabel"));
+
+			// Win 5 dungeons, 1 of 5 done: no claim, only "show me", which leads to the world map.
+			UICamera.SimulateTap(Children(League + "GoalsView/ScrollView/Table")[1].transform.Find("GoalButton").gameObject);
+			Engine.RunFor(1f);
+			Assert.Equal("1/5", GameObject.Find(Details + "ProgressLabel").GetComponent<UILabel>().text);
+			Assert.Null(GameObject.Find(Details + "ClaimButton"));
+			Tap(Details + "ShowMeButton");
+			Assert.True(RunUntil(() => GameObject.Find(WorldMap + "WorldMapNodeContainer") != null, 30f));
+		}
+
+		[Fact]
+		public void AWonDungeonCountsTowardsGoalsWhichAreThenClaimedFromTheEventAndTheDailyQuests()
+		{
+			StartToHome();
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");
+			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+			string rewardClose = Popups + "Reward_Container/RewardPopupView(Clone)/CloseButton";
+			Assert.True(RunUntil(() => GameObject.Find(rewardClose) != null, 240f));
+			while (GameObject.Find(rewardClose) != null)
+			{
+				Tap(rewardClose);
+			}
+
+			// Daily quest "win 3 dungeons" (2 of 3 before) can now be claimed.
+			long gold = RemoteDataModel.Instance.Player.SoftCurrency;
+			Tap(Bar + "QuestsButton");
+			Tap(Quests + "DailyQuestsCellView(Clone)/ClaimButton");
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 10f));
+			Assert.Equal(gold + 200, RemoteDataModel.Instance.Player.SoftCurrency);
+			Assert.Equal(new[] { "Smith" }, Children(Quests).Select(x => Label(x, "TitleLabel")));
+			Object.Destroy(GameObject.Find(Popups + "Reward_Container"));
+			Object.Destroy(GameObject.Find(Popups + "DailyQuests_Container"));
+
+			// Event goal "clear the forest road" is done: claim it from its details.
+			long gems = RemoteDataModel.Instance.Player.HardCurrency;
+			OpenEvent(0);
+			Assert.Equal("1/1", GameObject.Find(Details + "ProgressLabel").GetComponent<UILabel>().text);
+			Assert.Equal(4, _server.State.List("events", "standings").Single(x => (int)x["static_leaderboard_id"] == 9101).Value<int>("score"));
+			Tap(Details + "ClaimButton");
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 10f));
+			Assert.Equal(gems + 10, RemoteDataModel.Instance.Player.HardCurrency);
+			Assert.True(RemoteDataModel.Instance.PlayerGoalList.Goals.Single(x => x.StaticGoalId == 8101).RewardClaimed);
+		}
+
+		[Fact]
+		public void AnEndedLeaguesRewardIsClaimedOnceAndAGoalNotDoneIsRefused()
+		{
+			StartToHome();
+			long gold = RemoteDataModel.Instance.Player.SoftCurrency;
+			OpenEvent(2);
+
+			Assert.Equal("2", GameObject.Find(League + "OwnRankView/YourRankLabel").GetComponent<UILabel>().text);
+			Tap(League + "RewardsView/FinalView/ClaimRewardsButton");
+			Assert.Equal(gold + 1000, RemoteDataModel.Instance.Player.SoftCurrency);
+			Assert.True(RemoteDataModel.Instance.LeaderboardInfoList.Leaderboards.Single(x => x.StaticLeaderboardId == 9103).RewardsClaimed);
+			Assert.Null(GameObject.Find(League + "RewardsView/FinalView/ClaimRewardsButton"));
+
+			// The daily quest "upgrade equipment" is not done: the server refuses its claim.
+			var signal = ((SignalContext)Context.firstContext).injectionBinder.GetInstance<ClaimGoalRewardSignal>();
+			signal.Dispatch(StaticDataModel.Instance.Get<IStaticGoal>(8012));
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)") != null, 10f));
+			Assert.Equal("This reward cannot be claimed yet.", GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel").GetComponent<UILabel>().text);
+			Assert.False(_server.State.List("player_goal_list", "goals").OfType<JObject>().Single(x => (int)x["static_goal_id"] == 8012).Value<bool>("reward_claimed"));
+		}
+	}
+}
