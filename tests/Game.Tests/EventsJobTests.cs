@@ -62,6 +62,7 @@ namespace Game.Tests
 		public void EventsListTheLeaguesAndALeagueShowsRanksPagesGoalsAndItsShowMe()
 		{
 			StartToHome();
+
 			Assert.Equal(new[] { "Weekly league", "Guild league", "Autumn league" }, OpenEvent(0));
 			Assert.Equal("Weekly league", GameObject.Find(League + "HeaderLabel").GetComponent<UILabel>().text);
 			Assert.Equal("5", GameObject.Find(League + "OwnRankView/YourRankLabel").GetComponent<UILabel>().text);
@@ -72,6 +73,11 @@ namespace Game.Tests
 			Assert.Equal("6.", Label(Children(Rows).Single(), "ContentContainer/RankLabel"));
 			Assert.Equal("Fenna", Label(Children(Rows).Single(), "ContentContainer/IconNameTable/NameLabel"));
 
+			// The top reward is a treasure chest: its preview lists what it may hold.
+			Tap(League + "OwnRankView/TopRewardButton");
+			Assert.Equal(4, Children(Popups + "LootView_Container/LootView(Clone)/ScrollView/Grid").Length);
+			Tap(Popups + "LootView_Container/LootView(Clone)/CloseButton");
+
 			// Win 5 dungeons, 1 of 5 done: no claim, only "show me", which leads to the world map.
 			UICamera.SimulateTap(Children(League + "GoalsView/ScrollView/Table")[1].transform.Find("GoalButton").gameObject);
 			Engine.RunFor(1f);
@@ -79,6 +85,23 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find(Details + "ClaimButton"));
 			Tap(Details + "ShowMeButton");
 			Assert.True(RunUntil(() => GameObject.Find(WorldMap + "WorldMapNodeContainer") != null, 30f));
+
+			// The league's "show me" takes the first goal still to play, the forest road's.
+			// (the dungeon panel shows the forest road's recommended power, not the goblin camp's).
+			string power = WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/RecommendedDifficultyLabel";
+			Assert.Equal("180", GameObject.Find(power).GetComponent<UILabel>().text);
+			OpenEvent(0);
+			Tap(League + "ShowMeButton");
+			Assert.True(RunUntil(() => GameObject.Find(power).GetComponent<UILabel>().text == "100", 30f));
+
+			// Daily quest "upgrade equipment", not done: no claim, only "go", which closes the
+			// quests for the heroes screen.
+			Tap(Bar + "QuestsButton");
+			Assert.False(Children(Quests)[1].transform.Find("ClaimButton").gameObject.activeSelf);
+			UICamera.SimulateTap(Children(Quests)[1].transform.Find("ViewButton").gameObject);
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "DailyQuests_Container") == null, 10f));
+			Assert.NotNull(GameObject.Find("MainContext/ContentContainer/HeroesContext"));
+			Assert.Null(GameObject.Find(WorldMap + "WorldMapNodeContainer"));
 		}
 
 		[Fact]
