@@ -49,6 +49,7 @@ namespace GameServerStandIn
 			NavigationEndpoints.Register(server);
 			PvpEndpoints.Register(server);
 			DungeonEndpoints.Register(server);
+			EventEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
