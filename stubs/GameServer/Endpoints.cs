@@ -92,14 +92,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The public profile of a player by id; this server knows its one player.
+		/// The public profile of a player by id: the player, or another player of a seeded guild.
 		/// </summary>
 		private static Reply GetPlayerInfo(PlayerState state, Request request)
 		{
 			JObject player = state.Player;
 			if (request.StringParam(0) != (string)player["id"])
 			{
-				return Reply.Failed("INVALID_REQUEST");
+				return GuildEndpoints.MemberInfo(state, request.StringParam(0)) is JObject member ? Reply.Results(member) : Reply.Failed("INVALID_REQUEST");
 			}
 
 			return Reply.Results(new JObject

@@ -6,6 +6,7 @@
 // later context sees behind its own.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
@@ -160,12 +161,13 @@ namespace strange.extensions.context.impl
 		}
 
 		/// <summary>
-		/// Views that woke before the bindings were mapped get their mediators now; one that fails is
-		/// logged, as its own Awake would have been, and the rest still go on.
+		/// Views that woke before the bindings were mapped get their mediators now, the deepest first
+		/// (as Register mediates the views below a view before it); one that fails is logged, as its
+		/// own Awake would have been, and the rest still go on.
 		/// </summary>
 		protected override void postBindings()
 		{
-			var views = waitingViews.ToArray();
+			var views = waitingViews.OrderByDescending(x => Depth(x.transform)).ToArray();
 			waitingViews.Clear();
 			foreach (var view in views)
 			{
@@ -178,6 +180,14 @@ namespace strange.extensions.context.impl
 					Debug.LogException(e);
 				}
 			}
+		}
+
+		static int Depth(Transform t)
+		{
+			int depth = 0;
+			for (; t != null; t = t.parent)
+				depth++;
+			return depth;
 		}
 
 		public override void AddView(MonoBehaviour view)
