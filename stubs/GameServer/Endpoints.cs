@@ -50,6 +50,7 @@ namespace GameServerStandIn
 			PvpEndpoints.Register(server);
 			DungeonEndpoints.Register(server);
 			EventEndpoints.Register(server);
+			GuildEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
@@ -103,7 +104,7 @@ namespace GameServerStandIn
 			JObject player = state.Player;
 			if (request.StringParam(0) != (string)player["id"])
 			{
-				return NavigationEndpoints.PlayerInfo(request.StringParam(0));
+				return NavigationEndpoints.PlayerInfo(state, request.StringParam(0));
 			}
 
 			return Reply.Results(new JObject
