@@ -255,11 +255,12 @@ public class UIScrollView : MonoBehaviour
 		SetDragAmount(pv.x, 1f - pv.y, false);
 	}
 
-	/// <summary>Shows the content at x (0 = left .. 1 = right) and y (0 = top .. 1 = bottom) of its scroll range.</summary>
+	/// <summary>Shows the content at x (0 = left .. 1 = right) and y (0 = top .. 1 = bottom) of its scroll range;
+	/// empty content stays where it is.</summary>
 	public void SetDragAmount(float x, float y, bool updateScrollbars)
 	{
-		if (panel == null) return;
 		var b = bounds;
+		if (panel == null || b.min.x == b.max.x || b.min.y == b.max.y) return;
 		var clip = panel.finalClipRegion;
 		float hx = clip.z * 0.5f, hy = clip.w * 0.5f;
 		float ox = Mathf.Lerp(b.min.x + hx, b.max.x - hx, x);

@@ -46,6 +46,11 @@ namespace mastermind.core.util
 		/// </summary>
 		public string DeviceQualitySetting { get; set; }
 
+		/// <summary>
+		/// The host of the "/light" chat command's light service.
+		/// </summary>
+		public string LightUrl { get; set; }
+
 		public AppSetting()
 		{
 			SimTimeScale = 1;

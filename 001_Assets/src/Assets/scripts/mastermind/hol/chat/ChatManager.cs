@@ -106,7 +106,7 @@ namespace Assets.scripts.mastermind.hol.chat {
         }
         
         public void MessagesForChannels(List<string> channelNames, Action<List<ChatMessage>> callback) {
-            MMPubnubClient.Instance.MessagesForChannels<ChatMessage> (channelNames, StaticGameProp.ChatNumMessageHistoryPerChannel, callback);
+            MMPubnubClient.Instance.MessagesForChannels<ChatMessage> (channelNames, StaticGameProp.ChatNumMessageHistoryPerChannel, (messages) => callback (SanitizeMessages (messages)));
         }
         
         private void _Publish(string channelName, ChatMessage chatMessage, Action<bool> callback, bool forceWhisper = false) {
@@ -168,7 +168,7 @@ namespace Assets.scripts.mastermind.hol.chat {
             MMPubnubClient.Instance.MessagesForChannel<ChatMessage> (channelName, StaticGameProp.ChatNumMessageHistoryPerChannel, (bool success, List<ChatMessage> messages) => {
                 UpdatePlayerNameMap(messages);
                 
-                callback (messages);
+                callback (SanitizeMessages (messages));
             });
         }
         

@@ -22,14 +22,8 @@ namespace Assets.scripts.mastermind.hol.chat.commands
 			// Assumes a UnityServerRequest exists in the scene; none found leaves r null and the
 			// request call throws.
 			IServerRequest r = UnityEngine.Object.FindObjectOfType< UnityServerRequest >();
-			string hostname;
-			// The host depends on the environment; the port and path stay the same for both.
-			if (AppSettings.Instance.IsProdEnv ()) 
-				hostname = "203.0.113.81";
-			else
-				hostname = "10.1.10.200";
-			
-			string url = String.Format ("http://{0}:8008/light/token=aaaa&text={1}", hostname, _color);
+			// The host comes from the settings (LightUrl); the path stays the same.
+			string url = String.Format ("{0}/light/token=aaaa&text={1}", AppSettings.Instance.Settings.LightUrl, _color);
 
 			r.StartRequest (url, ResponseParser, null, null, null);
 		}

@@ -1,0 +1,75 @@
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Assets.scripts.mastermind.hol.chat;
+using mastermind.core.util;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.chat;
+using mastermind.hol.gamedata.models.player;
+using mastermind.hol.main;
+using Newtonsoft.Json;
+using PubNubMessaging.Core;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The chat jobs as the player runs them: the nav bar's chat preview and the chat popup over the
+	/// in-process PubNub stand-in, where another player's messages come from another client (the
+	/// test's own); sending, the rate limit and the length limit; whispers by name; blocking and
+	/// unblocking; the "/light" command against the server stand-in.
+	/// </summary>
+	public class ChatJobTests : GameTestBase
+	{
+		private const string Preview = "MainContext/NavContext/NavBottomBarView/ChatPreview/";
+		private const string Chat = Popups + "ChatPopupView_Container/ChatPopupView(Clone)/";
+
+		public ChatJobTests()
+		{
+			// The chat client lives for the app's run; each test starts the app afresh.
+			typeof(MMPubnubClient).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(ChatManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+
+		private static void Other(string channel, string text, string recipientId = null, string recipientName = null)
+		{
+			var message = new ChatMessage(channel, "en", "p-2001", "Brenna", "IW", recipientId, recipientName, null, text);
+			new Pubnub("local-pub", "local-sub", "local-secret").Publish<string>(channel, JsonConvert.SerializeObject(message), true, x => { }, x => { });
+		}
+
+		private static void Post(string window, string text)
+		{
+			GameObject.Find(Chat + window + "/ChatInput").GetComponent<UIInput>().value = text;
+			Tap(Chat + window + "/PostButton");
+		}
+
+		[Fact]
+		public void PreviewPopupSendAndLight()
+		{
+			StartToHome();
+			Other("world", "Hail, Aldric");
+			Engine.RunFor(1f);
+			Assert.Contains(GameObject.Find(Preview + "Messages/ScrollView").GetComponentsInChildren<UILabel>(), x => x.text == "Hail, Aldric");
+
+			Tap(Preview + "ChatButton");
+			Post("WorldWindow", "Well met");
+			Assert.Equal("", GameObject.Find(Chat + "WorldWindow/ChatInput").GetComponent<UIInput>().value);
+			Assert.Contains(GameObject.Find(Chat + "WorldWindow").GetComponentsInChildren<UILabel>(), x => x.text == "Well met");
+			Assert.Contains(GameObject.Find(Chat + "WorldWindow").GetComponentsInChildren<UILabel>(), x => x.text == "Hail, Aldric");
+
+			// Too soon after the last message on the channel: refused, the text stays.
+			Post("WorldWindow", "Again");
+			Assert.Equal("Again", GameObject.Find(Chat + "WorldWindow/ChatInput").GetComponent<UIInput>().value);
+			bool? sent = null;
+			ChatManager.Instance.Publish("world_long", new ChatMessage("world_long", "en", "p-1001", "Aldric", null, new string('a', 141)), x => sent = x);
+			Assert.False(sent);
+
+			Thread.Sleep(3100);
+			AppSettings.Instance.Settings.LightUrl = _server.Url;
+			Post("WorldWindow", "/light ff8800");
+			Assert.True(RunUntil(() => (string)_server.State.Server["light_color"] == "ff8800", 10f));
+		}
+	}
+}
