@@ -6,6 +6,7 @@ using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.chat;
 using mastermind.hol.gamedata.models.player;
+using mastermind.hol.common;
 using mastermind.hol.main;
 using Newtonsoft.Json;
 using PubNubMessaging.Core;
@@ -70,6 +71,40 @@ namespace Game.Tests
 			AppSettings.Instance.Settings.LightUrl = _server.Url;
 			Post("WorldWindow", "/light ff8800");
 			Assert.True(RunUntil(() => (string)_server.State.Server["light_color"] == "ff8800", 10f));
+		}
+
+		[Fact]
+		public void WhisperByNameAndBlock()
+		{
+			StartToHome();
+			Other("world", "Buy gold here");
+			var context = (SignalContext)Context.firstContext;
+
+			// Player info's Chat button: the popup opens on the whisper tab, addressed.
+			context.injectionBinder.GetInstance<MessagePlayerByNameSignal>().Dispatch("Brenna");
+			Engine.RunFor(2f);
+			Assert.Equal("/w Brenna ", GameObject.Find(Chat + "WhisperWindow/ChatInput").GetComponent<UIInput>().value);
+			Post("WhisperWindow", "/w Nobody hi");
+			Assert.Equal("No player goes by that name.", GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel").GetComponent<UILabel>().text);
+			Tap(Popups + "Error_Container/ErrorPopup(Clone)/CloseButton");
+			Post("WhisperWindow", "/w Brenna psst");
+			string history = null;
+			new Pubnub("local-pub", "local-sub", "local-secret").DetailedHistory<string>("whisper_p-2001", 10, x => history = x, x => { });
+			Assert.Contains("psst", history);
+			Assert.Contains(GameObject.Find(Chat + "WhisperWindow").GetComponentsInChildren<UILabel>(), x => x.text == "psst");
+
+			// Player info's Block button: confirmed, the server keeps the block and her lines go.
+			context.injectionBinder.GetInstance<PlayerChatBlockPlayerSignal>().Dispatch(new BlockedPlayer { BlockedPlayerId = "p-2001", BlockedPlayerName = "[IW] Brenna" });
+			Tap(Popups + "BlockPlayer_Container/BlockPlayerConfirmationPopupView(Clone)/OkButton");
+			Assert.Equal("p-2001", (string)_server.State.List("player_chat_block_list", "blocked_players").Single()["blocked_player_id"]);
+			Tap(Chat + "WorldTab");
+			Assert.DoesNotContain(GameObject.Find(Chat + "WorldWindow").GetComponentsInChildren<UILabel>(), x => x.text == "Buy gold here");
+
+			// Unblocked from the blocked list.
+			Tap(Chat + "BlockedTab");
+			Tap(Chat + "BlockedList/ScrollView/BlockedTable/BlockedPlayerCellView(Clone)/UnblockButton");
+			Assert.Empty(_server.State.List("player_chat_block_list", "blocked_players"));
+			Assert.Empty(RemoteDataModel.Instance.PlayerChatBlockList.BlockedPlayers);
 		}
 	}
 }
