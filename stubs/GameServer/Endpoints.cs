@@ -47,6 +47,7 @@ namespace GameServerStandIn
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
 			ChatEndpoints.Register(server);
 			StoreEndpoints.Register(server);
+			NavigationEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
@@ -93,14 +94,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The public profile of a player by id; this server knows its one player.
+		/// The public profile of a player by id: this server's player, or another, seeded one.
 		/// </summary>
 		private static Reply GetPlayerInfo(PlayerState state, Request request)
 		{
 			JObject player = state.Player;
 			if (request.StringParam(0) != (string)player["id"])
 			{
-				return Reply.Failed("INVALID_REQUEST");
+				return NavigationEndpoints.PlayerInfo(request.StringParam(0));
 			}
 
 			return Reply.Results(new JObject
