@@ -2,6 +2,9 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Assets.scripts.mastermind.hol.chat;
+using Assets.scripts.mastermind.hol.chat.view;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.popups.playerinfo;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.chat;
@@ -71,18 +74,24 @@ namespace Game.Tests
 			AppSettings.Instance.Settings.LightUrl = _server.Url;
 			Post("WorldWindow", "/light ff8800");
 			Assert.True(RunUntil(() => (string)_server.State.Server["light_color"] == "ff8800", 10f));
+
+			// A message cell opens its sender's player info.
+			UICamera.SimulateTap(GameObject.Find(Chat + "WorldWindow").GetComponentsInChildren<ChatMessageCellView>().Single(x => x.MessageLabel.text == "Hail, Aldric").CellButton.gameObject);
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name") != null, 10f));
+			Assert.Contains("Brenna", GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name").GetComponent<UILabel>().text);
 		}
 
 		[Fact]
 		public void WhisperByNameAndBlock()
 		{
+			const string Info = Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/";
 			StartToHome();
 			Other("world", "Buy gold here");
-			var context = (SignalContext)Context.firstContext;
 
-			// Player info's Chat button: the popup opens on the whisper tab, addressed.
-			context.injectionBinder.GetInstance<MessagePlayerByNameSignal>().Dispatch("Brenna");
+			// Her player info → Chat: the chat popup's whisper tab, addressed to her.
+			PopupManager.Instance.LoadPopup<PlayerInfoPopupView>(Assets.scripts.mastermind.hol.common.Popups.PlayerInfo).Populate("Brenna", "p-2001", PlayerInfoPopupView.ViewState.Items);
 			Engine.RunFor(2f);
+			Tap(Info + "ChatButton");
 			Assert.Equal("/w Brenna ", GameObject.Find(Chat + "WhisperWindow/ChatInput").GetComponent<UIInput>().value);
 			Post("WhisperWindow", "/w Nobody hi");
 			Assert.Equal("No player goes by that name.", GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel").GetComponent<UILabel>().text);
@@ -93,8 +102,10 @@ namespace Game.Tests
 			Assert.Contains("psst", history);
 			Assert.Contains(GameObject.Find(Chat + "WhisperWindow").GetComponentsInChildren<UILabel>(), x => x.text == "psst");
 
-			// Player info's Block button: confirmed, the server keeps the block and her lines go.
-			context.injectionBinder.GetInstance<PlayerChatBlockPlayerSignal>().Dispatch(new BlockedPlayer { BlockedPlayerId = "p-2001", BlockedPlayerName = "[IW] Brenna" });
+			// Player info's Block: confirmed, the server keeps the block and her lines go.
+			PopupManager.Instance.LoadPopup<PlayerInfoPopupView>(Assets.scripts.mastermind.hol.common.Popups.PlayerInfo).Populate("Brenna", "p-2001", PlayerInfoPopupView.ViewState.Items);
+			Engine.RunFor(2f);
+			Tap(Info + "BlockButton");
 			Tap(Popups + "BlockPlayer_Container/BlockPlayerConfirmationPopupView(Clone)/OkButton");
 			Assert.Equal("p-2001", (string)_server.State.List("player_chat_block_list", "blocked_players").Single()["blocked_player_id"]);
 			Tap(Chat + "WorldTab");
