@@ -72,6 +72,9 @@ namespace Game.Tests
 			Engine.RunFor(2f);
 			Assert.Equal("6.", Label(Children(Rows).Single(), "ContentContainer/RankLabel"));
 			Assert.Equal("Fenna", Label(Children(Rows).Single(), "ContentContainer/IconNameTable/NameLabel"));
+			Tap(Rows + "EventsRankingCellView(Clone)/ContentContainer/Button");
+			Assert.Equal("[OAK] Fenna", GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name").GetComponent<UILabel>().text);
+			Tap(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/CloseButton");
 
 			// The top reward is a treasure chest: its preview lists what it may hold.
 			Tap(League + "OwnRankView/TopRewardButton");
