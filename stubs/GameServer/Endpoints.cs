@@ -46,6 +46,7 @@ namespace GameServerStandIn
 			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
 			StoreEndpoints.Register(server);
+			BossEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
