@@ -1,0 +1,99 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The raid boss and personal boss jobs as the player runs them from the town.
+	/// </summary>
+	public class BossJobTests : GameTestBase
+	{
+		private const string Town = "MainContext/WorldContainer/TownContext/TownView/Buildings/";
+		private const string PersonalMap = "MainContext/WorldContainer/WorldmapPersonalbossContext/";
+		private const string PersonalDetails = PersonalMap + "PopupManager/OverlayContainer/WorldmapPersonalbossDetailsView_Container/WorldmapPersonalbossDetailsView/";
+		private const string BossNode = "NodeContainer/WorldmapRaidbossNodeView(Clone)/Button";
+		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string RewardClose = Popups + "Reward_Container/RewardPopupView(Clone)/CloseButton";
+		private const string BuyAttempts = Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton";
+
+		private static string Label(string path)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			return GameObject.Find(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>
+		/// A close while the reward popup still opens reveals it all; the next one closes.
+		/// </summary>
+		private static void CloseReward()
+		{
+			Tap(RewardClose);
+			if (GameObject.Find(RewardClose) != null)
+			{
+				Tap(RewardClose);
+			}
+		}
+
+		/// <summary>
+		/// Starts the game with the seeded player at the given level.
+		/// </summary>
+		private void StartAtLevel(int level)
+		{
+			Start();
+			_server.State.Player["level"] = level;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+		}
+
+		[Fact]
+		public void BossMapsAreRefusedBelowTheirLevels()
+		{
+			StartToHome();
+			Assert.Null(GameObject.Find(Town + "PersonalBoss"));
+			Tap(Town + "RaidBoss");
+			Assert.Equal("Raid bosses appear at a higher level.", Label(ErrorPopup + "BodyLabel"));
+			Assert.Null(GameObject.Find("MainContext/WorldContainer/WorldmapRaidbossContext"));
+		}
+
+		[Fact]
+		public void PersonalBossFightCountsTheDamageAndAttemptsAreBoughtWithGems()
+		{
+			StartAtLevel(12);
+			long gold = _server.State.Currency("soft_currency");
+			Tap(Town + "PersonalBoss");
+			Assert.Equal("6000 / 6000", Label(PersonalMap + "NodeContainer/WorldmapRaidbossNodeView(Clone)/ProgressBarLabel"));
+
+			// Details, then the one attempt of the day under autobattle, to the boss's time limit.
+			Tap(PersonalMap + BossNode);
+			Assert.Equal("1", Label(PersonalDetails + "AttemptsLabel"));
+			Tap(PersonalDetails + "EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+			Assert.True(RunUntil(() => GameObject.Find(RewardClose) != null, 120f));
+			JObject boss = (JObject)_server.State.List("player_raid_boss_dungeon", "battles").Single()["monsters"].Single();
+			long damage = (long)boss["damage"];
+			Assert.InRange(damage, 1, 5000);
+			Assert.Equal(gold + 300 * damage / 6000, _server.State.Currency("soft_currency"));
+			CloseReward();
+			Assert.Equal((6000 - damage) + " / 6000", Label(PersonalMap + "NodeContainer/WorldmapRaidbossNodeView(Clone)/ProgressBarLabel"));
+
+			// No attempt left: the details offer to buy more; too few gems is refused.
+			Tap(PersonalMap + BossNode);
+			Assert.Null(GameObject.Find(PersonalDetails + "EnterDungeonButton"));
+			_server.State.Player["hard_currency"] = 10;
+			Tap(PersonalDetails + "AddAttemptsButtonDungeonButton");
+			Tap(BuyAttempts);
+			Assert.Equal("You do not have enough gems.", Label(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
+
+			// From the attempts widget, with gems enough.
+			_server.State.Player["hard_currency"] = 100;
+			Tap("MainContext/NavContext/NavTopBarView/PersonalBossAttemptsWidget/PlusButton");
+			Tap(BuyAttempts);
+			Assert.Equal(75, _server.State.Currency("hard_currency"));
+			Assert.Equal(0, (int)_server.State.List("player_raid_boss_dungeon", "cooldown_info").Single()["num_attempted"]);
+			Assert.Equal("1/1", Label("MainContext/NavContext/NavTopBarView/PersonalBossAttemptsWidget/Label"));
+		}
+	}
+}
