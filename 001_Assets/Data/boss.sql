@@ -32,3 +32,6 @@ INSERT INTO raid_boss_difficulty (id, name, display_name, group_id, difficulty_p
 INSERT INTO world_location (id, name, display_name, position) VALUES
 (19101, 'ogre_lair_node', NULL, '{"x":0,"y":0,"z":0}'),
 (19102, 'troll_king_node', NULL, '{"x":0,"y":0,"z":0}');
+
+INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
+(1901, 'world_map_raidboss_intro', 'TOWN_RAIDBOSS', 'WORLD_MAP_RAIDBOSS_INTRO', 'TOWN_RAIDBOSS', 'WORLD_MAP_RAIDBOSS_INTRO', 'OK_BUTTON', 'None', 0, 1, NULL);

@@ -5,8 +5,15 @@
 // it so far, and the dungeon group's attempts of the day. A finish adds the damage the client
 // reports (at most the difficulty's damage cap and the health left) and pays the battle's gold in
 // proportion to the damage; a boss brought down also grants the battle's loot.
+// The guild raid (guild/dungeon-raid-info, start-dungeon-raid, finish-dungeon-raid,
+// claim-battle-reward) is the raid of the player's guild on the active raid boss dungeon (static
+// type 2) for the week of its event, with what the guild's other members dealt seeded from
+// stubs/GameServer/boss.json. One member fights it at a time, for the dungeon's raid boss energy;
+// the damage counts against the boss and as the player's contribution. When the boss falls, each
+// member may claim the battle's rewards in proportion to the damage they dealt.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -24,6 +31,170 @@ namespace GameServerStandIn
 			server.Route("dungeon/start-personal-raid", request => StartPersonal(state, staticData, request));
 			server.Route("dungeon/finish-personal-raid", request => FinishPersonal(state, staticData, request));
 			server.Route("dungeon/personal-raid-reset-attempts", request => ResetPersonalAttempts(state, staticData, request));
+
+			JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "boss.json")));
+			server.Route("guild/dungeon-raid-info", request => Raid(state, staticData, seed, raid => Reply.Results(RaidList(state, raid), GuildModel(state))));
+			server.Route("guild/start-dungeon-raid", request => Raid(state, staticData, seed, raid => StartRaid(state, staticData, raid, request)));
+			server.Route("guild/finish-dungeon-raid", request => Raid(state, staticData, seed, raid => FinishRaid(state, staticData, raid, request)));
+			server.Route("guild/claim-battle-reward", request => Raid(state, staticData, seed, raid => ClaimRaidReward(state, staticData, raid, request)));
+		}
+
+		/// <summary>
+		/// Runs a raid request on the raid of the player's guild for this week, laid out anew
+		/// (with the seeded contributions of the other members) when the week has turned. Outside
+		/// a guild it is refused.
+		/// </summary>
+		private static Reply Raid(PlayerState state, StaticData staticData, JObject seed, Func<JObject, Reply> action)
+		{
+			string guildId = (string)state.Player["guild_id"];
+			var dungeon = staticData.Rows("dungeon", "type", "2").FirstOrDefault(x => EventActive(staticData, (string)StaticData.Value(x, "limited_tag")));
+			if (string.IsNullOrEmpty(guildId))
+			{
+				return Reply.Failed("CANNOT_PERFORM_ACTION_OUTSIDE_OF_GUILD");
+			}
+
+			if (dungeon == null)
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			long week = staticData.Rows("event", "tag", (string)StaticData.Value(dungeon, "limited_tag")).Select(WeekStart).DefaultIfEmpty(0).Max();
+			JArray raids = state.List("guild_raids", guildId);
+			var raid = raids.OfType<JObject>().FirstOrDefault(x => x.Value<long>("static_id") == StaticData.Number(dungeon, "id") && x.Value<long>("time_activated") == week);
+			if (raid == null)
+			{
+				JToken seeded = raids.Count == 0 ? seed[guildId]?.FirstOrDefault(x => x.Value<long>("static_id") == StaticData.Number(dungeon, "id")) : null;
+				int uniqueId = raids.Select(x => x.Value<int>("unique_id")).DefaultIfEmpty(0).Max() + 1;
+				raid = new JObject
+				{
+					["unique_id"] = uniqueId,
+					["static_id"] = StaticData.Number(dungeon, "id"),
+					["raid_boss_difficulty_id"] = 0,
+					["raider_player_id"] = null,
+					["time_activated"] = week,
+					["time_raid_started"] = 0,
+					["battles"] = Battles(staticData, dungeon, uniqueId),
+					["damage_contributions"] = seeded?["damage_contributions"]?.DeepClone() ?? new JArray(),
+					["battle_rewards"] = new JArray(),
+				};
+				var boss = raid["battles"].SelectMany(x => x["monsters"]).First(x => StaticData.Number(staticData.Row("monster", "id", x.Value<int>("static_id")), "track_health") != 0);
+				boss["damage"] = raid["damage_contributions"].Sum(x => x.Value<long>("damage"));
+				raids.AddFirst(raid);
+			}
+
+			return action(raid);
+		}
+
+		/// <summary>
+		/// params: dungeon static id, raid boss difficulty id. The player becomes the raider, for
+		/// the dungeon's raid boss energy, while no other member fights and the boss stands.
+		/// </summary>
+		private static Reply StartRaid(PlayerState state, StaticData staticData, JObject raid, Request request)
+		{
+			var dungeon = staticData.Row("dungeon", "id", raid.Value<int>("static_id"));
+			var difficulty = Difficulty(staticData, raid, request.IntParam(1));
+			bool fought = raid.Value<long>("time_raid_started") + StaticData.Number(difficulty, "duration_seconds") + 60 > (long)PlayerState.Now
+				&& !string.IsNullOrEmpty((string)raid["raider_player_id"]) && (string)raid["raider_player_id"] != (string)state.Player["id"];
+			if (request.IntParam(0) != raid.Value<int>("static_id") || difficulty == null || fought || raid["battles"].All(x => Damage((JObject)x) >= Health(staticData, (JObject)x)))
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			int energy = (int)Rewards.List(StaticData.Value(dungeon, "raid_boss_energy_cost")).Sum(x => x.Value<long>("value"));
+			if (state.ResourceNow("raid_boss_energy") < energy)
+			{
+				return Reply.Failed("not enough raid boss energy");
+			}
+
+			state.AddResource("raid_boss_energy", -energy);
+			raid["raider_player_id"] = state.Player["id"];
+			raid["time_raid_started"] = (long)PlayerState.Now;
+			raid["raid_boss_difficulty_id"] = request.IntParam(1);
+			return Reply.Results(state.Model("player"), RaidList(state, raid));
+		}
+
+		/// <summary>
+		/// params: dungeon static id, time the raid started, battle damages (as for the personal
+		/// boss), heroes controlled. The damage counts as the player's contribution; a boss that
+		/// falls gives the player a claimable share of its battle's rewards.
+		/// </summary>
+		private static Reply FinishRaid(PlayerState state, StaticData staticData, JObject raid, Request request)
+		{
+			if (request.IntParam(0) != raid.Value<int>("static_id") || (string)raid["raider_player_id"] != (string)state.Player["id"] || request.IntParam(1) != raid.Value<int>("time_raid_started"))
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			raid["raider_player_id"] = null;
+			long cap = StaticData.Number(Difficulty(staticData, raid, raid.Value<int>("raid_boss_difficulty_id")), "damage_cap");
+			var contributions = (JArray)raid["damage_contributions"];
+			foreach (JObject battle in AddDamage(staticData, raid, request.Params.Count > 2 ? request.Params[2] : null, cap))
+			{
+				long dealt = battle.Value<long>("dealt");
+				battle.Remove("dealt");
+				var mine = contributions.FirstOrDefault(x => (string)x["player_id"] == (string)state.Player["id"]);
+				if (mine == null)
+				{
+					contributions.Add(mine = new JObject { ["player_id"] = state.Player["id"], ["damage"] = 0 });
+				}
+
+				mine["damage"] = mine.Value<long>("damage") + dealt;
+				if (dealt > 0 && Damage(battle) >= Health(staticData, battle))
+				{
+					raid["battle_rewards"].Value<JArray>().Add(new JObject
+					{
+						["unique_id"] = raid.Value<int>("unique_id") * 100 + battle.Value<int>("battle_num"),
+						["static_battle_category_id"] = battle["static_battle_category_id"],
+						["reward_percentage"] = (double)mine.Value<long>("damage") / Health(staticData, battle),
+						["claimed"] = false,
+					});
+				}
+			}
+
+			return Reply.Results(state.Model("player"), RaidList(state, raid), new FlashInfo().ToModel());
+		}
+
+		/// <summary>
+		/// params: dungeon static id, battle reward unique id. Grants the player's share of the
+		/// battle's gold and its loot once.
+		/// </summary>
+		private static Reply ClaimRaidReward(PlayerState state, StaticData staticData, JObject raid, Request request)
+		{
+			var reward = state.List("guild_raids", (string)state.Player["guild_id"]).Where(x => x.Value<int>("static_id") == request.IntParam(0))
+				.SelectMany(x => x["battle_rewards"]).OfType<JObject>().FirstOrDefault(x => x.Value<int>("unique_id") == request.IntParam(1) && !x.Value<bool>("claimed"));
+			if (reward == null)
+			{
+				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			reward["claimed"] = true;
+			var category = staticData.Row("battle_category", "id", reward.Value<long>("static_battle_category_id"));
+			var flashInfo = new FlashInfo();
+			JObject source = FlashInfo.Source("raid", dungeonId: request.IntParam(0));
+			long gold = Rewards.List(StaticData.Value(category, "currency_rewards")).Where(x => Rewards.CurrencyName(x["type"]) == "soft_currency").Sum(x => x.Value<long>("amount"));
+			Rewards.Currency(state, "soft_currency", (int)Math.Round(gold * reward.Value<double>("reward_percentage")), source, flashInfo);
+			Rewards.LootGroup(state, staticData, StaticData.Number(category, "loot_category_group_id"), source, flashInfo);
+			return Reply.Results(state.Model("player"), state.Model("player_item_list"), state.Model("player_equipment_list"), RaidList(state, raid), flashInfo.ToModel());
+		}
+
+		/// <summary>
+		/// The guild's raids as the client's raid boss dungeon list, this week's first.
+		/// </summary>
+		private static JObject RaidList(PlayerState state, JObject raid)
+		{
+			var raids = state.List("guild_raids", (string)state.Player["guild_id"]);
+			return new JObject { ["client_type"] = "raid_boss_dungeon_list", ["raid_boss_dungeons"] = new JArray(new[] { raid }.Concat(raids.Where(x => x != raid)).Select(x => x.DeepClone())) };
+		}
+
+		/// <summary>
+		/// The player's guild with its members, whose names the raid rankings show.
+		/// </summary>
+		private static JObject GuildModel(PlayerState state)
+		{
+			var guild = (JObject)state.List("guilds", "guilds").First(x => (string)x["id"] == (string)state.Player["guild_id"]).DeepClone();
+			guild.Remove("wall_posts");
+			guild.AddFirst(new JProperty("client_type", "guild"));
+			return guild;
 		}
 
 		private static Reply PersonalInfo(PlayerState state, StaticData staticData)
@@ -252,7 +423,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The raid boss difficulty of the given id if it belongs to a battle of the run.
+		/// The raid boss difficulty of the given id if it belongs to a battle of the run (or raid).
 		/// </summary>
 		private static Dictionary<string, object> Difficulty(StaticData staticData, JObject run, int difficultyId)
 		{

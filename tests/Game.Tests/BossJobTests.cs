@@ -16,6 +16,9 @@ namespace Game.Tests
 		private const string BossNode = "NodeContainer/WorldmapRaidbossNodeView(Clone)/Button";
 		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
 		private const string RewardClose = Popups + "Reward_Container/RewardPopupView(Clone)/CloseButton";
+		private const string RaidMap = "MainContext/WorldContainer/WorldmapRaidbossContext/";
+		private const string RaidDetails = RaidMap + "PopupManager/OverlayContainer/WorldmapRaidbossDetailsView_Container/WorldmapRaidbossDetailsView/";
+		private const string Battle = "MainContext/BattleContext/UIRoot/";
 		private const string BuyAttempts = Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton";
 
 		private static string Label(string path)
@@ -55,6 +58,51 @@ namespace Game.Tests
 			Tap(Town + "RaidBoss");
 			Assert.Equal("Raid bosses appear at a higher level.", Label(ErrorPopup + "BodyLabel"));
 			Assert.Null(GameObject.Find("MainContext/WorldContainer/WorldmapRaidbossContext"));
+		}
+
+		[Fact]
+		public void GuildRaidCountsEveryMembersDamageAndTheFallenBossRewardsTheRaiders()
+		{
+			Start();
+			_server.State.Player["level"] = 12;
+			_server.State.Player["guild_id"] = "g-3001";
+			_server.State.Player["raid_boss_energy"] = 2;
+			var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
+			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 12, ["rank_id"] = 3 });
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+
+			// The intro, then the boss with what the other wolves dealt this week.
+			Tap(Town + "RaidBoss");
+			Assert.Equal("Fight the raid boss with your guild: every member's damage counts.", Label(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
+			Assert.Equal("700 / 20000", Label(RaidMap + "NodeContainer/WorldmapRaidbossNodeView(Clone)/ProgressBarLabel"));
+
+			// A fight left from the pause popup, then one under autobattle that brings the boss down.
+			Tap(RaidMap + BossNode);
+			Tap(RaidDetails + "EnterDungeonButton");
+			Tap(Battle + "BattleStartView/AutoBattleButton");
+			Tap(Battle + "BattleHudView/PauseButton");
+			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/QuitButton");
+			Assert.True(RunUntil(() => GameObject.Find(RaidMap + BossNode) != null, 30f));
+			JObject raid = (JObject)_server.State.List("guild_raids", "g-3001").Single();
+			Assert.Equal(JTokenType.Null, raid["raider_player_id"].Type);
+			Tap(RaidMap + BossNode);
+			Tap(RaidDetails + "EnterDungeonButton");
+			Tap(Battle + "BattleStartView/AutoBattleButton");
+			Assert.True(RunUntil(() => GameObject.Find(RewardClose) != null, 120f));
+			Assert.Equal(20000, (long)raid["battles"][0]["monsters"][0]["damage"]);
+			Assert.Equal(700, (long)raid["damage_contributions"].Single(x => (string)x["player_id"] == "p-1001")["damage"]);
+			Assert.Equal(0, _server.State.ResourceNow("raid_boss_energy"));
+			CloseReward();
+
+			// The rankings, most damage first; a row shows the member's player info.
+			Tap(RaidMap + "WorldmapRaidbossView/RankingsButton");
+			string rankings = Popups + "RaidbossRankings_Container/RaidbossRankingsPopupView(Clone)/ScrollView/Table/";
+			Assert.Equal("Brenna", Label(rankings + "CellPrefab(Clone)/NameLabel"));
+			Assert.Equal(4, GameObject.Find(rankings).transform.childCount);
+			Tap(rankings + "CellPrefab(Clone)/Button");
+			Assert.NotNull(GameObject.Find(Popups + "PlayerInfo_Container"));
 		}
 
 		[Fact]
