@@ -9,7 +9,8 @@
 // claim-battle-reward) is the raid of the player's guild on the active raid boss dungeon (static
 // type 2) for the week of its event, with what the guild's other members dealt seeded from
 // stubs/GameServer/boss.json. One member fights it at a time, for the dungeon's raid boss energy;
-// the damage counts against the boss and as the player's contribution. When the boss falls, each
+// the damage counts against the boss and as the player's contribution, and earns the player a guild
+// point a hundred damage. When the boss falls, each
 // member may claim the battle's rewards in proportion to the damage they dealt.
 using System;
 using System.Collections.Generic;
@@ -115,7 +116,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// params: dungeon static id, time the raid started, battle damages (as for the personal
-		/// boss), heroes controlled. The damage counts as the player's contribution; a boss that
+		/// boss), heroes controlled. The damage counts as the player's contribution and in guild
+		/// points; a boss that
 		/// falls gives the player a claimable share of its battle's rewards.
 		/// </summary>
 		private static Reply FinishRaid(PlayerState state, StaticData staticData, JObject raid, Request request)
@@ -128,6 +130,7 @@ namespace GameServerStandIn
 			raid["raider_player_id"] = null;
 			long cap = StaticData.Number(Difficulty(staticData, raid, raid.Value<int>("raid_boss_difficulty_id")), "damage_cap");
 			var contributions = (JArray)raid["damage_contributions"];
+			var flashInfo = new FlashInfo();
 			foreach (JObject battle in AddDamage(staticData, raid, request.Params.Count > 2 ? request.Params[2] : null, cap))
 			{
 				long dealt = battle.Value<long>("dealt");
@@ -139,6 +142,11 @@ namespace GameServerStandIn
 				}
 
 				mine["damage"] = mine.Value<long>("damage") + dealt;
+				if (dealt >= 100)
+				{
+					Rewards.Currency(state, "guild_currency", (int)(dealt / 100), FlashInfo.Source("raid", dungeonId: raid.Value<int>("static_id")), flashInfo);
+				}
+
 				if (dealt > 0 && Damage(battle) >= Health(staticData, battle))
 				{
 					raid["battle_rewards"].Value<JArray>().Add(new JObject
@@ -151,7 +159,7 @@ namespace GameServerStandIn
 				}
 			}
 
-			return Reply.Results(state.Model("player"), RaidList(state, raid), new FlashInfo().ToModel());
+			return Reply.Results(state.Model("player"), RaidList(state, raid), flashInfo.ToModel());
 		}
 
 		/// <summary>

@@ -66,7 +66,7 @@ namespace Game.Tests
 			Start();
 			_server.State.Player["level"] = 12;
 			_server.State.Player["guild_id"] = "g-3001";
-			_server.State.Player["raid_boss_energy"] = 2;
+			_server.State.Player["raid_boss_energy"] = 1;
 			var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
 			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 12, ["rank_id"] = 3 });
 			Assert.True(RunUntilStartupComplete());
@@ -76,24 +76,18 @@ namespace Game.Tests
 			Tap(Town + "RaidBoss");
 			Assert.Equal("Fight the raid boss with your guild: every member's damage counts.", Label(ErrorPopup + "BodyLabel"));
 			Tap(ErrorPopup + "OkayButton");
-			Assert.Equal("700 / 20000", Label(RaidMap + "NodeContainer/WorldmapRaidbossNodeView(Clone)/ProgressBarLabel"));
+			Assert.Equal("1500 / 20000", Label(RaidMap + "NodeContainer/WorldmapRaidbossNodeView(Clone)/ProgressBarLabel"));
 
-			// A fight left from the pause popup, then one under autobattle that brings the boss down.
-			Tap(RaidMap + BossNode);
-			Tap(RaidDetails + "EnterDungeonButton");
-			Tap(Battle + "BattleStartView/AutoBattleButton");
-			Tap(Battle + "BattleHudView/PauseButton");
-			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/QuitButton");
-			Assert.True(RunUntil(() => GameObject.Find(RaidMap + BossNode) != null, 30f));
-			JObject raid = (JObject)_server.State.List("guild_raids", "g-3001").Single();
-			Assert.Equal(JTokenType.Null, raid["raider_player_id"].Type);
+			// A fight under autobattle brings the boss down.
 			Tap(RaidMap + BossNode);
 			Tap(RaidDetails + "EnterDungeonButton");
 			Tap(Battle + "BattleStartView/AutoBattleButton");
 			Assert.True(RunUntil(() => GameObject.Find(RewardClose) != null, 120f));
+			JObject raid = (JObject)_server.State.List("guild_raids", "g-3001").Single();
 			Assert.Equal(20000, (long)raid["battles"][0]["monsters"][0]["damage"]);
-			Assert.Equal(700, (long)raid["damage_contributions"].Single(x => (string)x["player_id"] == "p-1001")["damage"]);
+			Assert.Equal(1500, (long)raid["damage_contributions"].Single(x => (string)x["player_id"] == "p-1001")["damage"]);
 			Assert.Equal(0, _server.State.ResourceNow("raid_boss_energy"));
+			Assert.Equal(15, _server.State.Currency("personal_guild_currency"));
 			CloseReward();
 
 			// The rankings, most damage first; a row shows the member's player info.
@@ -117,7 +111,7 @@ namespace Game.Tests
 			Tap(PersonalMap + BossNode);
 			Assert.Equal("1", Label(PersonalDetails + "AttemptsLabel"));
 			Tap(PersonalDetails + "EnterDungeonButton");
-			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+			Tap(Battle + "BattleStartView/AutoBattleButton");
 			Assert.True(RunUntil(() => GameObject.Find(RewardClose) != null, 120f));
 			JObject boss = (JObject)_server.State.List("player_raid_boss_dungeon", "battles").Single()["monsters"].Single();
 			long damage = (long)boss["damage"];
@@ -142,6 +136,16 @@ namespace Game.Tests
 			Assert.Equal(75, _server.State.Currency("hard_currency"));
 			Assert.Equal(0, (int)_server.State.List("player_raid_boss_dungeon", "cooldown_info").Single()["num_attempted"]);
 			Assert.Equal("1/1", Label("MainContext/NavContext/NavTopBarView/PersonalBossAttemptsWidget/Label"));
+
+			// The bought attempt, left from the pause popup: the damage so far counts.
+			Tap(PersonalMap + BossNode);
+			Tap(PersonalDetails + "EnterDungeonButton");
+			Tap(Battle + "BattleStartView/AutoBattleButton");
+			Tap(Battle + "BattleHudView/PauseButton");
+			Tap(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)/QuitButton");
+			Assert.True(RunUntil(() => GameObject.Find(PersonalMap + BossNode) != null, 30f));
+			Assert.Equal(0, (long)_server.State.List("player_raid_boss_dungeon", "battles").Parent.Parent["time_entered"]);
+			Assert.True((long)boss["damage"] > damage);
 		}
 	}
 }
