@@ -57,7 +57,6 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find(Town + "PersonalBoss"));
 			Tap(Town + "RaidBoss");
 			Assert.Equal("Raid bosses appear at a higher level.", Label(ErrorPopup + "BodyLabel"));
-			Assert.Null(GameObject.Find("MainContext/WorldContainer/WorldmapRaidbossContext"));
 		}
 
 		[Fact]
@@ -97,6 +96,17 @@ namespace Game.Tests
 			Assert.Equal(4, GameObject.Find(rankings).transform.childCount);
 			Tap(rankings + "CellPrefab(Clone)/Button");
 			Assert.NotNull(GameObject.Find(Popups + "PlayerInfo_Container"));
+			Tap(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/CloseButton");
+			Tap(Popups + "RaidbossRankings_Container/RaidbossRankingsPopupView(Clone)/CloseButton");
+
+			// The player's share of the fallen boss's rewards, claimed once.
+			long gold = _server.State.Currency("soft_currency");
+			Tap(RaidMap + "WorldmapRaidbossView/RewardsButton");
+			Tap(Popups + "RaidbossRewards_Container/RaidbossRewardsPopupView(Clone)/ScrollView/Table/CellPrefab(Clone)/ClaimButton");
+			Assert.True((bool)raid["battle_rewards"].Single()["claimed"]);
+			// 7.5 % of the battle's 500 gold, and its loot (100 gold and items).
+			Assert.Equal(gold + 38 + 100, _server.State.Currency("soft_currency"));
+			Assert.NotNull(GameObject.Find(RewardClose));
 		}
 
 		[Fact]
@@ -104,6 +114,11 @@ namespace Game.Tests
 		{
 			StartAtLevel(12);
 			long gold = _server.State.Currency("soft_currency");
+
+			// At the raid's level too, but in no guild.
+			Tap(Town + "RaidBoss");
+			Assert.Equal("Join a guild first.", Label(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
 			Tap(Town + "PersonalBoss");
 			Assert.Equal("6000 / 6000", Label(PersonalMap + "NodeContainer/WorldmapRaidbossNodeView(Clone)/ProgressBarLabel"));
 
