@@ -52,6 +52,7 @@ namespace GameServerStandIn
 			DungeonEndpoints.Register(server);
 			EventEndpoints.Register(server);
 			GuildEndpoints.Register(server);
+			BossEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
