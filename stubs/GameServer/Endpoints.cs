@@ -45,6 +45,7 @@ namespace GameServerStandIn
 			// Third-party sign-in links of the user (device account).
 			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
+			HeroEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)

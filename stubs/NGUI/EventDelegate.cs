@@ -19,7 +19,14 @@ public class EventDelegate
 	public bool oneShot;
 
 	public EventDelegate() { }
-	public EventDelegate(Callback call) { mCallback = call; }
+	// As NGUI does, a callback on a component is also kept as its target and method name, so that a
+	// copy of the control (Instantiate) calls the same method.
+	public EventDelegate(Callback call)
+	{
+		mCallback = call;
+		mTarget = call == null ? null : call.Target as MonoBehaviour;
+		mMethodName = mTarget == null ? null : call.Method.Name;
+	}
 
 	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
@@ -27,7 +34,7 @@ public class EventDelegate
 	{
 		if (mCallback == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
 		{
-			var method = mTarget.GetType().GetMethod(mMethodName, Type.EmptyTypes);
+			var method = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 			if (method != null) mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, method);
 		}
 		if (mCallback == null) return false;

@@ -23,7 +23,7 @@ namespace Assets.scripts.mastermind.hol.popups.equipment
         {
             PlayerEquipment = playerEquipment;
 
-            NameLabel.text = playerEquipment.StaticEquipment.DisplayName;
+            NameLabel.SetKey(playerEquipment.StaticEquipment.DisplayName);
             Icon.PopulateAsyncSprite (playerEquipment.StaticEquipment.Icon);
         }
     }
