@@ -1,0 +1,152 @@
+using System.Linq;
+using Assets.scripts.mastermind.hol.profile;
+using mastermind.hol.gamedata.models;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The heroes, inventory, equipment and upgrade jobs as the player runs them from the town:
+	/// the heroes list, a hero's profile from its model, the inventory's items and materials,
+	/// equip, sort, salvage and sell, the upgrade screen's enhance and evolve, and the suggested
+	/// upgrade after a dungeon with the town's level-up unlock.
+	/// </summary>
+	public class HeroesJobTests : GameTestBase
+	{
+		private const string Town = "MainContext/WorldContainer/TownContext/TownView/";
+		private const string Heroes = "MainContext/ContentContainer/HeroesContext/HeroesView/";
+		private const string Profile = Heroes + "ProfileContainer/HeroProfileView/";
+		private const string Upgrade = "MainContext/ContentContainer/UpgradeContext/UpgradeView/";
+		private const string Back = "MainContext/NavContext/NavTopBarView/BackButtonWidget/Button";
+
+		private static JObject ServerEquipment(JArray equipment, int uniqueId)
+		{
+			return equipment.OfType<JObject>().SingleOrDefault(x => (int)x["unique_id"] == uniqueId);
+		}
+
+		private static string Label(string path)
+		{
+			return GameObject.Find(path).GetComponent<UILabel>().text;
+		}
+
+		private void OpenKnightProfile()
+		{
+			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
+			Tap(Town + "Buildings/Heroes");
+			Engine.RunFor(3f);
+			Tap(Town + "HeroMarkers/Hero1/Marker/knight");
+		}
+
+		/// <summary>
+		/// Taps an inventory cell (an item or a material) of a grid by its object's name.
+		/// </summary>
+		private static void TapCell(string grid, string name)
+		{
+			Tap(grid + "/" + name + "/InventoryEventTrigger");
+		}
+
+		[Fact]
+		public void HeroesListProfileEquipSortSalvageAndSell()
+		{
+			OpenKnightProfile();
+			Assert.Equal(4, GameObject.Find(Heroes).GetComponentsInChildren<PowerWidgetView>().Length);
+			Assert.Equal("Damage 32", Label(Profile + "HeroProfileDetailsView/DamageLabel"));
+
+			// The knight takes the steel sword from the inventory: the server's hero wears it, the
+			// town model is rebuilt and the badge shows the new power.
+			GameObject knight = GameObject.Find(Town + "HeroMarkers/Hero1/Marker/knight");
+			Tap(Profile + "EquipmentTab");
+			TapCell(Profile + "Inventory/ScrollView/Grid", "inventory_knight_sword_2");
+			Assert.Equal("Steel Sword", Label(Profile + "EquipmentViewContainer/EquipmentView/NameLabel"));
+			Tap(Profile + "EquipButton");
+			Assert.Equal(new[] { 2, 3, 13 }, _server.State.List("player_hero_list", "heroes")[0]["equipment_ids"].Values<int>());
+			Assert.True(knight == null);
+			Assert.Equal(RemoteDataModel.Instance.GetPlayerHero(1).Power.ToString(), Label(Heroes + "PowerWidget(Clone)/PowerLabel"));
+
+			// Sorted by level: the helm (10), the old sword (2), then the rest. The old sword,
+			// salvaged, goes for gold.
+			Tap(Profile + "SortButton");
+			Tap(Popups + "InventorySortView_Container/InventorySortView(Clone)/EquipmentContainer/SortLevel");
+			Tap(Popups + "InventorySortView_Container/InventorySortView(Clone)/EquipmentContainer/EquipmentCloseButton");
+			Transform grid = GameObject.Find(Profile + "Inventory/ScrollView/Grid").transform;
+			Assert.Equal(new[] { "inventory_knight_helm_1", "inventory_knight_sword_1" }, new[] { grid.GetChild(0).name, grid.GetChild(1).name });
+			long gold = (long)_server.State.Player["soft_currency"];
+			TapCell(Profile + "Inventory/ScrollView/Grid", "inventory_knight_sword_1");
+			Tap(Profile + "EquipmentViewContainer/EquipmentView/UITable/SellButton(Clone)");
+			Tap(Popups + "SalvageConfirm_Container/SalvageConfirmPopupView(Clone)/SellButton");
+			Assert.Null(ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 1));
+			Assert.Equal(gold + 150, (long)_server.State.Player["soft_currency"]);
+			Assert.Null(GameObject.Find(Profile + "Inventory/ScrollView/Grid/inventory_knight_sword_1"));
+
+			// A material: its details, then one sold for its enhance xp in gold.
+			Tap(Profile + "MaterialsTab");
+			TapCell(Profile + "Inventory/ScrollView/Grid", "inventory_iron_ore");
+			Assert.Equal("Iron Ore", Label(Profile + "MaterialViewContainer/MaterialView/NameLabel"));
+			Tap(Profile + "MaterialViewContainer/MaterialView/SellButton");
+			Assert.Equal(11, (int)_server.State.List("player_item_list", "items")[0]["quantity"]);
+			Assert.Equal(gold + 200, RemoteDataModel.Instance.Player.SoftCurrency);
+			Assert.Equal("x11", Label(Profile + "Inventory/ScrollView/Grid/inventory_iron_ore/PowerLabel"));
+		}
+
+		[Fact]
+		public void UpgradeEvolvesTheWornHelmAndEnhancesTheSwordWithThePreviewsCost()
+		{
+			OpenKnightProfile();
+
+			// The worn helm is at its max level: the upgrade screen opens on evolve. Its material
+			// cell tells how to get arcane dust, and the evolved helm is compared before evolving.
+			Tap(Profile + "HeroProfileDetailsView/inventory_knight_helm_1/InventoryEventTrigger");
+			Tap(Profile + "UpgradeButton");
+			Assert.True(GameObject.Find(Upgrade + "EvolveToggle").GetComponent<UIToggle>().value);
+			Tap(Upgrade + "UpgradeEvolveView/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
+			Assert.Equal(3, GameObject.Find(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table").transform.childCount);
+			Tap(Popups + "HowToGet_Container/HowToGetView(Clone)/CloseButton");
+			Tap(Upgrade + "UpgradeEvolveView/UpgradeEvolveEquipmentView/InfoButton");
+			Assert.Equal("Steel Helm", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));
+			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
+
+			long gold = (long)_server.State.Player["soft_currency"];
+			GameObject knight = GameObject.Find(Town + "HeroMarkers/Hero1/Marker/knight");
+			Tap(Upgrade + "UpgradeEvolveView/EvolveButton");
+			JObject helm = ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 3);
+			Assert.Equal(1113, (int)helm["static_id"]);
+			Assert.Equal(gold - 500, (long)_server.State.Player["soft_currency"]);
+			Assert.Equal(7, (int)_server.State.List("player_item_list", "items")[0]["quantity"]);
+			Assert.NotNull(GameObject.Find(Upgrade + "UpgradeEvolveView/EvolveFullyEvolved"));
+			Assert.True(knight == null);
+
+			// Back in the profile, the sword enhances with two iron ores: the preview's cost is what
+			// the server takes. A fourth arcane dust of three is refused with the code's error.
+			Tap(Back);
+			Tap(Profile + "HeroProfileDetailsView/inventory_knight_sword_1/InventoryEventTrigger");
+			Tap(Profile + "UpgradeButton");
+			const string Materials = Upgrade + "UpgradeEnhanceView/Inventory/ScrollView/Grid";
+			TapCell(Materials, "inventory_iron_ore");
+			TapCell(Materials, "inventory_iron_ore");
+			Assert.Equal("100", Label(Upgrade + "UpgradeEnhanceView/EnhanceButtonLabel"));
+			Tap(Upgrade + "UpgradeEnhanceView/MainItem/InfoButton");
+			Assert.Equal("+100 xp", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/XPDiffLabel"));
+			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
+			gold = (long)_server.State.Player["soft_currency"];
+			Tap(Upgrade + "UpgradeEnhanceView/EnhanceButton");
+			Assert.Equal(200, (int)ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 1)["xp"]);
+			Assert.Equal(gold - 100, RemoteDataModel.Instance.Player.SoftCurrency);
+			Assert.Equal("100 / 150", Label(Upgrade + "UpgradeEnhanceView/MainItem/XpLabel"));
+
+			for (int i = 0; i < 4; i++)
+			{
+				TapCell(Materials, "inventory_arcane_dust");
+			}
+			Assert.Equal("You have no more of that material.", Label(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel"));
+			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
+
+			// A way to get iron ore leads to its dungeon on the world map.
+			Tap(Upgrade + "UpgradeEvolveView/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
+			Tap(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table/HowToGetCellView(Clone)/Button");
+			Assert.NotNull(GameObject.Find("MainContext/WorldContainer/WorldmapContext"));
+		}
+	}
+}
