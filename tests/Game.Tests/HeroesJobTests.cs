@@ -148,5 +148,39 @@ namespace Game.Tests
 			Tap(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table/HowToGetCellView(Clone)/Button");
 			Assert.NotNull(GameObject.Find("MainContext/WorldContainer/WorldmapContext"));
 		}
+
+		[Fact]
+		public void LevelUpInADungeonUnlocksATownObjectAndTheRewardsUpgradeOpensTheBestItemToEnhance()
+		{
+			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
+			GameObject personalBoss = GameObject.Find(Town + "Buildings").transform.Find("PersonalBoss").gameObject;
+			Assert.False(personalBoss.activeSelf);
+			_server.State.Player["level"] = 8;
+			_server.State.Player["xp_for_level"] = 299;
+
+			const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+			Tap(Town + "Buildings/Pve");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");
+			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+			Assert.True(RunUntil(() => GameObject.Find(Popups + "LevelUpView_Container/LevelUpView(Clone)/CloseButton") != null, 180f));
+			Tap(Popups + "LevelUpView_Container/LevelUpView(Clone)/CloseButton");
+
+			// A reward's cell opens the material's details.
+			const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
+			Tap(Reward + "CrateTable/CrateViewPrefab(Clone)/LootContainer/LootButton");
+			Assert.Equal("Iron Ore", Label(Popups + "Material_Container/MaterialPopupView(Clone)/MaterialView/NameLabel"));
+			Tap(Popups + "Material_Container/MaterialPopupView(Clone)/CloseButton");
+
+			// Upgrade: the heroes screen opens on the worn item of most power below its max level,
+			// the cleric's mace; the town kept from before the dungeon shows the level 9 boss.
+			Tap(Reward + "UpgradeButton");
+			Assert.True(RunUntil(() => GameObject.Find(Profile + "EquipmentViewContainer/EquipmentView/NameLabel") != null, 30f));
+			Assert.Equal("Plain Mace", Label(Profile + "EquipmentViewContainer/EquipmentView/NameLabel"));
+			Assert.Equal("Healing 14", Label(Profile + "HeroProfileDetailsView/HealingLabel"));
+			Assert.True(personalBoss != null && personalBoss.activeInHierarchy);
+		}
 	}
 }
