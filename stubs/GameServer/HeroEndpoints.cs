@@ -6,7 +6,6 @@
 // an unworn piece grants gold; selling a material grants gold. Upgrades count for EquipmentUpgrade
 // goals.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
