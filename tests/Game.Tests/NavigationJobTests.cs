@@ -1,0 +1,247 @@
+using System;
+using System.Globalization;
+using Assets.scripts.mastermind.hol.common;
+using Assets.scripts.mastermind.hol.common.commands;
+using Assets.scripts.mastermind.hol.popups.playerinfo;
+using Assets.scripts.mastermind.hol.settings.model;
+using Helpshift;
+using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.localization;
+using mastermind.hol.common;
+using mastermind.hol.main;
+using strange.extensions.context.impl;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Navigation, the resource widgets, settings, player info and the shared popups, as the player
+	/// taps them from home.
+	/// </summary>
+	public class NavigationJobTests : GameTestBase
+	{
+		private const string Nav = "MainContext/NavContext/";
+		private const string TopBar = Nav + "NavTopBarView/";
+		private const string BottomBar = Nav + "NavBottomBarView/";
+		private const string Back = TopBar + "BackButtonWidget/Button";
+		private const string Confirmation = Popups + "Confirmation_Container/ConfirmationPopupView(Clone)/";
+		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string Refill = Popups + "RefillEnergy_Container/RefillEnergyPopupView(Clone)/";
+
+		private static T Signal<T>()
+		{
+			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
+		}
+
+		private static bool InBar(string widget)
+		{
+			return GameObject.Find(TopBar + widget).transform.localPosition.y == 0f;
+		}
+
+		private static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<UILabel>().text;
+		}
+
+		[Fact]
+		public void BarsAndBackNavigationMoveBetweenScreensAndPopups()
+		{
+			StartToHome();
+			Assert.True(InBar("SettingsWidget") && InBar("ExperienceWidget") && !InBar("BackButtonWidget"));
+			Assert.Null(GameObject.Find(BottomBar + "HomeButton"));
+
+			// Back closes the top popup first (the home news shown at startup).
+			Tap(Back);
+			Assert.Null(GameObject.Find(Popups + "HomeNewsPopupView_Container"));
+
+			// The world map lays the bar out for itself; the device's back key returns home.
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Assert.True(InBar("BackButtonWidget") && InBar("PlayerPowerWidget") && !InBar("SettingsWidget"));
+			Engine.PressKey(KeyCode.Escape);
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/ContentContainer/HomeContext") != null, 30f));
+			Assert.True(InBar("SettingsWidget"));
+
+			// Bottom bar: Home from the world map, the quests popup, store and events.
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap(BottomBar + "HomeButton");
+			Assert.True(InBar("SettingsWidget"));
+			Tap(BottomBar + "QuestsButton");
+			Assert.NotNull(GameObject.Find(Popups + "DailyQuests_Container"));
+
+			// With no history left, back asks to quit.
+			Tap(Back);
+			Assert.Null(GameObject.Find(Popups + "DailyQuests_Container"));
+			Tap(Back);
+			Assert.Equal("Leave the game?", Text(Confirmation + "MessageLabel"));
+			Tap(Confirmation + "CancelButton");
+
+			bool store = false, events = false;
+			Signal<LoadStoreSignal>().AddListener(x => store = true);
+			Signal<LoadEventsSignal>().AddListener(x => events = true);
+			Tap(BottomBar + "StoreButton");
+			Tap(Back);
+			Tap(BottomBar + "EventsButton");
+			Assert.True(store && events);
+		}
+
+		[Fact]
+		public void ResourceWidgetsPlusOpenTheirPopupsAndRefillsTakeGems()
+		{
+			StartToHome();
+			Tap(TopBar + "HardCurrencyWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(Popups + "Iap_Container"));
+			Tap(Back);
+			Tap(TopBar + "ExperienceWidget/PlusButton");
+			Assert.Equal("Win dungeons to earn experience and raise your level.", Text(ErrorPopup + "BodyLabel"));
+			Tap(Back);
+			Tap(TopBar + "HarvesterAttemptsWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(ErrorPopup));
+			Tap(Back);
+
+			// Each energy-type resource refills for gems.
+			long gems = _server.State.Currency("hard_currency");
+			foreach (string[] widget in new[] { new[] { "Energy", "energy" }, new[] { "Stamina", "stamina" }, new[] { "Spirit", "spirit" }, new[] { "Raidboss", "raid_boss_energy" }, new[] { "KohEnergy", "koh_energy" } })
+			{
+				int before = _server.State.ResourceNow(widget[1]);
+				Tap(TopBar + widget[0] + "Widget/PlusButton");
+				Tap(Refill + "RefillButton");
+				Assert.True(_server.State.ResourceNow(widget[1]) > before, widget[1]);
+				Assert.Null(GameObject.Find(Refill));
+			}
+			Assert.True(_server.State.Currency("hard_currency") < gems);
+			Assert.Equal(_server.State.Currency("hard_currency"), RemoteDataModel.Instance.Player.HardCurrency);
+
+			// Too few gems: refused, nothing taken, and the error offers gems.
+			_server.State.Player["hard_currency"] = 5;
+			_server.State.Player["energy"] = 0;
+			Tap(TopBar + "EnergyWidget/PlusButton");
+			Tap(Refill + "RefillButton");
+			Assert.Equal(0, _server.State.ResourceNow("energy"));
+			Assert.Equal(5, _server.State.Currency("hard_currency"));
+			Assert.Equal("You do not have enough gems.", Text(ErrorPopup + "BodyLabel"));
+		}
+	
+		private const string Settings = Popups + "SettingsPopupView_Container/SettingsPopupView(Clone)/";
+		private const string Rows = Settings + "SettingsScrollView/UserSettingsTable/";
+		private const string EnterName = Popups + "EnterNamePopupView_Container/EnterNamePopupView(Clone)/";
+
+		private static void Type(string path, string text)
+		{
+			GameObject.Find(path).GetComponent<UIInput>().value = text;
+		}
+
+		private static GameObject Row(string table, int index)
+		{
+			return GameObject.Find(table).transform.GetChild(index).gameObject;
+		}
+
+		[Fact]
+		public void SettingsRenameLanguageSignInAndResetPlayer()
+		{
+			// A player who never chose a name is asked for one before a guarded action; an empty
+			// name is refused, a taken one too, then the name is kept and the action runs.
+			Start();
+			_server.State.Player["player_name_last_updated"] = 0;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap(Back);
+			bool? named = null;
+			Signal<CheckPlayerNameAndExecuteSignal>().Dispatch(x => named = x);
+			Engine.RunFor(1f);
+			Assert.Equal("Choose a name first", Text(EnterName + "HeaderLabel"));
+			Tap(EnterName + "OkayButton");
+			Assert.NotNull(GameObject.Find(EnterName));
+			Type(EnterName + "InputField", "Brenna");
+			Tap(EnterName + "OkayButton");
+			Assert.Equal("That name cannot be used.", Text(ErrorPopup + "BodyLabel"));
+			Tap(ErrorPopup + "OkayButton");
+			Type(EnterName + "InputField", "Gareth");
+			Tap(EnterName + "OkayButton");
+			Assert.True(named);
+			Assert.Equal("Gareth", RemoteDataModel.Instance.Player.PlayerName);
+			Assert.Equal("Gareth", (string)_server.State.Player["player_name"]);
+
+			// Settings: the player id; sound off, kept in the settings file a restart reads.
+			Tap(TopBar + "SettingsWidget/Button");
+			Assert.Equal("Player ID: p-1001", Text(Settings + "PlayerLabel"));
+			Assert.Equal("Gareth", Text(Rows + "SettingsButtonView(Clone)/KeyLabel"));
+			Tap(Rows + "SettingsBoolView(Clone)/Toggle");
+			Assert.Equal(0f, NGUITools.soundVolume);
+
+			// Support, privacy and terms; Google Play is signed out, its row signs in.
+			HelpshiftSdk.Calls.Clear();
+			Tap(Settings + "SupportButton");
+			Tap(Settings + "PrivacyButton");
+			Tap(Settings + "ToSButton");
+			Assert.NotEmpty(HelpshiftSdk.Calls);
+			Assert.Contains("https://example.com/privacy", Application.OpenedUrls);
+			Assert.Contains("https://example.com/terms", Application.OpenedUrls);
+			AndroidJavaObject.Calls.Clear();
+			Tap(Rows + "SettingsGooglePlayButtonView(Clone)/Button");
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("AuthenticatePlayer"));
+			Assert.Equal("Sign in", Text(Rows + "SettingsGooglePlayButtonView(Clone)/Button/ButtonLabel"));
+			Tap(Settings + "CloseButton");
+			var saved = new UserSettings();
+			saved.LoadPersistentSettingsJson();
+			Assert.False(saved.Settings.SfxEnabled);
+
+			// Another language: the game reloads its data and the town speaks it.
+			Tap(TopBar + "SettingsWidget/Button");
+			UICamera.SimulateTap(Row(Rows, 1).transform.Find("Button").gameObject);
+			Engine.RunFor(1f);
+			const string Locales = Popups + "SettingsLocalePopupView_Container/SettingsLocalePopupView(Clone)/";
+			UICamera.SimulateTap(Row(Locales + "List", 1).transform.Find("Toggle").gameObject);
+			_startupComplete = false;
+			Tap(Locales + "CloseButton");
+			Assert.Equal("fr", LocalizationModel.Instance.CultureInfo.Name);
+			Assert.True(RunUntilStartupComplete());
+			Assert.Equal("Donjons", LocalizationModel.Instance.Get("TOWN_DUNGEONS"));
+
+			// Reset Player (not production): back to the start as a new device.
+			Tap(TopBar + "SettingsWidget/Button");
+			Tap(Settings + "DebugSettingsButton");
+			UICamera.SimulateTap(Row(Rows, 0).transform.Find("Button").gameObject);
+			Engine.RunFor(1f);
+			Tap(ErrorPopup + "OkayButton");
+			Assert.True(RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f));
+		}
+
+		[Fact]
+		public void VipNewsAndAnotherPlayersInfoReachTheirTargets()
+		{
+			StartToHome();
+			int deepLinks = 0;
+			bool bought = false;
+			string messaged = null;
+			Signal<DeepLinkButtonSignal>().AddListener((function, target) => deepLinks++);
+			Signal<BuyItemSelectorSignal>().AddListener(item => bought = item.Id == 2101);
+			Signal<MessagePlayerByNameSignal>().AddListener(name => messaged = name);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/ActionButton");
+			Assert.Equal(1, deepLinks);
+
+			// The home's VIP tile opens the VIP popup: activate buys the ticket, progress links on.
+			const string Vip = Popups + "VipPopup_Container/VipPopup(Clone)/";
+			Tap("MainContext/ContentContainer/HomeContext/HomeView/DailyRewardTable/VipHomeButton(Clone)/Button");
+			Tap(Vip + "ActivateButton");
+			Assert.True(bought);
+			Tap(Vip + "ProgressBarButton");
+			Assert.Equal(2, deepLinks);
+
+			// Another, seeded player's profile from the server; chat goes to that player.
+			const string Info = Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/";
+			PopupManager.Instance.LoadPopup<PlayerInfoPopupView>(Assets.scripts.mastermind.hol.common.Popups.PlayerInfo).Populate("Corvin", "p-2002", PlayerInfoPopupView.ViewState.Items);
+			Engine.RunFor(2f);
+			Assert.Equal("Level 11", Text(Info + "Level"));
+			Assert.Equal("Iron Wolves", Text(Info + "GuildNameContainer/GuildNameLabel"));
+			Tap(Info + "ChatButton");
+			Assert.Equal("Corvin", messaged);
+		}
+
+		public override void Dispose()
+		{
+			LocalizationModel.Instance.CultureInfo = new CultureInfo(LocalizationModel.DefaultLocale);
+			base.Dispose();
+		}
+	}
+}
