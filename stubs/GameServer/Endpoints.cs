@@ -53,6 +53,7 @@ namespace GameServerStandIn
 			EventEndpoints.Register(server);
 			GuildEndpoints.Register(server);
 			BossEndpoints.Register(server);
+			HeroEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
