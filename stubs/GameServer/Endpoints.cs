@@ -48,6 +48,7 @@ namespace GameServerStandIn
 			StoreEndpoints.Register(server);
 			NavigationEndpoints.Register(server);
 			PvpEndpoints.Register(server);
+			HeroEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
