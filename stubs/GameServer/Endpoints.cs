@@ -161,7 +161,7 @@ namespace GameServerStandIn
 			long vipXp = StaticData.Number(staticGoal, "vip_xp_reward");
 			if (vipXp > 0)
 			{
-				state.AddCurrency("vip_xp_for_vip_level", vipXp);
+				state.AddVipXp((int)vipXp, flashInfo);
 			}
 
 			goal["reward_claimed"] = true;
@@ -182,8 +182,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Buys a refill of a regenerating resource with hard currency: the amount asked for is
-		/// added to what the player has now, at the game prop's refill cost.
+		/// Buys a refill of a regenerating resource with hard currency, at the game prop's refill
+		/// cost: the resource is filled to its total (the amount the client sends).
 		/// </summary>
 		private static Reply RefillResource(PlayerState state, StaticData staticData, Request request)
 		{
@@ -206,7 +206,7 @@ namespace GameServerStandIn
 			}
 
 			state.AddCurrency("hard_currency", -cost);
-			state.AddResource(resource, amount);
+			state.AddResource(resource, state.ResourceTotal(resource) - state.ResourceNow(resource));
 			return Reply.Results(state.Model("player"));
 		}
 

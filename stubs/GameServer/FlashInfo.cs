@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the "flash_info" result object, which tells the client what a
-// request earned (currencies, resources, items, equipment, a level-up) and where it came from, so
+// request earned (currencies, resources, items, equipment, a level or VIP level gained) and where it came from, so
 // it can show the reward and level-up popups.
 using Newtonsoft.Json.Linq;
 
@@ -12,6 +12,7 @@ namespace GameServerStandIn
 		private readonly JArray _itemsEarned = new JArray();
 		private readonly JArray _equipmentEarned = new JArray();
 		private JObject _leveledUp;
+		private JObject _vipLeveledUp;
 
 		/// <summary>
 		/// Where a reward came from; sourceType is the snake_case of the client's SourceType.
@@ -55,6 +56,11 @@ namespace GameServerStandIn
 			_leveledUp = new JObject { ["old_value"] = oldLevel, ["new_value"] = newLevel };
 		}
 
+		public void VipLeveledUp(int oldLevel, int newLevel)
+		{
+			_vipLeveledUp = new JObject { ["old_value"] = oldLevel, ["new_value"] = newLevel };
+		}
+
 		public bool HasItems
 		{
 			get { return _itemsEarned.Count > 0; }
@@ -76,6 +82,7 @@ namespace GameServerStandIn
 				["equipment_earned"] = _equipmentEarned,
 				["earned_enhance_random_xp"] = 0,
 				["leveled_up"] = _leveledUp,
+				["vip_leveled_up"] = _vipLeveledUp,
 			};
 		}
 	}

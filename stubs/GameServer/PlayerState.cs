@@ -208,6 +208,31 @@ namespace GameServerStandIn
 			}
 		}
 
+		/// <summary>
+		/// Adds VIP experience; each time the experience of the VIP level is full and the static
+		/// data has a next VIP level, the player rises a VIP level. Records the change in the
+		/// flash info.
+		/// </summary>
+		public void AddVipXp(int amount, FlashInfo flashInfo)
+		{
+			int oldLevel = Player.Value<int>("vip_level");
+			int level = oldLevel;
+			int xp = Player.Value<int>("vip_xp_for_vip_level") + amount;
+			int needed = Player.Value<int>("total_vip_xp_for_vip_level");
+			while (needed > 0 && xp >= needed && _staticData.Row("vip_level", "level", level + 1) != null)
+			{
+				xp -= needed;
+				level++;
+			}
+
+			Player["vip_xp_for_vip_level"] = xp;
+			Player["vip_level"] = level;
+			if (level != oldLevel)
+			{
+				flashInfo.VipLeveledUp(oldLevel, level);
+			}
+		}
+
 		private void SetCap(Dictionary<string, object> levelRow, string column, string resource)
 		{
 			int cap = (int)StaticData.Number(levelRow, column);
