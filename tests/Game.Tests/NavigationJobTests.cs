@@ -4,7 +4,9 @@ using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.common.commands;
 using Assets.scripts.mastermind.hol.popups.playerinfo;
 using Assets.scripts.mastermind.hol.settings.model;
+using Assets.scripts.mastermind.hol.events;
 using Helpshift;
+using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.common;
@@ -27,6 +29,7 @@ namespace Game.Tests
 		private const string Back = TopBar + "BackButtonWidget/Button";
 		private const string Confirmation = Popups + "Confirmation_Container/ConfirmationPopupView(Clone)/";
 		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
 		private const string Refill = Popups + "RefillEnergy_Container/RefillEnergyPopupView(Clone)/";
 
 		private static T Signal<T>()
@@ -103,10 +106,9 @@ namespace Game.Tests
 			long gems = _server.State.Currency("hard_currency");
 			foreach (string[] widget in new[] { new[] { "Energy", "energy" }, new[] { "Stamina", "stamina" }, new[] { "Spirit", "spirit" }, new[] { "Raidboss", "raid_boss_energy" }, new[] { "KohEnergy", "koh_energy" } })
 			{
-				int before = _server.State.ResourceNow(widget[1]);
 				Tap(TopBar + widget[0] + "Widget/PlusButton");
 				Tap(Refill + "RefillButton");
-				Assert.True(_server.State.ResourceNow(widget[1]) > before, widget[1]);
+				Assert.Equal(_server.State.ResourceTotal(widget[1]), _server.State.ResourceNow(widget[1]));
 				Assert.Null(GameObject.Find(Refill));
 			}
 			Assert.True(_server.State.Currency("hard_currency") < gems);
@@ -236,6 +238,42 @@ namespace Game.Tests
 			Assert.Equal("Iron Wolves", Text(Info + "GuildNameContainer/GuildNameLabel"));
 			Tap(Info + "ChatButton");
 			Assert.Equal("Corvin", messaged);
+		}
+
+		[Fact]
+		public void AClaimRaisesTheVipLevelAndADungeonThePlayersLevel()
+		{
+			Start();
+			_server.State.Player["vip_xp_for_vip_level"] = 95;
+			_server.State.Player["level"] = 4;
+			_server.State.Player["xp_for_level"] = 290;
+			_server.State.List("player_goal_list", "goals")[3]["target_quantity"] = 3;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap(Back);
+
+			// A daily quest's VIP experience fills the VIP level: the next one, in its popup.
+			Signal<ClaimGoalRewardSignal>().Dispatch(StaticDataModel.Instance.Get<IStaticGoal>(8011));
+			Engine.RunFor(3f);
+			Assert.Equal(1, (int)_server.State.Player["vip_level"]);
+			Assert.Equal("1", Text(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/LevelLabel"));
+			Assert.Equal("Quest Complete", Text(Reward + "TitleLabel"));
+			Tap(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/CloseButton");
+			Tap(Reward + "CloseButton");
+
+			// A dungeon's experience fills the level: the next one and its greater energy cap.
+			const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");
+			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+			const string LevelUp = Popups + "LevelUpView_Container/LevelUpView(Clone)/";
+			Assert.True(RunUntil(() => GameObject.Find(LevelUp + "LevelLabel") != null, 180f));
+			Assert.Equal(5, (int)_server.State.Player["level"]);
+			Assert.Equal("5", Text(LevelUp + "LevelLabel"));
+			Assert.Equal("Max energy +2", Text(LevelUp + "RewardTable/LevelUpLabel(Clone)"));
+			Assert.Equal(40, RemoteDataModel.Instance.Player.TotalEnergy);
 		}
 
 		public override void Dispose()
