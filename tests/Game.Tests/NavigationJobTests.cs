@@ -9,6 +9,7 @@ using Helpshift;
 using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
+using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.main;
 using strange.extensions.context.impl;
@@ -241,7 +242,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClaimRaisesTheVipLevelAndADungeonThePlayersLevel()
+		public void AClaimRaisesTheVipLevelADungeonThePlayersLevelAndBackPausesTheBattle()
 		{
 			Start();
 			_server.State.Player["vip_xp_for_vip_level"] = 95;
@@ -268,6 +269,16 @@ namespace Game.Tests
 			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");
 			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
 			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+
+			// In battle the device's back key pauses it; back again closes the pause and resumes.
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(1f);
+			Assert.NotNull(GameObject.Find(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)"));
+			Assert.False(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(1f);
+			Assert.Null(GameObject.Find(Popups + "PauseDungeon_Container"));
+			Assert.True(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
 			const string LevelUp = Popups + "LevelUpView_Container/LevelUpView(Clone)/";
 			Assert.True(RunUntil(() => GameObject.Find(LevelUp + "LevelLabel") != null, 180f));
 			Assert.Equal(5, (int)_server.State.Player["level"]);
