@@ -189,6 +189,18 @@ namespace Game.Tests
 			saved.LoadPersistentSettingsJson();
 			Assert.False(saved.Settings.SfxEnabled);
 
+			// Signed in by the test's own call: the achievements show, and the row signs out.
+			const string GooglePlay = Rows + "SettingsGooglePlayButtonView(Clone)/Button";
+			AndroidJavaObject.SignInForTest();
+			Tap(TopBar + "SettingsWidget/Button");
+			Tap(Rows + "SettingsGooglePlayAchievementsButtonView(Clone)/Button");
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("ShowAchievements"));
+			Assert.Equal("Sign out", Text(GooglePlay + "/ButtonLabel"));
+			Tap(GooglePlay);
+			Assert.Equal("Sign in", Text(GooglePlay + "/ButtonLabel"));
+			Assert.True(UserSettings.Instance.Settings.GooglePlayExplicitSignout);
+			Tap(Settings + "CloseButton");
+
 			// Another language: the game reloads its data and the town speaks it.
 			Tap(TopBar + "SettingsWidget/Button");
 			UICamera.SimulateTap(Row(Rows, 1).transform.Find("Button").gameObject);

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (headless): AndroidJavaObject/AndroidJavaClass, the bridge to the
 // Android activity. There is no Java VM on this machine: the stand-in records each call in Calls
-// and answers with the return type's default value, so the game's Android paths run.
+// and answers with the return type's default value, so the game's Android paths run. The
+// activity's Google Play sign-in reports no signed-in account ("IsAuthenticated" is false) unless
+// a test's own call SignInForTest signs one in; "Logout" signs it out.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +12,8 @@ namespace UnityEngine
 	{
 		public static readonly List<string> Calls = new List<string>();
 
+		private static bool _signedIn;
+
 		private readonly string _className;
 
 		public AndroidJavaObject(string className, params object[] args)
@@ -17,15 +21,25 @@ namespace UnityEngine
 			_className = className;
 		}
 
+		/// <summary>For tests only: a Google Play account is signed in.</summary>
+		public static void SignInForTest()
+		{
+			_signedIn = true;
+		}
+
 		public void Call(string methodName, params object[] args)
 		{
 			Calls.Add(_className + "." + methodName);
+			if (methodName == "Logout")
+			{
+				_signedIn = false;
+			}
 		}
 
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
 			Call(methodName, args);
-			return default(ReturnType);
+			return methodName == "IsAuthenticated" ? (ReturnType)(object)_signedIn : default(ReturnType);
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
