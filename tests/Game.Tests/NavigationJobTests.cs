@@ -291,6 +291,7 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.Null(GameObject.Find(Popups + "PauseDungeon_Container"));
 			Assert.True(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
+
 			const string LevelUp = Popups + "LevelUpView_Container/LevelUpView(Clone)/";
 			Assert.True(RunUntil(() => GameObject.Find(LevelUp + "LevelLabel") != null, 180f));
 			Assert.Equal(5, (int)_server.State.Player["level"]);
