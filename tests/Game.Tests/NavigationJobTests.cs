@@ -4,9 +4,12 @@ using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.common.commands;
 using Assets.scripts.mastermind.hol.popups.playerinfo;
 using Assets.scripts.mastermind.hol.settings.model;
+using Assets.scripts.mastermind.hol.events;
 using Helpshift;
+using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
+using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.main;
 using strange.extensions.context.impl;
@@ -27,6 +30,7 @@ namespace Game.Tests
 		private const string Back = TopBar + "BackButtonWidget/Button";
 		private const string Confirmation = Popups + "Confirmation_Container/ConfirmationPopupView(Clone)/";
 		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
 		private const string Refill = Popups + "RefillEnergy_Container/RefillEnergyPopupView(Clone)/";
 
 		private static T Signal<T>()
@@ -103,10 +107,9 @@ namespace Game.Tests
 			long gems = _server.State.Currency("hard_currency");
 			foreach (string[] widget in new[] { new[] { "Energy", "energy" }, new[] { "Stamina", "stamina" }, new[] { "Spirit", "spirit" }, new[] { "Raidboss", "raid_boss_energy" }, new[] { "KohEnergy", "koh_energy" } })
 			{
-				int before = _server.State.ResourceNow(widget[1]);
 				Tap(TopBar + widget[0] + "Widget/PlusButton");
 				Tap(Refill + "RefillButton");
-				Assert.True(_server.State.ResourceNow(widget[1]) > before, widget[1]);
+				Assert.Equal(_server.State.ResourceTotal(widget[1]), _server.State.ResourceNow(widget[1]));
 				Assert.Null(GameObject.Find(Refill));
 			}
 			Assert.True(_server.State.Currency("hard_currency") < gems);
@@ -186,6 +189,18 @@ namespace Game.Tests
 			saved.LoadPersistentSettingsJson();
 			Assert.False(saved.Settings.SfxEnabled);
 
+			// Signed in by the test's own call: the achievements show, and the row signs out.
+			const string GooglePlay = Rows + "SettingsGooglePlayButtonView(Clone)/Button";
+			AndroidJavaObject.SignInForTest();
+			Tap(TopBar + "SettingsWidget/Button");
+			Tap(Rows + "SettingsGooglePlayAchievementsButtonView(Clone)/Button");
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("ShowAchievements"));
+			Assert.Equal("Sign out", Text(GooglePlay + "/ButtonLabel"));
+			Tap(GooglePlay);
+			Assert.Equal("Sign in", Text(GooglePlay + "/ButtonLabel"));
+			Assert.True(UserSettings.Instance.Settings.GooglePlayExplicitSignout);
+			Tap(Settings + "CloseButton");
+
 			// Another language: the game reloads its data and the town speaks it.
 			Tap(TopBar + "SettingsWidget/Button");
 			UICamera.SimulateTap(Row(Rows, 1).transform.Find("Button").gameObject);
@@ -236,6 +251,53 @@ namespace Game.Tests
 			Assert.Equal("Iron Wolves", Text(Info + "GuildNameContainer/GuildNameLabel"));
 			Tap(Info + "ChatButton");
 			Assert.Equal("Corvin", messaged);
+		}
+
+		[Fact]
+		public void AClaimRaisesTheVipLevelADungeonThePlayersLevelAndBackPausesTheBattle()
+		{
+			Start();
+			_server.State.Player["vip_xp_for_vip_level"] = 95;
+			_server.State.Player["level"] = 4;
+			_server.State.Player["xp_for_level"] = 290;
+			_server.State.List("player_goal_list", "goals")[3]["target_quantity"] = 3;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap(Back);
+
+			// A daily quest's VIP experience fills the VIP level: the next one, in its popup.
+			Signal<ClaimGoalRewardSignal>().Dispatch(StaticDataModel.Instance.Get<IStaticGoal>(8011));
+			Engine.RunFor(3f);
+			Assert.Equal(1, (int)_server.State.Player["vip_level"]);
+			Assert.Equal("1", Text(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/LevelLabel"));
+			Assert.Equal("Quest Complete", Text(Reward + "TitleLabel"));
+			Tap(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/CloseButton");
+			Tap(Reward + "CloseButton");
+
+			// A dungeon's experience fills the level: the next one and its greater energy cap.
+			const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");
+			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+
+			// In battle the device's back key pauses it; back again closes the pause and resumes.
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(1f);
+			Assert.NotNull(GameObject.Find(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)"));
+			Assert.False(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(1f);
+			Assert.Null(GameObject.Find(Popups + "PauseDungeon_Container"));
+			Assert.True(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
+
+			const string LevelUp = Popups + "LevelUpView_Container/LevelUpView(Clone)/";
+			Assert.True(RunUntil(() => GameObject.Find(LevelUp + "LevelLabel") != null, 180f));
+			Assert.Equal(5, (int)_server.State.Player["level"]);
+			Assert.Equal("5", Text(LevelUp + "LevelLabel"));
+			Assert.Equal("Max energy +2", Text(LevelUp + "RewardTable/LevelUpLabel(Clone)"));
+			Assert.Equal(40, RemoteDataModel.Instance.Player.TotalEnergy);
 		}
 
 		public override void Dispose()
