@@ -182,5 +182,38 @@ namespace Game.Tests
 			Assert.Equal("Healing 14", Label(Profile + "HeroProfileDetailsView/HealingLabel"));
 			Assert.True(personalBoss != null && personalBoss.activeInHierarchy);
 		}
+
+		[Fact]
+		public void TheChiefsDropBeatsTheMagesStaffAndIsEquippedFromItsPopupAndItsRewardCell()
+		{
+			Start();
+			// The hall cleared before offers the auto battle.
+			_server.State.List("player_dungeon_list", "completed_dungeons").Merge(new JArray(5002, 5003, 5004));
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
+
+			const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+			Tap(Town + "Buildings/Pve");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
+			Tap("chieftains_hall");
+			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+
+			// The chief, the run's seventh monster, drops the seventh of its loots in turn: the uncommon
+			// staff beats the mage's, so the popup offers it (its mediator comes a frame after it).
+			const string EquipNew = Popups + "EquipNewLoot_Container/EquipNewLootPopupView(Clone)/";
+			Assert.True(RunUntil(() => GameObject.Find(EquipNew + "EquipButton") != null, 300f));
+			Engine.Step();
+			Assert.Equal("Blessed Staff", Label(EquipNew + "EquipmentLabel"));
+			JObject staff = _server.State.List("player_equipment_list", "equipment").OfType<JObject>().Single(x => (int)x["static_id"] == 1141);
+			Tap(EquipNew + "EquipButton");
+			Assert.Contains((int)staff["unique_id"], _server.State.List("player_hero_list", "heroes")[3]["equipment_ids"].Values<int>());
+			Assert.Null(GameObject.Find(EquipNew));
+
+			// Its reward cell opens the staff's details.
+			Tap(Popups + "Reward_Container/RewardPopupView(Clone)/CrateTable/CrateViewPrefab(Clone)/LootContainer/LootButton");
+			Assert.Equal("Blessed Staff", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));
+		}
 	}
 }
