@@ -91,6 +91,7 @@ namespace Game.Tests
 			{
 				player["guild_id"] = "g-3001";
 				player["personal_guild_currency"] = 50;
+				player["level"] = 6;
 			});
 			Tap("MainContext/NavContext/NavBottomBarView/StoreButton");
 
@@ -121,6 +122,14 @@ namespace Game.Tests
 			Assert.Equal(2, StaticDataModel.Instance.Get<IStaticItem>(2201).GetUpgradeRank(GuildStore.PlayerItemRanks));
 			Tap(cell.StoreCellCommon.BuyItemButton.gameObject);
 			Assert.NotNull(GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)"));
+			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
+
+			// The guild's dungeon is bought with restock currency, and the player goes to it.
+			Tap(BuyButton("GuildRestockScrollView", "guild_vault_key"));
+			Tap(PurchaseDungeon + "GuildRestockButton");
+			Assert.Equal(200, RemoteDataModel.Instance.GuildStore.GuildRestockCurrency);
+			Assert.Equal(5202, RemoteDataModel.Instance.GuildStore.PurchaseDungeonInfo.GroupId);
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext") != null, 10f));
 		}
 
 		[Fact]

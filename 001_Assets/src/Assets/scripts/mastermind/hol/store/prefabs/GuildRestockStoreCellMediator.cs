@@ -53,7 +53,7 @@ namespace Assets.scripts.mastermind.hol.store.prefabs
 				{
 					DeepLinkDungeonSignal.Dispatch(new LoadWorldMapSignalParams
 					{
-						StaticDungeon = RemoteDataModel.PlayerDungeonList.PurchaseDungeonInfo.StaticDungeons.First()
+						StaticDungeon = RemoteDataModel.GuildStore.PurchaseDungeonInfo.StaticDungeons.First()
 					});
 				});
 			}
