@@ -29,16 +29,19 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
-		/// on the server picker.
+		/// on the server picker. staticSql: the test's own static data rows, run after the shipped
+		/// data's files as an area's file is.
 		/// </summary>
-		protected void Start(bool serverReachable = true)
+		protected void Start(bool serverReachable = true, string staticSql = null)
 		{
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
 			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
 			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
+			CopyFolder(Path.Combine(repo, "001_Assets", "Data"), Path.Combine(_work, "Data"));
+			File.WriteAllText(Path.Combine(_work, "Data", "zz_test.sql"), staticSql ?? string.Empty);
 			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			_server = GameServer.Start(0, settingsPath);
+			_server = GameServer.Start(0, settingsPath, null, Path.Combine(_work, "Data", "static_data.sql"));
 			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
 			var settings = JObject.Parse(File.ReadAllText(settingsPath));
 			settings["ServerUrl"][0]["Url"] = url;

@@ -156,6 +156,16 @@ namespace Game.Tests
 			Assert.NotSame(cells[0], GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>()[0]);
 		}
 
+		[Fact]
+		public void GemStoreShowsItsDisabledTextWhenTheGamePropTurnsItOff()
+		{
+			Start(staticSql: "INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES (51, 'disable_iap', NULL, '1');");
+			Assert.True(RunUntilStartupComplete());
+			Tap(TopBar + "HardCurrencyWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(Iap + "DisabledLabel"));
+			Assert.Empty(GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>());
+		}
+
 		/// <summary>
 		/// Starts the game for the seeded player with some of its state changed before login.
 		/// </summary>

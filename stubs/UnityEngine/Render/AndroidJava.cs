@@ -2,7 +2,8 @@
 // Android activity. There is no Java VM on this machine: the stand-in records each call in Calls
 // and answers with the return type's default value, so the game's Android paths run. The
 // activity's Google Play sign-in reports no signed-in account ("IsAuthenticated" is false) unless
-// a test's own call SignInForTest signs one in; "Logout" signs it out.
+// a test's own call SignInForTest signs one in; "Logout" signs it out. The installed build's short
+// version ("BundleShortVersion") is 1.0.0, the version the seeded server asks for.
 using System;
 using System.Collections.Generic;
 
@@ -39,6 +40,10 @@ namespace UnityEngine
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)
 		{
 			Call(methodName, args);
+			if (methodName == "BundleShortVersion")
+			{
+				return (ReturnType)(object)"1.0.0";
+			}
 			return methodName == "IsAuthenticated" ? (ReturnType)(object)_signedIn : default(ReturnType);
 		}
 
