@@ -25,6 +25,7 @@ namespace Game.Tests
 		private const string Details = League + "GoalsView/DetailsView/";
 		private const string Quests = Popups + "DailyQuests_Container/DailyQuestsPopupView(Clone)/GoalTable/";
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+		private const string Back = "MainContext/NavContext/NavTopBarView/BackButtonWidget/Button";
 
 		/// <summary>
 		/// The event models live on with the process, and the screens built on them end with this
@@ -47,11 +48,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Opens the events from the bottom bar and one event of the list; returns the list's names.
+		/// Opens the events from the bottom bar (or the list by another button) and one event of the
+		/// list; returns the list's names.
 		/// </summary>
-		private static string[] OpenEvent(int index)
+		private static string[] OpenEvent(int index, string button = Bar + "EventsButton")
 		{
-			Tap(Bar + "EventsButton");
+			Tap(button);
 			GameObject[] cells = Children(Events + "MainView/ScrollView/Table");
 			UICamera.SimulateTap(cells[index].transform.Find("Button").gameObject);
 			Engine.RunFor(3f);
@@ -62,6 +64,7 @@ namespace Game.Tests
 		public void EventsListTheLeaguesAndALeagueShowsRanksPagesGoalsAndItsShowMe()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 
 			Assert.Equal(new[] { "Weekly league", "Guild league", "Autumn league" }, OpenEvent(0));
 			Assert.Equal("Weekly league", GameObject.Find(League + "HeaderLabel").GetComponent<UILabel>().text);
@@ -75,6 +78,13 @@ namespace Game.Tests
 			Tap(Rows + "EventsRankingCellView(Clone)/ContentContainer/Button");
 			Assert.Equal("[OAK] Fenna", GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name").GetComponent<UILabel>().text);
 			Tap(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/CloseButton");
+
+			// Back on the list, the guild league's first row opens that guild's info.
+			OpenEvent(1, Back);
+			Tap(Rows + "EventsRankingCellView(Clone)/ContentContainer/Button");
+			Assert.Equal("Leader: [WOLF] Brenna", GameObject.Find(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/LeaderLabel").GetComponent<UILabel>().text);
+			Tap(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/CloseButton");
+			OpenEvent(0, Back);
 
 			// The top reward is a treasure chest: its preview lists what it may hold.
 			Tap(League + "OwnRankView/TopRewardButton");
