@@ -76,6 +76,9 @@ namespace Game.Tests
 			Tap(PurchaseDungeon + "ViewRewardsButton");
 			var loot = GameObject.Find(Popups + "LootView_Container/LootView(Clone)/ScrollView/Grid").GetComponentsInChildren<LootCellView>();
 			Assert.Equal(new[] { "Arcane Dust", "Iron Sword", "Iron Bow", "Plain Mace", "Plain Staff" }, loot.Select(x => x.LootNameLabel.text));
+			Tap(loot[1].gameObject);
+			Assert.Equal("Iron Sword", GameObject.Find(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel").GetComponent<UILabel>().text);
+			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
 			Tap(Popups + "LootView_Container/LootView(Clone)/CloseButton");
 
 			Tap(PurchaseDungeon + "HardCurrencyButton");
