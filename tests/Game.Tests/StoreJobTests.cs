@@ -76,6 +76,9 @@ namespace Game.Tests
 			Tap(PurchaseDungeon + "ViewRewardsButton");
 			var loot = GameObject.Find(Popups + "LootView_Container/LootView(Clone)/ScrollView/Grid").GetComponentsInChildren<LootCellView>();
 			Assert.Equal(new[] { "Arcane Dust", "Iron Sword", "Iron Bow", "Plain Mace", "Plain Staff" }, loot.Select(x => x.LootNameLabel.text));
+			Tap(loot[1].gameObject);
+			Assert.Equal("Iron Sword", GameObject.Find(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel").GetComponent<UILabel>().text);
+			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
 			Tap(Popups + "LootView_Container/LootView(Clone)/CloseButton");
 
 			Tap(PurchaseDungeon + "HardCurrencyButton");
@@ -91,6 +94,7 @@ namespace Game.Tests
 			{
 				player["guild_id"] = "g-3001";
 				player["personal_guild_currency"] = 50;
+				player["level"] = 6;
 			});
 			Tap("MainContext/NavContext/NavBottomBarView/StoreButton");
 
@@ -121,6 +125,14 @@ namespace Game.Tests
 			Assert.Equal(2, StaticDataModel.Instance.Get<IStaticItem>(2201).GetUpgradeRank(GuildStore.PlayerItemRanks));
 			Tap(cell.StoreCellCommon.BuyItemButton.gameObject);
 			Assert.NotNull(GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)"));
+			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
+
+			// The guild's dungeon is bought with restock currency, and the player goes to it.
+			Tap(BuyButton("GuildRestockScrollView", "guild_vault_key"));
+			Tap(PurchaseDungeon + "GuildRestockButton");
+			Assert.Equal(200, RemoteDataModel.Instance.GuildStore.GuildRestockCurrency);
+			Assert.Equal(5202, RemoteDataModel.Instance.GuildStore.PurchaseDungeonInfo.GroupId);
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext") != null, 10f));
 		}
 
 		[Fact]
@@ -145,6 +157,16 @@ namespace Game.Tests
 			Assert.Equal(420, RemoteDataModel.Instance.Player.HardCurrency);
 			Assert.Contains(RemoteDataModel.Instance.PlayerEquipmentList.Equipment, x => x.StaticId == 1041 && x.UniqueId > 13);
 			Assert.NotSame(cells[0], GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>()[0]);
+		}
+
+		[Fact]
+		public void GemStoreShowsItsDisabledTextWhenTheGamePropTurnsItOff()
+		{
+			Start(staticSql: "INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES (51, 'disable_iap', NULL, '1');");
+			Assert.True(RunUntilStartupComplete());
+			Tap(TopBar + "HardCurrencyWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(Iap + "DisabledLabel"));
+			Assert.Empty(GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>());
 		}
 
 		/// <summary>
