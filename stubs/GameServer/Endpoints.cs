@@ -43,7 +43,6 @@ namespace GameServerStandIn
 			server.Route("dungeon/quit", request => DungeonEndpoints.Quit(state, request));
 
 			// Third-party sign-in links of the user (device account).
-			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
 			ChatEndpoints.Register(server);
 			StoreEndpoints.Register(server);
@@ -52,6 +51,7 @@ namespace GameServerStandIn
 			DungeonEndpoints.Register(server);
 			EventEndpoints.Register(server);
 			GuildEndpoints.Register(server);
+			LifecycleEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
@@ -214,21 +214,6 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The device's user, when it is linked to the given third-party account.
-		/// </summary>
-		private static Reply GetAllDevices(PlayerState state, Request request)
-		{
-			string field = ThirdPartyField(request.StringParam(1));
-			var users = new JArray();
-			if (field != null && request.StringParam(0) != null && (string)state.User[field] == request.StringParam(0))
-			{
-				users.Add(state.Model("user"));
-			}
-
-			return Reply.Results(new JObject { ["client_type"] = "user_list", ["users"] = users });
-		}
-
-		/// <summary>
 		/// Links (or, with a null id, unlinks) the device's user to a third-party account;
 		/// useDefaultDevice makes this device the account's default.
 		/// </summary>
@@ -245,7 +230,7 @@ namespace GameServerStandIn
 			return Reply.Results(state.Model("user"));
 		}
 
-		private static string ThirdPartyField(string loginType)
+		internal static string ThirdPartyField(string loginType)
 		{
 			switch (loginType)
 			{

@@ -186,11 +186,12 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The game metadata as this server reports it: the static data version it serves and the
-		/// versions named in the seed's "server" section.
+		/// The game metadata as this server reports it: the static data version it serves (built
+		/// again if its SQL changed) and the versions named in the seed's "server" section.
 		/// </summary>
 		public JObject GameMetadata()
 		{
+			StaticData.Refresh();
 			JObject server = State.Server;
 			return new JObject
 			{

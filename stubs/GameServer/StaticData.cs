@@ -3,7 +3,8 @@
 // a fresh SQLite file in a temp folder; that file's bytes are what the client downloads from
 // static-data/<version> (the file itself is then removed), and the server reads its own rules
 // (goal rewards, refill costs, regen rates, level caps) from an in-memory copy. The version is a
-// hash of the SQL text, so it changes whenever the data does.
+// hash of the SQL text, so it changes whenever the data does; the game metadata's answer builds
+// the data again when the text has changed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,11 +25,30 @@ namespace GameServerStandIn
 		public string Version { get; private set; }
 		public byte[] Bytes { get; private set; }
 
+		private readonly string _sqlPath;
+
 		public StaticData(string sqlPath)
 		{
+			_sqlPath = sqlPath;
+			Refresh();
+		}
+
+		/// <summary>
+		/// Builds the data again when the SQL text has changed since it was last built (new data
+		/// deployed while the server runs), so that the version it reports and serves changes.
+		/// </summary>
+		public void Refresh()
+		{
+			string sqlPath = _sqlPath;
 			string sql = string.Concat(new[] { sqlPath }.Concat(Directory.EnumerateFiles(Path.GetDirectoryName(Path.GetFullPath(sqlPath)), "*.sql")
 				.Where(x => Path.GetFileName(x) != Path.GetFileName(sqlPath)).OrderBy(x => x, StringComparer.Ordinal)).Select(File.ReadAllText));
-			Version = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(sql))).ToLowerInvariant();
+			string version = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(sql))).ToLowerInvariant();
+			if (version == Version)
+			{
+				return;
+			}
+
+			Version = version;
 			string folder = Path.Combine(Path.GetTempPath(), "gameserver-" + Environment.ProcessId + "-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			try
@@ -44,7 +64,11 @@ namespace GameServerStandIn
 						command.ExecuteNonQuery();
 					}
 
-					_connection.Open();
+					if (_connection.State != System.Data.ConnectionState.Open)
+					{
+						_connection.Open();
+					}
+
 					file.BackupDatabase(_connection);
 				}
 

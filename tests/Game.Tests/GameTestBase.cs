@@ -14,7 +14,7 @@ namespace Game.Tests
 	/// <summary>
 	/// What the job tests share: the game started as the player starts it (scene main, the server
 	/// picker, metadata, static data, login and the preloads) against the game server stand-in on a
-	/// free loopback port, from a copy of the shipped resources and scene listings; taps; and an
+	/// free loopback port, from a copy of the shipped resources, scene listings and static data; taps; and an
 	/// empty world after each test.
 	/// </summary>
 	public abstract class GameTestBase : IDisposable
@@ -37,8 +37,9 @@ namespace Game.Tests
 			string assets = Path.Combine(_work, "assets");
 			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
 			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
+			CopyFolder(Path.Combine(repo, "001_Assets", "Data"), Path.Combine(assets, "Data"));
 			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			_server = GameServer.Start(0, settingsPath);
+			_server = GameServer.Start(0, settingsPath, null, Path.Combine(assets, "Data", "static_data.sql"));
 			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
 			var settings = JObject.Parse(File.ReadAllText(settingsPath));
 			settings["ServerUrl"][0]["Url"] = url;

@@ -5,6 +5,7 @@
 //   Engine.Step(frames) / Engine.RunFor(s)      runs frames; each frame advances game time by FrameStep
 //   Engine.SetPaused(bool)                      sends OnApplicationPause; Engine.IsQuitting after Application.Quit
 //   Engine.Tap(screenPoint), Engine.PressKey(k) input for the next frames
+//   Engine.SendMessage(object, method, arg)     a native plugin's UnitySendMessage, delivered next frame
 // A frame: Start for new behaviours, Update, coroutines, LateUpdate, destroys, queued scene
 // loads, end-of-frame coroutines. Web requests started in a frame are awaited at the start of the next,
 // so a run repeats frame for frame.
@@ -30,6 +31,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> s_SceneQueue = new List<KeyValuePair<string, AsyncOperation>>();
+		static readonly List<Action> s_Messages = new List<Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int s_Constructing;
 
@@ -38,7 +40,7 @@ namespace UnityEngine
 		public static void Initialize(string assetsRoot, string dataFolder)
 		{
 			s_Objects.Clear(); s_Behaviours.Clear(); s_PendingStart.Clear(); s_Coroutines.Clear();
-			s_DestroyQueue.Clear(); s_SceneQueue.Clear(); s_Constructing = 0;
+			s_DestroyQueue.Clear(); s_SceneQueue.Clear(); s_Messages.Clear(); s_Constructing = 0;
 			IsQuitting = false;
 			AssetsRoot = Path.GetFullPath(assetsRoot);
 			DataFolder = Path.GetFullPath(dataFolder);
@@ -47,6 +49,7 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.Reset();
 			Application.Reset();
+			AndroidJavaObject.Reset();
 		}
 
 		public static bool LoadScene(string name) { return Listings.BuildScene(name); }
@@ -63,6 +66,16 @@ namespace UnityEngine
 		// Input for the coming frames: a tap (a touch) at a screen point, a key press.
 		public static void Tap(Vector2 screenPosition) { Input.QueueTap(screenPosition); }
 		public static void PressKey(KeyCode key) { Input.QueueKey(key); }
+
+		// The behaviours of the active object of that name get the call at the start of the next frame.
+		public static void SendMessage(string objectName, string method, string arg)
+		{
+			s_Messages.Add(() =>
+			{
+				var go = GameObject.Find(objectName);
+				if (go != null) foreach (var mb in go.GetComponents<MonoBehaviour>()) Call(mb, method, arg, true);
+			});
+		}
 
 		// ---- world ----
 
@@ -390,6 +403,9 @@ namespace UnityEngine
 			Time.Advance(FrameStep);
 			WWW.CompleteStarted();
 			Input.BeginFrame();
+			var messages = s_Messages.ToArray();
+			s_Messages.Clear();
+			foreach (var message in messages) message();
 
 			while (true)
 			{

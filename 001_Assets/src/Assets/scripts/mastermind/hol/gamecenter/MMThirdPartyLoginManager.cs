@@ -115,6 +115,7 @@ namespace Assets.scripts.mastermind.hol.gamecenter
 				if (defaultUser != null && defaultUser.PlayerId != null && defaultUser.PlayerId != null && 
 				    defaultUser.PlayerId != RemoteDataModel.Instance.Player.Id)
 				{
+					MMGameCenterSettings.Instance.LoadPersistentSettingsJson();
 					if (MMGameCenterSettings.Instance.Settings.NumGameCenterLinkPrompts <
 					    StaticGameProp.MaxNumGameCenterLinkPrompts)
 					{
