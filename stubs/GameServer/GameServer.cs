@@ -187,7 +187,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The game metadata as this server reports it: the static data version it serves (built
-		/// again if its SQL changed) and the versions named in the seed's "server" section.
+		/// again if its SQL changed) and the versions named in the seed's "server" section (an assets
+		/// release with its manifest's MD5).
 		/// </summary>
 		public JObject GameMetadata()
 		{
@@ -197,8 +198,8 @@ namespace GameServerStandIn
 			{
 				["client_type"] = "game_metadata",
 				["static_sqlite_version"] = StaticData.Version,
-				["and_assets_version"] = server["and_assets_version"],
-				["ios_assets_version"] = server["ios_assets_version"],
+				["and_assets_version"] = LifecycleEndpoints.AssetsVersion((string)server["and_assets_version"]),
+				["ios_assets_version"] = LifecycleEndpoints.AssetsVersion((string)server["ios_assets_version"]),
 				["and_bundle_short_version"] = server["and_bundle_short_version"],
 				["ios_bundle_short_version"] = server["ios_bundle_short_version"],
 				["enable_all_iap_for_bundle_short_version"] = server["enable_all_iap_for_bundle_short_version"],

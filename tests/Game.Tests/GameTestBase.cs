@@ -29,9 +29,9 @@ namespace Game.Tests
 
 		/// <summary>
 		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
-		/// on the server picker.
+		/// on the server picker. beforeStart may change the assets copy and the server first.
 		/// </summary>
-		protected void Start(bool serverReachable = true)
+		protected void Start(bool serverReachable = true, Action<string> beforeStart = null)
 		{
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
@@ -44,7 +44,9 @@ namespace Game.Tests
 			var settings = JObject.Parse(File.ReadAllText(settingsPath));
 			settings["ServerUrl"][0]["Url"] = url;
 			settings["ServerPickerUrl"] = url;
+			settings["AssetUrl"][0] = url + "/assets";
 			File.WriteAllText(settingsPath, settings.ToString());
+			beforeStart?.Invoke(assets);
 
 			Engine.Initialize(assets, Path.Combine(_work, "data"));
 			Assert.True(Engine.LoadScene("main"));

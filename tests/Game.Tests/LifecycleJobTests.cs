@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
 using Assets.scripts.mastermind.hol.common;
@@ -103,6 +104,47 @@ namespace Game.Tests
 			MMBridge.Instance.MessageFromiOS(MMBridgeMessage.MEMORY_WARNING);
 			Engine.RunFor(3f);
 			Assert.True(flushed);
+		}
+
+		[Fact]
+		public void ANewAssetReleaseIsDownloadedAndCheckedAndAFailedDownloadFallsBackToTheEmbeddedCopy()
+		{
+			// A release build (no manifest among its resources) against assets release 7.
+			Start(true, assets =>
+			{
+				File.Delete(Path.Combine(assets, "Resources", "bundles", "manifest.json"));
+				_server.State.Server["and_assets_version"] = "7";
+			});
+			Assert.True(RunUntilStartupComplete());
+			Assert.Equal((string)_server.GameMetadata()["and_assets_version"], AssetLoader.ManifestVersion);
+			string downloaded = Path.Combine(AssetLoader.WWWBundlesPath, "manifest.tar.gz");
+			byte[] archive = File.ReadAllBytes(downloaded);
+
+			// Release 8: the next answer brings the manifest update, downloaded and checked.
+			File.Delete(downloaded);
+			_server.State.Server["and_assets_version"] = "8";
+			PauseAndResume(6);
+			Assert.Equal((string)_server.GameMetadata()["and_assets_version"], AssetLoader.ManifestVersion);
+			Assert.Equal(archive, File.ReadAllBytes(downloaded));
+
+			// Release 9 with the asset host down: the embedded copy, an older packing, is read unchecked.
+			File.Delete(downloaded);
+			string embedded = Path.Combine(AssetLoader.StreamingAssetsBundlesPath, "manifest.tar.gz");
+			Directory.CreateDirectory(AssetLoader.StreamingAssetsBundlesPath);
+			using (var output = new GZipStream(File.Create(embedded), CompressionLevel.NoCompression))
+			using (var input = new GZipStream(new MemoryStream(archive), CompressionMode.Decompress))
+			{
+				input.CopyTo(output);
+			}
+			AppSettings.Instance.Settings.DisableManifestDownload = false;
+			AppSettings.Instance.Settings.AssetUrl[0] = "http://127.0.0.1:9";
+			_server.State.Server["and_assets_version"] = "9";
+			PauseAndResume(6);
+			Assert.True(AssetLoader.SkipMd5);
+			Assert.False(File.Exists(downloaded));
+			Assert.StartsWith("9-", AssetLoader.ManifestVersion);
+			AssetLoader.SkipMd5 = false;
+			File.Delete(embedded);
 		}
 
 		[Theory]
