@@ -2,9 +2,10 @@
 // Android activity. There is no Java VM on this machine: the stand-in records each call in Calls
 // and answers with the return type's default value, so the game's Android paths run. The activity's
 // own answers: BundleShortVersion and BundleVersion are the build's versions ("BundleShortVersion",
-// "BundleVersion" in Resources/settings.json); the Google Play sign-in has no account signed in
-// unless a test's own call (SignInForTest) signs one in, and AuthenticatePlayer answers the
-// MMThirdPartyLoginBridge object next frame, as the activity's UnitySendMessage would.
+// "BundleVersion" in Resources/settings.json); the Google Play sign-in reports no signed-in account
+// ("IsAuthenticated" is false) unless a test's own call SignInForTest signs one in, "Logout" signs it
+// out, and AuthenticatePlayer answers the MMThirdPartyLoginBridge object next frame, as the
+// activity's UnitySendMessage would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +29,7 @@ namespace UnityEngine
 		/// <summary>
 		/// For tests only: signs a Google Play account in, until Logout or the next Engine.Initialize.
 		/// </summary>
-		public static void SignInForTest(string playerId, string alias)
+		public static void SignInForTest(string playerId = "gp-test", string alias = "Tester")
 		{
 			s_SignedInPlayer = JsonSerializer.Serialize(new Dictionary<string, string> { ["playerID"] = playerId, ["alias"] = alias });
 		}
