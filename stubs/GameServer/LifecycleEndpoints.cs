@@ -4,7 +4,7 @@
 // assets/<group>/<version>/manifest.tar.gz (the settings' AssetUrl) serves the asset manifest of the
 // release the metadata names: a .tar.gz of the listing 001_Assets/Resources/bundles/manifest.json.
 // The metadata's assets version is the seed's release and the archive's MD5 ("7-<md5>"); the
-// release "bundle" names the manifest built into the game's resources, which the host does not serve.
+// release "bundle" names the manifest built into the game's resources and carries no MD5.
 using System;
 using System.Formats.Tar;
 using System.IO;
