@@ -14,7 +14,7 @@ namespace Game.Tests
 	/// <summary>
 	/// What the job tests share: the game started as the player starts it (scene main, the server
 	/// picker, metadata, static data, login and the preloads) against the game server stand-in on a
-	/// free loopback port, from a copy of the shipped resources and scene listings; taps; and an
+	/// free loopback port, from a copy of the shipped resources, scene listings and static data; taps; and an
 	/// empty world after each test.
 	/// </summary>
 	public abstract class GameTestBase : IDisposable
@@ -30,23 +30,25 @@ namespace Game.Tests
 		/// <summary>
 		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
 		/// on the server picker. staticSql: the test's own static data rows, run after the shipped
-		/// data's files as an area's file is.
+		/// data's files as an area's file is. beforeStart may change the assets copy and the server first.
 		/// </summary>
-		protected void Start(bool serverReachable = true, string staticSql = null)
+		protected void Start(bool serverReachable = true, string staticSql = null, Action<string> beforeStart = null)
 		{
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
 			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
 			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
-			CopyFolder(Path.Combine(repo, "001_Assets", "Data"), Path.Combine(_work, "Data"));
-			File.WriteAllText(Path.Combine(_work, "Data", "zz_test.sql"), staticSql ?? string.Empty);
+			CopyFolder(Path.Combine(repo, "001_Assets", "Data"), Path.Combine(assets, "Data"));
+			File.WriteAllText(Path.Combine(assets, "Data", "zz_test.sql"), staticSql ?? string.Empty);
 			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			_server = GameServer.Start(0, settingsPath, null, Path.Combine(_work, "Data", "static_data.sql"));
+			_server = GameServer.Start(0, settingsPath, null, Path.Combine(assets, "Data", "static_data.sql"));
 			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
 			var settings = JObject.Parse(File.ReadAllText(settingsPath));
 			settings["ServerUrl"][0]["Url"] = url;
 			settings["ServerPickerUrl"] = url;
+			settings["AssetUrl"][0] = url + "/assets";
 			File.WriteAllText(settingsPath, settings.ToString());
+			beforeStart?.Invoke(assets);
 
 			Engine.Initialize(assets, Path.Combine(_work, "data"));
 			Assert.True(Engine.LoadScene("main"));
