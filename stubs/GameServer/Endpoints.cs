@@ -53,7 +53,6 @@ namespace GameServerStandIn
 			EventEndpoints.Register(server);
 			GuildEndpoints.Register(server);
 			BossEndpoints.Register(server);
-			HeroEndpoints.Register(server);
 			LifecycleEndpoints.Register(server);
 		}
 
