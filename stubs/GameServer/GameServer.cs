@@ -331,6 +331,7 @@ namespace GameServerStandIn
 				}
 			}
 
+			State.UseDevice(httpRequest.Headers["HoL-Device-Id"]);
 			return handler(request);
 		}
 

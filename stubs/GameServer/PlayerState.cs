@@ -3,7 +3,10 @@
 // parses, by client type ("user", "player", "player_hero_list", "player_equipment_list",
 // "player_item_list", "player_goal_list", "player_dungeon_list", "player_chat_block_list"), plus
 // "server": the server's own names (for the server picker) and the app and asset versions it
-// reports in the game metadata. Endpoints change these models and send back the changed ones.
+// reports in the game metadata, and "new_player": the sections a new device's player starts from.
+// Endpoints change these models and send back the changed ones. Each device (the HoL-Device-Id of
+// a request) has its own player: the seeded one is the first device's, any other new device gets
+// a new player.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,12 +31,14 @@ namespace GameServerStandIn
 			new[] { "koh_energy", "total_koh_energy" },
 		};
 
-		private readonly JObject _data;
+		private readonly JObject _seed;
+		private readonly Dictionary<string, JObject> _devices = new Dictionary<string, JObject>();
 		private readonly StaticData _staticData;
+		private JObject _data;
 
 		public PlayerState(string path, StaticData staticData)
 		{
-			_data = JObject.Parse(File.ReadAllText(path));
+			_data = _seed = JObject.Parse(File.ReadAllText(path));
 			_staticData = staticData;
 
 			// Resources regenerate from the moment the server starts.
@@ -54,7 +59,7 @@ namespace GameServerStandIn
 
 		public JObject Server
 		{
-			get { return Section("server"); }
+			get { return (JObject)_seed["server"] ?? Section("server"); }
 		}
 
 		public List<string> ServerNames
@@ -70,6 +75,34 @@ namespace GameServerStandIn
 		public JObject Player
 		{
 			get { return Section("player"); }
+		}
+
+		/// <summary>
+		/// Makes the device's player the one the endpoints see. A new device other than the first
+		/// gets a new player from "new_player", with the next free id, level 1 and its tutorial to do.
+		/// </summary>
+		public void UseDevice(string deviceId)
+		{
+			if (deviceId == null)
+			{
+				return;
+			}
+
+			if (!_devices.TryGetValue(deviceId, out JObject data))
+			{
+				data = _devices.Count == 0 ? _seed : (JObject)Section("new_player", _seed).DeepClone();
+				if (data != _seed)
+				{
+					string id = "p-" + (1001 + _devices.Count);
+					data["user"]["player_id"] = data["player"]["id"] = id;
+					data["player"]["player_name"] = "Player" + id.Substring(2);
+					data["player"]["last_login_time"] = DateTime.UtcNow;
+				}
+
+				_devices[deviceId] = data;
+			}
+
+			_data = data;
 		}
 
 		public JArray List(string clientType, string field)
@@ -94,12 +127,13 @@ namespace GameServerStandIn
 			return model;
 		}
 
-		public JObject Section(string name)
+		public JObject Section(string name, JObject data = null)
 		{
-			if (!(_data[name] is JObject section))
+			data = data ?? _data;
+			if (!(data[name] is JObject section))
 			{
 				section = new JObject();
-				_data[name] = section;
+				data[name] = section;
 			}
 
 			return section;

@@ -28,10 +28,19 @@ namespace Game.Tests
 		protected bool _startupComplete;
 
 		/// <summary>
-		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
-		/// on the server picker.
+		/// Where the game keeps its saved files (the device's identifier among them).
 		/// </summary>
-		protected void Start(bool serverReachable = true)
+		protected string DataPath
+		{
+			get { return Path.Combine(_work, "data"); }
+		}
+
+		/// <summary>
+		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
+		/// on the server picker. With newDevice the seeded player is another device's, and this
+		/// device is new to the server.
+		/// </summary>
+		protected void Start(bool serverReachable = true, bool newDevice = false)
 		{
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
@@ -39,13 +48,17 @@ namespace Game.Tests
 			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
 			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
 			_server = GameServer.Start(0, settingsPath);
+			if (newDevice)
+			{
+				_server.State.UseDevice("seeded-device");
+			}
 			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
 			var settings = JObject.Parse(File.ReadAllText(settingsPath));
 			settings["ServerUrl"][0]["Url"] = url;
 			settings["ServerPickerUrl"] = url;
 			File.WriteAllText(settingsPath, settings.ToString());
 
-			Engine.Initialize(assets, Path.Combine(_work, "data"));
+			Engine.Initialize(assets, DataPath);
 			Assert.True(Engine.LoadScene("main"));
 			Engine.Step();
 			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);

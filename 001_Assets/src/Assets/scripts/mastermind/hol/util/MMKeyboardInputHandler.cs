@@ -32,11 +32,14 @@ namespace Assets.scripts.mastermind.hol.util
                     context.injectionBinder.GetInstance<NavigateBackSignal>().Dispatch();
                 }
             }
+
+            if (!AppSettings.Instance.IsProdEnv()) {
+                CheckDebugKeyboardInput();
+            }
         }
 
         /// <summary>
-        /// Nothing in this class calls this method, so these shortcuts stay inactive unless
-        /// something else invokes it.
+        /// The debug key combinations, checked each frame outside production.
         /// </summary>
         void CheckDebugKeyboardInput ()
         {
