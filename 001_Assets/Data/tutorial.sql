@@ -14,3 +14,6 @@ INSERT INTO tutorial (id, name, display_name, type, target_gameobject_name, targ
 (9, 'attack_enemy', NULL, 2, 'goblin_1001', NULL, 80, 0, 'TUTORIAL_ATTACK_ENEMY', NULL, 'Top', 'Down', NULL, 'TutorialComplete', 8, NULL, 0, 0, 0, 0, 0, NULL),
 (10, 'battle_complete', NULL, 11, NULL, NULL, -1, 0, NULL, NULL, 'Top', 'Down', NULL, 'TutorialComplete', 9, NULL, 0, 0, 0, 0, 0, NULL),
 (11, 'tutorial_done', NULL, 0, NULL, NULL, -1, 1, 'TUTORIAL_DONE', NULL, 'Bottom', 'Down', NULL, 'TutorialComplete', 10, NULL, 0, 0, 0, 1, 11, NULL);
+-- Progress saved under another tutorial version starts the player over as a new one.
+INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES
+(225, 'tutorial_should_reset_on_version_mismatch', NULL, '1');

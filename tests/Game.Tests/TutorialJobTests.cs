@@ -1,6 +1,10 @@
 using System.IO;
+using System.Linq;
 using Assets.scripts.mastermind.hol.tutorial;
+using Assets.scripts.mastermind.hol.settings;
+using mastermind.core.util;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.localization;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -74,6 +78,84 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find(Label));
 			Assert.True((bool)_server.State.Player["tutorial_complete"]);
 			Assert.True(TutorialProgressSettings.Instance.Settings.HasCompletedTutorial);
+		}
+
+		[Fact]
+		public void ProgressOfAnotherTutorialVersionResetsThePlayer()
+		{
+			Directory.CreateDirectory(Path.Combine(DataPath, "persistent"));
+			File.WriteAllText(Path.Combine(DataPath, "persistent", "tutorial_progress.json"), "{\"TutorialVersion\": 0, \"CompletedTutorialStepIds\": [1]}");
+			Start(newDevice: true);
+
+			// The reset starts over as another new device, from the server picker.
+			Assert.True(RunUntil(() => RemoteDataModel.Instance.Player != null && RemoteDataModel.Instance.Player.Id == "p-1002", 60f));
+			Assert.True(RunUntil(() => GameObject.Find(ServerPickerOk) != null, 60f));
+			Engine.RunFor(2f);
+			UICamera.SimulateTap(GameObject.Find(ServerPickerOk));
+			Assert.True(Shows("Welcome, hero! The town is yours to defend. Tap anywhere to begin.", 60f));
+			Assert.Equal("p-1003", RemoteDataModel.Instance.Player.Id);
+			Assert.Equal(1, TutorialProgressSettings.Instance.Settings.TutorialVersion);
+			Assert.Empty(TutorialProgressSettings.Instance.Settings.CompletedTutorialStepIds);
+		}
+
+		[Fact]
+		public void DebugPanelAndKeyboardCheatsOutsideProduction()
+		{
+			const string Settings = Popups + "SettingsPopupView_Container/SettingsPopupView(Clone)/";
+			StartToHome();
+			System.Func<int, Transform> row = index => GameObject.Find(Settings + "SettingsScrollView/UserSettingsTable").transform.GetChild(index);
+			System.Action<GameObject> tap = go => { UICamera.SimulateTap(go); Engine.RunFor(3f); };
+			System.Action openDebug = () => { Tap("MainContext/NavContext/NavTopBarView/SettingsWidget/Button"); Tap(Settings + "DebugSettingsButton"); };
+			openDebug();
+
+			// The plugin message goes to the native bridge; the deep links' test opens how-to-get.
+			AndroidJavaObject.Calls.Clear();
+			tap(row(1).Find("Button").gameObject);
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("MessageFromUnity"));
+			tap(row(2).Find("Button").gameObject);
+			Assert.NotNull(GameObject.Find(Popups + "HowToGet_Container"));
+
+			// The memory warnings' toggle; the server list puts the chosen server first.
+			tap(row(8).Find("Toggle").gameObject);
+			Assert.True(GameObject.Find("SharedComponents").GetComponent<mastermind.hol.util.DebugMemoryWarnings>().EnableWarnings);
+			tap(row(10).GetComponentsInChildren<SettingsBoolView>().First(x => x.Label.text == "local").Toggle.gameObject);
+			Assert.Equal("local", AppSettings.Instance.Settings.ServerUrl[0].Name);
+
+			// The forced data reload starts over from the static data.
+			_startupComplete = false;
+			tap(row(3).Find("Button").gameObject);
+			Assert.True(RunUntilStartupComplete());
+
+			// Keys: another language, a sign-in, a data reload.
+			Engine.PressKey(KeyCode.LeftAlt);
+			Engine.PressKey(KeyCode.Space);
+			Engine.RunFor(1f);
+			Assert.Equal("fr", LocalizationModel.Instance.CultureInfo.Name);
+			Engine.PressKey(KeyCode.LeftAlt);
+			Engine.PressKey(KeyCode.A);
+			Engine.RunFor(1f);
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("AuthenticatePlayer"));
+			_startupComplete = false;
+			Engine.PressKey(KeyCode.LeftAlt);
+			Engine.PressKey(KeyCode.D);
+			Assert.True(RunUntilStartupComplete());
+
+			// Reset: a new device's player, with the tutorial to do.
+			Engine.RunFor(2f);
+			openDebug();
+			tap(row(0).Find("Button").gameObject);
+			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
+			_startupComplete = false;
+			Tap(ServerPickerOk);
+			Assert.True(RunUntilStartupComplete());
+			Assert.Equal("p-1002", RemoteDataModel.Instance.Player.Id);
+			Assert.False((bool)_server.State.Player["tutorial_complete"]);
+
+			// The forced client update asks for the metadata and takes a newer client version.
+			Engine.RunFor(2f);
+			openDebug();
+			tap(row(4).Find("Button").gameObject);
+			Assert.Equal("99.99.99", RemoteDataModel.Instance.GameMetadata.AndBundleShortVersion);
 		}
 	}
 }
