@@ -16,7 +16,8 @@ namespace Game.Tests
 	/// </summary>
 	public class TutorialJobTests : GameTestBase
 	{
-		private const string Label = "MainContext/TutorialController/TutorialOverlay/PopupView/Label";
+		private const string Overlay = "MainContext/TutorialController/TutorialOverlay/";
+		private const string Label = Overlay + "PopupView/Label";
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
 		private const string Nodes = WorldMap + "WorldMapNodeContainer/";
 
@@ -50,7 +51,11 @@ namespace Game.Tests
 			Assert.False((bool)_server.State.List("player_goal_list", "goals")[0]["reward_claimed"]);
 
 			Tap(Label);
+			Assert.True(Shows("Daily quests reward you each day. Close them to go on."));
+			Tap(Popups + "DailyQuests_Container/DailyQuestsPopupView(Clone)/CloseButton");
 			Assert.True(Shows("Monsters roam the land. Tap the dungeons to set out."));
+			Assert.Equal("icon_tutorial_arrow_down", GameObject.Find(Overlay + "ArrowView/ArrowSprite").GetComponent<UISprite>().spriteName);
+			Assert.NotNull(GameObject.Find(Overlay + "RadialOverlay"));
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
 			Assert.True(Shows("Choose the first act of the story."));
 
