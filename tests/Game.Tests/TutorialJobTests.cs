@@ -118,7 +118,7 @@ namespace Game.Tests
 			tap(row(1).Find("Button").gameObject);
 			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("MessageFromUnity"));
 			tap(row(2).Find("Button").gameObject);
-			Assert.NotNull(GameObject.Find(Popups + "HowToGet_Container"));
+			Assert.NotNull(GameObject.Find(Popups + "HowToGet_Container/HowToGetView(Clone)"));
 
 			// The memory warnings' toggle; the server list puts the chosen server first.
 			tap(row(8).Find("Toggle").gameObject);
