@@ -5,7 +5,6 @@ using Assets.scripts.mastermind.hol.settings;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -70,7 +69,7 @@ namespace Game.Tests
 			Assert.True(Shows("Enter the dungeon with your heroes."));
 			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
 
-			// The first battle: the knight is picked, then a goblin; the battle is won.
+			// The first battle: the knight is picked, then a goblin, until the battle is won.
 			Assert.True(Shows("Tap your knight to lead your heroes into battle.", 60f));
 			Tap("knight_1");
 			Assert.True(Shows("Tap a goblin and your knight attacks it."));
@@ -83,6 +82,20 @@ namespace Game.Tests
 			Assert.Null(GameObject.Find(Label));
 			Assert.True((bool)_server.State.Player["tutorial_complete"]);
 			Assert.True(TutorialProgressSettings.Instance.Settings.HasCompletedTutorial);
+		}
+
+		[Fact]
+		public void ANewPlayerAboveTheTutorialsLevelSkipsIt()
+		{
+			Start(newDevice: true);
+			_server.State.Player["level"] = 3;
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+
+			Assert.Equal("p-1002", RemoteDataModel.Instance.Player.Id);
+			Assert.True((bool)_server.State.Player["tutorial_complete"]);
+			Assert.Null(GameObject.Find(Label));
+			Assert.NotNull(GameObject.Find(Popups + "HomeNewsPopupView_Container"));
 		}
 
 		[Fact]
@@ -136,6 +149,7 @@ namespace Game.Tests
 			Engine.PressKey(KeyCode.Space);
 			Engine.RunFor(1f);
 			Assert.Equal("fr", LocalizationModel.Instance.CultureInfo.Name);
+			AndroidJavaObject.Calls.Clear();
 			Engine.PressKey(KeyCode.LeftAlt);
 			Engine.PressKey(KeyCode.A);
 			Engine.RunFor(1f);
