@@ -170,11 +170,12 @@ namespace Game.Tests
 			Assert.Equal("p-1002", RemoteDataModel.Instance.Player.Id);
 			Assert.False((bool)_server.State.Player["tutorial_complete"]);
 
-			// The forced client update asks for the metadata and takes a newer client version.
+			// The forced client update takes a newer client version: the client is out of date.
 			Engine.RunFor(2f);
 			openDebug();
 			tap(row(4).Find("Button").gameObject);
 			Assert.Equal("99.99.99", RemoteDataModel.Instance.GameMetadata.AndBundleShortVersion);
+			Assert.NotNull(GameObject.Find(Popups + "ClientUpdatedPopupView_Container/ClientUpdatedPopupView(Clone)"));
 		}
 	}
 }
