@@ -333,6 +333,7 @@ namespace GameServerStandIn
 				}
 			}
 
+			State.UseDevice(httpRequest.Headers["HoL-Device-Id"]);
 			return handler(request);
 		}
 

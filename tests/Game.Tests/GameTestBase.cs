@@ -28,6 +28,14 @@ namespace Game.Tests
 		protected bool _startupComplete;
 
 		/// <summary>
+		/// Where the game keeps its saved files (the device's identifier among them).
+		/// </summary>
+		protected string DataPath
+		{
+			get { return Path.Combine(_work, "data"); }
+		}
+
+		/// <summary>
 		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
 		/// on the server picker. staticSql: the test's own static data rows, run after the shipped
 		/// data's files as an area's file is. beforeStart may change the assets copy and the server first.
@@ -50,7 +58,7 @@ namespace Game.Tests
 			File.WriteAllText(settingsPath, settings.ToString());
 			beforeStart?.Invoke(assets);
 
-			Engine.Initialize(assets, Path.Combine(_work, "data"));
+			Engine.Initialize(assets, DataPath);
 			Assert.True(Engine.LoadScene("main"));
 			Engine.Step();
 			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
