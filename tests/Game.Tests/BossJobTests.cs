@@ -21,12 +21,6 @@ namespace Game.Tests
 		private const string Battle = "MainContext/BattleContext/UIRoot/";
 		private const string BuyAttempts = Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton";
 
-		private static string Label(string path)
-		{
-			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
-			return GameObject.Find(path).GetComponent<UILabel>().text;
-		}
-
 		/// <summary>
 		/// A close while the reward popup still opens reveals it all; the next one closes.
 		/// </summary>
@@ -37,17 +31,6 @@ namespace Game.Tests
 			{
 				Tap(RewardClose);
 			}
-		}
-
-		/// <summary>
-		/// Starts the game with the seeded player at the given level.
-		/// </summary>
-		private void StartAtLevel(int level)
-		{
-			Start();
-			_server.State.Player["level"] = level;
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
 		}
 
 		[Fact]
@@ -62,14 +45,14 @@ namespace Game.Tests
 		[Fact]
 		public void GuildRaidCountsEveryMembersDamageAndTheFallenBossRewardsTheRaiders()
 		{
-			Start();
-			_server.State.Player["level"] = 12;
-			_server.State.Player["guild_id"] = "g-3001";
-			_server.State.Player["raid_boss_energy"] = 1;
-			var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
-			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 12, ["rank_id"] = 3 });
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartAs(player =>
+			{
+				player["level"] = 12;
+				player["guild_id"] = "g-3001";
+				player["raid_boss_energy"] = 1;
+				var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
+				((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 12, ["rank_id"] = 3 });
+			});
 
 			// The intro, then the boss with what the other wolves dealt this week.
 			Tap(Town + "RaidBoss");
@@ -112,7 +95,7 @@ namespace Game.Tests
 		[Fact]
 		public void PersonalBossFightCountsTheDamageAndAttemptsAreBoughtWithGems()
 		{
-			StartAtLevel(12);
+			StartAs(player => player["level"] = 12);
 			long gold = _server.State.Currency("soft_currency");
 
 			// At the raid's level too, but in no guild.

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using Assets.scripts.mastermind.hol.chat;
 using Assets.scripts.mastermind.hol.chat.view;
 using Assets.scripts.mastermind.hol.common;
@@ -70,15 +69,17 @@ namespace Game.Tests
 			ChatManager.Instance.Publish("world_long", new ChatMessage("world_long", "en", "p-1001", "Aldric", null, new string('a', 141)), x => sent = x);
 			Assert.False(sent);
 
-			Thread.Sleep(3100);
+			// The rate limit is the channel's own: the whisper channel takes the command at once.
 			AppSettings.Instance.Settings.LightUrl = _server.Url;
-			Post("WorldWindow", "/light ff8800");
+			Tap(Chat + "WhisperTab");
+			Post("WhisperWindow", "/light ff8800");
 			Assert.True(RunUntil(() => (string)_server.State.Server["light_color"] == "ff8800", 10f));
+			Tap(Chat + "WorldTab");
 
 			// A message cell opens its sender's player info.
 			UICamera.SimulateTap(GameObject.Find(Chat + "WorldWindow").GetComponentsInChildren<ChatMessageCellView>().Single(x => x.MessageLabel.text == "Hail, Aldric").CellButton.gameObject);
 			Assert.True(RunUntil(() => GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name") != null, 10f));
-			Assert.Contains("Brenna", GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name").GetComponent<UILabel>().text);
+			Assert.Contains("Brenna", Label(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name"));
 		}
 
 		[Fact]
@@ -94,7 +95,7 @@ namespace Game.Tests
 			Tap(Info + "ChatButton");
 			Assert.Equal("/w Brenna ", GameObject.Find(Chat + "WhisperWindow/ChatInput").GetComponent<UIInput>().value);
 			Post("WhisperWindow", "/w Nobody hi");
-			Assert.Equal("No player goes by that name.", GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel").GetComponent<UILabel>().text);
+			Assert.Equal("No player goes by that name.", Label(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel"));
 			Tap(Popups + "Error_Container/ErrorPopup(Clone)/CloseButton");
 			Post("WhisperWindow", "/w Brenna psst");
 			string history = null;

@@ -6,7 +6,6 @@ using mastermind.hol.gamedata.models.leaderboard.view;
 using mastermind.hol.common;
 using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -67,8 +66,8 @@ namespace Game.Tests
 			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 
 			Assert.Equal(new[] { "Weekly league", "Guild league", "Autumn league" }, OpenEvent(0));
-			Assert.Equal("Weekly league", GameObject.Find(League + "HeaderLabel").GetComponent<UILabel>().text);
-			Assert.Equal("5", GameObject.Find(League + "OwnRankView/YourRankLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Weekly league", Label(League + "HeaderLabel"));
+			Assert.Equal("5", Label(League + "OwnRankView/YourRankLabel"));
 			Assert.Equal(new[] { "1.", "2.", "3.", "4.", "5.", "" }, Children(Rows).Select(x => Label(x, "ContentContainer/RankLabel")));
 
 			UICamera.SimulateTap(Children(Rows).Last().transform.Find("GetNextPageContainer/GetNextPageButton").gameObject);
@@ -76,13 +75,13 @@ namespace Game.Tests
 			Assert.Equal("6.", Label(Children(Rows).Single(), "ContentContainer/RankLabel"));
 			Assert.Equal("Fenna", Label(Children(Rows).Single(), "ContentContainer/IconNameTable/NameLabel"));
 			Tap(Rows + "EventsRankingCellView(Clone)/ContentContainer/Button");
-			Assert.Equal("[OAK] Fenna", GameObject.Find(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name").GetComponent<UILabel>().text);
+			Assert.Equal("[OAK] Fenna", Label(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name"));
 			Tap(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/CloseButton");
 
 			// Back on the list, the guild league's first row opens that guild's info.
 			OpenEvent(1, Back);
 			Tap(Rows + "EventsRankingCellView(Clone)/ContentContainer/Button");
-			Assert.Equal("Leader: [WOLF] Brenna", GameObject.Find(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/LeaderLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Leader: [WOLF] Brenna", Label(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/LeaderLabel"));
 			Tap(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/CloseButton");
 			OpenEvent(0, Back);
 
@@ -94,7 +93,7 @@ namespace Game.Tests
 			// Win 5 dungeons, 1 of 5 done: no claim, only "show me", which leads to the world map.
 			UICamera.SimulateTap(Children(League + "GoalsView/ScrollView/Table")[1].transform.Find("GoalButton").gameObject);
 			Engine.RunFor(1f);
-			Assert.Equal("1/5", GameObject.Find(Details + "ProgressLabel").GetComponent<UILabel>().text);
+			Assert.Equal("1/5", Label(Details + "ProgressLabel"));
 			Assert.Null(GameObject.Find(Details + "ClaimButton"));
 			Tap(Details + "ShowMeButton");
 			Assert.True(RunUntil(() => GameObject.Find(WorldMap + "WorldMapNodeContainer") != null, 30f));
@@ -103,7 +102,7 @@ namespace Game.Tests
 			// The league's "show me" takes the first goal still to play, the forest road's.
 			// (the dungeon panel shows the forest road's recommended power, not the goblin camp's).
 			string power = WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/RecommendedDifficultyLabel";
-			Assert.Equal("120", GameObject.Find(power).GetComponent<UILabel>().text);
+			Assert.Equal("120", Label(power));
 			OpenEvent(0);
 			Tap(League + "ShowMeButton");
 			Assert.True(RunUntil(() => GameObject.Find(power).GetComponent<UILabel>().text == "100", 30f));
@@ -147,7 +146,7 @@ namespace Game.Tests
 			// Event goal "clear the forest road" is done: claim it from its details.
 			long gems = RemoteDataModel.Instance.Player.HardCurrency;
 			OpenEvent(0);
-			Assert.Equal("1/1", GameObject.Find(Details + "ProgressLabel").GetComponent<UILabel>().text);
+			Assert.Equal("1/1", Label(Details + "ProgressLabel"));
 			Assert.Equal(4, _server.State.List("events", "standings").Single(x => (int)x["static_leaderboard_id"] == 9101).Value<int>("score"));
 			Tap(Details + "ClaimButton");
 			Assert.True(RunUntil(() => GameObject.Find(Popups + "Reward_Container") != null, 10f));
@@ -162,17 +161,17 @@ namespace Game.Tests
 			long gold = RemoteDataModel.Instance.Player.SoftCurrency;
 			OpenEvent(2);
 
-			Assert.Equal("2", GameObject.Find(League + "OwnRankView/YourRankLabel").GetComponent<UILabel>().text);
+			Assert.Equal("2", Label(League + "OwnRankView/YourRankLabel"));
 			Tap(League + "RewardsView/FinalView/ClaimRewardsButton");
 			Assert.Equal(gold + 1000, RemoteDataModel.Instance.Player.SoftCurrency);
 			Assert.True(RemoteDataModel.Instance.LeaderboardInfoList.Leaderboards.Single(x => x.StaticLeaderboardId == 9103).RewardsClaimed);
 			Assert.Null(GameObject.Find(League + "RewardsView/FinalView/ClaimRewardsButton"));
 
 			// The daily quest "upgrade equipment" is not done: the server refuses its claim.
-			var signal = ((SignalContext)Context.firstContext).injectionBinder.GetInstance<ClaimGoalRewardSignal>();
+			var signal = Signal<ClaimGoalRewardSignal>();
 			signal.Dispatch(StaticDataModel.Instance.Get<IStaticGoal>(8012));
 			Assert.True(RunUntil(() => GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)") != null, 10f));
-			Assert.Equal("This reward cannot be claimed yet.", GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel").GetComponent<UILabel>().text);
+			Assert.Equal("This reward cannot be claimed yet.", Label(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel"));
 			Assert.False(_server.State.List("player_goal_list", "goals").OfType<JObject>().Single(x => (int)x["static_goal_id"] == 8012).Value<bool>("reward_claimed"));
 		}
 	}

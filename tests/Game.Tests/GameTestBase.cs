@@ -53,7 +53,7 @@ namespace Game.Tests
 			Engine.Initialize(assets, Path.Combine(_work, "data"));
 			Assert.True(Engine.LoadScene("main"));
 			Engine.Step();
-			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
+			Signal<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
 			GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f) ? GameObject.Find(ServerPickerOk) : null;
 			Assert.NotNull(ok);
 			UICamera.SimulateTap(ok);
@@ -94,6 +94,43 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
 			UICamera.SimulateTap(GameObject.Find(path));
 			Engine.RunFor(3f);
+		}
+
+		/// <summary>
+		/// Starts the game for the seeded player with some of its state changed before login.
+		/// </summary>
+		protected void StartAs(Action<JObject> change)
+		{
+			Start();
+			change(_server.State.Player);
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+		}
+
+		/// <summary>
+		/// A label's text once the label is there.
+		/// </summary>
+		protected static string Label(string path)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			return GameObject.Find(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>
+		/// Fills an input once it is there and submits it, then lets the game run a few seconds.
+		/// </summary>
+		protected static void Type(string path, string text)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			UIInput input = GameObject.Find(path).GetComponent<UIInput>();
+			input.value = text;
+			input.Submit();
+			Engine.RunFor(3f);
+		}
+
+		protected static T Signal<T>()
+		{
+			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
 		}
 
 		protected static bool RunUntil(Func<bool> done, float seconds)

@@ -1,5 +1,6 @@
+using System;
 using System.Linq;
-using System.Threading;
+using System.Reflection;
 using Assets.scripts.mastermind.hol.guild;
 using Assets.scripts.mastermind.hol.guild.member.members;
 using Assets.scripts.mastermind.hol.guild.popups;
@@ -48,7 +49,7 @@ namespace Game.Tests
 			Tap(ErrorOk);
 
 			// An empty search is the join list again (past the fetch's throttle); Iron Wolves admits at once.
-			Thread.Sleep(5100);
+			PassGuildFetchThrottle();
 			Type(Join + "SearchInput", string.Empty);
 			Tap(Join + "SearchButton");
 			Assert.Equal(2, GameObject.Find(Join + "ScrollView/Table").transform.childCount);
@@ -119,13 +120,14 @@ namespace Game.Tests
 		public void ALeaderAnswersJoinRequestsKicksPromotesAndHandsOverTheLead()
 		{
 			// The player leads Iron Wolves from the start (Brenna an officer).
-			Start();
+			StartAs(player =>
+			{
+				var members = (JArray)SeededGuild("g-3001")["members"];
+				members[0]["rank_id"] = 2;
+				members.Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 1, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
+				player["guild_id"] = "g-3001";
+			});
 			JObject wolves = SeededGuild("g-3001");
-			wolves["members"][0]["rank_id"] = 2;
-			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 1, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
-			_server.State.Player["guild_id"] = "g-3001";
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
 			OpenGuild();
 
 			Tap(Member + "ManageTabButton");
@@ -172,34 +174,25 @@ namespace Game.Tests
 			base.Dispose();
 		}
 
-		/// <summary>
-		/// The guild data is fetched at most every 5 seconds of real time, a throttle that an
-		/// earlier test in this process may have started.
-		/// </summary>
 		private static void OpenGuild()
 		{
-			Thread.Sleep(5100);
+			PassGuildFetchThrottle();
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Guild");
+		}
+
+		/// <summary>
+		/// The guild data is fetched at most every 5 seconds of real time, a static throttle that an
+		/// earlier fetch in this process may have started: it is set back as if a day had passed.
+		/// </summary>
+		private static void PassGuildFetchThrottle()
+		{
+			typeof(GetGuildInfoSignal).Assembly.GetType("Assets.scripts.mastermind.hol.guild.commands.GetGuildInfoCommand")
+				.GetField("_lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.Now.AddDays(-1));
 		}
 
 		private JObject SeededGuild(string id)
 		{
 			return _server.State.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => (string)x["id"] == id);
-		}
-
-		private static string Label(string path)
-		{
-			Assert.True(RunUntil(() => GameObject.Find(path) != null, 10f), "no " + path);
-			return GameObject.Find(path).GetComponent<UILabel>().text;
-		}
-
-		private static void Type(string path, string text)
-		{
-			Assert.True(RunUntil(() => GameObject.Find(path) != null, 10f), "no " + path);
-			UIInput input = GameObject.Find(path).GetComponent<UIInput>();
-			input.value = text;
-			input.Submit();
-			Engine.RunFor(3f);
 		}
 
 		private static void TapMember(string name)

@@ -26,11 +26,6 @@ namespace Game.Tests
 			return equipment.OfType<JObject>().SingleOrDefault(x => (int)x["unique_id"] == uniqueId);
 		}
 
-		private static string Label(string path)
-		{
-			return GameObject.Find(path).GetComponent<UILabel>().text;
-		}
-
 		private void OpenKnightProfile()
 		{
 			StartToHome();

@@ -9,7 +9,6 @@ using mastermind.core.util;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.util;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -98,7 +97,7 @@ namespace Game.Tests
 				Engine.FrameStep = 1f / 30f;
 			}
 
-			var assetLoader = ((SignalContext)Context.firstContext).injectionBinder.GetInstance<IAssetLoader>();
+			var assetLoader = Signal<IAssetLoader>();
 			bool flushed = false;
 			assetLoader.CacheFlushed += (sender, args) => flushed = true;
 			MMBridge.Instance.MessageFromiOS(MMBridgeMessage.MEMORY_WARNING);
@@ -156,7 +155,7 @@ namespace Game.Tests
 			AndroidJavaObject.SignInForTest("gp-2001", "Brenna");
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
-			Assert.Equal("This Google Play account plays [WOLF] Brenna (level 14). Switch to that game on this device?", GameObject.Find(LinkPopup + "PlayerLabel").GetComponent<UILabel>().text);
+			Assert.Equal("This Google Play account plays [WOLF] Brenna (level 14). Switch to that game on this device?", Label(LinkPopup + "PlayerLabel"));
 
 			_startupComplete = false;
 			Tap(LinkPopup + (link ? "LinkButton" : "CancelButton"));

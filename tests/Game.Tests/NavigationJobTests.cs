@@ -12,7 +12,6 @@ using mastermind.hol.gamedata.models.localization;
 using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.main;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -33,19 +32,9 @@ namespace Game.Tests
 		private const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
 		private const string Refill = Popups + "RefillEnergy_Container/RefillEnergyPopupView(Clone)/";
 
-		private static T Signal<T>()
-		{
-			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
-		}
-
 		private static bool InBar(string widget)
 		{
 			return GameObject.Find(TopBar + widget).transform.localPosition.y == 0f;
-		}
-
-		private static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<UILabel>().text;
 		}
 
 		[Fact]
@@ -77,7 +66,7 @@ namespace Game.Tests
 			Tap(Back);
 			Assert.Null(GameObject.Find(Popups + "DailyQuests_Container"));
 			Tap(Back);
-			Assert.Equal("Leave the game?", Text(Confirmation + "MessageLabel"));
+			Assert.Equal("Leave the game?", Label(Confirmation + "MessageLabel"));
 			Tap(Confirmation + "CancelButton");
 
 			bool store = false, events = false;
@@ -97,7 +86,7 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find(Popups + "Iap_Container"));
 			Tap(Back);
 			Tap(TopBar + "ExperienceWidget/PlusButton");
-			Assert.Equal("Win dungeons to earn experience and raise your level.", Text(ErrorPopup + "BodyLabel"));
+			Assert.Equal("Win dungeons to earn experience and raise your level.", Label(ErrorPopup + "BodyLabel"));
 			Tap(Back);
 			Tap(TopBar + "HarvesterAttemptsWidget/PlusButton");
 			Assert.NotNull(GameObject.Find(ErrorPopup));
@@ -122,17 +111,12 @@ namespace Game.Tests
 			Tap(Refill + "RefillButton");
 			Assert.Equal(0, _server.State.ResourceNow("energy"));
 			Assert.Equal(5, _server.State.Currency("hard_currency"));
-			Assert.Equal("You do not have enough gems.", Text(ErrorPopup + "BodyLabel"));
+			Assert.Equal("You do not have enough gems.", Label(ErrorPopup + "BodyLabel"));
 		}
 	
 		private const string Settings = Popups + "SettingsPopupView_Container/SettingsPopupView(Clone)/";
 		private const string Rows = Settings + "SettingsScrollView/UserSettingsTable/";
 		private const string EnterName = Popups + "EnterNamePopupView_Container/EnterNamePopupView(Clone)/";
-
-		private static void Type(string path, string text)
-		{
-			GameObject.Find(path).GetComponent<UIInput>().value = text;
-		}
 
 		private static GameObject Row(string table, int index)
 		{
@@ -144,20 +128,17 @@ namespace Game.Tests
 		{
 			// A player who never chose a name is asked for one before a guarded action; an empty
 			// name is refused, a taken one too, then the name is kept and the action runs.
-			Start();
-			_server.State.Player["player_name_last_updated"] = 0;
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartAs(player => player["player_name_last_updated"] = 0);
 			Tap(Back);
 			bool? named = null;
 			Signal<CheckPlayerNameAndExecuteSignal>().Dispatch(x => named = x);
 			Engine.RunFor(1f);
-			Assert.Equal("Choose a name first", Text(EnterName + "HeaderLabel"));
+			Assert.Equal("Choose a name first", Label(EnterName + "HeaderLabel"));
 			Tap(EnterName + "OkayButton");
 			Assert.NotNull(GameObject.Find(EnterName));
 			Type(EnterName + "InputField", "Brenna");
 			Tap(EnterName + "OkayButton");
-			Assert.Equal("That name cannot be used.", Text(ErrorPopup + "BodyLabel"));
+			Assert.Equal("That name cannot be used.", Label(ErrorPopup + "BodyLabel"));
 			Tap(ErrorPopup + "OkayButton");
 			Type(EnterName + "InputField", "Gareth");
 			Tap(EnterName + "OkayButton");
@@ -167,8 +148,8 @@ namespace Game.Tests
 
 			// Settings: the player id; sound off, kept in the settings file a restart reads.
 			Tap(TopBar + "SettingsWidget/Button");
-			Assert.Equal("Player ID: p-1001", Text(Settings + "PlayerLabel"));
-			Assert.Equal("Gareth", Text(Rows + "SettingsButtonView(Clone)/KeyLabel"));
+			Assert.Equal("Player ID: p-1001", Label(Settings + "PlayerLabel"));
+			Assert.Equal("Gareth", Label(Rows + "SettingsButtonView(Clone)/KeyLabel"));
 			Tap(Rows + "SettingsBoolView(Clone)/Toggle");
 			Assert.Equal(0f, NGUITools.soundVolume);
 
@@ -183,7 +164,7 @@ namespace Game.Tests
 			AndroidJavaObject.Calls.Clear();
 			Tap(Rows + "SettingsGooglePlayButtonView(Clone)/Button");
 			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("AuthenticatePlayer"));
-			Assert.Equal("Sign in", Text(Rows + "SettingsGooglePlayButtonView(Clone)/Button/ButtonLabel"));
+			Assert.Equal("Sign in", Label(Rows + "SettingsGooglePlayButtonView(Clone)/Button/ButtonLabel"));
 			Tap(Settings + "CloseButton");
 			var saved = new UserSettings();
 			saved.LoadPersistentSettingsJson();
@@ -195,9 +176,9 @@ namespace Game.Tests
 			Tap(TopBar + "SettingsWidget/Button");
 			Tap(Rows + "SettingsGooglePlayAchievementsButtonView(Clone)/Button");
 			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("ShowAchievements"));
-			Assert.Equal("Sign out", Text(GooglePlay + "/ButtonLabel"));
+			Assert.Equal("Sign out", Label(GooglePlay + "/ButtonLabel"));
 			Tap(GooglePlay);
-			Assert.Equal("Sign in", Text(GooglePlay + "/ButtonLabel"));
+			Assert.Equal("Sign in", Label(GooglePlay + "/ButtonLabel"));
 			Assert.True(UserSettings.Instance.Settings.GooglePlayExplicitSignout);
 			Tap(Settings + "CloseButton");
 
@@ -247,8 +228,8 @@ namespace Game.Tests
 			const string Info = Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/";
 			PopupManager.Instance.LoadPopup<PlayerInfoPopupView>(Assets.scripts.mastermind.hol.common.Popups.PlayerInfo).Populate("Corvin", "p-2002", PlayerInfoPopupView.ViewState.Items);
 			Engine.RunFor(2f);
-			Assert.Equal("Level 11", Text(Info + "Level"));
-			Assert.Equal("Iron Wolves", Text(Info + "GuildNameContainer/GuildNameLabel"));
+			Assert.Equal("Level 11", Label(Info + "Level"));
+			Assert.Equal("Iron Wolves", Label(Info + "GuildNameContainer/GuildNameLabel"));
 			Tap(Info + "ChatButton");
 			Assert.Equal("Corvin", messaged);
 		}
@@ -256,21 +237,21 @@ namespace Game.Tests
 		[Fact]
 		public void AClaimRaisesTheVipLevelADungeonThePlayersLevelAndBackPausesTheBattle()
 		{
-			Start();
-			_server.State.Player["vip_xp_for_vip_level"] = 95;
-			_server.State.Player["level"] = 4;
-			_server.State.Player["xp_for_level"] = 290;
-			_server.State.List("player_goal_list", "goals")[3]["target_quantity"] = 3;
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartAs(player =>
+			{
+				player["vip_xp_for_vip_level"] = 95;
+				player["level"] = 4;
+				player["xp_for_level"] = 290;
+				_server.State.List("player_goal_list", "goals")[3]["target_quantity"] = 3;
+			});
 			Tap(Back);
 
 			// A daily quest's VIP experience fills the VIP level: the next one, in its popup.
 			Signal<ClaimGoalRewardSignal>().Dispatch(StaticDataModel.Instance.Get<IStaticGoal>(8011));
 			Engine.RunFor(3f);
 			Assert.Equal(1, (int)_server.State.Player["vip_level"]);
-			Assert.Equal("1", Text(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/LevelLabel"));
-			Assert.Equal("Quest Complete", Text(Reward + "TitleLabel"));
+			Assert.Equal("1", Label(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/LevelLabel"));
+			Assert.Equal("Quest Complete", Label(Reward + "TitleLabel"));
 			Tap(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/CloseButton");
 			Tap(Reward + "CloseButton");
 
@@ -295,8 +276,8 @@ namespace Game.Tests
 			const string LevelUp = Popups + "LevelUpView_Container/LevelUpView(Clone)/";
 			Assert.True(RunUntil(() => GameObject.Find(LevelUp + "LevelLabel") != null, 180f));
 			Assert.Equal(5, (int)_server.State.Player["level"]);
-			Assert.Equal("5", Text(LevelUp + "LevelLabel"));
-			Assert.Equal("Max energy +2", Text(LevelUp + "RewardTable/LevelUpLabel(Clone)"));
+			Assert.Equal("5", Label(LevelUp + "LevelLabel"));
+			Assert.Equal("Max energy +2", Label(LevelUp + "RewardTable/LevelUpLabel(Clone)"));
 			Assert.Equal(40, RemoteDataModel.Instance.Player.TotalEnergy);
 		}
 

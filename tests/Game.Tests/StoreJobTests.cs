@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.scripts.mastermind.hol.common.commands;
@@ -12,9 +11,7 @@ using mastermind.hol.gamedata.models.guild;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.main;
 using mastermind.hol.store;
-using Newtonsoft.Json.Linq;
 using Prime31;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -50,7 +47,7 @@ namespace Game.Tests
 			Assert.True(RemoteDataModel.Instance.Player.IsVip());
 
 			Tap(BuyButton("GemStoreScrollView", "arcane_dust"));
-			Assert.Equal("5", GameObject.Find(AmountSelector + "GemBuyButton/Cost").GetComponent<UILabel>().text);
+			Assert.Equal("5", Label(AmountSelector + "GemBuyButton/Cost"));
 			Tap(AmountSelector + "GemBuyButton");
 			Assert.Null(GameObject.Find(AmountSelector));
 			Assert.Equal(120 - 30 - 5, (long)_server.State.Player["hard_currency"]);
@@ -59,7 +56,7 @@ namespace Game.Tests
 			Tap(BuyButton("GemStoreScrollView", "treasure_chest"));
 			Tap(AmountSelector + "GemBuyButton");
 			Tap(BuyButton("GemStoreScrollView", "treasure_chest"));
-			Assert.Equal("You do not have enough gems.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Assert.Equal("You do not have enough gems.", Label(ErrorBody));
 			Assert.Null(GameObject.Find(AmountSelector));
 			Assert.Equal(35, (long)_server.State.Player["hard_currency"]);
 		}
@@ -77,7 +74,7 @@ namespace Game.Tests
 			var loot = GameObject.Find(Popups + "LootView_Container/LootView(Clone)/ScrollView/Grid").GetComponentsInChildren<LootCellView>();
 			Assert.Equal(new[] { "Arcane Dust", "Iron Sword", "Iron Bow", "Plain Mace", "Plain Staff" }, loot.Select(x => x.LootNameLabel.text));
 			Tap(loot[1].gameObject);
-			Assert.Equal("Iron Sword", GameObject.Find(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel").GetComponent<UILabel>().text);
+			Assert.Equal("Iron Sword", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));
 			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
 			Tap(Popups + "LootView_Container/LootView(Clone)/CloseButton");
 
@@ -108,7 +105,7 @@ namespace Game.Tests
 			Tap(BuyButton("GuildStoreScrollView", "guild_elixir"));
 			Tap(AmountSelector + "GuildItemButton");
 			Tap(BuyButton("GuildStoreScrollView", "guild_elixir"));
-			Assert.Equal("You do not have enough guild points.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Assert.Equal("You do not have enough guild points.", Label(ErrorBody));
 
 			// A member who may restock (the guild's member list, as the guild screen loads it) gets the restock tab.
 			RemoteDataModel.Instance.PopulateModel(new List<IRemoteModel> { new Guild { Members = new List<GuildMember> { new GuildMember { MemberId = "p-1001", Permissions = new List<string> { "guild_store_restock" } } } } });
@@ -167,22 +164,6 @@ namespace Game.Tests
 			Tap(TopBar + "HardCurrencyWidget/PlusButton");
 			Assert.NotNull(GameObject.Find(Iap + "DisabledLabel"));
 			Assert.Empty(GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>());
-		}
-
-		/// <summary>
-		/// Starts the game for the seeded player with some of its state changed before login.
-		/// </summary>
-		private void StartAs(Action<JObject> change)
-		{
-			Start();
-			change(_server.State.Player);
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
-		}
-
-		private static T Signal<T>()
-		{
-			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
 		}
 
 		/// <summary>
