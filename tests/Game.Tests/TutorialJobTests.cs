@@ -16,7 +16,7 @@ namespace Game.Tests
 	public class TutorialJobTests : GameTestBase
 	{
 		private const string Overlay = "MainContext/TutorialController/TutorialOverlay/";
-		private const string Label = Overlay + "PopupView/Label";
+		private const string StepLabel = Overlay + "PopupView/Label";
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
 		private const string Nodes = WorldMap + "WorldMapNodeContainer/";
 
@@ -36,7 +36,7 @@ namespace Game.Tests
 
 		private bool Shows(string text, float seconds = 10f)
 		{
-			return RunUntil(() => Text(Label) == text, seconds);
+			return RunUntil(() => Text(StepLabel) == text, seconds);
 		}
 
 		[Fact]
@@ -57,7 +57,7 @@ namespace Game.Tests
 			Engine.RunFor(2f);
 			Assert.False((bool)_server.State.List("player_goal_list", "goals")[0]["reward_claimed"]);
 
-			Tap(Label);
+			Tap(StepLabel);
 			Assert.True(Shows("Daily quests reward you each day. Close them to go on."));
 			Tap(Popups + "DailyQuests_Container/DailyQuestsPopupView(Clone)/CloseButton");
 			Assert.True(Shows("Monsters roam the land. Tap the dungeons to set out."));
@@ -86,8 +86,8 @@ namespace Game.Tests
 			Assert.False((bool)_server.State.Player["tutorial_complete"]);
 
 			// The last step finishes the tutorial on the server.
-			Tap(Label);
-			Assert.Null(GameObject.Find(Label));
+			Tap(StepLabel);
+			Assert.Null(GameObject.Find(StepLabel));
 			Assert.True((bool)_server.State.Player["tutorial_complete"]);
 			Assert.True(TutorialProgressSettings.Instance.Settings.HasCompletedTutorial);
 		}
@@ -102,7 +102,7 @@ namespace Game.Tests
 
 			Assert.Equal("p-1002", RemoteDataModel.Instance.Player.Id);
 			Assert.True((bool)_server.State.Player["tutorial_complete"]);
-			Assert.Null(GameObject.Find(Label));
+			Assert.Null(GameObject.Find(StepLabel));
 			Assert.NotNull(GameObject.Find(Popups + "HomeNewsPopupView_Container"));
 		}
 
