@@ -44,6 +44,11 @@ INSERT INTO goal (id, name, display_name, title, description, chain_id, chain_st
 (8102, 'event_win_dungeons', 'GOAL_EVENT_WIN_DUNGEONS_TITLE', 'GOAL_EVENT_WIN_DUNGEONS_TITLE', 'GOAL_EVENT_WIN_DUNGEONS_DESC', 0, 0, 'Fight', '[]', '[{"type":"SoftCurrency","amount":300}]', '[]', 0, 0, 'Quest', 1735689600, 604800, 5, 0, NULL, NULL, 0, 0, 'GOAL_EVENT_WIN_DUNGEONS_TITLE'),
 (8103, 'event_upgrade', 'GOAL_EVENT_UPGRADE_TITLE', 'GOAL_EVENT_UPGRADE_TITLE', 'GOAL_EVENT_UPGRADE_DESC', 0, 0, 'EquipmentUpgrade', '[]', '[{"type":"SoftCurrency","amount":200}]', '[]', 0, 0, 'Quest', 1735689600, 604800, 2, 0, NULL, NULL, 0, 0, 'GOAL_EVENT_UPGRADE_TITLE');
 
+-- The daily quests' icons (home_icon).
+INSERT OR REPLACE INTO goal (id, name, display_name, title, description, chain_id, chain_step, requirement_type, requirement_constraints, currency_rewards, resource_rewards, loot_category_group_id, vip_xp_reward, client_display_type, recurrence_start_time, recurrence_seconds, requirement_quantity, home_display_order, home_icon, google_achievement_id, home_icon_claim_vfx, home_icon_claim_sfx, detail_title) VALUES
+(8011, 'win_battles', 'GOAL_WIN_BATTLES_NAME', 'GOAL_WIN_BATTLES_TITLE', 'GOAL_WIN_BATTLES_DESC', 0, 0, 'Fight', '[]', '[{"type":"SoftCurrency","amount":200}]', '[]', 0, 10, 'DailyQuest', 1735689600, 86400, 3, 0, 'map_icon_dungeon', NULL, 0, 0, 'GOAL_WIN_BATTLES_TITLE'),
+(8012, 'upgrade_equipment', 'GOAL_UPGRADE_EQUIPMENT_NAME', 'GOAL_UPGRADE_EQUIPMENT_TITLE', 'GOAL_UPGRADE_EQUIPMENT_DESC', 0, 0, 'EquipmentUpgrade', '[]', '[{"type":"HardCurrency","amount":5}]', '[]', 0, 10, 'DailyQuest', 1735689600, 86400, 1, 0, 'item_iron_ore', NULL, 0, 0, 'GOAL_UPGRADE_EQUIPMENT_TITLE');
+
 INSERT INTO localization (id, name, display_name, "key", value) VALUES
 (9001, 'event_weekly_league_name', NULL, 'EVENT_WEEKLY_LEAGUE_NAME', 'Weekly league'),
 (9002, 'event_weekly_league_desc', NULL, 'EVENT_WEEKLY_LEAGUE_DESC', 'Win dungeons this week to climb the league.'),

@@ -1,10 +1,10 @@
 // Stand-in for the game's server: the chat endpoints (player/get-player_id-by-name,
 // player/add-to-chat-block-list, player/remove-from-chat-block-list) and the light service the
 // "/light" chat command calls (GET /light/token=…&text=<colour>). Other players are the seeded
-// profiles of players.json, looked up by name or id; the block list is the player's
-// player_chat_block_list; the light's last colour is kept in the server section as "light_color".
+// profiles of players.json (NavigationEndpoints.Players), looked up by name or id, their guild from
+// the guilds' state; the block list is the player's player_chat_block_list;
+// the light's last colour is kept in the server section as "light_color".
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -22,35 +22,24 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The seeded profiles of the other players (every object of players.json with an id and a
-		/// player_name).
-		/// </summary>
-		private static JObject[] OtherPlayers()
-		{
-			string path = Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "players.json");
-			return File.Exists(path)
-				? ((JContainer)JToken.Parse(File.ReadAllText(path))).DescendantsAndSelf().OfType<JObject>().Where(x => x["id"] != null && x["player_name"] != null).ToArray()
-				: new JObject[0];
-		}
-
-		/// <summary>
 		/// params: a player's name. The player's id, name and guild tag as player info.
 		/// </summary>
 		private static Reply GetPlayerIdByName(PlayerState state, Request request)
 		{
-			JObject player = OtherPlayers().Append(state.Player).FirstOrDefault(x => (string)x["player_name"] == request.StringParam(0));
+			var player = (JObject)NavigationEndpoints.Players.Value.Append(state.Player).FirstOrDefault(x => (string)x["player_name"] == request.StringParam(0));
 			if (player == null)
 			{
 				return Reply.Failed("PLAYER_NOT_FOUND");
 			}
 
+			JObject guild = GuildEndpoints.GuildOf(state, (string)player["id"]);
 			return Reply.Results(new JObject
 			{
 				["client_type"] = "player_info",
 				["id"] = player["id"],
 				["player_name"] = player["player_name"],
-				["guild_id"] = player["guild_id"],
-				["guild_tag"] = player["guild_tag"],
+				["guild_id"] = guild?["id"],
+				["guild_tag"] = guild?["guild_tag"],
 			});
 		}
 
@@ -59,7 +48,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private static Reply AddToChatBlockList(PlayerState state, Request request)
 		{
-			JObject player = OtherPlayers().FirstOrDefault(x => (string)x["id"] == request.StringParam(0));
+			var player = (JObject)NavigationEndpoints.Players.Value.FirstOrDefault(x => (string)x["id"] == request.StringParam(0));
 			if (player == null)
 			{
 				return Reply.Failed("PLAYER_NOT_FOUND");

@@ -102,29 +102,11 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The public profile of another player, from their record in a seeded guild.
+		/// The guild a player (the player or another) belongs to now, or null outside a guild.
 		/// </summary>
-		public static JObject MemberInfo(PlayerState state, string id)
+		public static JObject GuildOf(PlayerState state, string id)
 		{
-			JObject guild = state.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => x["members"].Any(m => (string)m["member_id"] == id));
-			JToken member = guild?["members"].First(x => (string)x["member_id"] == id);
-			return member == null ? null : new JObject
-			{
-				["client_type"] = "player_info",
-				["id"] = id,
-				["player_name"] = member["member_name"],
-				["guild_id"] = guild["id"],
-				["guild_name"] = guild["guild_name"],
-				["guild_tag"] = guild["guild_tag"],
-				["level"] = member["member_level"],
-				["trophies"] = member["member_trophies"],
-				["static_league_id"] = member["member_league_id"],
-				["last_login_time"] = member["time_joined"],
-				["heroes"] = new JArray(),
-				["equipment"] = new JArray(),
-				["enchants"] = new JArray(),
-				["guild_item_ranks"] = new JArray(),
-			};
+			return state.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => x["members"].Any(m => (string)m["member_id"] == id));
 		}
 
 		private static bool Matches(JToken guild, string term)

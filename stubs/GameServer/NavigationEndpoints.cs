@@ -11,7 +11,7 @@ namespace GameServerStandIn
 {
 	public static class NavigationEndpoints
 	{
-		private static readonly Lazy<JArray> Players = new Lazy<JArray>(() =>
+		internal static readonly Lazy<JArray> Players = new Lazy<JArray>(() =>
 			(JArray)JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "players.json")))["players"]);
 
 		public static void Register(GameServer server)
@@ -48,10 +48,10 @@ namespace GameServerStandIn
 
 			// The guild is the one the player belongs to now, as the guilds' state holds it.
 			var info = (JObject)player.DeepClone();
-			JObject member = GuildEndpoints.MemberInfo(state, id);
-			info["guild_id"] = member?["guild_id"];
-			info["guild_name"] = member?["guild_name"];
-			info["guild_tag"] = member?["guild_tag"];
+			JObject guild = GuildEndpoints.GuildOf(state, id);
+			info["guild_id"] = guild?["id"];
+			info["guild_name"] = guild?["guild_name"];
+			info["guild_tag"] = guild?["guild_tag"];
 			info.AddFirst(new JProperty("client_type", "player_info"));
 			foreach (JObject equipment in info["equipment"])
 			{

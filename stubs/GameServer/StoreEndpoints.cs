@@ -5,11 +5,12 @@
 // (player/validate-purchase-google: the iap's currencies and loot granted once per order). Prices
 // come from the static item, upgrade rank and dungeon rows; the player's guild is the player's
 // guild_id; each guild's store (restock currency, item ranks, bought dungeon) is seeded from
-// stubs/GameServer/store.json.
+// stubs/GameServer/store.json and kept in the state's section "guild_stores".
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -19,12 +20,16 @@ namespace GameServerStandIn
 	{
 		private const int ItemTypeDungeon = 4;
 
+		/// <summary>The key the billing stand-in (stubs/Prime31/GoogleIAB.cs) signs purchases with.</summary>
+		private const string BillingSigningKey = "billing-stand-in";
+
 		public static void Register(GameServer server)
 		{
 			PlayerState state = server.State;
 			StaticData staticData = server.StaticData;
 			JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "store.json")));
-			var guildStores = (JObject)seed["guild_stores"];
+			JObject guildStores = state.Section("guild_stores");
+			guildStores.Merge(seed["guild_stores"]);
 			var processedOrders = new JArray();
 
 			server.Route("item/buy", request => BuyItem(state, staticData, request));
@@ -111,6 +116,15 @@ namespace GameServerStandIn
 			}
 
 			return action(store);
+		}
+
+		/// <summary>
+		/// Whether a guild has bought a dungeon group and its time has not run out.
+		/// </summary>
+		internal static bool GuildBoughtDungeon(PlayerState state, string guildId, long groupId)
+		{
+			return state.Section("guild_stores")[guildId ?? string.Empty]?["purchase_dungeon_info"] is JObject info
+				&& info.Value<long>("group_id") == groupId && info.Value<long>("end_time") > PlayerState.Now;
 		}
 
 		/// <summary>
@@ -201,9 +215,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// params: iap static id, the purchase data (Base64 of its JSON), signature. The data must
-		/// name the iap's product, a completed purchase and an order not validated before; then
-		/// the iap's currencies and loot are granted.
+		/// params: iap static id, the purchase data (Base64 of its JSON), signature. The signature must
+		/// be the billing's for the data, and the data must name the iap's product, a completed
+		/// purchase and an order not validated before; then the iap's currencies and loot are granted.
 		/// </summary>
 		private static Reply ValidatePurchaseGoogle(PlayerState state, StaticData staticData, JArray processedOrders, Request request)
 		{
@@ -216,6 +230,11 @@ namespace GameServerStandIn
 			catch (Exception e) when (e is FormatException || e is Newtonsoft.Json.JsonReaderException)
 			{
 				return Reply.Failed("INVALID_REQUEST");
+			}
+
+			if (request.StringParam(2) != Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes(BillingSigningKey)).ComputeHash(Convert.FromBase64String(request.StringParam(1)))))
+			{
+				return Reply.Failed("IAP_RECEIPT_VALUE_MISMATCH");
 			}
 
 			string orderId = (string)receipt["orderId"];

@@ -3,11 +3,14 @@
 // (their ids; the stand-in has no price list) with the purchases still owned; every purchase ends
 // in purchaseFailedEvent (user cancelled), and consuming a product not owned ends in
 // consumePurchaseFailedEvent. Only a test's own call to GoogleIAB.ApproveNextPurchaseForTest makes
-// the next purchase go through (unsigned), so nothing else can pass a purchase check.
+// the next purchase go through, signed as the game server stand-in checks (HMAC-SHA256 of the
+// purchase JSON with SigningKey, in Base64), so nothing else can pass a purchase check.
 // Events are raised at once, on the caller's thread.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json;
 
 namespace Prime31
@@ -16,6 +19,9 @@ namespace Prime31
 	{
 		/// <summary>Google's response code for a purchase the user cancelled.</summary>
 		public const int ResponseUserCanceled = 1;
+
+		/// <summary>The key purchases are signed with; stubs/GameServer/StoreEndpoints.cs holds the same.</summary>
+		private const string SigningKey = "billing-stand-in";
 
 		private static readonly object Gate = new object();
 		private static readonly List<GooglePurchase> Owned = new List<GooglePurchase>();
@@ -43,7 +49,7 @@ namespace Prime31
 		{
 		}
 
-		/// <summary>Nothing to verify: the stand-in never signs a purchase.</summary>
+		/// <summary>The stand-in verifies nothing on the device: the game server checks the signature.</summary>
 		public static void setAutoVerifySignatures(bool shouldVerify)
 		{
 		}
@@ -67,7 +73,7 @@ namespace Prime31
 				if (_approveNextPurchase)
 				{
 					_approveNextPurchase = false;
-					purchase = new GooglePurchase { productId = sku, developerPayload = developerPayload, orderId = "test." + Guid.NewGuid().ToString("N"), signature = "" };
+					purchase = new GooglePurchase { productId = sku, developerPayload = developerPayload, orderId = "test." + Guid.NewGuid().ToString("N") };
 					purchase.originalJson = JsonSerializer.Serialize(new Dictionary<string, object>
 					{
 						{ "orderId", purchase.orderId },
@@ -76,6 +82,7 @@ namespace Prime31
 						{ "purchaseState", 0 },
 						{ "developerPayload", developerPayload }
 					});
+					purchase.signature = Convert.ToBase64String(new HMACSHA256(Encoding.UTF8.GetBytes(SigningKey)).ComputeHash(Encoding.UTF8.GetBytes(purchase.originalJson)));
 					Owned.Add(purchase);
 				}
 			}

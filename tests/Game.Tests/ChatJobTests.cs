@@ -39,7 +39,7 @@ namespace Game.Tests
 
 		private static void Other(string channel, string text, string recipientId = null, string recipientName = null)
 		{
-			var message = new ChatMessage(channel, "en", "p-2001", "Brenna", "IW", recipientId, recipientName, null, text);
+			var message = new ChatMessage(channel, "en", "p-2001", "Brenna", "WOLF", recipientId, recipientName, null, text);
 			new Pubnub("local-pub", "local-sub", "local-secret").Publish<string>(channel, JsonConvert.SerializeObject(message), true, x => { }, x => { });
 		}
 
@@ -96,10 +96,12 @@ namespace Game.Tests
 			Post("WhisperWindow", "/w Nobody hi");
 			Assert.Equal("No player goes by that name.", GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)/BodyLabel").GetComponent<UILabel>().text);
 			Tap(Popups + "Error_Container/ErrorPopup(Clone)/CloseButton");
-			Post("WhisperWindow", "/w Brenna psst");
+			// By name alone (he has written nothing): the server gives his id and his guild's tag.
+			Post("WhisperWindow", "/w Corvin psst");
 			string history = null;
-			new Pubnub("local-pub", "local-sub", "local-secret").DetailedHistory<string>("whisper_p-2001", 10, x => history = x, x => { });
+			new Pubnub("local-pub", "local-sub", "local-secret").DetailedHistory<string>("whisper_p-2002", 10, x => history = x, x => { });
 			Assert.Contains("psst", history);
+			Assert.Contains("WOLF", history);
 			Assert.Contains(GameObject.Find(Chat + "WhisperWindow").GetComponentsInChildren<UILabel>(), x => x.text == "psst");
 
 			// Player info's Block: confirmed, the server keeps the block and her lines go.

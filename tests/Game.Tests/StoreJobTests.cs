@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using Assets.scripts.mastermind.hol.common.commands;
 using Assets.scripts.mastermind.hol.iap.prefabs;
+using Assets.scripts.mastermind.hol.net.player;
 using Assets.scripts.mastermind.hol.store;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
@@ -157,6 +159,14 @@ namespace Game.Tests
 			Assert.Equal(420, RemoteDataModel.Instance.Player.HardCurrency);
 			Assert.Contains(RemoteDataModel.Instance.PlayerEquipmentList.Equipment, x => x.StaticId == 1041 && x.UniqueId > 13);
 			Assert.NotSame(cells[0], GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>()[0]);
+
+			// A receipt the billing did not sign is refused, and nothing is granted.
+			string refused = null;
+			string receipt = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"orderId\":\"forged.1\",\"productId\":\"hol.starter_bundle\",\"purchaseState\":0}"));
+			new PlayerValidatePurchaseGoogle((success, retry, code) => refused = code, 9003, receipt, "forged").StartRequest();
+			Assert.True(RunUntil(() => refused != null, 10f));
+			Assert.Equal("IAP_RECEIPT_VALUE_MISMATCH", refused);
+			Assert.Equal(420, (long)_server.State.Player["hard_currency"]);
 		}
 
 		[Fact]
