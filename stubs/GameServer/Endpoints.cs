@@ -43,12 +43,17 @@ namespace GameServerStandIn
 			server.Route("dungeon/quit", request => DungeonEndpoints.Quit(state, request));
 
 			// Third-party sign-in links of the user (device account).
-			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
+			ChatEndpoints.Register(server);
 			StoreEndpoints.Register(server);
 			NavigationEndpoints.Register(server);
 			PvpEndpoints.Register(server);
+			HeroEndpoints.Register(server);
 			DungeonEndpoints.Register(server);
+			EventEndpoints.Register(server);
+			GuildEndpoints.Register(server);
+			BossEndpoints.Register(server);
+			LifecycleEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
@@ -102,7 +107,7 @@ namespace GameServerStandIn
 			JObject player = state.Player;
 			if (request.StringParam(0) != (string)player["id"])
 			{
-				return NavigationEndpoints.PlayerInfo(request.StringParam(0));
+				return NavigationEndpoints.PlayerInfo(state, request.StringParam(0));
 			}
 
 			return Reply.Results(new JObject
@@ -161,7 +166,7 @@ namespace GameServerStandIn
 			long vipXp = StaticData.Number(staticGoal, "vip_xp_reward");
 			if (vipXp > 0)
 			{
-				state.AddCurrency("vip_xp_for_vip_level", vipXp);
+				state.AddVipXp((int)vipXp, flashInfo);
 			}
 
 			goal["reward_claimed"] = true;
@@ -182,8 +187,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Buys a refill of a regenerating resource with hard currency: the amount asked for is
-		/// added to what the player has now, at the game prop's refill cost.
+		/// Buys a refill of a regenerating resource with hard currency, at the game prop's refill
+		/// cost: the resource is filled to its total (the amount the client sends).
 		/// </summary>
 		private static Reply RefillResource(PlayerState state, StaticData staticData, Request request)
 		{
@@ -206,23 +211,8 @@ namespace GameServerStandIn
 			}
 
 			state.AddCurrency("hard_currency", -cost);
-			state.AddResource(resource, amount);
+			state.AddResource(resource, state.ResourceTotal(resource) - state.ResourceNow(resource));
 			return Reply.Results(state.Model("player"));
-		}
-
-		/// <summary>
-		/// The device's user, when it is linked to the given third-party account.
-		/// </summary>
-		private static Reply GetAllDevices(PlayerState state, Request request)
-		{
-			string field = ThirdPartyField(request.StringParam(1));
-			var users = new JArray();
-			if (field != null && request.StringParam(0) != null && (string)state.User[field] == request.StringParam(0))
-			{
-				users.Add(state.Model("user"));
-			}
-
-			return Reply.Results(new JObject { ["client_type"] = "user_list", ["users"] = users });
 		}
 
 		/// <summary>
@@ -242,7 +232,7 @@ namespace GameServerStandIn
 			return Reply.Results(state.Model("user"));
 		}
 
-		private static string ThirdPartyField(string loginType)
+		internal static string ThirdPartyField(string loginType)
 		{
 			switch (loginType)
 			{

@@ -11,7 +11,7 @@ namespace GameServerStandIn
 {
 	public static class NavigationEndpoints
 	{
-		private static readonly Lazy<JArray> Players = new Lazy<JArray>(() =>
+		internal static readonly Lazy<JArray> Players = new Lazy<JArray>(() =>
 			(JArray)JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "players.json")))["players"]);
 
 		public static void Register(GameServer server)
@@ -38,7 +38,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The public profile of a seeded player, its equipment in the shape of the player's own.
 		/// </summary>
-		public static Reply PlayerInfo(string id)
+		public static Reply PlayerInfo(PlayerState state, string id)
 		{
 			var player = (JObject)Players.Value.FirstOrDefault(x => (string)x["id"] == id);
 			if (player == null)
@@ -46,7 +46,12 @@ namespace GameServerStandIn
 				return Reply.Failed("INVALID_REQUEST");
 			}
 
+			// The guild is the one the player belongs to now, as the guilds' state holds it.
 			var info = (JObject)player.DeepClone();
+			JObject guild = GuildEndpoints.GuildOf(state, id);
+			info["guild_id"] = guild?["id"];
+			info["guild_name"] = guild?["guild_name"];
+			info["guild_tag"] = guild?["guild_tag"];
 			info.AddFirst(new JProperty("client_type", "player_info"));
 			foreach (JObject equipment in info["equipment"])
 			{
