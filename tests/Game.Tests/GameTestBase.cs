@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameServerStandIn;
 using mastermind.hol.common;
+using mastermind.hol.gamedata.models;
 using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
@@ -42,6 +44,7 @@ namespace Game.Tests
 		/// </summary>
 		protected void Start(bool serverReachable = true, string staticSql = null, Action<string> beforeStart = null)
 		{
+			PassFetchThrottles();
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
 			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
@@ -169,6 +172,22 @@ namespace Game.Tests
 		/// run kept in memory for resuming is dropped, so that a run entered in the same second by
 		/// the next test is not taken for it.
 		/// </summary>
+		/// <summary>
+		/// The game's requests throttled on the real clock (guild data, guild store, leaderboards,
+		/// boss info …) keep the time of their last request in a static "_lastTime", which an earlier
+		/// fetch in this process may have set (a new start of the app has them a day back): they are
+		/// set back as if a day had passed.
+		/// </summary>
+		protected static void PassFetchThrottles()
+		{
+			foreach (FieldInfo lastTime in typeof(StartupCompleteSignal).Assembly.GetTypes()
+				.Select(x => x.GetField("_lastTime", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+				.Where(x => x != null && x.FieldType == typeof(DateTime)))
+			{
+				lastTime.SetValue(null, DateTime.Now.AddDays(-1));
+			}
+		}
+
 		public virtual void Dispose()
 		{
 			foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
@@ -177,6 +196,12 @@ namespace Game.Tests
 			}
 			Engine.Step();
 			mastermind.hol.battlesim.model.PersistentDungeonData.Instance.Clear();
+			// The server's models the game holds go as they go when the app ends (the model object and
+			// its listeners stay, for the next start in this process).
+			foreach (PropertyInfo model in typeof(RemoteDataModel).GetProperties().Where(x => x.GetSetMethod(true) != null && !x.PropertyType.IsValueType))
+			{
+				model.SetValue(RemoteDataModel.Instance, null);
+			}
 			if (_server != null)
 			{
 				_server.Dispose();

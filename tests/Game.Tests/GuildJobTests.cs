@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Reflection;
 using Assets.scripts.mastermind.hol.guild;
 using Assets.scripts.mastermind.hol.guild.member.members;
 using Assets.scripts.mastermind.hol.guild.popups;
@@ -49,7 +47,7 @@ namespace Game.Tests
 			Tap(ErrorOk);
 
 			// An empty search is the join list again (past the fetch's throttle); Iron Wolves admits at once.
-			PassGuildFetchThrottle();
+			PassFetchThrottles();
 			Type(Join + "SearchInput", string.Empty);
 			Tap(Join + "SearchButton");
 			Assert.Equal(2, GameObject.Find(Join + "ScrollView/Table").transform.childCount);
@@ -176,18 +174,8 @@ namespace Game.Tests
 
 		private static void OpenGuild()
 		{
-			PassGuildFetchThrottle();
+			PassFetchThrottles();
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Guild");
-		}
-
-		/// <summary>
-		/// The guild data is fetched at most every 5 seconds of real time, a static throttle that an
-		/// earlier fetch in this process may have started: it is set back as if a day had passed.
-		/// </summary>
-		private static void PassGuildFetchThrottle()
-		{
-			typeof(GetGuildInfoSignal).Assembly.GetType("Assets.scripts.mastermind.hol.guild.commands.GetGuildInfoCommand")
-				.GetField("_lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.Now.AddDays(-1));
 		}
 
 		private JObject SeededGuild(string id)

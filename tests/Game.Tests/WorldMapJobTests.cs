@@ -24,12 +24,6 @@ namespace Game.Tests
 		private const string Battle = "MainContext/BattleContext/UIRoot/";
 		private const string LootView = Popups + "LootView_Container/LootView(Clone)/";
 
-		private static string Label(string path)
-		{
-			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
-			return GameObject.Find(path).GetComponent<UILabel>().text;
-		}
-
 		private void OpenForestRoad()
 		{
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
