@@ -360,8 +360,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Whether the player may enter a dungeon the player buys (store endpoints): its group
-		/// bought and still open. The guild's purchases are kept by the guild store.
+		/// Whether the player may enter a dungeon bought in the store: its group bought (by the
+		/// player, or by the player's guild for a guild restock price) and still open.
 		/// </summary>
 		private static bool Purchased(PlayerState state, StaticData staticData, Dictionary<string, object> dungeon)
 		{
@@ -373,7 +373,7 @@ namespace GameServerStandIn
 
 			if (GuildRestock(cost))
 			{
-				return true;
+				return StoreEndpoints.GuildBoughtDungeon(state, (string)state.Player["guild_id"], StaticData.Number(dungeon, "group_id"));
 			}
 
 			JToken bought = state.List("player_dungeon_list", "dungeons").Parent.Parent["purchase_dungeon_info"];
