@@ -105,6 +105,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OutOfRaidsBuyAttemptsThenRevengeFromAStealReport()
+		{
+			// The day's three raids are used up.
+			Start();
+			_server.State.Player["level"] = 12;
+			_server.State.List("player_dungeon_list", "cooldown_info").Add(new JObject { ["group_id"] = 200001, ["cooldown_end_time"] = 0, ["recurrence_end_time"] = 2000000000, ["num_attempted"] = 3, ["num_resets"] = 0 });
+			Assert.True(RunUntilStartupComplete());
+			long gems = (long)_server.State.Player["hard_currency"];
+			Tap(Town + "Harvester");
+			Tap(ErrorOk);
+
+			// Fight offers more attempts instead; buying them resets the count.
+			TapNode("Brenna");
+			Tap(Overlays + "WorldMapHarvesterBattleDetailsView_Container/WorldMapHarvesterBattleDetailsView/FightButton");
+			Assert.Null(_server.State.Section("player_pvp_battle")["match_player_id"]);
+			Tap(Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton");
+			Assert.Equal(gems - 10, (long)_server.State.Player["hard_currency"]);
+			Assert.Equal(0, (int)_server.State.List("player_dungeon_list", "cooldown_info").OfType<JObject>().Single(x => (int)x["group_id"] == 200001)["num_attempted"]);
+			Assert.Null(GameObject.Find(Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)"));
+
+			// Corvin's raid report: revenge on his mine, won.
+			Tap(Mines + "WorldMapHarvesterView/ReportsButton");
+			Assert.Equal("Corvin", Object.FindObjectOfType<HarvesterStealReportCellView>().AttackerNameLabel.text);
+			UICamera.SimulateTap(Object.FindObjectOfType<HarvesterStealReportCellView>().RevengeButton.gameObject);
+			Engine.RunFor(3f);
+			Assert.Equal("Corvin", Object.FindObjectOfType<HarvesterRevengeView>().AttackerNameLabel.text);
+			UICamera.SimulateTap(Object.FindObjectOfType<HarvesterRevengeCellView>().FightButton.gameObject);
+			Engine.RunFor(3f);
+			Assert.Equal("p-2002", (string)_server.State.Section("player_pvp_battle")["match_player_id"]);
+			Tap(AutoBattleButton);
+			Assert.True(RunUntil(() => (bool?)_server.State.Section("player_pvp_battle")["finished"] == true, 180f));
+			Assert.True((bool)_server.State.List("player_pvp_report_list", "reports")[0]["revenged"]);
+			Assert.True((long)_server.State.Player["hard_currency"] > gems - 10);
+			Assert.True(RunUntil(() => GameObject.Find(Mines + "WorldMapHarvesterNodeContainer") != null, 60f));
+		}
+
+		[Fact]
 		public void ArenaFightWinsTrophiesAndPromotesToTheNextLeague()
 		{
 			StartAtLevel(5);

@@ -86,6 +86,10 @@ namespace Assets.scripts.mastermind.hol.fight.view
 				var lootRewardInstance = NGUITools.AddChild(RewardsTable.gameObject, rewardPrefabView)
 					.GetComponent<RewardIconLabelView>();
 				lootRewardInstance.Populate(winLootItem);
+				if (winLootItem.Type == LootType.Item)
+				{
+					EventDelegate.Set(lootRewardInstance.RewardButton.onClick, () => OnItemRewardTapped.Dispatch(StaticDataModel.Instance.Get<IStaticItem>(winLootItem.RewardId)));
+				}
 			}
 			
 			// Reposition runs after every child is added so the table lays out the full set.
