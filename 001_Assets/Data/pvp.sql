@@ -40,3 +40,27 @@ INSERT INTO error_string (id, name, display_name, code, title_text, body_text, b
 INSERT INTO player_level (id, name, display_name, level, max_energy, max_stamina, max_spirit, harvester_refresh_cost, harvester_battle_list_refresh_cost) VALUES
 (11, 'level11', NULL, 11, 52, 10, 5, '{"type":"HardCurrency","amount":10}', '{"type":"HardCurrency","amount":5}'),
 (12, 'level12', NULL, 12, 54, 10, 5, '{"type":"HardCurrency","amount":10}', '{"type":"HardCurrency","amount":5}');
+
+-- The castles (KOH): one season that runs while its event does, the castle map's act, its castles
+-- and where they stand, and the bonus of holding several.
+INSERT INTO event (id, name, display_name, tag, start_time, end_time, recurrence_seconds) VALUES
+(20001, 'koh_season', NULL, 'koh_season', 1764547200, 2082758400, 0);
+INSERT INTO koh (id, name, display_name, limited_tag, type, battle_duration_seconds) VALUES
+(1, 'realm', 'KOH_REALM_NAME', 'koh_season', 'Castle', 180);
+INSERT INTO act (id, name, display_name, dungeon_type, is_active, label_position, pan_bottom_left, pan_top_right, rarity_id) VALUES
+(20001, 'castle_act1', 'CASTLE_ACT_1_NAME', 7, 1, '{"x":0,"y":0,"z":20}', '{"x":-60,"y":0,"z":-40}', '{"x":60,"y":0,"z":40}', 2);
+INSERT INTO world_location (id, name, display_name, position) VALUES
+(200201, 'castle1', NULL, '{"x":-30,"y":0,"z":-10}'),
+(200202, 'castle2', NULL, '{"x":0,"y":0,"z":15}'),
+(200203, 'castle3', NULL, '{"x":30,"y":0,"z":-5}');
+INSERT INTO koh_castle (id, name, display_name, act_id, world_locations, cluster_id, cluster_bonus, currency_rewards_per_minute, world_icon) VALUES
+(1, 'north_keep', 'CASTLE_NORTH_KEEP_NAME', 20001, '[200201]', 1, 0.1, '[{"type":"SoftCurrency","amount":10}]', 'castle'),
+(2, 'river_hold', 'CASTLE_RIVER_HOLD_NAME', 20001, '[200202]', 1, 0.1, '[{"type":"SoftCurrency","amount":10}]', 'castle'),
+(3, 'stone_tower', 'CASTLE_STONE_TOWER_NAME', 20001, '[200203]', 2, 0.1, '[{"type":"SoftCurrency","amount":20}]', 'castle');
+INSERT INTO koh_affix (id, name, display_name, min_num_owned_castles, defender_power_scalar, defender_affixes) VALUES
+(1, 'fortified', NULL, 2, 1.1, '[]');
+-- The castle siege belongs to the castle act (an act with no open dungeon stays locked).
+UPDATE dungeon SET koh_energy_cost = '[{"value":1}]', act_id = 20001 WHERE id = 200004;
+
+INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
+(20003, 'opponent_has_no_active_castles', 'ERROR_GENERIC_TITLE', 'OPPONENT_HAS_NO_ACTIVE_CASTLES', 'ERROR_GENERIC_TITLE', 'ERROR_OPPONENT_NO_CASTLES_BODY', 'OK_BUTTON', 'None', 0, 1, NULL);

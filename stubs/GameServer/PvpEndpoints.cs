@@ -42,6 +42,10 @@ namespace GameServerStandIn
 			server.Route("player/reset-battle-attempts", request => pvp.ResetAttempts(request.IntParam(0)));
 			server.Route("player/enter-pvp-battle/*", request => pvp.Enter(request));
 			server.Route("player/finish-pvp-battle/*", request => pvp.Finish(request));
+			server.Route("player/get-active-koh", request => pvp.ActiveKoh());
+			server.Route("player/get-koh-rewards", request => Reply.Results(state.Model("koh_player_reward_list")));
+			server.Route("player/claim-koh-reward", request => pvp.ClaimKohReward(request.StringParam(0)));
+			server.Route("player/get-pvp-reports", request => Reply.Results(state.Model("player_pvp_report_list")));
 		}
 
 		private sealed class Pvp
@@ -329,6 +333,25 @@ namespace GameServerStandIn
 							.OrderBy(x => Math.Abs(x.Value.Value<int>("trophies") - trophies)).First().Name;
 						dungeon = Dungeon(ArenaDungeon);
 						break;
+					case "pvpcastle":
+					case "pvpkoh":
+						// A castle of the running KOH that another player holds, for its energy.
+						JObject castle = Castle(battleParams.Value<int?>("castle_id").GetValueOrDefault());
+						dungeon = Dungeon(CastleDungeon);
+						int energy = (int)EventValue(StaticData.Value(dungeon, "koh_energy_cost"));
+						if (ActiveKohId() != battleParams.Value<int?>("koh_id") || castle == null || Opponents[(string)castle["player_id"] ?? string.Empty] == null)
+						{
+							return Reply.Failed("INVALID_REQUEST");
+						}
+
+						if (State.ResourceNow("koh_energy") < energy)
+						{
+							return Reply.Failed("NOT_ENOUGH_ENERGY");
+						}
+
+						State.AddResource("koh_energy", -energy);
+						opponentId = (string)castle["player_id"];
+						break;
 					default:
 						return Reply.Failed("INVALID_REQUEST");
 				}
@@ -347,7 +370,7 @@ namespace GameServerStandIn
 				battle.Merge(new JObject
 				{
 					["source"] = source,
-					["match_type"] = source == "pvpbattle" ? "Duel" : "PlayerHarvesterPvp",
+					["match_type"] = source == "pvpbattle" ? "Duel" : source == "pvpharvester" ? "PlayerHarvesterPvp" : "KohCastle",
 					["dungeon_id"] = StaticData.Number(dungeon, "id"),
 					["time_entered"] = Now,
 					["finished"] = false,
@@ -391,6 +414,29 @@ namespace GameServerStandIn
 					return Reply.Results(changed.ToArray());
 				}
 
+				if (source != "pvpharvester")
+				{
+					// A won castle changes hands.
+					JObject castle = Castle(battle["battle_params"].Value<int>("castle_id"));
+					if (won && castle != null && (string)castle["player_id"] == (string)battle["match_player_id"])
+					{
+						castle["player_id"] = State.Player["id"];
+						castle["player_name"] = State.Player["player_name"];
+						castle["guild_id"] = State.Player["guild_id"];
+						castle["guild_tag"] = State.Player["guild_tag"];
+						castle["team_power"] = 0;
+						castle["health"] = castle["max_health"];
+						castle["version"] = castle.Value<int>("version") + 1;
+						var model = new JObject { ["client_type"] = "koh_castle" };
+						model.Merge(castle);
+						changed.Add(model);
+					}
+
+					changed.Add(State.Model("player"));
+					changed.Add(flashInfo.ToModel());
+					return Reply.Results(changed.ToArray());
+				}
+
 				if (won)
 				{
 					// The share harvested so far that was not stolen yet, at least the mine's minimum.
@@ -415,6 +461,63 @@ namespace GameServerStandIn
 
 				changed.Add(flashInfo.ToModel());
 				return Reply.Results(changed.ToArray());
+			}
+
+			private JArray Castles
+			{
+				get { return State.List("koh_castle_list", "castles"); }
+			}
+
+			private JObject Castle(int staticId)
+			{
+				return Castles.OfType<JObject>().FirstOrDefault(x => x.Value<int>("static_id") == staticId);
+			}
+
+			/// <summary>
+			/// The id of the castles' KOH while the event of its tag runs, else null.
+			/// </summary>
+			private int? ActiveKohId()
+			{
+				int kohId = State.Section("koh_castle_list").Value<int>("koh_id");
+				string tag = (string)StaticData.Value(StaticData.Row("koh", "id", kohId), "limited_tag");
+				bool active = string.IsNullOrEmpty(tag) || StaticData.Rows("event", "tag", tag).Any(x =>
+				{
+					long start = StaticData.Number(x, "start_time"), recurrence = StaticData.Number(x, "recurrence_seconds");
+					long last = recurrence > 0 && Now > start ? start + (Now - start) / recurrence * recurrence : start;
+					return Now >= last && Now < last + StaticData.Number(x, "end_time") - start;
+				});
+				return active ? kohId : (int?)null;
+			}
+
+			/// <summary>
+			/// The castles of the running KOH, with the guilds' scores; nothing while none runs.
+			/// </summary>
+			public Reply ActiveKoh()
+			{
+				return ActiveKohId() == null ? Reply.Results() : Reply.Results(State.Model("koh_castle_list"));
+			}
+
+			/// <summary>
+			/// Pays out an earned KOH reward: its score in coins.
+			/// </summary>
+			public Reply ClaimKohReward(string name)
+			{
+				JArray rewards = State.List("koh_player_reward_list", "player_rewards");
+				JObject reward = rewards.OfType<JObject>().FirstOrDefault(x => (string)x["name"] == name);
+				if (reward == null)
+				{
+					return Reply.Failed("INVALID_REQUEST");
+				}
+
+				State.AddCurrency("soft_currency", reward.Value<long>("score"));
+				reward.Remove();
+				return Reply.Results(State.Model("player"), State.Model("koh_player_reward_list"));
+			}
+
+			private static double EventValue(object column)
+			{
+				JObject pair = column is string text && text.Trim().StartsWith("[") ? JArray.Parse(text).OfType<JObject>().FirstOrDefault() : null;
+				return pair != null ? pair.Value<double>("value") : 0;
 			}
 
 			/// <summary>

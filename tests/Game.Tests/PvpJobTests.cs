@@ -1,8 +1,17 @@
 using System.Linq;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.gamedata.models;
+using Assets.scripts.mastermind.hol.common.view;
+using Assets.scripts.mastermind.hol.popups.equipment;
+using Assets.scripts.mastermind.hol.worldmap_castle.popups;
+using mastermind.gamedata.models.castles;
+using mastermind.hol.gamedata.models.events;
+using mastermind.hol.main;
+using mastermind.hol.worldmap_castle.views;
 using mastermind.hol.worldmap_harvester.views;
 using Newtonsoft.Json.Linq;
+using mastermind.hol.common;
+using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +29,7 @@ namespace Game.Tests
 		private const string ErrorOk = Popups + "Error_Container/ErrorPopup(Clone)/OkayButton";
 		private const string Mines = "MainContext/WorldContainer/WorldmapHarvesterContext/";
 		private const string Overlays = Mines + "PopupManager/OverlayContainer/";
+		private const string Castles = "MainContext/WorldContainer/WorldmapCastleContext/";
 		private const string Fight = "MainContext/ContentContainer/FightContext/FightMultiplayerView/";
 		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
 
@@ -61,7 +71,15 @@ namespace Game.Tests
 			Tap(ErrorOk);
 			Tap(Town + "Pvp");
 			Assert.Equal("The Arena opens at a higher level.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Tap(ErrorOk);
+
+			// The castle is hidden in town below its level; a deep link to the castles is refused.
+			Assert.Null(GameObject.Find(Town + "Castle"));
+			((SignalContext)Context.firstContext).injectionBinder.GetInstance<LoadWorldMapCastleSignal>().Dispatch(new LoadWorldMapSignalParams());
+			Engine.RunFor(2f);
+			Assert.Equal("Castles open at a higher level.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
 			Assert.Null(GameObject.Find(Mines));
+			Assert.Null(GameObject.Find(Castles));
 		}
 
 		[Fact]
@@ -141,6 +159,86 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => GameObject.Find(Mines + "WorldMapHarvesterNodeContainer") != null, 60f));
 		}
 
+		/// <summary>
+		/// Taps the castle map's node of a castle by its holder's name.
+		/// </summary>
+		private static void TapCastle(string holder)
+		{
+			Assert.True(RunUntil(() => Object.FindObjectsOfType<WorldMapCastleNodeView>().Any(x => x.Label.text == holder), 30f));
+			UICamera.SimulateTap(Object.FindObjectsOfType<WorldMapCastleNodeView>().First(x => x.Label.text == holder).Button.gameObject);
+			Engine.RunFor(3f);
+		}
+
+		[Fact]
+		public void CastlesClosedOrGuildOnlyShowTheirErrors()
+		{
+			StartAtLevel(12);
+
+			// The season's event over: the castles are closed.
+			var season = StaticDataModel.Instance.GetWhere<IStaticEvent>(x => x.Tag == "koh_season").Cast<StaticEvent>().Single();
+			long end = season.EndTime;
+			season.EndTime = season.StartTime + 1;
+			Tap(Town + "Castle");
+			Assert.Equal("The castles are closed right now.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Tap(ErrorOk);
+
+			// A guild season, and the player in no guild: the map says so, and so do the rankings.
+			season.EndTime = end;
+			var koh = (StaticKoh)StaticDataModel.Instance.Get<IStaticKoh>(1);
+			koh.Type = CastleType.Guild;
+			Tap("MainContext/NavContext/NavBottomBarView/HomeButton");
+			Tap(Town + "Castle");
+			Assert.Equal("Join a guild first.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Tap(ErrorOk);
+			Tap(Castles + "WorldMapCastleView/RankingsButton");
+			Assert.Equal("Join a guild first.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			koh.Type = CastleType.Castle;
+		}
+
+		[Fact]
+		public void CastleTakenThenRewardsReportsAndRevenge()
+		{
+			StartAtLevel(12);
+			long gold = (long)_server.State.Player["soft_currency"];
+
+			// The map with its intro; the act's castles from player/get-active-koh.
+			Tap(Town + "Castle");
+			Tap(ErrorOk);
+			Assert.True(RunUntil(() => RemoteDataModel.Instance.KohCastles != null, 30f));
+			Tap(Castles + "WorldMapCastleNodeContainer/WorldMapActNodeView(Clone)/castle_act1");
+
+			// Corvin's castle attacked and won: it is the player's, and the map comes back to it.
+			TapCastle("Corvin");
+			Tap(Castles + "PopupManager/OverlayContainer/WorldMapCastleDetailsView_Container/WorldMapCastleDetailsView/EnterButton");
+			Assert.Equal("p-2002", (string)_server.State.Section("player_pvp_battle")["match_player_id"]);
+			Assert.Equal(0, _server.State.ResourceNow("koh_energy"));
+			Tap(AutoBattleButton);
+			Assert.True(RunUntil(() => (bool?)_server.State.Section("player_pvp_battle")["finished"] == true, 180f));
+			Assert.Equal("p-1001", (string)_server.State.List("koh_castle_list", "castles")[0]["player_id"]);
+			Assert.True(RunUntil(() => Object.FindObjectOfType<WorldMapCastleDetailsView>() != null && Object.FindObjectOfType<WorldMapCastleDetailsView>().AllyContainer.activeSelf, 60f));
+
+			// The last season's reward claimed.
+			Tap(Castles + "WorldMapCastleView/RewardsButton");
+			UICamera.SimulateTap(Object.FindObjectOfType<CastleRewardsPopupCellView>().ClaimButton.gameObject);
+			Engine.RunFor(3f);
+			Assert.True((long)_server.State.Player["soft_currency"] >= gold + 500);
+			Assert.Empty(_server.State.List("koh_player_reward_list", "player_rewards"));
+			Tap(Popups + "WorldMapCastleRewardsPopupView_Container/CastleRewardsPopupView(Clone)/CloseButton");
+
+			// Reports, newest first: Eamon holds no castle; revenge on Dagny leads to hers.
+			Tap(Castles + "WorldMapCastleView/ReportsButton");
+			var reports = Object.FindObjectsOfType<CastleReportsPopupCellView>().ToList();
+			Assert.Equal(new[] { "Dagny", "Eamon" }, reports.Select(x => x.AttackerNameLabel.text).Distinct().OrderBy(x => x));
+			UICamera.SimulateTap(reports.First(x => x.AttackerNameLabel.text == "Eamon").RevengeButton.gameObject);
+			Engine.RunFor(3f);
+			Assert.Equal("That player holds no castles now.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Tap(ErrorOk);
+			UICamera.SimulateTap(reports.First(x => x.AttackerNameLabel.text == "Dagny").RevengeButton.gameObject);
+			Engine.RunFor(3f);
+			UICamera.SimulateTap(Object.FindObjectOfType<CastleRevengePopupCellView>().ViewButton.gameObject);
+			Assert.True(RunUntil(() => Object.FindObjectOfType<WorldMapCastleDetailsView>() != null && Object.FindObjectOfType<WorldMapCastleDetailsView>().PowerLabel.text == "380", 30f));
+		}
+
 		[Fact]
 		public void ArenaFightWinsTrophiesAndPromotesToTheNextLeague()
 		{
@@ -148,6 +246,12 @@ namespace Game.Tests
 			long gold = (long)_server.State.Player["soft_currency"];
 
 			Tap(Town + "Pvp");
+
+			// The league's item reward (iron ore) shows its details.
+			UICamera.SimulateTap(GameObject.Find(Fight + "RewardsTable").GetComponentsInChildren<RewardIconLabelView>().Last().RewardButton.gameObject);
+			Engine.RunFor(1f);
+			Assert.Equal("Iron Ore", Object.FindObjectOfType<MaterialPopupView>().MaterialView.NameLabel.text);
+			Tap(Popups + "Material_Container/MaterialPopupView(Clone)/CloseButton");
 			Tap(Fight + "FindMatchButton");
 			Assert.Equal("p-2001", (string)_server.State.Section("player_pvp_battle")["match_player_id"]);
 			Tap(AutoBattleButton);
