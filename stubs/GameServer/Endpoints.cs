@@ -45,9 +45,13 @@ namespace GameServerStandIn
 			// Third-party sign-in links of the user (device account).
 			server.Route("user/get-all-devices", request => GetAllDevices(state, request));
 			server.Route("user/update-third-party-player-id", request => UpdateThirdPartyPlayerId(state, request));
+			ChatEndpoints.Register(server);
 			StoreEndpoints.Register(server);
 			NavigationEndpoints.Register(server);
 			PvpEndpoints.Register(server);
+			DungeonEndpoints.Register(server);
+			EventEndpoints.Register(server);
+			GuildEndpoints.Register(server);
 		}
 
 		private static Reply Log(GameServer server, Request request)
@@ -101,7 +105,7 @@ namespace GameServerStandIn
 			JObject player = state.Player;
 			if (request.StringParam(0) != (string)player["id"])
 			{
-				return NavigationEndpoints.PlayerInfo(request.StringParam(0));
+				return NavigationEndpoints.PlayerInfo(state, request.StringParam(0));
 			}
 
 			return Reply.Results(new JObject

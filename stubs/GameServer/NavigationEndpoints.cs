@@ -38,7 +38,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The public profile of a seeded player, its equipment in the shape of the player's own.
 		/// </summary>
-		public static Reply PlayerInfo(string id)
+		public static Reply PlayerInfo(PlayerState state, string id)
 		{
 			var player = (JObject)Players.Value.FirstOrDefault(x => (string)x["id"] == id);
 			if (player == null)
@@ -46,7 +46,12 @@ namespace GameServerStandIn
 				return Reply.Failed("INVALID_REQUEST");
 			}
 
+			// The guild is the one the player belongs to now, as the guilds' state holds it.
 			var info = (JObject)player.DeepClone();
+			JObject member = GuildEndpoints.MemberInfo(state, id);
+			info["guild_id"] = member?["guild_id"];
+			info["guild_name"] = member?["guild_name"];
+			info["guild_tag"] = member?["guild_tag"];
 			info.AddFirst(new JProperty("client_type", "player_info"));
 			foreach (JObject equipment in info["equipment"])
 			{
