@@ -64,3 +64,5 @@ UPDATE dungeon SET koh_energy_cost = '[{"value":1}]', act_id = 20001 WHERE id = 
 
 INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
 (20003, 'opponent_has_no_active_castles', 'ERROR_GENERIC_TITLE', 'OPPONENT_HAS_NO_ACTIVE_CASTLES', 'ERROR_GENERIC_TITLE', 'ERROR_OPPONENT_NO_CASTLES_BODY', 'OK_BUTTON', 'None', 0, 1, NULL);
+INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
+(20004, 'world_map_castle_guild_intro', 'WORLD_MAP_CASTLE_GUILD_INTRO_TITLE', 'WORLD_MAP_CASTLE_GUILD_INTRO', 'WORLD_MAP_CASTLE_GUILD_INTRO_TITLE', 'WORLD_MAP_CASTLE_GUILD_INTRO_BODY', 'OK_BUTTON', 'None', 0, 1, NULL);

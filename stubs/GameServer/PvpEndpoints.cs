@@ -32,7 +32,7 @@ namespace GameServerStandIn
 			}
 
 			var opponents = (JObject)seed["opponents"];
-			var pvp = new Pvp { State = state, StaticData = staticData, Opponents = opponents, Leagues = (JObject)seed["league_min_trophies"] };
+			var pvp = new Pvp { State = state, StaticData = staticData, Opponents = opponents, Leagues = (JObject)seed["league_min_trophies"], KohScores = (JObject)seed["koh_scores"] };
 			server.Route("harvester/get-all", request => pvp.GetHarvesters());
 			server.Route("harvester/start", request => pvp.StartHarvester(request.IntParam(0)));
 			server.Route("harvester/claim-rewards", request => pvp.ClaimHarvester(request.IntParam(0)));
@@ -54,6 +54,7 @@ namespace GameServerStandIn
 			public StaticData StaticData;
 			public JObject Opponents;
 			public JObject Leagues;
+			public JObject KohScores;
 
 			private static long Now
 			{
@@ -490,10 +491,14 @@ namespace GameServerStandIn
 			}
 
 			/// <summary>
-			/// The castles of the running KOH, with the guilds' scores; nothing while none runs.
+			/// The castles of the running KOH, with the scores of the player's guild's members;
+			/// nothing while none runs.
 			/// </summary>
 			public Reply ActiveKoh()
 			{
+				JObject guild = State.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => (string)x["id"] == (string)State.Player["guild_id"]);
+				var members = guild == null ? Enumerable.Empty<string>() : guild["members"].Select(x => (string)x["member_id"]);
+				State.Section("koh_castle_list")["guild_rankings"] = new JArray(members.Where(x => KohScores[x] != null).OrderByDescending(x => (long)KohScores[x]).Select(x => new JObject { ["name"] = x, ["score"] = KohScores[x] }));
 				return ActiveKohId() == null ? Reply.Results() : Reply.Results(State.Model("koh_castle_list"));
 			}
 

@@ -2,6 +2,7 @@ using System.Linq;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.gamedata.models;
 using Assets.scripts.mastermind.hol.common.view;
+using Assets.scripts.mastermind.hol.guild.popups;
 using Assets.scripts.mastermind.hol.popups.equipment;
 using Assets.scripts.mastermind.hol.worldmap_castle.popups;
 using mastermind.gamedata.models.castles;
@@ -192,6 +193,32 @@ namespace Game.Tests
 			Tap(ErrorOk);
 			Tap(Castles + "WorldMapCastleView/RankingsButton");
 			Assert.Equal("Join a guild first.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			koh.Type = CastleType.Castle;
+		}
+
+		[Fact]
+		public void GuildCastleRankingsListTheGuildsMembersByScore()
+		{
+			// The player in Iron Wolves, whose guild data the guild screen loads; a guild season.
+			Start();
+			_server.State.Player["level"] = 12;
+			_server.State.Player["guild_id"] = "g-3001";
+			var wolves = _server.State.List("guilds", "guilds").OfType<JObject>().Single(x => (string)x["id"] == "g-3001");
+			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 3, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+			Tap(Town + "Guild");
+			Assert.True(RunUntil(() => RemoteDataModel.Instance.Guild != null && RemoteDataModel.Instance.Guild.Members.Any(x => x.MemberId == "p-1001"), 30f));
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(3f);
+			var koh = (StaticKoh)StaticDataModel.Instance.Get<IStaticKoh>(1);
+			koh.Type = CastleType.Guild;
+
+			Tap(Town + "Castle");
+			Tap(ErrorOk);
+			Tap(Castles + "WorldMapCastleView/RankingsButton");
+			var rows = Object.FindObjectsOfType<GuildRankingsPopupCellView>().OrderBy(x => x.IndexLabel.text).Select(x => x.NameLabel.text + " " + x.AmountLabel.text);
+			Assert.Equal(new[] { "Brenna 1,200", "Corvin 800", "Dagny 300" }, rows);
 			koh.Type = CastleType.Castle;
 		}
 

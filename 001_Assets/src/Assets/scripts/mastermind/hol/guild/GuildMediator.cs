@@ -87,6 +87,9 @@ namespace Assets.scripts.mastermind.hol.guild
         protected override void OnDeactivate()
         {
             RemoteDataModel.Instance.PlayerChanged -= OnPlayerChanged;
+            // The shown state's view lets go of the guild model, as on a switch of state.
+            GuildStateTransitions[_guildState].OnDeactivateSignal.Dispatch();
+            _guildState = GuildStates.None;
         }
 
         private void OnPlayerChanged(object sender, PropertyChangedEventArgs e)
