@@ -247,7 +247,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_castle.models
                 nextPollTime = MmDateTime.Now.UnixTime + (int)GetNextKoh().GetTimeSpanTillStart().TotalSeconds + serverControlBuffer;
             }
 
-            return (int)Math.Min(_lastGetCastlesSeconds + StaticGameProp.KohCastlesPingFrequencySeconds, nextPollTime);
+            return (int)Math.Min(_lastGetCastlesSeconds + (double)StaticGameProp.KohCastlesPingFrequencySeconds, nextPollTime);
         }
 
         private void RefreshActiveKoh()
