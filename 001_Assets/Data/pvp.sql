@@ -19,7 +19,7 @@ CREATE TEMP TABLE pvp_dungeon AS SELECT * FROM dungeon WHERE id = 5001;
 UPDATE pvp_dungeon SET enemy_hero_starting_positions = '[{"hero_id":1,"position":{"x":6,"y":0,"z":-4.5}},{"hero_id":2,"position":{"x":6,"y":0,"z":-1.5}},{"hero_id":3,"position":{"x":6,"y":0,"z":1.5}},{"hero_id":4,"position":{"x":6,"y":0,"z":4.5}}]',
 	energy_cost = '[]', currency_rewards = '[]', player_xp_reward = '[]', requirement_list = '[]', world_locations = '[]', loot_category_group_id = 0, num_battles = 1, act_id = 0, always_show_auto_battle = 1;
 UPDATE pvp_dungeon SET id = 200001, name = 'mine_raid', display_name = 'DUNGEON_MINE_RAID_NAME', type = 3, group_id = 200001, max_num_attempts_per_recurrence = 3,
-	reset_attempts_cost = '{"type":"HardCurrency","amount":10}', world_locations = '[200101,200102,200103,200104,200105,200106]';
+	reset_attempts_cost = '{"type":"HardCurrency","amount":10}', max_resets_per_recurrence = '[{"amount":1,"min_vip_level":0},{"amount":3,"min_vip_level":1}]', world_locations = '[200101,200102,200103,200104,200105,200106]';
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;
 UPDATE pvp_dungeon SET id = 200002, name = 'arena', display_name = 'DUNGEON_ARENA_NAME', type = 9, group_id = 200002, max_num_attempts_per_recurrence = 0, reset_attempts_cost = NULL, world_locations = '[]';
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;

@@ -281,8 +281,17 @@ namespace GameServerStandIn
 					return Reply.Failed("INVALID_REQUEST");
 				}
 
+				// Only used-up attempts are bought back, as often a day as the player's VIP level allows.
 				JObject info = CooldownInfo(groupId);
-				if (info.Value<int>("num_attempted") == 0)
+				if (info.Value<int>("num_attempted") < StaticData.Number(dungeon, "max_num_attempts_per_recurrence"))
+				{
+					return Reply.Failed("INVALID_REQUEST");
+				}
+
+				bool vip = State.Player.Value<double>("vip_mode_end_time") > Now;
+				long maxResets = JArray.Parse((string)StaticData.Value(dungeon, "max_resets_per_recurrence") ?? "[]").OfType<JObject>()
+					.Where(x => x.Value<int>("min_vip_level") == 0 || (vip && State.Player.Value<int>("vip_level") >= x.Value<int>("min_vip_level"))).Select(x => x.Value<long>("amount")).DefaultIfEmpty(0).Max();
+				if (info.Value<int>("num_resets") >= maxResets)
 				{
 					return Reply.Failed("OUT_OF_ATTEMPT_RESETS");
 				}

@@ -139,6 +139,7 @@ namespace Game.Tests
 			TapNode("Brenna");
 			Tap(Overlays + "WorldMapHarvesterBattleDetailsView_Container/WorldMapHarvesterBattleDetailsView/FightButton");
 			Assert.Null(_server.State.Section("player_pvp_battle")["match_player_id"]);
+			Assert.Equal("You have used your 3 mine raids for today. Buy 3 more (1 buys left)?", GameObject.Find(Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/DescriptionLabel").GetComponent<UILabel>().text);
 			Tap(Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton");
 			Assert.Equal(gems - 10, (long)_server.State.Player["hard_currency"]);
 			Assert.Equal(0, (int)_server.State.List("player_dungeon_list", "cooldown_info").OfType<JObject>().Single(x => (int)x["group_id"] == 200001)["num_attempted"]);
