@@ -255,8 +255,8 @@ namespace Game.Tests
 
 			// Reports, newest first: Eamon holds no castle; revenge on Dagny leads to hers.
 			Tap(Castles + "WorldMapCastleView/ReportsButton");
-			var reports = Object.FindObjectsOfType<CastleReportsPopupCellView>().ToList();
-			Assert.Equal(new[] { "Dagny", "Eamon" }, reports.Select(x => x.AttackerNameLabel.text).Distinct().OrderBy(x => x));
+			var reports = Object.FindObjectsOfType<CastleReportsPopupCellView>().OrderByDescending(x => x.transform.localPosition.y).ToList();
+			Assert.Equal(new[] { "Eamon", "Dagny" }, reports.Select(x => x.AttackerNameLabel.text));
 			UICamera.SimulateTap(reports.First(x => x.AttackerNameLabel.text == "Eamon").RevengeButton.gameObject);
 			Engine.RunFor(3f);
 			Assert.Equal("That player holds no castles now.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
