@@ -394,7 +394,7 @@ namespace GameServerStandIn
 					["match_player_enchants"] = new JArray(),
 					["match_player_guild_item_ranks"] = new JArray(),
 				});
-				return Reply.Results(State.Model("player_pvp_battle"), State.Model("player_dungeon_list"));
+				return Reply.Results(State.Model("player_pvp_battle"), State.Model("player_dungeon_list"), State.Model("player"));
 			}
 
 			/// <summary>

@@ -245,6 +245,12 @@ namespace Game.Tests
 			Assert.Equal("p-1001", (string)_server.State.List("koh_castle_list", "castles")[0]["player_id"]);
 			Assert.True(RunUntil(() => Object.FindObjectOfType<WorldMapCastleDetailsView>() != null && Object.FindObjectOfType<WorldMapCastleDetailsView>().AllyContainer.activeSelf, 60f));
 
+			// No KOH energy left for a second attack.
+			TapCastle("Brenna");
+			Tap(Castles + "PopupManager/OverlayContainer/WorldMapCastleDetailsView_Container/WorldMapCastleDetailsView/EnterButton");
+			Assert.Equal("You do not have enough energy.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Tap(ErrorOk);
+
 			// The last season's reward claimed.
 			Tap(Castles + "WorldMapCastleView/RewardsButton");
 			UICamera.SimulateTap(Object.FindObjectOfType<CastleRewardsPopupCellView>().ClaimButton.gameObject);
