@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.gamedata.models;
 using Assets.scripts.mastermind.hol.common.view;
@@ -208,8 +209,12 @@ namespace Game.Tests
 			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 3, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
+			// Nothing left of an earlier test of this process: the guild data's throttle and guild.
+			typeof(SignalContext).Assembly.GetType("Assets.scripts.mastermind.hol.guild.commands.GetGuildInfoCommand").GetField("_lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.DateTime.MinValue);
+			typeof(RemoteDataModel).GetProperty("Guild").SetValue(RemoteDataModel.Instance, null);
 			Tap(Town + "Guild");
-			Assert.True(RunUntil(() => RemoteDataModel.Instance.Guild != null && RemoteDataModel.Instance.Guild.Members.Any(x => x.MemberId == "p-1001"), 30f));
+			var members = wolves["members"].Select(x => (string)x["member_id"]).OrderBy(x => x);
+			Assert.True(RunUntil(() => RemoteDataModel.Instance.Guild != null && RemoteDataModel.Instance.Guild.Members.Select(x => x.MemberId).OrderBy(x => x).SequenceEqual(members), 30f));
 			Engine.PressKey(KeyCode.Escape);
 			Engine.RunFor(3f);
 			var koh = (StaticKoh)StaticDataModel.Instance.Get<IStaticKoh>(1);
