@@ -14,7 +14,7 @@ namespace Game.Tests
 	/// <summary>
 	/// What the job tests share: the game started as the player starts it (scene main, the server
 	/// picker, metadata, static data, login and the preloads) against the game server stand-in on a
-	/// free loopback port, from a copy of the shipped resources and scene listings; taps; and an
+	/// free loopback port, from a copy of the shipped resources, scene listings and static data; taps; and an
 	/// empty world after each test.
 	/// </summary>
 	public abstract class GameTestBase : IDisposable
@@ -28,27 +28,40 @@ namespace Game.Tests
 		protected bool _startupComplete;
 
 		/// <summary>
-		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
-		/// on the server picker.
+		/// Where the game keeps its saved files (the device's identifier among them).
 		/// </summary>
-		protected void Start(bool serverReachable = true)
+		protected string DataPath
+		{
+			get { return Path.Combine(_work, "data"); }
+		}
+
+		/// <summary>
+		/// Starts the server (unless the client is pointed elsewhere), builds scene main and taps OK
+		/// on the server picker. staticSql: the test's own static data rows, run after the shipped
+		/// data's files as an area's file is. beforeStart may change the assets copy and the server first.
+		/// </summary>
+		protected void Start(bool serverReachable = true, string staticSql = null, Action<string> beforeStart = null)
 		{
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
 			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
 			CopyFolder(Path.Combine(repo, "001_Assets", "Scenes"), Path.Combine(assets, "Scenes"));
+			CopyFolder(Path.Combine(repo, "001_Assets", "Data"), Path.Combine(assets, "Data"));
+			File.WriteAllText(Path.Combine(assets, "Data", "zz_test.sql"), staticSql ?? string.Empty);
 			string settingsPath = Path.Combine(assets, "Resources", "settings.json");
-			_server = GameServer.Start(0, settingsPath);
+			_server = GameServer.Start(0, settingsPath, null, Path.Combine(assets, "Data", "static_data.sql"));
 			string url = serverReachable ? _server.Url : "http://127.0.0.1:9";
 			var settings = JObject.Parse(File.ReadAllText(settingsPath));
 			settings["ServerUrl"][0]["Url"] = url;
 			settings["ServerPickerUrl"] = url;
+			settings["AssetUrl"][0] = url + "/assets";
 			File.WriteAllText(settingsPath, settings.ToString());
+			beforeStart?.Invoke(assets);
 
-			Engine.Initialize(assets, Path.Combine(_work, "data"));
+			Engine.Initialize(assets, DataPath);
 			Assert.True(Engine.LoadScene("main"));
 			Engine.Step();
-			((SignalContext)Context.firstContext).injectionBinder.GetInstance<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
+			Signal<StartupCompleteSignal>().AddListener(() => _startupComplete = true);
 			GameObject ok = RunUntil(() => GameObject.Find(ServerPickerOk) != null, 30f) ? GameObject.Find(ServerPickerOk) : null;
 			Assert.NotNull(ok);
 			UICamera.SimulateTap(ok);
@@ -89,6 +102,43 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
 			UICamera.SimulateTap(GameObject.Find(path));
 			Engine.RunFor(3f);
+		}
+
+		/// <summary>
+		/// Starts the game for the seeded player with some of its state changed before login.
+		/// </summary>
+		protected void StartAs(Action<JObject> change)
+		{
+			Start();
+			change(_server.State.Player);
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
+		}
+
+		/// <summary>
+		/// A label's text once the label is there.
+		/// </summary>
+		protected static string Label(string path)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			return GameObject.Find(path).GetComponent<UILabel>().text;
+		}
+
+		/// <summary>
+		/// Fills an input once it is there and submits it, then lets the game run a few seconds.
+		/// </summary>
+		protected static void Type(string path, string text)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(path) != null, 30f), "no " + path);
+			UIInput input = GameObject.Find(path).GetComponent<UIInput>();
+			input.value = text;
+			input.Submit();
+			Engine.RunFor(3f);
+		}
+
+		protected static T Signal<T>()
+		{
+			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
 		}
 
 		protected static bool RunUntil(Func<bool> done, float seconds)

@@ -4,12 +4,14 @@ using Assets.scripts.mastermind.hol.common;
 using Assets.scripts.mastermind.hol.common.commands;
 using Assets.scripts.mastermind.hol.popups.playerinfo;
 using Assets.scripts.mastermind.hol.settings.model;
+using Assets.scripts.mastermind.hol.events;
 using Helpshift;
+using mastermind.hol.gamedata.models.goal;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.localization;
+using mastermind.hol.battlesim.model;
 using mastermind.hol.common;
 using mastermind.hol.main;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -27,21 +29,12 @@ namespace Game.Tests
 		private const string Back = TopBar + "BackButtonWidget/Button";
 		private const string Confirmation = Popups + "Confirmation_Container/ConfirmationPopupView(Clone)/";
 		private const string ErrorPopup = Popups + "Error_Container/ErrorPopup(Clone)/";
+		private const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
 		private const string Refill = Popups + "RefillEnergy_Container/RefillEnergyPopupView(Clone)/";
-
-		private static T Signal<T>()
-		{
-			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
-		}
 
 		private static bool InBar(string widget)
 		{
 			return GameObject.Find(TopBar + widget).transform.localPosition.y == 0f;
-		}
-
-		private static string Text(string path)
-		{
-			return GameObject.Find(path).GetComponent<UILabel>().text;
 		}
 
 		[Fact]
@@ -73,7 +66,7 @@ namespace Game.Tests
 			Tap(Back);
 			Assert.Null(GameObject.Find(Popups + "DailyQuests_Container"));
 			Tap(Back);
-			Assert.Equal("Leave the game?", Text(Confirmation + "MessageLabel"));
+			Assert.Equal("Leave the game?", Label(Confirmation + "MessageLabel"));
 			Tap(Confirmation + "CancelButton");
 
 			bool store = false, events = false;
@@ -93,7 +86,7 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find(Popups + "Iap_Container"));
 			Tap(Back);
 			Tap(TopBar + "ExperienceWidget/PlusButton");
-			Assert.Equal("Win dungeons to earn experience and raise your level.", Text(ErrorPopup + "BodyLabel"));
+			Assert.Equal("Win dungeons to earn experience and raise your level.", Label(ErrorPopup + "BodyLabel"));
 			Tap(Back);
 			Tap(TopBar + "HarvesterAttemptsWidget/PlusButton");
 			Assert.NotNull(GameObject.Find(ErrorPopup));
@@ -103,10 +96,9 @@ namespace Game.Tests
 			long gems = _server.State.Currency("hard_currency");
 			foreach (string[] widget in new[] { new[] { "Energy", "energy" }, new[] { "Stamina", "stamina" }, new[] { "Spirit", "spirit" }, new[] { "Raidboss", "raid_boss_energy" }, new[] { "KohEnergy", "koh_energy" } })
 			{
-				int before = _server.State.ResourceNow(widget[1]);
 				Tap(TopBar + widget[0] + "Widget/PlusButton");
 				Tap(Refill + "RefillButton");
-				Assert.True(_server.State.ResourceNow(widget[1]) > before, widget[1]);
+				Assert.Equal(_server.State.ResourceTotal(widget[1]), _server.State.ResourceNow(widget[1]));
 				Assert.Null(GameObject.Find(Refill));
 			}
 			Assert.True(_server.State.Currency("hard_currency") < gems);
@@ -119,17 +111,12 @@ namespace Game.Tests
 			Tap(Refill + "RefillButton");
 			Assert.Equal(0, _server.State.ResourceNow("energy"));
 			Assert.Equal(5, _server.State.Currency("hard_currency"));
-			Assert.Equal("You do not have enough gems.", Text(ErrorPopup + "BodyLabel"));
+			Assert.Equal("You do not have enough gems.", Label(ErrorPopup + "BodyLabel"));
 		}
 	
 		private const string Settings = Popups + "SettingsPopupView_Container/SettingsPopupView(Clone)/";
 		private const string Rows = Settings + "SettingsScrollView/UserSettingsTable/";
 		private const string EnterName = Popups + "EnterNamePopupView_Container/EnterNamePopupView(Clone)/";
-
-		private static void Type(string path, string text)
-		{
-			GameObject.Find(path).GetComponent<UIInput>().value = text;
-		}
 
 		private static GameObject Row(string table, int index)
 		{
@@ -141,20 +128,17 @@ namespace Game.Tests
 		{
 			// A player who never chose a name is asked for one before a guarded action; an empty
 			// name is refused, a taken one too, then the name is kept and the action runs.
-			Start();
-			_server.State.Player["player_name_last_updated"] = 0;
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartAs(player => player["player_name_last_updated"] = 0);
 			Tap(Back);
 			bool? named = null;
 			Signal<CheckPlayerNameAndExecuteSignal>().Dispatch(x => named = x);
 			Engine.RunFor(1f);
-			Assert.Equal("Choose a name first", Text(EnterName + "HeaderLabel"));
+			Assert.Equal("Choose a name first", Label(EnterName + "HeaderLabel"));
 			Tap(EnterName + "OkayButton");
 			Assert.NotNull(GameObject.Find(EnterName));
 			Type(EnterName + "InputField", "Brenna");
 			Tap(EnterName + "OkayButton");
-			Assert.Equal("That name cannot be used.", Text(ErrorPopup + "BodyLabel"));
+			Assert.Equal("That name cannot be used.", Label(ErrorPopup + "BodyLabel"));
 			Tap(ErrorPopup + "OkayButton");
 			Type(EnterName + "InputField", "Gareth");
 			Tap(EnterName + "OkayButton");
@@ -164,8 +148,8 @@ namespace Game.Tests
 
 			// Settings: the player id; sound off, kept in the settings file a restart reads.
 			Tap(TopBar + "SettingsWidget/Button");
-			Assert.Equal("Player ID: p-1001", Text(Settings + "PlayerLabel"));
-			Assert.Equal("Gareth", Text(Rows + "SettingsButtonView(Clone)/KeyLabel"));
+			Assert.Equal("Player ID: p-1001", Label(Settings + "PlayerLabel"));
+			Assert.Equal("Gareth", Label(Rows + "SettingsButtonView(Clone)/KeyLabel"));
 			Tap(Rows + "SettingsBoolView(Clone)/Toggle");
 			Assert.Equal(0f, NGUITools.soundVolume);
 
@@ -180,11 +164,23 @@ namespace Game.Tests
 			AndroidJavaObject.Calls.Clear();
 			Tap(Rows + "SettingsGooglePlayButtonView(Clone)/Button");
 			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("AuthenticatePlayer"));
-			Assert.Equal("Sign in", Text(Rows + "SettingsGooglePlayButtonView(Clone)/Button/ButtonLabel"));
+			Assert.Equal("Sign in", Label(Rows + "SettingsGooglePlayButtonView(Clone)/Button/ButtonLabel"));
 			Tap(Settings + "CloseButton");
 			var saved = new UserSettings();
 			saved.LoadPersistentSettingsJson();
 			Assert.False(saved.Settings.SfxEnabled);
+
+			// Signed in by the test's own call: the achievements show, and the row signs out.
+			const string GooglePlay = Rows + "SettingsGooglePlayButtonView(Clone)/Button";
+			AndroidJavaObject.SignInForTest();
+			Tap(TopBar + "SettingsWidget/Button");
+			Tap(Rows + "SettingsGooglePlayAchievementsButtonView(Clone)/Button");
+			Assert.Contains(AndroidJavaObject.Calls, x => x.EndsWith("ShowAchievements"));
+			Assert.Equal("Sign out", Label(GooglePlay + "/ButtonLabel"));
+			Tap(GooglePlay);
+			Assert.Equal("Sign in", Label(GooglePlay + "/ButtonLabel"));
+			Assert.True(UserSettings.Instance.Settings.GooglePlayExplicitSignout);
+			Tap(Settings + "CloseButton");
 
 			// Another language: the game reloads its data and the town speaks it.
 			Tap(TopBar + "SettingsWidget/Button");
@@ -232,10 +228,57 @@ namespace Game.Tests
 			const string Info = Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/";
 			PopupManager.Instance.LoadPopup<PlayerInfoPopupView>(Assets.scripts.mastermind.hol.common.Popups.PlayerInfo).Populate("Corvin", "p-2002", PlayerInfoPopupView.ViewState.Items);
 			Engine.RunFor(2f);
-			Assert.Equal("Level 11", Text(Info + "Level"));
-			Assert.Equal("Iron Wolves", Text(Info + "GuildNameContainer/GuildNameLabel"));
+			Assert.Equal("Level 11", Label(Info + "Level"));
+			Assert.Equal("Iron Wolves", Label(Info + "GuildNameContainer/GuildNameLabel"));
 			Tap(Info + "ChatButton");
 			Assert.Equal("Corvin", messaged);
+		}
+
+		[Fact]
+		public void AClaimRaisesTheVipLevelADungeonThePlayersLevelAndBackPausesTheBattle()
+		{
+			StartAs(player =>
+			{
+				player["vip_xp_for_vip_level"] = 95;
+				player["level"] = 4;
+				player["xp_for_level"] = 290;
+				_server.State.List("player_goal_list", "goals")[3]["target_quantity"] = 3;
+			});
+			Tap(Back);
+
+			// A daily quest's VIP experience fills the VIP level: the next one, in its popup.
+			Signal<ClaimGoalRewardSignal>().Dispatch(StaticDataModel.Instance.Get<IStaticGoal>(8011));
+			Engine.RunFor(3f);
+			Assert.Equal(1, (int)_server.State.Player["vip_level"]);
+			Assert.Equal("1", Label(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/LevelLabel"));
+			Assert.Equal("Quest Complete", Label(Reward + "TitleLabel"));
+			Tap(Popups + "VipLevelUpView_Container/VipLevelUpView(Clone)/CloseButton");
+			Tap(Reward + "CloseButton");
+
+			// A dungeon's experience fills the level: the next one and its greater energy cap.
+			const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
+			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");
+			Tap(WorldMap + "PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Tap("MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton");
+
+			// In battle the device's back key pauses it; back again closes the pause and resumes.
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(1f);
+			Assert.NotNull(GameObject.Find(Popups + "PauseDungeon_Container/PauseDungeonPopupView(Clone)"));
+			Assert.False(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
+			Engine.PressKey(KeyCode.Escape);
+			Engine.RunFor(1f);
+			Assert.Null(GameObject.Find(Popups + "PauseDungeon_Container"));
+			Assert.True(BattleProxy.Instance.Runner.BattleTimer.IsRunning);
+
+			const string LevelUp = Popups + "LevelUpView_Container/LevelUpView(Clone)/";
+			Assert.True(RunUntil(() => GameObject.Find(LevelUp + "LevelLabel") != null, 180f));
+			Assert.Equal(5, (int)_server.State.Player["level"]);
+			Assert.Equal("5", Label(LevelUp + "LevelLabel"));
+			Assert.Equal("Max energy +2", Label(LevelUp + "RewardTable/LevelUpLabel(Clone)"));
+			Assert.Equal(40, RemoteDataModel.Instance.Player.TotalEnergy);
 		}
 
 		public override void Dispose()

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using Assets.scripts.mastermind.hol.common.commands;
 using Assets.scripts.mastermind.hol.iap.prefabs;
+using Assets.scripts.mastermind.hol.net.player;
 using Assets.scripts.mastermind.hol.store;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
@@ -12,9 +14,7 @@ using mastermind.hol.gamedata.models.guild;
 using mastermind.hol.gamedata.models.item;
 using mastermind.hol.main;
 using mastermind.hol.store;
-using Newtonsoft.Json.Linq;
 using Prime31;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -50,7 +50,7 @@ namespace Game.Tests
 			Assert.True(RemoteDataModel.Instance.Player.IsVip());
 
 			Tap(BuyButton("GemStoreScrollView", "arcane_dust"));
-			Assert.Equal("5", GameObject.Find(AmountSelector + "GemBuyButton/Cost").GetComponent<UILabel>().text);
+			Assert.Equal("5", Label(AmountSelector + "GemBuyButton/Cost"));
 			Tap(AmountSelector + "GemBuyButton");
 			Assert.Null(GameObject.Find(AmountSelector));
 			Assert.Equal(120 - 30 - 5, (long)_server.State.Player["hard_currency"]);
@@ -59,7 +59,7 @@ namespace Game.Tests
 			Tap(BuyButton("GemStoreScrollView", "treasure_chest"));
 			Tap(AmountSelector + "GemBuyButton");
 			Tap(BuyButton("GemStoreScrollView", "treasure_chest"));
-			Assert.Equal("You do not have enough gems.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Assert.Equal("You do not have enough gems.", Label(ErrorBody));
 			Assert.Null(GameObject.Find(AmountSelector));
 			Assert.Equal(35, (long)_server.State.Player["hard_currency"]);
 		}
@@ -76,6 +76,9 @@ namespace Game.Tests
 			Tap(PurchaseDungeon + "ViewRewardsButton");
 			var loot = GameObject.Find(Popups + "LootView_Container/LootView(Clone)/ScrollView/Grid").GetComponentsInChildren<LootCellView>();
 			Assert.Equal(new[] { "Arcane Dust", "Iron Sword", "Iron Bow", "Plain Mace", "Plain Staff" }, loot.Select(x => x.LootNameLabel.text));
+			Tap(loot[1].gameObject);
+			Assert.Equal("Iron Sword", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));
+			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
 			Tap(Popups + "LootView_Container/LootView(Clone)/CloseButton");
 
 			Tap(PurchaseDungeon + "HardCurrencyButton");
@@ -91,6 +94,7 @@ namespace Game.Tests
 			{
 				player["guild_id"] = "g-3001";
 				player["personal_guild_currency"] = 50;
+				player["level"] = 6;
 			});
 			Tap("MainContext/NavContext/NavBottomBarView/StoreButton");
 
@@ -104,7 +108,7 @@ namespace Game.Tests
 			Tap(BuyButton("GuildStoreScrollView", "guild_elixir"));
 			Tap(AmountSelector + "GuildItemButton");
 			Tap(BuyButton("GuildStoreScrollView", "guild_elixir"));
-			Assert.Equal("You do not have enough guild points.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
+			Assert.Equal("You do not have enough guild points.", Label(ErrorBody));
 
 			// A member who may restock (the guild's member list, as the guild screen loads it) gets the restock tab.
 			RemoteDataModel.Instance.PopulateModel(new List<IRemoteModel> { new Guild { Members = new List<GuildMember> { new GuildMember { MemberId = "p-1001", Permissions = new List<string> { "guild_store_restock" } } } } });
@@ -121,6 +125,14 @@ namespace Game.Tests
 			Assert.Equal(2, StaticDataModel.Instance.Get<IStaticItem>(2201).GetUpgradeRank(GuildStore.PlayerItemRanks));
 			Tap(cell.StoreCellCommon.BuyItemButton.gameObject);
 			Assert.NotNull(GameObject.Find(Popups + "Error_Container/ErrorPopup(Clone)"));
+			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
+
+			// The guild's dungeon is bought with restock currency, and the player goes to it.
+			Tap(BuyButton("GuildRestockScrollView", "guild_vault_key"));
+			Tap(PurchaseDungeon + "GuildRestockButton");
+			Assert.Equal(200, RemoteDataModel.Instance.GuildStore.GuildRestockCurrency);
+			Assert.Equal(5202, RemoteDataModel.Instance.GuildStore.PurchaseDungeonInfo.GroupId);
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext") != null, 10f));
 		}
 
 		[Fact]
@@ -145,22 +157,24 @@ namespace Game.Tests
 			Assert.Equal(420, RemoteDataModel.Instance.Player.HardCurrency);
 			Assert.Contains(RemoteDataModel.Instance.PlayerEquipmentList.Equipment, x => x.StaticId == 1041 && x.UniqueId > 13);
 			Assert.NotSame(cells[0], GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>()[0]);
+
+			// A receipt the billing did not sign is refused, and nothing is granted.
+			string refused = null;
+			string receipt = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"orderId\":\"forged.1\",\"productId\":\"hol.starter_bundle\",\"purchaseState\":0}"));
+			new PlayerValidatePurchaseGoogle((success, retry, code) => refused = code, 9003, receipt, "forged").StartRequest();
+			Assert.True(RunUntil(() => refused != null, 10f));
+			Assert.Equal("IAP_RECEIPT_VALUE_MISMATCH", refused);
+			Assert.Equal(420, (long)_server.State.Player["hard_currency"]);
 		}
 
-		/// <summary>
-		/// Starts the game for the seeded player with some of its state changed before login.
-		/// </summary>
-		private void StartAs(Action<JObject> change)
+		[Fact]
+		public void GemStoreShowsItsDisabledTextWhenTheGamePropTurnsItOff()
 		{
-			Start();
-			change(_server.State.Player);
+			Start(staticSql: "INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES (51, 'disable_iap', NULL, '1');");
 			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
-		}
-
-		private static T Signal<T>()
-		{
-			return ((SignalContext)Context.firstContext).injectionBinder.GetInstance<T>();
+			Tap(TopBar + "HardCurrencyWidget/PlusButton");
+			Assert.NotNull(GameObject.Find(Iap + "DisabledLabel"));
+			Assert.Empty(GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>());
 		}
 
 		/// <summary>
