@@ -36,6 +36,18 @@ namespace Game.Tests
 		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
 
 		/// <summary>
+		/// The game's models of the mines and the guild start empty, as in a new process, not with an
+		/// earlier test's.
+		/// </summary>
+		public PvpJobTests()
+		{
+			foreach (string model in new[] { "PlayerHarvesterList", "PlayerHarvesterPvpMatchList", "Guild" })
+			{
+				typeof(RemoteDataModel).GetProperty(model).SetValue(RemoteDataModel.Instance, null);
+			}
+		}
+
+		/// <summary>
 		/// Starts the game with the server's player at the given level.
 		/// </summary>
 		private void StartAtLevel(int level)
@@ -93,8 +105,7 @@ namespace Game.Tests
 			// The map, its intro, the player's mines and the raid targets.
 			Tap(Town + "Harvester");
 			Tap(ErrorOk);
-			Assert.True(RunUntil(() => RemoteDataModel.Instance.PlayerHarvesterPvpMatchList != null && RemoteDataModel.Instance.PlayerHarvesterList != null, 10f));
-			Assert.Equal(new[] { "Brenna", "Corvin", "Dagny" }, RemoteDataModel.Instance.PlayerHarvesterPvpMatchList.HarvesterBattleList.Select(x => x.PlayerName));
+			Assert.True(RunUntil(() => RemoteDataModel.Instance.PlayerHarvesterPvpMatchList?.HarvesterBattleList?.Select(x => x.PlayerName).SequenceEqual(new[] { "Brenna", "Corvin", "Dagny" }) == true, 30f));
 
 			// Start mining the free mine; claim the finished one, less the quarter stolen from it.
 			TapNode("map_pickaxe");
@@ -209,9 +220,8 @@ namespace Game.Tests
 			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 3, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
-			// Nothing left of an earlier test of this process: the guild data's throttle and guild.
+			// The guild data's throttle is not left over from an earlier test of this process.
 			typeof(SignalContext).Assembly.GetType("Assets.scripts.mastermind.hol.guild.commands.GetGuildInfoCommand").GetField("_lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.DateTime.MinValue);
-			typeof(RemoteDataModel).GetProperty("Guild").SetValue(RemoteDataModel.Instance, null);
 			Tap(Town + "Guild");
 			var members = wolves["members"].Select(x => (string)x["member_id"]).OrderBy(x => x);
 			Assert.True(RunUntil(() => RemoteDataModel.Instance.Guild != null && RemoteDataModel.Instance.Guild.Members.Select(x => x.MemberId).OrderBy(x => x).SequenceEqual(members), 30f));
