@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using mastermind.gamedata.models.harvester;
 using mastermind.hol.gamedata.models;
 using Assets.scripts.mastermind.hol.common.view;
@@ -34,29 +33,6 @@ namespace Game.Tests
 		private const string Castles = "MainContext/WorldContainer/WorldmapCastleContext/";
 		private const string Fight = "MainContext/ContentContainer/FightContext/FightMultiplayerView/";
 		private const string AutoBattleButton = "MainContext/BattleContext/UIRoot/BattleStartView/AutoBattleButton";
-
-		/// <summary>
-		/// The game's models of the mines and the guild start empty, as in a new process, not with an
-		/// earlier test's.
-		/// </summary>
-		public PvpJobTests()
-		{
-			foreach (string model in new[] { "PlayerHarvesterList", "PlayerHarvesterPvpMatchList", "Guild" })
-			{
-				typeof(RemoteDataModel).GetProperty(model).SetValue(RemoteDataModel.Instance, null);
-			}
-		}
-
-		/// <summary>
-		/// Starts the game with the server's player at the given level.
-		/// </summary>
-		private void StartAtLevel(int level)
-		{
-			Start();
-			_server.State.Player["level"] = level;
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
-		}
 
 		private JObject Mine(int uniqueId)
 		{
@@ -99,7 +75,7 @@ namespace Game.Tests
 		[Fact]
 		public void MinesStartClaimRefreshAndRaidAnotherPlayersMine()
 		{
-			StartAtLevel(12);
+			StartAs(player => player["level"] = 12);
 			long gems = (long)_server.State.Player["hard_currency"];
 
 			// The map, its intro, the player's mines and the raid targets.
@@ -186,7 +162,7 @@ namespace Game.Tests
 		[Fact]
 		public void CastlesClosedOrGuildOnlyShowTheirErrors()
 		{
-			StartAtLevel(12);
+			StartAs(player => player["level"] = 12);
 
 			// The season's event over: the castles are closed.
 			var season = StaticDataModel.Instance.GetWhere<IStaticEvent>(x => x.Tag == "koh_season").Cast<StaticEvent>().Single();
@@ -220,8 +196,8 @@ namespace Game.Tests
 			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 3, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
-			// The guild data's throttle is not left over from an earlier test of this process.
-			typeof(SignalContext).Assembly.GetType("Assets.scripts.mastermind.hol.guild.commands.GetGuildInfoCommand").GetField("_lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, System.DateTime.MinValue);
+			// The login has just fetched the guild data: its 5-second throttle is set back.
+			PassFetchThrottles();
 			Tap(Town + "Guild");
 			var members = wolves["members"].Select(x => (string)x["member_id"]).OrderBy(x => x);
 			Assert.True(RunUntil(() => RemoteDataModel.Instance.Guild != null && RemoteDataModel.Instance.Guild.Members.Select(x => x.MemberId).OrderBy(x => x).SequenceEqual(members), 30f));
@@ -241,7 +217,7 @@ namespace Game.Tests
 		[Fact]
 		public void CastleTakenThenRewardsReportsAndRevenge()
 		{
-			StartAtLevel(12);
+			StartAs(player => player["level"] = 12);
 			long gold = (long)_server.State.Player["soft_currency"];
 
 			// The map with its intro; the act's castles from player/get-active-koh.
@@ -291,7 +267,7 @@ namespace Game.Tests
 		[Fact]
 		public void ArenaFightWinsTrophiesAndPromotesToTheNextLeague()
 		{
-			StartAtLevel(5);
+			StartAs(player => player["level"] = 5);
 			long gold = (long)_server.State.Player["soft_currency"];
 
 			Tap(Town + "Pvp");
