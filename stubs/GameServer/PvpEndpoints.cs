@@ -416,6 +416,23 @@ namespace GameServerStandIn
 				var flashInfo = new FlashInfo();
 				var changed = new List<JObject> { State.Model("player_pvp_battle") };
 				JObject opponent = (JObject)Opponents[(string)battle["match_player_id"]];
+				if (won)
+				{
+					// The fight's dungeon loot, granted as other rewards' loot category groups are.
+					int dungeonId = battle.Value<int>("dungeon_id");
+					long lootGroupId = StaticData.Number(StaticData.Row("dungeon", "id", dungeonId), "loot_category_group_id");
+					Rewards.LootGroup(State, StaticData, lootGroupId, FlashInfo.Source(request.Tail.Replace("-", "_").ToLowerInvariant(), dungeonId: dungeonId), flashInfo);
+					if (flashInfo.HasItems)
+					{
+						changed.Add(State.Model("player_item_list"));
+					}
+
+					if (flashInfo.HasEquipment)
+					{
+						changed.Add(State.Model("player_equipment_list"));
+					}
+				}
+
 				if (source == "pvpbattle")
 				{
 					JObject flash = Arena(opponent, won, flashInfo);

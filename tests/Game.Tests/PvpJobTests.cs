@@ -286,6 +286,13 @@ namespace Game.Tests
 			Assert.Equal(110, (int)_server.State.Player["trophies"]);
 			Assert.Equal(2, RemoteDataModel.Instance.Player.StaticLeagueId);
 			Assert.Equal(gold + 150, (long)_server.State.Player["soft_currency"]);
+
+			// The arena's loot (iron ore) opens the reward popup; its header opens the opponent's profile.
+			Engine.RunFor(1f);
+			Tap(Popups + "Reward_Container/RewardPopupView(Clone)/HeaderInfoButton");
+			Assert.Contains("Brenna", Label(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/ContentTable/Name"));
+			Tap(Popups + "PlayerInfo_Container/PlayerInfoView(Clone)/CloseButton");
+			Tap(Popups + "Reward_Container/RewardPopupView(Clone)/CloseButton");
 			Assert.True(RunUntil(() => GameObject.Find(Fight + "FindMatchButton") != null, 60f));
 		}
 	}
