@@ -292,10 +292,14 @@ namespace Game.Tests
 		{
 			Start();
 			_server.State.Player["level"] = 30;
+			// The raid boss's map is for a guild's members.
+			_server.State.Player["guild_id"] = "g-3001";
+			var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
+			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 30, ["rank_id"] = 3 });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
 			var deepLink = ((SignalContext)Context.firstContext).injectionBinder.GetInstance<DeepLinkDungeonSignal>();
-			foreach (var (dungeon, map) in new[] { (5002, "WorldmapContext"), (17051, "WorldmapLimitedContext"), (200001, "WorldmapHarvesterContext"), (200002, "FightContext"), (200004, "WorldmapCastleContext") })
+			foreach (var (dungeon, map) in new[] { (5002, "WorldmapContext"), (17051, "WorldmapLimitedContext"), (200001, "WorldmapHarvesterContext"), (200002, "FightContext"), (200004, "WorldmapCastleContext"), (19002, "WorldmapRaidbossContext"), (19001, "WorldmapPersonalbossContext") })
 			{
 				deepLink.Dispatch(new LoadWorldMapSignalParams { StaticDungeon = StaticDataModel.Instance.Get<IStaticDungeon>(dungeon) });
 				Assert.True(RunUntil(() => Object.FindObjectsOfType<Transform>().Any(x => x.name == map && x.gameObject.activeInHierarchy), 10f), map);
