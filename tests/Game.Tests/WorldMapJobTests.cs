@@ -64,13 +64,15 @@ namespace Game.Tests
 			Tap(LootView + "CloseButton");
 			Tap("forest_road");
 
-			// The hard road is far above the heroes' power: entering asks to upgrade first.
+			// The hard road is far above the heroes' power: entering asks to upgrade first, and
+			// Confirm opens the heroes screen on the best worn item to enhance.
 			Tap(Panel + "DifficultyRightButton");
 			Assert.Equal("Hard", Label(Panel + "DifficultyLabel"));
 			Assert.Null(GameObject.Find(Panel + "DifficultyRightButton"));
 			Tap(Panel + "EnterDungeonButton");
 			Tap(Popups + "UpgradeEquipmentPrompt_Container/UpgradeEquipmentPrompt(Clone)/ConfirmButton");
 			Assert.Null(GameObject.Find(Popups + "UpgradeEquipmentPrompt_Container"));
+			Assert.Equal("Plain Mace", Label("MainContext/ContentContainer/HeroesContext/HeroesView/ProfileContainer/HeroProfileView/EquipmentViewContainer/EquipmentView/NameLabel"));
 			Assert.Empty(_server.State.List("player_dungeon_list", "dungeons"));
 		}
 
