@@ -439,7 +439,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The group's cooldown and attempt counts; the counts start over each UTC day.
 		/// </summary>
-		private static JObject CooldownInfo(PlayerState state, long groupId)
+		internal static JObject CooldownInfo(PlayerState state, long groupId)
 		{
 			JArray infos = state.List("player_dungeon_list", "cooldown_info");
 			JObject info = infos.OfType<JObject>().FirstOrDefault(x => x.Value<long>("group_id") == groupId);

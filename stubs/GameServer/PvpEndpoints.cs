@@ -39,7 +39,7 @@ namespace GameServerStandIn
 			server.Route("harvester/buy-refresh", request => pvp.BuyRefresh());
 			server.Route("player/get-harvester-battle-list", request => pvp.BattleList(request.BoolParam(0)));
 			server.Route("player/get-harvester-revenge-battle-list", request => pvp.RevengeList(request.IntParam(0)));
-			server.Route("player/reset-battle-attempts", request => pvp.ResetAttempts(request.IntParam(0)));
+			server.Route("player/reset-battle-attempts", request => DungeonEndpoints.ResetAttempts(state, staticData, request));
 			server.Route("player/enter-pvp-battle/*", request => pvp.Enter(request));
 			server.Route("player/finish-pvp-battle/*", request => pvp.Finish(request));
 			server.Route("player/get-active-koh", request => pvp.ActiveKoh());
@@ -249,66 +249,6 @@ namespace GameServerStandIn
 				return StaticData.Row("dungeon", "type", type);
 			}
 
-			private JObject CooldownInfo(long groupId)
-			{
-				JArray infos = State.List("player_dungeon_list", "cooldown_info");
-				JObject info = infos.OfType<JObject>().FirstOrDefault(x => x.Value<long>("group_id") == groupId);
-				if (info == null)
-				{
-					info = new JObject { ["group_id"] = groupId, ["cooldown_end_time"] = 0, ["recurrence_end_time"] = 0, ["num_attempted"] = 0, ["num_resets"] = 0 };
-					infos.Add(info);
-				}
-
-				// Attempts count per day.
-				if (info.Value<long>("recurrence_end_time") <= Now)
-				{
-					info["recurrence_end_time"] = Now - Now % 86400 + 86400;
-					info["num_attempted"] = 0;
-					info["num_resets"] = 0;
-				}
-
-				return info;
-			}
-
-			/// <summary>
-			/// Buys back the day's attempts of a dungeon group at the dungeon's reset price.
-			/// </summary>
-			public Reply ResetAttempts(int groupId)
-			{
-				var dungeon = StaticData.Row("dungeon", "group_id", groupId);
-				if (dungeon == null || StaticData.Value(dungeon, "reset_attempts_cost") == null)
-				{
-					return Reply.Failed("INVALID_REQUEST");
-				}
-
-				// Only used-up attempts are bought back, as often a day as the player's VIP level allows.
-				JObject info = CooldownInfo(groupId);
-				if (info.Value<int>("num_attempted") < StaticData.Number(dungeon, "max_num_attempts_per_recurrence"))
-				{
-					return Reply.Failed("INVALID_REQUEST");
-				}
-
-				bool vip = State.Player.Value<double>("vip_mode_end_time") > Now;
-				long maxResets = JArray.Parse((string)StaticData.Value(dungeon, "max_resets_per_recurrence") ?? "[]").OfType<JObject>()
-					.Where(x => x.Value<int>("min_vip_level") == 0 || (vip && State.Player.Value<int>("vip_level") >= x.Value<int>("min_vip_level"))).Select(x => x.Value<long>("amount")).DefaultIfEmpty(0).Max();
-				if (info.Value<int>("num_resets") >= maxResets)
-				{
-					return Reply.Failed("OUT_OF_ATTEMPT_RESETS");
-				}
-
-				JObject cost = JObject.Parse((string)StaticData.Value(dungeon, "reset_attempts_cost"));
-				string currency = Rewards.CurrencyName(cost["type"]);
-				if (State.Currency(currency) < cost.Value<long>("amount"))
-				{
-					return Reply.Failed("NOT_ENOUGH_HARD_CURRENCY");
-				}
-
-				State.AddCurrency(currency, -cost.Value<long>("amount"));
-				info["num_attempted"] = 0;
-				info["num_resets"] = info.Value<int>("num_resets") + 1;
-				return Reply.Results(State.Model("player"), State.Model("player_dungeon_list"));
-			}
-
 			/// <summary>
 			/// params: source type, battle params (harvester_unique_id or revenge_unique_id for a
 			/// mine; castle_id, koh_id for a castle; none for the arena). Picks the opponent, counts
@@ -366,7 +306,7 @@ namespace GameServerStandIn
 						return Reply.Failed("INVALID_REQUEST");
 				}
 
-				JObject info = CooldownInfo(StaticData.Number(dungeon, "group_id"));
+				JObject info = DungeonEndpoints.CooldownInfo(State, StaticData.Number(dungeon, "group_id"));
 				long maxAttempts = StaticData.Number(dungeon, "max_num_attempts_per_recurrence");
 				if (maxAttempts > 0 && info.Value<int>("num_attempted") >= maxAttempts)
 				{
