@@ -48,7 +48,7 @@ namespace GameServerStandIn
 		private static Reply Raid(PlayerState state, StaticData staticData, JObject seed, Func<JObject, Reply> action)
 		{
 			string guildId = (string)state.Player["guild_id"];
-			var dungeon = staticData.Rows("dungeon", "type", "2").FirstOrDefault(x => EventActive(staticData, (string)StaticData.Value(x, "limited_tag")));
+			var dungeon = staticData.Rows("dungeon", "type", "2").FirstOrDefault(x => staticData.TagRuns((string)StaticData.Value(x, "limited_tag")));
 			if (string.IsNullOrEmpty(guildId))
 			{
 				return Reply.Failed("CANNOT_PERFORM_ACTION_OUTSIDE_OF_GUILD");
@@ -59,7 +59,7 @@ namespace GameServerStandIn
 				return Reply.Failed("INVALID_REQUEST");
 			}
 
-			long week = staticData.Rows("event", "tag", (string)StaticData.Value(dungeon, "limited_tag")).Select(WeekStart).DefaultIfEmpty(0).Max();
+			long week = staticData.Rows("event", "tag", (string)StaticData.Value(dungeon, "limited_tag")).Select(x => StaticData.EventRuns(x, (long)PlayerState.Now, out long start) ? start : -1).DefaultIfEmpty(0).Max();
 			JArray raids = state.List("guild_raids", guildId);
 			var raid = raids.OfType<JObject>().FirstOrDefault(x => x.Value<long>("static_id") == StaticData.Number(dungeon, "id") && x.Value<long>("time_activated") == week);
 			if (raid == null)
@@ -309,7 +309,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private static JObject PersonalRun(PlayerState state, StaticData staticData)
 		{
-			var dungeon = staticData.Rows("dungeon", "type", "5").FirstOrDefault(x => EventActive(staticData, (string)StaticData.Value(x, "limited_tag")));
+			var dungeon = staticData.Rows("dungeon", "type", "5").FirstOrDefault(x => staticData.TagRuns((string)StaticData.Value(x, "limited_tag")));
 			if (dungeon == null)
 			{
 				return null;
@@ -438,38 +438,6 @@ namespace GameServerStandIn
 			var difficulty = staticData.Row("raid_boss_difficulty", "id", difficultyId);
 			bool ofRun = run["battles"].Any(x => StaticData.Number(staticData.Row("battle_category", "id", x.Value<long>("static_battle_category_id")), "raid_boss_difficulty_group_id") == StaticData.Number(difficulty, "group_id"));
 			return ofRun ? difficulty : null;
-		}
-
-		/// <summary>
-		/// Whether the event of a limited tag runs now (no tag: always); events recur every
-		/// recurrence_seconds from their start.
-		/// </summary>
-		private static bool EventActive(StaticData staticData, string tag)
-		{
-			if (string.IsNullOrEmpty(tag))
-			{
-				return true;
-			}
-
-			return staticData.Rows("event", "tag", tag).Any(x => WeekStart(x) >= 0);
-		}
-
-		/// <summary>
-		/// The start of an event's current run, or -1 when it is not running.
-		/// </summary>
-		private static long WeekStart(Dictionary<string, object> staticEvent)
-		{
-			long now = (long)PlayerState.Now;
-			long start = StaticData.Number(staticEvent, "start_time");
-			long length = StaticData.Number(staticEvent, "end_time") - start;
-			long recurrence = StaticData.Number(staticEvent, "recurrence_seconds");
-			if (now < start)
-			{
-				return -1;
-			}
-
-			long runStart = recurrence > 0 ? start + (now - start) / recurrence * recurrence : start;
-			return now < runStart + length ? runStart : -1;
 		}
 	}
 }

@@ -116,11 +116,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private static bool WindowStart(StaticData staticData, Dictionary<string, object> leaderboard, long now, out long start)
 		{
-			var window = staticData.Row("event", "tag", StaticData.Value(leaderboard, "limited_tag"));
-			long from = StaticData.Number(window, "start_time");
-			long recurrence = StaticData.Number(window, "recurrence_seconds");
-			start = now < from ? -1 : recurrence > 0 ? from + (now - from) / recurrence * recurrence : from;
-			return start >= 0 && now < start + StaticData.Number(window, "end_time") - from;
+			return StaticData.EventRuns(staticData.Row("event", "tag", StaticData.Value(leaderboard, "limited_tag")), now, out start);
 		}
 
 		private static List<Board> Boards(PlayerState state, StaticData staticData, JObject seed)

@@ -447,13 +447,7 @@ namespace GameServerStandIn
 			{
 				int kohId = State.Section("koh_castle_list").Value<int>("koh_id");
 				string tag = (string)StaticData.Value(StaticData.Row("koh", "id", kohId), "limited_tag");
-				bool active = string.IsNullOrEmpty(tag) || StaticData.Rows("event", "tag", tag).Any(x =>
-				{
-					long start = StaticData.Number(x, "start_time"), recurrence = StaticData.Number(x, "recurrence_seconds");
-					long last = recurrence > 0 && Now > start ? start + (Now - start) / recurrence * recurrence : start;
-					return Now >= last && Now < last + StaticData.Number(x, "end_time") - start;
-				});
-				return active ? kohId : (int?)null;
+				return StaticData.TagRuns(tag) ? kohId : (int?)null;
 			}
 
 			/// <summary>

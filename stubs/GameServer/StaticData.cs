@@ -167,6 +167,27 @@ namespace GameServerStandIn
 			return value == null ? 0 : Convert.ToInt64(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>
+		/// Whether an event row runs now. Its runs recur every recurrence_seconds from start_time
+		/// (once when 0), each as long as the first; runStart is when the running (or else the last)
+		/// run began, -1 before the first.
+		/// </summary>
+		public static bool EventRuns(Dictionary<string, object> staticEvent, long now, out long runStart)
+		{
+			long start = Number(staticEvent, "start_time");
+			long recurrence = Number(staticEvent, "recurrence_seconds");
+			runStart = now < start ? -1 : recurrence > 0 ? start + (now - start) / recurrence * recurrence : start;
+			return runStart >= 0 && now < runStart + Number(staticEvent, "end_time") - start;
+		}
+
+		/// <summary>
+		/// Whether an event of a limited tag runs now (no tag: always).
+		/// </summary>
+		public bool TagRuns(string tag)
+		{
+			return string.IsNullOrEmpty(tag) || Rows("event", "tag", tag).Any(x => EventRuns(x, (long)PlayerState.Now, out _));
+		}
+
 		private static string Simplify(string name)
 		{
 			return name.Replace("_", string.Empty).ToLowerInvariant();
