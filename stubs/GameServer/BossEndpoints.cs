@@ -14,7 +14,6 @@
 // member may claim the battle's rewards in proportion to the damage they dealt.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -33,7 +32,7 @@ namespace GameServerStandIn
 			server.Route("dungeon/finish-personal-raid", request => FinishPersonal(state, staticData, request));
 			server.Route("dungeon/personal-raid-reset-attempts", request => ResetPersonalAttempts(state, staticData, request));
 
-			JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "boss.json")));
+			JObject seed = GameServer.Seed("boss.json");
 			server.Route("guild/dungeon-raid-info", request => Raid(state, staticData, seed, raid => Reply.Results(RaidList(state, raid), GuildModel(state))));
 			server.Route("guild/start-dungeon-raid", request => Raid(state, staticData, seed, raid => StartRaid(state, staticData, raid, request)));
 			server.Route("guild/finish-dungeon-raid", request => Raid(state, staticData, seed, raid => FinishRaid(state, staticData, raid, request)));

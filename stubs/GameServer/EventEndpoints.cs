@@ -4,7 +4,6 @@
 // in the player's state (section "events") and ranked among them by score.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -16,7 +15,7 @@ namespace GameServerStandIn
 		{
 			PlayerState state = server.State;
 			StaticData staticData = server.StaticData;
-			JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "events.json")));
+			JObject seed = GameServer.Seed("events.json");
 			JArray standings = state.List("events", "standings");
 			foreach (JProperty own in ((JObject)seed["player"]).Properties())
 			{

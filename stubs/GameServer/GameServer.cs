@@ -132,6 +132,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// An area's seed, the JSON file of that name beside the server's code.
+		/// </summary>
+		public static JObject Seed(string name)
+		{
+			return JObject.Parse(File.ReadAllText(Path.Combine(RepositoryRoot, "stubs", "GameServer", name)));
+		}
+
+		/// <summary>
 		/// Starts the server and returns once it listens. port: null for the port of the first
 		/// ServerUrl in the settings, 0 for a free port. settingsPath: the shipped settings
 		/// (default 001_Assets/Resources/settings.json; key_hmac is read beside it). playerPath:

@@ -6,7 +6,6 @@
 // over the lead; members post on the wall and delete posts.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -19,7 +18,7 @@ namespace GameServerStandIn
 			PlayerState state = server.State;
 			StaticData staticData = server.StaticData;
 			JArray guilds = state.List("guilds", "guilds");
-			guilds.Merge(JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "guilds.json")))["guilds"]);
+			guilds.Merge(GameServer.Seed("guilds.json")["guilds"]);
 			var g = new Guilds { State = state, StaticData = staticData, All = guilds };
 
 			server.Route("guild/get-join-list", request => Reply.Results(g.InfoList(x => g.Mine == null)));

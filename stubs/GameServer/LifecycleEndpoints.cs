@@ -18,7 +18,7 @@ namespace GameServerStandIn
 	public static class LifecycleEndpoints
 	{
 		private static readonly Lazy<JArray> Devices = new Lazy<JArray>(() =>
-			(JArray)JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "lifecycle.json")))["devices"]);
+			(JArray)GameServer.Seed("lifecycle.json")["devices"]);
 
 		private static readonly Lazy<byte[]> Manifest = new Lazy<byte[]>(() =>
 		{

@@ -3,7 +3,6 @@
 // public profiles, which player/get-player-info answers, are plain seeded data
 // (stubs/GameServer/players.json).
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -12,7 +11,7 @@ namespace GameServerStandIn
 	public static class NavigationEndpoints
 	{
 		internal static readonly Lazy<JArray> Players = new Lazy<JArray>(() =>
-			(JArray)JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "players.json")))["players"]);
+			(JArray)GameServer.Seed("players.json")["players"]);
 
 		public static void Register(GameServer server)
 		{

@@ -7,7 +7,6 @@
 // against the opponent's heroes and this server applies its result.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -25,7 +24,7 @@ namespace GameServerStandIn
 		{
 			PlayerState state = server.State;
 			StaticData staticData = server.StaticData;
-			JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "pvp.json")));
+			JObject seed = GameServer.Seed("pvp.json");
 			foreach (var section in ((JObject)seed["state"]).Properties())
 			{
 				state.Section(section.Name).Merge(section.Value.DeepClone());

@@ -8,7 +8,6 @@
 // stubs/GameServer/store.json and kept in the state's section "guild_stores".
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -27,7 +26,7 @@ namespace GameServerStandIn
 		{
 			PlayerState state = server.State;
 			StaticData staticData = server.StaticData;
-			JObject seed = JObject.Parse(File.ReadAllText(Path.Combine(GameServer.RepositoryRoot, "stubs", "GameServer", "store.json")));
+			JObject seed = GameServer.Seed("store.json");
 			JObject guildStores = state.Section("guild_stores");
 			guildStores.Merge(seed["guild_stores"]);
 			var processedOrders = new JArray();
