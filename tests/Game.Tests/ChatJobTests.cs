@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Assets.scripts.mastermind.hol.chat;
 using Assets.scripts.mastermind.hol.chat.view;
 using Assets.scripts.mastermind.hol.common;
@@ -7,12 +6,8 @@ using Assets.scripts.mastermind.hol.popups.playerinfo;
 using mastermind.core.util;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.chat;
-using mastermind.hol.gamedata.models.player;
-using mastermind.hol.common;
-using mastermind.hol.main;
 using Newtonsoft.Json;
 using PubNubMessaging.Core;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -28,13 +23,6 @@ namespace Game.Tests
 	{
 		private const string Preview = "MainContext/NavContext/NavBottomBarView/ChatPreview/";
 		private const string Chat = Popups + "ChatPopupView_Container/ChatPopupView(Clone)/";
-
-		public ChatJobTests()
-		{
-			// The chat client lives for the app's run; each test starts the app afresh.
-			typeof(MMPubnubClient).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			typeof(ChatManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
 
 		private static void Other(string channel, string text, string recipientId = null, string recipientName = null)
 		{

@@ -2,9 +2,6 @@ using System.Linq;
 using Assets.scripts.mastermind.hol.events;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.gamedata.models.goal;
-using mastermind.hol.gamedata.models.leaderboard.view;
-using mastermind.hol.common;
-using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,16 +22,6 @@ namespace Game.Tests
 		private const string Quests = Popups + "DailyQuests_Container/DailyQuestsPopupView(Clone)/GoalTable/";
 		private const string WorldMap = "MainContext/WorldContainer/WorldmapContext/";
 		private const string Back = "MainContext/NavContext/NavTopBarView/BackButtonWidget/Button";
-
-		/// <summary>
-		/// The event models live on with the process, and the screens built on them end with this
-		/// world: a fresh start of the event models leaves no handlers of its views behind.
-		/// </summary>
-		public override void Dispose()
-		{
-			MainEventManager.Initialize();
-			base.Dispose();
-		}
 
 		private static GameObject[] Children(string path)
 		{

@@ -2,9 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Assets.scripts.mastermind.hol.chat;
 using GameServerStandIn;
 using mastermind.hol.common;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.gamedata.models.leaderboard.view;
 using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
@@ -45,6 +47,9 @@ namespace Game.Tests
 		protected void Start(bool serverReachable = true, string staticSql = null, Action<string> beforeStart = null)
 		{
 			PassFetchThrottles();
+			// The chat client lives for the app's run; each test starts the app afresh.
+			typeof(MMPubnubClient).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(ChatManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			string repo = GameServer.RepositoryRoot;
 			string assets = Path.Combine(_work, "assets");
 			CopyFolder(Path.Combine(repo, "001_Assets", "Resources"), Path.Combine(assets, "Resources"));
@@ -190,6 +195,8 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
+			// The event models live for the app's run: they let go of this world's screens.
+			MainEventManager.Initialize();
 			foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null))
 			{
 				UnityEngine.Object.Destroy(root.gameObject);

@@ -1,11 +1,8 @@
 using System.Linq;
-using Assets.scripts.mastermind.hol.guild;
 using Assets.scripts.mastermind.hol.guild.member.members;
 using Assets.scripts.mastermind.hol.guild.popups;
 using mastermind.hol.gamedata.models;
-using mastermind.hol.common;
 using Newtonsoft.Json.Linq;
-using strange.extensions.context.impl;
 using UnityEngine;
 using Xunit;
 
@@ -156,20 +153,6 @@ namespace Game.Tests
 			// An officer may not change the guild's settings.
 			Assert.NotNull(GameObject.Find(Member + "ManageView/DenyAllButton"));
 			Assert.Null(GameObject.Find(Member + "ManageView/EditGuildTagButton"));
-		}
-
-		/// <summary>
-		/// The game's data model outlives the test's world: the member view's pages let go of it as
-		/// when the view is switched off.
-		/// </summary>
-		public override void Dispose()
-		{
-			GameObject guild = GameObject.Find("MainContext/ContentContainer/GuildContext");
-			if (guild != null)
-			{
-				((SignalContext)guild.GetComponent<ContextView>().context).injectionBinder.GetInstance<DeactivateGuildMemberViewSignal>().Dispatch();
-			}
-			base.Dispose();
 		}
 
 		private static void OpenGuild()
