@@ -206,6 +206,9 @@ namespace Game.Tests
 			Assert.Contains((int)staff["unique_id"], _server.State.List("player_hero_list", "heroes")[3]["equipment_ids"].Values<int>());
 			Assert.Null(GameObject.Find(EquipNew));
 
+			// The chief tracks its health, so the popup lists each hero's damage by name.
+			Assert.StartsWith("Knight: ", GameObject.Find(Popups + "Reward_Container/RewardPopupView(Clone)/DamageView/DamageTable").GetComponentsInChildren<UILabel>().First().text);
+
 			// Its reward cell opens the staff's details.
 			Tap(Popups + "Reward_Container/RewardPopupView(Clone)/CrateTable/CrateViewPrefab(Clone)/LootContainer/LootButton");
 			Assert.Equal("Blessed Staff", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));

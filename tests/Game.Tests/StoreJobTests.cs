@@ -115,6 +115,7 @@ namespace Game.Tests
 			Tap(Store + "TabGrid/RestockTab");
 			Assert.Equal(0f, GameObject.Find(TopBar + "GuildRestockWidget").transform.localPosition.y);
 			var cell = GameObject.Find(Store + "GuildRestockScrollView").GetComponentsInChildren<StoreCellViewBase>().Single(x => x.Item.Id == 2201);
+			Assert.Equal("25% cheaper at the next level", cell.StoreCellCommon.DescriptionLabel.text);
 			Tap(cell.StoreCellCommon.MoreInfoButton.gameObject);
 			Assert.Equal(new[] { "Level 1: 10 supplies", "Level 2: 8 supplies" }, GameObject.Find(Popups + "ItemEnchantDetailsView_Container/ItemEnchantDetailsView(Clone)/Table").GetComponentsInChildren<UILabel>().Select(x => x.text));
 			Tap(Popups + "ItemEnchantDetailsView_Container/ItemEnchantDetailsView(Clone)/CloseButton");

@@ -106,7 +106,7 @@ namespace Game.Tests
 			// Tapping the knight starts the fight with the knight leading.
 			Touch("MainContext/BattleContext/BattleContainer/knight_1");
 			Assert.True(BattleProxy.Instance.IsBattleActive);
-			Assert.Equal("HERO_KNIGHT_NAME", model.SelectedPlayerCharacter.DisplayName);
+			Assert.Equal("Knight", model.SelectedPlayerCharacter.DisplayName);
 
 			Touch("MainContext/BattleContext/BattleContainer/forest_road(Clone)");
 			Assert.True(RunUntil(() => inputs.Any(x => x.Type == UserInputCommandType.Move), 3f));
@@ -213,7 +213,7 @@ namespace Game.Tests
 			Tap(Resume + "ContinueButton");
 			Tap("MainContext/BattleContext/BattleContainer/ranger_2");
 			Assert.True(BattleProxy.Instance.IsBattleActive);
-			Assert.Equal("HERO_KNIGHT_NAME", BattleProxy.Instance.Runner.BattleModel.SelectedPlayerCharacter.DisplayName);
+			Assert.Equal("Knight", BattleProxy.Instance.Runner.BattleModel.SelectedPlayerCharacter.DisplayName);
 			Assert.False(run.Value<bool>("finished"));
 
 			Restart();

@@ -7,6 +7,7 @@ using mastermind.hol.gamedata.models.battle;
 using mastermind.hol.gamedata.models.config;
 using mastermind.hol.gamedata.models.dungeon;
 using mastermind.hol.gamedata.models.equipment;
+using mastermind.hol.gamedata.models.localization;
 
 namespace mastermind.hol.battlesim.model
 {
@@ -87,9 +88,9 @@ namespace mastermind.hol.battlesim.model
 				}
 				if (BattleHeroConfig.StaticMonster != null)
 				{
-					return BattleHeroConfig.StaticMonster.DisplayName;
+					return LocalizationModel.Instance.Get(BattleHeroConfig.StaticMonster.DisplayName);
 				}
-				return BattleHeroConfig.StaticHero != null ? BattleHeroConfig.StaticHero.DisplayName : string.Empty;
+				return BattleHeroConfig.StaticHero != null ? LocalizationModel.Instance.Get(BattleHeroConfig.StaticHero.DisplayName) : string.Empty;
 			}
 		}
 

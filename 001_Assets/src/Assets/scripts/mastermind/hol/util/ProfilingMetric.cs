@@ -1,16 +1,16 @@
 namespace Assets.scripts.mastermind.hol.util
 {
-	/// <summary>
-	/// What ProfilingUtil times; each metric keeps its own stopwatches.
-	/// </summary>
-	public enum ProfilingMetric
-	{
-		StartupLoad,
-		DungeonLoad,
-		ConfigureBattle,
-		CreateCharacter,
-		AssetCacheFlush,
-		AssetLoader,
-		JsonServerCommand,
-	}
+    /// <summary>
+    /// What ProfilingUtil times; each metric keeps its own stopwatches.
+    /// </summary>
+    public enum ProfilingMetric
+    {
+        StartupLoad,
+        DungeonLoad,
+        ConfigureBattle,
+        CreateCharacter,
+        AssetCacheFlush,
+        AssetLoader,
+        JsonServerCommand,
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.scripts.mastermind.hol.vip
 {
-	public enum VipIconSize
-	{
-		Home,
-		Popups
-	}
+    public enum VipIconSize
+    {
+        Home,
+        Popups
+    }
 }

@@ -1,8 +1,8 @@
 namespace Assets.scripts.mastermind.hol.chat.client
 {
-	public enum ChatCommandType
-	{
-		Light,
-		Whisper
-	}
+    public enum ChatCommandType
+    {
+        Light,
+        Whisper
+    }
 }

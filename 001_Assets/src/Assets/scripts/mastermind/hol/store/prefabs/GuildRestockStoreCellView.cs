@@ -86,7 +86,7 @@ namespace Assets.scripts.mastermind.hol.store.prefabs
 
                     // Example: 200 now and 150 next gives (50 / 200) * 100 = 25. A current cost of
                     // 0 makes this divide by zero.
-                    var percentSavings = ((previousCost - nextCost) / previousCost) * 100f;
+                    var percentSavings = ((previousCost - nextCost) / (float)previousCost) * 100f;
 
                     StoreCellCommon.DescriptionLabel.SetKey("GUILD_RESTOCK_NEXT_COST", NumberFormatter.Format((int)MathUtil.Round(percentSavings, 0)));
                 }

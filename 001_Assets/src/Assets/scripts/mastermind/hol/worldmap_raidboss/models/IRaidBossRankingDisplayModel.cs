@@ -4,9 +4,9 @@ using mastermind.hol.gamedata.models.raidboss;
 
 namespace Assets.scripts.mastermind.hol.worldmap_raidboss.models
 {
-	public interface IRaidBossRankingDisplayModel : IHolModel
-	{
-		DamageContribution DamageContribution { get; }
-		GuildMember GuildMember { get; }
-	}
+    public interface IRaidBossRankingDisplayModel : IHolModel
+    {
+        DamageContribution DamageContribution { get; }
+        GuildMember GuildMember { get; }
+    }
 }

@@ -4,11 +4,11 @@ using mastermind.hol.gamedata.models.raidboss;
 
 namespace Assets.scripts.mastermind.hol.worldmap_raidboss.models
 {
-	public interface IRaidBossRewardDisplayModel : IHolModel
-	{
-		IStaticBattleCategory BattleCategory { get; }
-		BattleReward BattleReward { get; }
-		RaidBossDungeon Dungeon { get; }
-		bool IsClaimable { get; }
-	}
+    public interface IRaidBossRewardDisplayModel : IHolModel
+    {
+        IStaticBattleCategory BattleCategory { get; }
+        BattleReward BattleReward { get; }
+        RaidBossDungeon Dungeon { get; }
+        bool IsClaimable { get; }
+    }
 }

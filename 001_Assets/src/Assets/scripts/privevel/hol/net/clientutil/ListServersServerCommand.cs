@@ -20,8 +20,8 @@ namespace Assets.scripts.mastermind.hol.net.clientutil
     }
 
     /// <summary>
-    /// Lists QA servers from a fixed host. Results go to the local callback instead of the base
-    /// callback.
+    /// Lists QA servers from the host that the shipped settings name. Results go to the local
+    /// callback instead of the base callback.
     /// </summary>
     public class ListServersServerCommand : JSONServerCommand
     {
