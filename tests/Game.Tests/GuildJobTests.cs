@@ -57,6 +57,7 @@ namespace Game.Tests
 			// A plain member may not edit the message of the day, nor see the managers' controls.
 			Assert.False(GameObject.Find(Member + "MembersView/MotdLabelButton").GetComponent<UIButton>().isEnabled);
 			Assert.Null(GameObject.Find(Member + "ManageView"));
+			Assert.Null(GameObject.Find(Member + "ManageTabButton"));
 		}
 
 		[Fact]

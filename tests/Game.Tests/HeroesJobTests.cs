@@ -96,7 +96,7 @@ namespace Game.Tests
 			Tap(Profile + "HeroProfileDetailsView/inventory_knight_helm_1/InventoryEventTrigger");
 			Tap(Profile + "UpgradeButton");
 			Assert.True(GameObject.Find(Upgrade + "EvolveToggle").GetComponent<UIToggle>().value);
-			Tap(Upgrade + "UpgradeEvolveView/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
+			Tap(Upgrade + "UpgradeEvolveView/EvolveContentContainer/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
 			Assert.Equal(3, GameObject.Find(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table").transform.childCount);
 			Tap(Popups + "HowToGet_Container/HowToGetView(Clone)/CloseButton");
 			Tap(Upgrade + "UpgradeEvolveView/UpgradeEvolveEquipmentView/InfoButton");
@@ -105,7 +105,7 @@ namespace Game.Tests
 
 			long gold = (long)_server.State.Player["soft_currency"];
 			GameObject knight = GameObject.Find(Town + "HeroMarkers/Hero1/Marker/knight");
-			Tap(Upgrade + "UpgradeEvolveView/EvolveButton");
+			Tap(Upgrade + "UpgradeEvolveView/EvolveContentContainer/EvolveButton");
 			JObject helm = ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 3);
 			Assert.Equal(1113, (int)helm["static_id"]);
 			Assert.Equal(gold - 500, (long)_server.State.Player["soft_currency"]);
@@ -139,7 +139,7 @@ namespace Game.Tests
 			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
 
 			// A way to get iron ore leads to its dungeon on the world map.
-			Tap(Upgrade + "UpgradeEvolveView/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
+			Tap(Upgrade + "UpgradeEvolveView/EvolveContentContainer/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
 			Tap(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table/HowToGetCellView(Clone)/Button");
 			Assert.NotNull(GameObject.Find("MainContext/WorldContainer/WorldmapContext"));
 		}

@@ -52,10 +52,10 @@ namespace Game.Tests
 
 			// The cleared normal road offers the loot multiplier; two times costs gems.
 			Assert.Equal("Rewards", Label(Panel + "RewardLabel").Trim());
-			Tap(Panel + "LootMultiplierStepper/RightArrowButton");
+			Tap(Panel + "LootMultiplierContainer/LootMultiplierStepper/RightArrowButton");
 			Assert.Equal("2x Rewards", Label(Panel + "RewardLabel"));
 			Assert.Null(GameObject.Find(Panel + "EnterDungeonButton"));
-			Assert.Equal("20", Label(Panel + "EnterDungeonHardCurrencyCostLabel"));
+			Assert.Equal("20", Label(Panel + "EnterDungeonHardCurrencyButton/EnterDungeonHardCurrencyCostLabel"));
 
 			// The chest opens the possible loot (a popup closes the panel).
 			UICamera.SimulateTap(GameObject.Find(Panel + "RewardsTable").transform.GetChild(2).Find("RewardButton").gameObject);
@@ -66,9 +66,9 @@ namespace Game.Tests
 
 			// The hard road is far above the heroes' power: entering asks to upgrade first, and
 			// Confirm opens the heroes screen on the best worn item to enhance.
-			Tap(Panel + "DifficultyRightButton");
-			Assert.Equal("Hard", Label(Panel + "DifficultyLabel"));
-			Assert.Null(GameObject.Find(Panel + "DifficultyRightButton"));
+			Tap(Panel + "DifficultyContainer/DifficultyRightButton");
+			Assert.Equal("Hard", Label(Panel + "DifficultyContainer/DifficultyLabel"));
+			Assert.Null(GameObject.Find(Panel + "DifficultyContainer/DifficultyRightButton"));
 			Tap(Panel + "EnterDungeonButton");
 			Tap(Popups + "UpgradeEquipmentPrompt_Container/UpgradeEquipmentPrompt(Clone)/ConfirmButton");
 			Assert.Null(GameObject.Find(Popups + "UpgradeEquipmentPrompt_Container"));
@@ -133,7 +133,7 @@ namespace Game.Tests
 		private void LoseOnTheHardRoad()
 		{
 			Tap("forest_road");
-			Tap(Panel + "DifficultyRightButton");
+			Tap(Panel + "DifficultyContainer/DifficultyRightButton");
 			Tap(Panel + "EnterDungeonButton");
 			if (GameObject.Find(Popups + "UpgradeEquipmentPrompt_Container") != null)
 			{
@@ -329,7 +329,10 @@ namespace Game.Tests
 			Assert.Equal(0, (long)infos[0]["cooldown_end_time"]);
 			Assert.NotNull(GameObject.Find(Panel + "EnterDungeonButton"));
 
+			// The tower's panel shows nothing left from the shrine's: no difficulty, energy cost or cooldown.
 			Tap("watch_tower");
+			var panel = GameObject.Find(Panel).GetComponent<Assets.scripts.mastermind.hol.worldmap.ui.WorldMapDungeonView>();
+			Assert.DoesNotContain(new UILabel[] { panel.DifficultyLabel, panel.EnergyCostLabel, panel.CooldownLabel }, x => x.gameObject.activeInHierarchy);
 			Tap(Panel + "AddAttemptsHardCurrencyButton");
 			Tap(Popups + "AddDungeonAttempts_Container/AddDungeonAttemptsPopupView(Clone)/BuyAttemptsButton");
 			Assert.Equal(95, _server.State.Currency("hard_currency"));
