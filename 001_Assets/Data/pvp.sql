@@ -28,6 +28,9 @@ INSERT INTO dungeon SELECT * FROM pvp_dungeon;
 UPDATE pvp_dungeon SET id = 200004, name = 'castle_siege', display_name = 'DUNGEON_CASTLE_SIEGE_NAME', type = 7, group_id = 200004;
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;
 DROP TABLE pvp_dungeon;
+-- The mine raids' attempts reset each midnight (UTC): the start of the event the attempts' timers count down to.
+INSERT INTO event (id, name, display_name, tag, start_time, end_time, recurrence_seconds) VALUES
+(20002, 'harvest_dungeons', NULL, 'Harvest Dungeons', 1735689600, 1735689601, 86400);
 -- A won arena fight drops iron ore (the arena dungeon's loot category group).
 INSERT INTO loot_category (id, name, display_name, group_id, loot_id, is_featured) VALUES
 (200001, 'group200002_loot3004', NULL, 200002, 3004, 0);

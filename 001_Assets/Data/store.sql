@@ -9,8 +9,12 @@ INSERT INTO item (id, name, display_name, limited_tag, type, display_icon, descr
 (5202, 'guild_vault_key', 'DUNGEON_GUILD_VAULT_NAME', NULL, 4, 'item_vault_key', 'ITEM_VAULT_KEY_DESC', 'DUNGEON_GUILD_VAULT_NAME', 3, 0, 0, '[]', 0, 24.0, 0.0, 0.0, '[{"type":"GuildRestock","amount":200}]', 1, 0, 0, 5202, '[]', 8);
 
 INSERT INTO dungeon (id, name, display_name, limited_tag, arena_height, arena_width, currency_rewards, difficulty_power, display_order, enemy_hero_starting_positions, energy_cost, group_id, heroes, hero_starting_positions, num_battles, num_player_heroes, type, loot_category_group_id, loot_multiplier_cost, requirement_list, spirit_cost, stamina_cost, player_xp_reward, world_locations, act_id, world_icon, purchase_cost, loading_tips, defeat_tips, hero_affixes, koh_energy_cost) VALUES
-(5201, 'treasure_vault', 'DUNGEON_TREASURE_VAULT_NAME', NULL, 14, 30, '[{"type":"SoftCurrency","amount":300}]', 200, 10, '[]', '[{"value":6}]', 5201, '[1,2,3,4]', '[]', 1, 4, 1, 32, '[]', '[]', '[]', '[]', '[{"value":40}]', '[]', 0, 'map_icon_dungeon', '{"type":"HardCurrency","amount":40}', '[1]', '[2]', '[]', '[]'),
-(5202, 'guild_vault', 'DUNGEON_GUILD_VAULT_NAME', NULL, 14, 30, '[{"type":"SoftCurrency","amount":300}]', 200, 11, '[]', '[{"value":6}]', 5202, '[1,2,3,4]', '[]', 1, 4, 1, 32, '[]', '[]', '[]', '[]', '[{"value":40}]', '[]', 0, 'map_icon_dungeon', '{"type":"GuildRestock","amount":200}', '[1]', '[2]', '[]', '[]');
+(5201, 'treasure_vault', 'DUNGEON_TREASURE_VAULT_NAME', 'vault_day', 14, 30, '[{"type":"SoftCurrency","amount":300}]', 200, 10, '[]', '[{"value":6}]', 5201, '[1,2,3,4]', '[]', 1, 4, 1, 32, '[{"multiplier":1,"type":"HardCurrency","amount":0,"min_vip_level":0}]', '[]', '[]', '[]', '[{"value":40}]', '[]', 0, 'map_icon_dungeon', '{"type":"HardCurrency","amount":40}', '[1]', '[2]', '[]', '[]'),
+(5202, 'guild_vault', 'DUNGEON_GUILD_VAULT_NAME', 'vault_day', 14, 30, '[{"type":"SoftCurrency","amount":300}]', 200, 11, '[]', '[{"value":6}]', 5202, '[1,2,3,4]', '[]', 1, 4, 1, 32, '[{"multiplier":1,"type":"HardCurrency","amount":0,"min_vip_level":0}]', '[]', '[]', '[]', '[{"value":40}]', '[]', 0, 'map_icon_dungeon', '{"type":"GuildRestock","amount":200}', '[1]', '[2]', '[]', '[]');
+
+-- The vaults are limited dungeons of a day that starts each midnight (UTC), as a bought vault opens for a day.
+INSERT INTO event (id, name, display_name, tag, start_time, end_time, recurrence_seconds) VALUES
+(5201, 'vault_day', NULL, 'vault_day', 1735689600, 1735776000, 86400);
 
 INSERT INTO item_upgrade_rank (id, name, display_name, group_id, rank, level, upgrade_cost, costs) VALUES
 (2110, 'guild_elixir_rank0', NULL, 21, 0, 0, '{"type":"GuildRestock","amount":50}', '[]'),

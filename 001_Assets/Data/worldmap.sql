@@ -70,4 +70,8 @@ INSERT INTO game_prop (id, name, display_name, value) VALUES
 INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
 (17001, 'world_map_limited_intro', 'LIMITED_INTRO_TITLE', 'WORLD_MAP_LIMITED_INTRO', 'LIMITED_INTRO_TITLE', 'LIMITED_INTRO_BODY', 'OK_BUTTON', 'None', 0, 1, NULL);
 
+-- A dungeon whose level could not be loaded before the fight, an error popup by its code.
+INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES
+(17002, 'dungeon_preload_fail', 'ERROR_GENERIC_TITLE', 'DUNGEON_PRELOAD_FAIL', 'ERROR_GENERIC_TITLE', 'ERROR_DUNGEON_PRELOAD_FAIL_BODY', 'OK_BUTTON', 'None', 0, 1, NULL);
+
 

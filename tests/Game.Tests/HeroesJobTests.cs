@@ -73,7 +73,7 @@ namespace Game.Tests
 			Tap(Profile + "EquipmentViewContainer/EquipmentView/UITable/SellButton(Clone)");
 			Tap(Popups + "SalvageConfirm_Container/SalvageConfirmPopupView(Clone)/SellButton");
 			Assert.Null(ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 1));
-			Assert.Equal(gold + 50, (long)_server.State.Player["soft_currency"]);
+			Assert.Equal(gold + 150, (long)_server.State.Player["soft_currency"]);
 			Assert.Null(GameObject.Find(Profile + "Inventory/ScrollView/Grid/inventory_knight_sword_1"));
 
 			// A material: its details, then one sold for its enhance xp in gold.
@@ -82,7 +82,7 @@ namespace Game.Tests
 			Assert.Equal("Iron Ore", Label(Profile + "MaterialViewContainer/MaterialView/NameLabel"));
 			Tap(Profile + "MaterialViewContainer/MaterialView/SellButton");
 			Assert.Equal(11, (int)_server.State.List("player_item_list", "items")[0]["quantity"]);
-			Assert.Equal(gold + 100, RemoteDataModel.Instance.Player.SoftCurrency);
+			Assert.Equal(gold + 200, RemoteDataModel.Instance.Player.SoftCurrency);
 			Assert.Equal("x11", Label(Profile + "Inventory/ScrollView/Grid/inventory_iron_ore/PowerLabel"));
 		}
 
@@ -127,9 +127,9 @@ namespace Game.Tests
 			Tap(Popups + "Equipment_Container/EquipmentPopupView(Clone)/CloseButton");
 			gold = (long)_server.State.Player["soft_currency"];
 			Tap(Upgrade + "UpgradeEnhanceView/EnhanceButton");
-			Assert.Equal(100, (int)ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 1)["xp"]);
+			Assert.Equal(200, (int)ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 1)["xp"]);
 			Assert.Equal(gold - 100, RemoteDataModel.Instance.Player.SoftCurrency);
-			Assert.Equal("0 / 150", Label(Upgrade + "UpgradeEnhanceView/MainItem/XpLabel"));
+			Assert.Equal("100 / 150", Label(Upgrade + "UpgradeEnhanceView/MainItem/XpLabel"));
 
 			for (int i = 0; i < 4; i++)
 			{

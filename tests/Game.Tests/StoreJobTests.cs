@@ -85,6 +85,12 @@ namespace Game.Tests
 			Assert.Equal(80, (long)_server.State.Player["hard_currency"]);
 			Assert.Equal(5201, RemoteDataModel.Instance.PlayerDungeonList.PurchaseDungeonInfo.GroupId);
 			Assert.True(RunUntil(() => GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext") != null, 10f));
+
+			// The vault's dungeon panel opens on it (at its first loot multiplier), and its node counts down the vault's day.
+			Engine.RunFor(3f);
+			Assert.Equal("200", Label("MainContext/WorldContainer/WorldmapLimitedContext/PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/RecommendedDifficultyLabel"));
+			Assert.Matches(@"^\d\d:\d\d:\d\d$", GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext/WorldMapLimitedNodeContainer").GetComponentsInChildren<UILabel>()
+				.Single(x => x.name == "Label" && x.text == "Treasure Vault").transform.parent.Find("TimeLeftLabel").GetComponent<UILabel>().text);
 		}
 
 		[Fact]

@@ -34,7 +34,15 @@ namespace Game.Tests
 		[Fact]
 		public void ActsDifficultyLootMultiplierPossibleLootAndTheUpgradePrompt()
 		{
-			StartToHome();
+			// The upgrade prompt is for a player who has enhanced nothing yet: the seed's pieces at level 1.
+			Start();
+			foreach (JToken piece in _server.State.List("player_equipment_list", "equipment"))
+			{
+				piece["xp"] = 0;
+				piece["level"] = 1;
+			}
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
 
 			// Below the limited dungeons' level their map stays shut.
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Limited");
