@@ -91,6 +91,8 @@ namespace Game.Tests
 			Assert.Equal("200", Label("MainContext/WorldContainer/WorldmapLimitedContext/PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/RecommendedDifficultyLabel"));
 			Assert.Matches(@"^\d\d:\d\d:\d\d$", GameObject.Find("MainContext/WorldContainer/WorldmapLimitedContext/WorldMapLimitedNodeContainer").GetComponentsInChildren<UILabel>()
 				.Single(x => x.name == "Label" && x.text == "Treasure Vault").transform.parent.Find("TimeLeftLabel").GetComponent<UILabel>().text);
+			Tap("MainContext/WorldContainer/WorldmapLimitedContext/PopupManager/OverlayContainer/WorldMapDungeonView_Container/WorldMapDungeonView/EnterDungeonButton");
+			Assert.True(RunUntil(() => GameObject.Find("MainContext/BattleContext/BattleContainer/knight_1") != null, 30f));
 		}
 
 		[Fact]
