@@ -150,7 +150,8 @@ public class UICamera : MonoBehaviour
 	}
 
 	// The topmost (panel depth, then widget depth) active widget under the point whose object
-	// takes touches. Screen pixels map to UI space through the widget's UIRoot: the root's height
+	// takes touches or has a collider (NGUI's raycast hits any collider, such as a popup's backdrop).
+	// Screen pixels map to UI space through the widget's UIRoot: the root's height
 	// in virtual pixels spans the screen height, centred.
 	static GameObject FindTouchable(Vector2 screen)
 	{
@@ -158,7 +159,7 @@ public class UICamera : MonoBehaviour
 		int bestPanel = 0;
 		foreach (UIWidget w in FindObjectsOfType(typeof(UIWidget)))
 		{
-			if (!w.enabled || !w.gameObject.activeInHierarchy || !IsTouchable(w.gameObject)) continue;
+			if (!w.enabled || !w.gameObject.activeInHierarchy || (!IsTouchable(w.gameObject) && w.GetComponent<Collider>() == null)) continue;
 			var root = NGUITools.FindInParents<UIRoot>(w.gameObject);
 			if (root == null || Screen.height <= 0) continue;
 			float s = root.activeHeight / (float)Screen.height;

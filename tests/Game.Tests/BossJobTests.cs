@@ -37,6 +37,7 @@ namespace Game.Tests
 		public void BossMapsAreRefusedBelowTheirLevels()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			Assert.Null(GameObject.Find(Town + "PersonalBoss"));
 			Tap(Town + "RaidBoss");
 			Assert.Equal("Raid bosses appear at a higher level.", Label(ErrorPopup + "BodyLabel"));
@@ -53,6 +54,7 @@ namespace Game.Tests
 				var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
 				((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 12, ["rank_id"] = 3 });
 			});
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 
 			// The intro, then the boss with what the other wolves dealt this week.
 			Tap(Town + "RaidBoss");
@@ -96,6 +98,7 @@ namespace Game.Tests
 		public void PersonalBossFightCountsTheDamageAndAttemptsAreBoughtWithGems()
 		{
 			StartAs(player => player["level"] = 12);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gold = _server.State.Currency("soft_currency");
 
 			// At the raid's level too, but in no guild.

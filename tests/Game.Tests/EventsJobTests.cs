@@ -108,6 +108,7 @@ namespace Game.Tests
 		public void AWonDungeonCountsTowardsGoalsWhichAreThenClaimedFromTheEventAndTheDailyQuests()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
 			Tap(WorldMap + "WorldMapNodeContainer/WorldMapActNodeView(Clone)/act1");
 			Tap(WorldMap + "WorldMapNodeContainer/WorldMapNormalNodeView(Clone)/forest_road");

@@ -67,6 +67,7 @@ namespace Game.Tests
 		public void FirstDungeonPlaysOutUnderAutobattleAndRewardsThePlayer()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gold = (long)_server.State.Player["soft_currency"];
 			int energy = _server.State.ResourceNow("energy");
 

@@ -28,6 +28,7 @@ namespace Game.Tests
 		public void JoinViewSearchesShowsGuildInfoRecordsARequestAndAutoJoins()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			OpenGuild();
 			Assert.Null(GameObject.Find(Member));
 			Assert.Equal(2, GameObject.Find(Join + "ScrollView/Table").transform.childCount);
@@ -63,6 +64,7 @@ namespace Game.Tests
 		public void CreatingAGuildTakesItsPriceThenTheLeaderEditsPostsAndLeaves()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gold = (long)_server.State.Player["soft_currency"];
 			OpenGuild();
 
@@ -122,6 +124,7 @@ namespace Game.Tests
 				members.Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 1, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
 				player["guild_id"] = "g-3001";
 			});
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			JObject wolves = SeededGuild("g-3001");
 			OpenGuild();
 

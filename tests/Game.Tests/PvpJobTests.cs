@@ -55,6 +55,7 @@ namespace Game.Tests
 		public void BelowTheMinimumLevelsTheMinesAndTheArenaStayLocked()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 
 			Tap(Town + "Harvester");
 			Assert.Equal("The mines open at a higher level.", GameObject.Find(ErrorBody).GetComponent<UILabel>().text);
@@ -76,6 +77,7 @@ namespace Game.Tests
 		public void MinesStartClaimRefreshAndRaidAnotherPlayersMine()
 		{
 			StartAs(player => player["level"] = 12);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gems = (long)_server.State.Player["hard_currency"];
 
 			// The map, its intro, the player's mines and the raid targets.
@@ -119,6 +121,7 @@ namespace Game.Tests
 			_server.State.Player["level"] = 12;
 			_server.State.List("player_dungeon_list", "cooldown_info").Add(new JObject { ["group_id"] = 200001, ["cooldown_end_time"] = 0, ["recurrence_end_time"] = 2000000000, ["num_attempted"] = 3, ["num_resets"] = 0 });
 			Assert.True(RunUntilStartupComplete());
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gems = (long)_server.State.Player["hard_currency"];
 			Tap(Town + "Harvester");
 			Tap(ErrorOk);
@@ -163,6 +166,7 @@ namespace Game.Tests
 		public void CastlesClosedOrGuildOnlyShowTheirErrors()
 		{
 			StartAs(player => player["level"] = 12);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 
 			// The season's event over: the castles are closed.
 			var season = StaticDataModel.Instance.GetWhere<IStaticEvent>(x => x.Tag == "koh_season").Cast<StaticEvent>().Single();
@@ -196,6 +200,7 @@ namespace Game.Tests
 			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 3, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			// The login has just fetched the guild data: its 5-second throttle is set back.
 			PassFetchThrottles();
 			Tap(Town + "Guild");
@@ -218,6 +223,7 @@ namespace Game.Tests
 		public void CastleTakenThenRewardsReportsAndRevenge()
 		{
 			StartAs(player => player["level"] = 12);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gold = (long)_server.State.Player["soft_currency"];
 
 			// The map with its intro; the act's castles from player/get-active-koh.
@@ -268,6 +274,7 @@ namespace Game.Tests
 		public void ArenaFightWinsTrophiesAndPromotesToTheNextLeague()
 		{
 			StartAs(player => player["level"] = 5);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gold = (long)_server.State.Player["soft_currency"];
 
 			Tap(Town + "Pvp");

@@ -59,6 +59,9 @@ namespace Game.Tests
 
 			Tap(StepLabel);
 			Assert.True(Shows("Daily quests reward you each day. Close them to go on."));
+			// The open popup keeps a touch off the town behind it.
+			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Heroes");
+			Assert.Null(GameObject.Find("MainContext/ContentContainer/HeroesContext"));
 			Tap(Popups + "DailyQuests_Container/DailyQuestsPopupView(Clone)/CloseButton");
 			Assert.True(Shows("Monsters roam the land. Tap the dungeons to set out."));
 			Assert.Equal("icon_tutorial_arrow_down", GameObject.Find(Overlay + "ArrowView/ArrowSprite").GetComponent<UISprite>().spriteName);

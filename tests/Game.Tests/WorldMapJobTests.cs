@@ -35,6 +35,7 @@ namespace Game.Tests
 		public void ActsDifficultyLootMultiplierPossibleLootAndTheUpgradePrompt()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 
 			// Below the limited dungeons' level their map stays shut.
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Limited");
@@ -91,6 +92,7 @@ namespace Game.Tests
 		public void ABattlePlayedByHandSelectsMovesTargetsAndUsesSkills()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			OpenForestRoad();
 
 			// The seeded player is no VIP: no sweep toggle, and Enter goes into the battle.
@@ -152,6 +154,7 @@ namespace Game.Tests
 		public void ALostDungeonIsContinuedForGemsQuitOrLeftForTheSuggestedUpgrade()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
 			Tap("act1");
 			long gems = _server.State.Currency("hard_currency");
@@ -201,6 +204,7 @@ namespace Game.Tests
 		public void ABattleLeftMidwayIsResumedAtTheNextStartOrQuit()
 		{
 			StartToHome();
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			OpenForestRoad();
 			Tap(Panel + "EnterDungeonButton");
 			Tap("MainContext/BattleContext/BattleContainer/knight_1");
@@ -242,6 +246,7 @@ namespace Game.Tests
 			_server.State.Player["guild_id"] = "g-3001";
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			long gems = _server.State.Currency("hard_currency");
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Limited");
 			Assert.Equal("Elite dungeons open for a short time. Unlock one to fight for its rare loot.", Label(ErrorPopup + "BodyLabel"));
@@ -320,6 +325,7 @@ namespace Game.Tests
 			infos.Add(new JObject { ["group_id"] = 17003, ["cooldown_end_time"] = 0, ["recurrence_end_time"] = now + 3600, ["num_attempted"] = 1, ["num_resets"] = 0 });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			Tap("MainContext/WorldContainer/TownContext/TownView/Buildings/Pve");
 			Tap("act1");
 
@@ -364,6 +370,7 @@ namespace Game.Tests
 			long gold = _server.State.Currency("soft_currency");
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
+			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			OpenForestRoad();
 
 			Tap(Panel + "AutoCompleteToggle");
