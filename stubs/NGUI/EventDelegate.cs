@@ -44,7 +44,7 @@ public class EventDelegate
 
 	public override bool Equals(object obj)
 	{
-		if (obj is Callback) return mCallback != null && mCallback.Equals(obj);
+		if (obj is Callback call) return (mCallback != null && mCallback.Equals(call)) || (mTarget != null && mTarget == (call.Target as MonoBehaviour) && mMethodName == call.Method.Name);
 		var other = obj as EventDelegate;
 		return other != null && (ReferenceEquals(this, other) || (mCallback != null && mCallback.Equals(other.mCallback))
 			|| (mTarget != null && mTarget == other.mTarget && mMethodName == other.mMethodName));

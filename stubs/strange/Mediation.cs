@@ -1,7 +1,8 @@
 // Replacement for StrangeIoC (headless, written from the game's callers): views and mediators.
 // A View that wakes (Awake, or Start as the last try) walks up its parents to the nearest ContextView
-// with a context and registers there, with the views below it that have not registered yet (inactive
-// ones too); the context injects each such view and, for each mediator type bound
+// with a context and registers there, with the active views below it that have not registered yet
+// (Unity wakes an inactive one only when it is activated); the context injects each such view and,
+// for each mediator type bound
 // to the view's type, adds that Mediator component to the view's GameObject, injects it (the view by
 // its type, the rest from the context) and calls OnRegister. OnActivate/OnDeactivate follow the
 // mediator being enabled and active in the hierarchy (re-checked when its context is activated or
@@ -182,8 +183,8 @@ namespace strange.extensions.mediation.impl
 		}
 
 		/// <summary>
-		/// Injects and mediates the view and, before it, the views below it (inactive ones too) that are
-		/// not registered yet; they join the same context.
+		/// Injects and mediates the view and, before it, the active views below it that are not
+		/// registered yet; they join the same context.
 		/// </summary>
 		internal void Register(MonoBehaviour view, IContext context)
 		{
@@ -191,7 +192,7 @@ namespace strange.extensions.mediation.impl
 			for (int i = children.Length - 1; i >= 0; i--)
 			{
 				var child = children[i];
-				if (ReferenceEquals(child, view) || child.registeredWithContext)
+				if (ReferenceEquals(child, view) || child.registeredWithContext || !child.gameObject.activeInHierarchy)
 					continue;
 				child.MarkRegistered(context);
 				try
