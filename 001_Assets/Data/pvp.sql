@@ -28,10 +28,6 @@ INSERT INTO dungeon SELECT * FROM pvp_dungeon;
 UPDATE pvp_dungeon SET id = 200004, name = 'castle_siege', display_name = 'DUNGEON_CASTLE_SIEGE_NAME', type = 7, group_id = 200004;
 INSERT INTO dungeon SELECT * FROM pvp_dungeon;
 DROP TABLE pvp_dungeon;
--- A won arena fight drops iron ore (the arena dungeon's loot category group).
-INSERT INTO loot_category (id, name, display_name, group_id, loot_id, is_featured) VALUES
-(200001, 'group200002_loot3004', NULL, 200002, 3004, 0);
-UPDATE dungeon SET loot_category_group_id = 200002 WHERE id = 200002;
 
 -- The best league has the lowest rank (a change to a lower rank is a promotion).
 UPDATE pvp_league SET rank = 4 - rank;

@@ -33,7 +33,7 @@ namespace GameServerStandIn
 			server.Route("dungeon/personal-raid-reset-attempts", request => ResetPersonalAttempts(state, staticData, request));
 
 			JObject seed = GameServer.Seed("boss.json");
-			server.Route("guild/dungeon-raid-info", request => Raid(state, staticData, seed, raid => Reply.Results(RaidList(state, raid), GuildModel(state))));
+			server.Route("guild/dungeon-raid-info", request => Raid(state, staticData, seed, raid => Reply.Results(RaidList(state, raid), GuildEndpoints.Model(state, staticData))));
 			server.Route("guild/start-dungeon-raid", request => Raid(state, staticData, seed, raid => StartRaid(state, staticData, raid, request)));
 			server.Route("guild/finish-dungeon-raid", request => Raid(state, staticData, seed, raid => FinishRaid(state, staticData, raid, request)));
 			server.Route("guild/claim-battle-reward", request => Raid(state, staticData, seed, raid => ClaimRaidReward(state, staticData, raid, request)));
@@ -163,7 +163,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// params: dungeon static id, battle reward unique id. Grants the player's share of the
-		/// battle's gold and its loot once.
+		/// battle's currency rewards and loot once, as the rewards list shows them.
 		/// </summary>
 		private static Reply ClaimRaidReward(PlayerState state, StaticData staticData, JObject raid, Request request)
 		{
@@ -178,9 +178,17 @@ namespace GameServerStandIn
 			var category = staticData.Row("battle_category", "id", reward.Value<long>("static_battle_category_id"));
 			var flashInfo = new FlashInfo();
 			JObject source = FlashInfo.Source("raid", dungeonId: request.IntParam(0));
-			long gold = Rewards.List(StaticData.Value(category, "currency_rewards")).Where(x => Rewards.CurrencyName(x["type"]) == "soft_currency").Sum(x => x.Value<long>("amount"));
-			Rewards.Currency(state, "soft_currency", (int)Math.Round(gold * reward.Value<double>("reward_percentage")), source, flashInfo);
-			Rewards.LootGroup(state, staticData, StaticData.Number(category, "loot_category_group_id"), source, flashInfo);
+			float share = reward.Value<float>("reward_percentage");
+			foreach (JObject currency in Rewards.List(StaticData.Value(category, "currency_rewards")))
+			{
+				int amount = Rewards.Share(currency.Value<long>("amount"), share);
+				if (amount > 0)
+				{
+					Rewards.Currency(state, Rewards.CurrencyName(currency["type"]), amount, source, flashInfo);
+				}
+			}
+
+			Rewards.LootGroup(state, staticData, StaticData.Number(category, "loot_category_group_id"), source, flashInfo, share);
 			return Reply.Results(state.Model("player"), state.Model("player_item_list"), state.Model("player_equipment_list"), RaidList(state, raid), flashInfo.ToModel());
 		}
 
@@ -191,17 +199,6 @@ namespace GameServerStandIn
 		{
 			var raids = state.List("guild_raids", (string)state.Player["guild_id"]);
 			return new JObject { ["client_type"] = "raid_boss_dungeon_list", ["raid_boss_dungeons"] = new JArray(new[] { raid }.Concat(raids.Where(x => x != raid)).Select(x => x.DeepClone())) };
-		}
-
-		/// <summary>
-		/// The player's guild with its members, whose names the raid rankings show.
-		/// </summary>
-		private static JObject GuildModel(PlayerState state)
-		{
-			var guild = (JObject)state.List("guilds", "guilds").First(x => (string)x["id"] == (string)state.Player["guild_id"]).DeepClone();
-			guild.Remove("wall_posts");
-			guild.AddFirst(new JProperty("client_type", "guild"));
-			return guild;
 		}
 
 		private static Reply PersonalInfo(PlayerState state, StaticData staticData)

@@ -230,7 +230,7 @@ namespace GameServerStandIn
 			{
 				for (int i = 0; i < multiplier; i++)
 				{
-					Rewards.Loot(state, staticData.Row("loot", "id", lootId), source, flashInfo);
+					Rewards.Loot(state, staticData, staticData.Row("loot", "id", lootId), source, flashInfo);
 				}
 			}
 

@@ -63,9 +63,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Signs the device's user in as the player and sends the whole state. A claimed goal that
-		/// recurs (daily rewards and quests) starts over once its interval has turned since the
-		/// claim.
+		/// Signs the device's user in as the player and sends the whole state, with the player's
+		/// guild and its store when in a guild. A claimed goal that recurs (daily rewards and
+		/// quests) starts over once its interval has turned since the claim.
 		/// </summary>
 		private static Reply Login(PlayerState state, StaticData staticData)
 		{
@@ -88,7 +88,7 @@ namespace GameServerStandIn
 
 			state.User["player_id"] = state.Player["id"];
 			state.Player["last_login_time"] = DateTime.UtcNow;
-			return Reply.Results(
+			Reply reply = Reply.Results(
 				state.Model("user"),
 				state.Model("player"),
 				state.Model("player_hero_list"),
@@ -97,6 +97,14 @@ namespace GameServerStandIn
 				state.Model("player_goal_list"),
 				state.Model("player_dungeon_list"),
 				state.Model("player_chat_block_list"));
+			JObject guild = GuildEndpoints.Model(state, staticData);
+			if (guild != null)
+			{
+				reply.ResultObjects.Add(guild);
+				reply.ResultObjects.Add(StoreEndpoints.GuildStoreModel(state));
+			}
+
+			return reply;
 		}
 
 		/// <summary>
@@ -116,7 +124,7 @@ namespace GameServerStandIn
 				["id"] = player["id"],
 				["player_name"] = player["player_name"],
 				["guild_id"] = player["guild_id"],
-				["guild_name"] = null,
+				["guild_name"] = GuildEndpoints.Mine(state)?["guild_name"],
 				["guild_tag"] = player["guild_tag"],
 				["level"] = player["level"],
 				["trophies"] = player["trophies"],

@@ -108,6 +108,42 @@ namespace GameServerStandIn
 			return state.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => x["members"].Any(m => (string)m["member_id"] == id));
 		}
 
+		/// <summary>
+		/// The guild the player's state names, or null outside a guild. The player is its member:
+		/// a state that names a guild without the player among its members (as a seed may) makes
+		/// the player a member.
+		/// </summary>
+		public static JObject Mine(PlayerState state)
+		{
+			JObject guild = state.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => (string)x["id"] == (string)state.Player["guild_id"]);
+			if (guild != null && !guild["members"].Any(x => (string)x["member_id"] == (string)state.Player["id"]))
+			{
+				((JArray)guild["members"]).Add(NewMember(state, 3));
+			}
+
+			return guild;
+		}
+
+		/// <summary>
+		/// The player's guild as its members see it (see Guilds.Model), or null outside a guild.
+		/// </summary>
+		public static JObject Model(PlayerState state, StaticData staticData)
+		{
+			JObject guild = Mine(state);
+			return guild == null ? null : new Guilds { State = state, StaticData = staticData, All = state.List("guilds", "guilds") }.Model(guild);
+		}
+
+		private static JObject NewMember(PlayerState state, int rank)
+		{
+			return new JObject
+			{
+				["member_id"] = state.Player["id"],
+				["rank_id"] = rank,
+				["guild_restock_currency"] = 0,
+				["time_joined"] = DateTime.UtcNow,
+			};
+		}
+
 		private static bool Matches(JToken guild, string term)
 		{
 			return string.IsNullOrEmpty(term) || ((string)guild["guild_name"]).Contains(term, StringComparison.OrdinalIgnoreCase)
@@ -135,7 +171,7 @@ namespace GameServerStandIn
 			/// </summary>
 			public JObject Mine
 			{
-				get { return Find((string)State.Player["guild_id"]); }
+				get { return GuildEndpoints.Mine(State); }
 			}
 
 			public List<string> Permissions(JToken member)
@@ -310,13 +346,7 @@ namespace GameServerStandIn
 					request.Remove();
 				}
 
-				((JArray)guild["members"]).Add(new JObject
-				{
-					["member_id"] = State.Player["id"],
-					["rank_id"] = rank,
-					["guild_restock_currency"] = 0,
-					["time_joined"] = DateTime.UtcNow,
-				});
+				((JArray)guild["members"]).Add(NewMember(State, rank));
 				State.Player["guild_id"] = guild["id"];
 				State.Player["guild_tag"] = guild["guild_tag"];
 				return Reply.Results(State.Model("player"), Model(guild), Wall(guild));

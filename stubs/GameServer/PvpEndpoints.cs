@@ -339,7 +339,7 @@ namespace GameServerStandIn
 			/// <summary>
 			/// params: time entered, heroes controlled, player won, client version, battle result,
 			/// battle params. A won raid takes the mine's stealable share; a won revenge also marks
-			/// the report; an arena fight moves the player's trophies and league.
+			/// the report; an arena fight moves the player's trophies, league and win streak.
 			/// </summary>
 			public Reply Finish(Request request)
 			{
@@ -357,9 +357,12 @@ namespace GameServerStandIn
 				JObject opponent = (JObject)Opponents[(string)battle["match_player_id"]];
 				if (won)
 				{
-					// The fight's dungeon loot, granted as other rewards' loot category groups are.
+					// The fight's loot, granted as other rewards' loot category groups are: the arena's is
+					// the player's league's (as the fight screen lists it), another fight's its dungeon's.
 					int dungeonId = battle.Value<int>("dungeon_id");
-					long lootGroupId = StaticData.Number(StaticData.Row("dungeon", "id", dungeonId), "loot_category_group_id");
+					long lootGroupId = source == "pvpbattle"
+						? (long)EventValue(StaticData.Value(StaticData.Row("pvp_league", "id", State.Player.Value<int>("static_league_id")), "loot_category_group_id"))
+						: StaticData.Number(StaticData.Row("dungeon", "id", dungeonId), "loot_category_group_id");
 					Rewards.LootGroup(State, StaticData, lootGroupId, FlashInfo.Source(request.Tail.Replace("-", "_").ToLowerInvariant(), dungeonId: dungeonId), flashInfo);
 					if (flashInfo.HasItems)
 					{
@@ -455,7 +458,7 @@ namespace GameServerStandIn
 			/// </summary>
 			public Reply ActiveKoh()
 			{
-				JObject guild = State.List("guilds", "guilds").OfType<JObject>().FirstOrDefault(x => (string)x["id"] == (string)State.Player["guild_id"]);
+				JObject guild = GuildEndpoints.Mine(State);
 				var members = guild == null ? Enumerable.Empty<string>() : guild["members"].Select(x => (string)x["member_id"]);
 				State.Section("koh_castle_list")["guild_rankings"] = new JArray(members.Where(x => KohScores[x] != null).OrderByDescending(x => (long)KohScores[x]).Select(x => new JObject { ["name"] = x, ["score"] = KohScores[x] }));
 				return ActiveKohId() == null ? Reply.Results() : Reply.Results(State.Model("koh_castle_list"));
@@ -485,8 +488,8 @@ namespace GameServerStandIn
 			}
 
 			/// <summary>
-			/// Trophies won or lost against the opponent, the league they put the player in, and on
-			/// a win the league's gold.
+			/// Trophies won or lost against the opponent, the league they put the player in, the win
+			/// streak (a loss ends it), and on a win the gold of the league the player fought in.
 			/// </summary>
 			private JObject Arena(JObject opponent, bool won, FlashInfo flashInfo)
 			{
@@ -496,9 +499,10 @@ namespace GameServerStandIn
 				int league = Leagues.Properties().Where(x => trophies >= (int)x.Value).Select(x => int.Parse(x.Name)).Max();
 				State.Player["trophies"] = trophies;
 				State.Player["static_league_id"] = league;
+				State.Player["pvp_streak"] = won ? State.Player.Value<int>("pvp_streak") + 1 : 0;
 				if (won)
 				{
-					var row = StaticData.Row("pvp_league", "id", league);
+					var row = StaticData.Row("pvp_league", "id", oldLeague);
 					int gold = JArray.Parse((string)StaticData.Value(row, "soft_currency_reward"))[0].Value<int>("value");
 					Rewards.Currency(State, "soft_currency", gold, FlashInfo.Source("pvp_battle"), flashInfo);
 				}

@@ -115,23 +115,38 @@ namespace GameServerStandIn
 		/// <summary>
 		/// Grants every loot of a loot category group (loot_category rows → loot rows): soft
 		/// currency, a currency by its CurrencyType number (reward_id), items added to the
-		/// player's stack, and new equipment with the next unique id.
+		/// player's stack, and new equipment with the next unique id. share: the part of each
+		/// quantity granted (see Share).
 		/// </summary>
-		public static void LootGroup(PlayerState state, StaticData staticData, long groupId, JObject source, FlashInfo flashInfo)
+		public static void LootGroup(PlayerState state, StaticData staticData, long groupId, JObject source, FlashInfo flashInfo, float share = 1f)
 		{
 			foreach (var category in staticData.Rows("loot_category", "group_id", groupId))
 			{
-				Loot(state, staticData.Row("loot", "id", StaticData.Number(category, "loot_id")), source, flashInfo);
+				Loot(state, staticData, staticData.Row("loot", "id", StaticData.Number(category, "loot_id")), source, flashInfo, share);
 			}
 		}
 
 		/// <summary>
-		/// Grants one loot row (see LootGroup).
+		/// A share of an amount as the client's reward lists show it: the whole amount for a share
+		/// of (nearly) 1, else the share of it rounded down.
 		/// </summary>
-		public static void Loot(PlayerState state, Dictionary<string, object> loot, JObject source, FlashInfo flashInfo)
+		public static int Share(long amount, float share)
+		{
+			return Math.Abs(share - 1f) <= 1e-5f ? (int)amount : (int)(share * amount);
+		}
+
+		/// <summary>
+		/// Grants one loot row (see LootGroup); nothing when the share leaves none of it.
+		/// </summary>
+		public static void Loot(PlayerState state, StaticData staticData, Dictionary<string, object> loot, JObject source, FlashInfo flashInfo, float share = 1f)
 		{
 			int rewardId = (int)StaticData.Number(loot, "reward_id");
-			int quantity = (int)StaticData.Number(loot, "quantity");
+			int quantity = Share(StaticData.Number(loot, "quantity"), share);
+			if (quantity <= 0 && StaticData.Number(loot, "quantity") > 0)
+			{
+				return;
+			}
+
 			switch (((string)StaticData.Value(loot, "type") ?? string.Empty).ToLowerInvariant())
 			{
 				case "softcurrency":
@@ -147,7 +162,7 @@ namespace GameServerStandIn
 				case "equipment":
 					for (int i = 0; i < Math.Max(1, quantity); i++)
 					{
-						flashInfo.Equipment(Equipment(state, rewardId), rewardId, (JObject)source.DeepClone());
+						flashInfo.Equipment(Equipment(state, staticData, rewardId), rewardId, (JObject)source.DeepClone());
 					}
 
 					break;
@@ -171,12 +186,22 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Adds a new piece of equipment at level 1 and returns its unique id.
+		/// Adds a new piece of equipment at level 1 and returns its unique id. It has an affix for
+		/// each step of its evolve chain, the affix table's shown affixes in turn at their lowest
+		/// level, the n-th unlocked by the n-th evolve.
 		/// </summary>
-		public static int Equipment(PlayerState state, int staticEquipmentId)
+		public static int Equipment(PlayerState state, StaticData staticData, int staticEquipmentId)
 		{
 			JArray equipment = state.List("player_equipment_list", "equipment");
 			int uniqueId = equipment.OfType<JObject>().Select(x => x.Value<int>("unique_id")).DefaultIfEmpty(0).Max() + 1;
+			var shown = staticData.Rows("affix", "hide_in_ui", 0).OrderBy(x => StaticData.Number(x, "id")).ToList();
+			var affixes = new JArray();
+			for (long next = StaticData.Number(staticData.Row("equipment", "id", staticEquipmentId), "evolve_equipment_id"); next != 0 && shown.Count > 0; next = StaticData.Number(staticData.Row("equipment", "id", next), "evolve_equipment_id"))
+			{
+				var affix = shown[affixes.Count % shown.Count];
+				affixes.Add(new JObject { ["static_affix_id"] = StaticData.Number(affix, "id"), ["level"] = StaticData.Number(affix, "min_level"), ["num_affixes_unlocked_req"] = affixes.Count + 1 });
+			}
+
 			equipment.Add(new JObject
 			{
 				["unique_id"] = uniqueId,
@@ -185,7 +210,7 @@ namespace GameServerStandIn
 				["level"] = 1,
 				["stat_boost"] = 0.0,
 				["num_affixes_unlocked"] = 0,
-				["affixes"] = new JArray(),
+				["affixes"] = affixes,
 				["pvp_defence"] = false,
 				["time_created"] = DateTime.UtcNow,
 			});

@@ -108,13 +108,29 @@ namespace GameServerStandIn
 				return Reply.Failed("CANNOT_PERFORM_ACTION_OUTSIDE_OF_GUILD");
 			}
 
+			return action(GuildStore(guildStores, guildId));
+		}
+
+		/// <summary>
+		/// A guild's store; a guild without one yet gets an empty one.
+		/// </summary>
+		private static JObject GuildStore(JObject guildStores, string guildId)
+		{
 			if (!(guildStores[guildId] is JObject store))
 			{
 				store = new JObject { ["guild_restock_currency"] = 0, ["item_ranks"] = new JArray(), ["purchase_dungeon_info"] = null };
 				guildStores[guildId] = store;
 			}
 
-			return action(store);
+			return store;
+		}
+
+		/// <summary>
+		/// The store of the player's guild as the client's model.
+		/// </summary>
+		internal static JObject GuildStoreModel(PlayerState state)
+		{
+			return GuildStoreModel(GuildStore(state.Section("guild_stores"), (string)state.Player["guild_id"]));
 		}
 
 		/// <summary>

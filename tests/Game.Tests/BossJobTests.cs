@@ -87,8 +87,8 @@ namespace Game.Tests
 			Tap(RaidMap + "WorldmapRaidbossView/RewardsButton");
 			Tap(Popups + "RaidbossRewards_Container/RaidbossRewardsPopupView(Clone)/ScrollView/Table/CellPrefab(Clone)/ClaimButton");
 			Assert.True((bool)raid["battle_rewards"].Single()["claimed"]);
-			// 7.5 % of the battle's 500 gold, and its loot (100 gold and items).
-			Assert.Equal(gold + 38 + 100, _server.State.Currency("soft_currency"));
+			// 7.5 % of the battle's 500 gold and of its loot (100 gold, 3 iron ore), as the list shows them.
+			Assert.Equal(gold + 37 + 7, _server.State.Currency("soft_currency"));
 			Assert.NotNull(GameObject.Find(RewardClose));
 		}
 

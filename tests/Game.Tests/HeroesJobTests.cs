@@ -1,5 +1,6 @@
 using System.Linq;
 using Assets.scripts.mastermind.hol.profile;
+using GameServerStandIn;
 using mastermind.hol.gamedata.models;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -209,6 +210,11 @@ namespace Game.Tests
 			// Its reward cell opens the staff's details.
 			Tap(Popups + "Reward_Container/RewardPopupView(Clone)/CrateTable/CrateViewPrefab(Clone)/LootContainer/LootButton");
 			Assert.Equal("Blessed Staff", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));
+
+			// Another of the chief's loots, the Plain Mace, granted as its drop is: a step short of
+			// its evolved form, it carries the affix that the step unlocks.
+			int mace = Rewards.Equipment(_server.State, _server.StaticData, 1031);
+			Assert.Equal(1, (int)ServerEquipment(_server.State.List("player_equipment_list", "equipment"), mace)["affixes"].Single()["num_affixes_unlocked_req"]);
 		}
 	}
 }

@@ -285,7 +285,9 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => GameObject.Find(Popups + "PvpLeaguePromotionView_Container") != null, 180f));
 			Assert.Equal(110, (int)_server.State.Player["trophies"]);
 			Assert.Equal(2, RemoteDataModel.Instance.Player.StaticLeagueId);
-			Assert.Equal(gold + 150, (long)_server.State.Player["soft_currency"]);
+			// The bronze league's rewards the fight screen listed: 100 gold and its loot (100 gold, 3 iron ore).
+			Assert.Equal(gold + 200, (long)_server.State.Player["soft_currency"]);
+			Assert.Equal(1, (int)_server.State.Player["pvp_streak"]);
 
 			// The arena's loot (iron ore) opens the reward popup; its header opens the opponent's profile.
 			Engine.RunFor(1f);
