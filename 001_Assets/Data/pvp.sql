@@ -31,10 +31,6 @@ DROP TABLE pvp_dungeon;
 -- The mine raids' attempts reset each midnight (UTC): the start of the event the attempts' timers count down to.
 INSERT INTO event (id, name, display_name, tag, start_time, end_time, recurrence_seconds) VALUES
 (20002, 'harvest_dungeons', NULL, 'Harvest Dungeons', 1735689600, 1735689601, 86400);
--- A won arena fight drops iron ore (the arena dungeon's loot category group).
-INSERT INTO loot_category (id, name, display_name, group_id, loot_id, is_featured) VALUES
-(200001, 'group200002_loot3004', NULL, 200002, 3004, 0);
-UPDATE dungeon SET loot_category_group_id = 200002 WHERE id = 200002;
 
 -- The best league has the lowest rank (a change to a lower rank is a promotion).
 UPDATE pvp_league SET rank = 4 - rank;
