@@ -1,6 +1,5 @@
 using System.Linq;
 using Assets.scripts.mastermind.hol.profile;
-using GameServerStandIn;
 using mastermind.hol.gamedata.models;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -148,7 +147,10 @@ namespace Game.Tests
 		[Fact]
 		public void LevelUpInADungeonUnlocksATownObjectAndTheRewardsUpgradeOpensTheBestItemToEnhance()
 		{
-			StartToHome();
+			// The road's goblin archer drops a Plain Mace, which can evolve.
+			Start(staticSql: "INSERT INTO loot_category (id, name, display_name, group_id, loot_id, is_featured) VALUES (3120, 'group36_loot3008', NULL, 36, 3008, 0); UPDATE monster SET loot_category_group_id = '[{\"value\":36}]' WHERE id = 7002;");
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
 			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			GameObject personalBoss = GameObject.Find(Town + "Buildings").transform.Find("PersonalBoss").gameObject;
 			Assert.False(personalBoss.activeSelf);
@@ -166,7 +168,8 @@ namespace Game.Tests
 
 			// A reward's cell opens the material's details.
 			const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
-			Tap(Reward + "CrateTable/CrateViewPrefab(Clone)/LootContainer/LootButton");
+			UICamera.SimulateTap(GameObject.Find(Reward + "CrateTable").GetComponentsInChildren<UIButton>().Last(x => x.name == "LootButton").gameObject);
+			Engine.RunFor(2f);
 			Assert.Equal("Iron Ore", Label(Popups + "Material_Container/MaterialPopupView(Clone)/MaterialView/NameLabel"));
 			Tap(Popups + "Material_Container/MaterialPopupView(Clone)/CloseButton");
 
@@ -177,6 +180,13 @@ namespace Game.Tests
 			Assert.Equal("Plain Mace", Label(Profile + "EquipmentViewContainer/EquipmentView/NameLabel"));
 			Assert.Equal("Healing 14", Label(Profile + "HeroProfileDetailsView/HealingLabel"));
 			Assert.True(personalBoss != null && personalBoss.activeInHierarchy);
+
+			// The dropped mace opens on the upgrade screen with the affix its evolve unlocks.
+			var mace = RemoteDataModel.Instance.PlayerEquipmentList.GetEquipments(x => x.StaticId == 1031).OrderBy(x => x.UniqueId).Last();
+			Signal<mastermind.hol.main.LoadUpgradeSignal>().Dispatch(mace, false);
+			Engine.RunFor(3f);
+			UILabel unlocked = GameObject.Find(Upgrade + "UpgradeEvolveView").GetComponent<Assets.scripts.mastermind.hol.upgrade_evolve.UpgradeEvolveView>().UpgradeEvolveEquipmentView.UnlockedAffixLabel;
+			Assert.True(unlocked.gameObject.activeSelf && unlocked.text.Length > 0);
 		}
 
 		[Fact]
@@ -213,11 +223,6 @@ namespace Game.Tests
 			// Its reward cell opens the staff's details.
 			Tap(Popups + "Reward_Container/RewardPopupView(Clone)/CrateTable/CrateViewPrefab(Clone)/LootContainer/LootButton");
 			Assert.Equal("Blessed Staff", Label(Popups + "Equipment_Container/EquipmentPopupView(Clone)/EquipmentView/NameLabel"));
-
-			// Another of the chief's loots, the Plain Mace, granted as its drop is: a step short of
-			// its evolved form, it carries the affix that the step unlocks.
-			int mace = Rewards.Equipment(_server.State, _server.StaticData, 1031);
-			Assert.Equal(1, (int)ServerEquipment(_server.State.List("player_equipment_list", "equipment"), mace)["affixes"].Single()["num_affixes_unlocked_req"]);
 		}
 	}
 }
