@@ -51,8 +51,6 @@ namespace Game.Tests
 				player["level"] = 12;
 				player["guild_id"] = "g-3001";
 				player["raid_boss_energy"] = 1;
-				var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
-				((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 12, ["rank_id"] = 3 });
 			});
 			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 

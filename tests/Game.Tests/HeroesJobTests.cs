@@ -1,6 +1,8 @@
 using System.Linq;
 using Assets.scripts.mastermind.hol.profile;
+using Assets.scripts.mastermind.hol.upgrade_evolve;
 using mastermind.hol.gamedata.models;
+using mastermind.hol.main;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -183,9 +185,9 @@ namespace Game.Tests
 
 			// The dropped mace opens on the upgrade screen with the affix its evolve unlocks.
 			var mace = RemoteDataModel.Instance.PlayerEquipmentList.GetEquipments(x => x.StaticId == 1031).OrderBy(x => x.UniqueId).Last();
-			Signal<mastermind.hol.main.LoadUpgradeSignal>().Dispatch(mace, false);
+			Signal<LoadUpgradeSignal>().Dispatch(mace, false);
 			Engine.RunFor(3f);
-			UILabel unlocked = GameObject.Find(Upgrade + "UpgradeEvolveView").GetComponent<Assets.scripts.mastermind.hol.upgrade_evolve.UpgradeEvolveView>().UpgradeEvolveEquipmentView.UnlockedAffixLabel;
+			UILabel unlocked = GameObject.Find(Upgrade + "UpgradeEvolveView").GetComponent<UpgradeEvolveView>().UpgradeEvolveEquipmentView.UnlockedAffixLabel;
 			Assert.True(unlocked.gameObject.activeSelf && unlocked.text.Length > 0);
 		}
 

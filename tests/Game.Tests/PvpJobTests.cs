@@ -196,14 +196,13 @@ namespace Game.Tests
 			Start();
 			_server.State.Player["level"] = 12;
 			_server.State.Player["guild_id"] = "g-3001";
-			var wolves = _server.State.List("guilds", "guilds").OfType<JObject>().Single(x => (string)x["id"] == "g-3001");
-			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["rank_id"] = 3, ["guild_restock_currency"] = 0, ["time_joined"] = "2026-09-01T10:00:00Z" });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
 			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			// The login has just fetched the guild data: its 5-second throttle is set back.
 			PassFetchThrottles();
 			Tap(Town + "Guild");
+			var wolves = _server.State.List("guilds", "guilds").OfType<JObject>().Single(x => (string)x["id"] == "g-3001");
 			var members = wolves["members"].Select(x => (string)x["member_id"]).OrderBy(x => x);
 			Assert.True(RunUntil(() => RemoteDataModel.Instance.Guild != null && RemoteDataModel.Instance.Guild.Members.Select(x => x.MemberId).OrderBy(x => x).SequenceEqual(members), 30f));
 			Engine.PressKey(KeyCode.Escape);

@@ -309,8 +309,6 @@ namespace Game.Tests
 			_server.State.Player["level"] = 30;
 			// The raid boss's map is for a guild's members.
 			_server.State.Player["guild_id"] = "g-3001";
-			var wolves = (JObject)_server.State.List("guilds", "guilds").First(x => (string)x["id"] == "g-3001");
-			((JArray)wolves["members"]).Add(new JObject { ["member_id"] = "p-1001", ["member_name"] = "Aldric", ["member_level"] = 30, ["rank_id"] = 3 });
 			Assert.True(RunUntilStartupComplete());
 			Engine.RunFor(2f);
 			var deepLink = ((SignalContext)Context.firstContext).injectionBinder.GetInstance<DeepLinkDungeonSignal>();
