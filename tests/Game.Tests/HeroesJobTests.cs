@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Assets.scripts.mastermind.hol.profile;
 using Assets.scripts.mastermind.hol.upgrade_evolve;
@@ -28,9 +29,12 @@ namespace Game.Tests
 			return equipment.OfType<JObject>().SingleOrDefault(x => (int)x["unique_id"] == uniqueId);
 		}
 
-		private void OpenKnightProfile()
+		private void OpenKnightProfile(Action<JArray> changeEquipment = null)
 		{
-			StartToHome();
+			Start();
+			changeEquipment?.Invoke(_server.State.List("player_equipment_list", "equipment"));
+			Assert.True(RunUntilStartupComplete());
+			Engine.RunFor(2f);
 			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			Tap(Town + "Buildings/Heroes");
 			Engine.RunFor(3f);
@@ -91,7 +95,13 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradeEvolvesTheWornHelmAndEnhancesTheSwordWithThePreviewsCost()
 		{
-			OpenKnightProfile();
+			// A second Iron Sword, unworn: the enhance finds its piece again by the unique id it sent.
+			OpenKnightProfile(equipment =>
+			{
+				JObject copy = (JObject)equipment[0].DeepClone();
+				copy["unique_id"] = 99;
+				equipment.Add(copy);
+			});
 
 			// The worn helm is at its max level: the upgrade screen opens on evolve. Its material
 			// cell tells how to get arcane dust, and the evolved helm is compared before evolving.
@@ -132,6 +142,8 @@ namespace Game.Tests
 			Assert.Equal(200, (int)ServerEquipment(_server.State.List("player_equipment_list", "equipment"), 1)["xp"]);
 			Assert.Equal(gold - 100, RemoteDataModel.Instance.Player.SoftCurrency);
 			Assert.Equal("100 / 150", Label(Upgrade + "UpgradeEnhanceView/MainItem/XpLabel"));
+			// The selection is cleared: the ore's cell counts what is left, not the chosen two.
+			Assert.Equal("x5", Label(Materials + "/inventory_iron_ore/PowerLabel"));
 
 			for (int i = 0; i < 4; i++)
 			{

@@ -309,9 +309,9 @@ namespace Assets.scripts.mastermind.hol.upgrade_enhance
                 // is the gain reported by the server.
                 var oldXp = SelectedEquipment.Xp;
 				ResetUpgradeEnhance();
-                // Single throws if no equipment, or more than one, matches this StaticId.
+                // The enhanced piece is the one whose UniqueId the request sent.
                 SelectedEquipment =
-                    RemoteDataModel.PlayerEquipmentList.GetEquipments().Single(e => e.StaticId == SelectedEquipment.StaticId);
+                    RemoteDataModel.PlayerEquipmentList.GetEquipments().Single(e => e.UniqueId == SelectedEquipment.UniqueId);
                 InitInventory(SelectedEquipment);
                 UpgradeEnhanceEquipmentCompleteSignal.Dispatch(SelectedEquipment);
 
