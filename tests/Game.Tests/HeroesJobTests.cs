@@ -29,12 +29,9 @@ namespace Game.Tests
 			return equipment.OfType<JObject>().SingleOrDefault(x => (int)x["unique_id"] == uniqueId);
 		}
 
-		private void OpenKnightProfile(Action<JArray> changeEquipment = null)
+		private void OpenKnightProfile(Action<JObject> change = null)
 		{
-			Start();
-			changeEquipment?.Invoke(_server.State.List("player_equipment_list", "equipment"));
-			Assert.True(RunUntilStartupComplete());
-			Engine.RunFor(2f);
+			StartAs(change ?? (player => { }));
 			Tap(Popups + "HomeNewsPopupView_Container/HomeNewsPopupView(Clone)/CloseButton");
 			Tap(Town + "Buildings/Heroes");
 			Engine.RunFor(3f);
@@ -96,8 +93,9 @@ namespace Game.Tests
 		public void UpgradeEvolvesTheWornHelmAndEnhancesTheSwordWithThePreviewsCost()
 		{
 			// A second Iron Sword, unworn: the enhance finds its piece again by the unique id it sent.
-			OpenKnightProfile(equipment =>
+			OpenKnightProfile(player =>
 			{
+				JArray equipment = _server.State.List("player_equipment_list", "equipment");
 				JObject copy = (JObject)equipment[0].DeepClone();
 				copy["unique_id"] = 99;
 				equipment.Add(copy);
