@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the "flash_info" result object, which tells the client what a
 // request earned (currencies, resources, items, equipment, a level or VIP level gained) and where it came from, so
 // it can show the reward and level-up popups.
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServerStandIn
@@ -46,9 +47,13 @@ namespace GameServerStandIn
 			_itemsEarned.Add(new JObject { ["static_item_id"] = staticItemId, ["quantity"] = quantity, ["source"] = source });
 		}
 
-		public void Equipment(int uniqueId, int staticEquipmentId, JObject source)
+		/// <summary>
+		/// salvageItems: for a piece of a kind the player owned, the items its salvage granted
+		/// (uniqueId is then the owned piece's); null for a new piece.
+		/// </summary>
+		public void Equipment(int uniqueId, int staticEquipmentId, JObject source, JArray salvageItems = null)
 		{
-			_equipmentEarned.Add(new JObject { ["equipment_unique_id"] = uniqueId, ["static_equipment_id"] = staticEquipmentId, ["source"] = source });
+			_equipmentEarned.Add(new JObject { ["equipment_unique_id"] = uniqueId, ["static_equipment_id"] = staticEquipmentId, ["source"] = source, ["salvage_items"] = salvageItems });
 		}
 
 		public void LeveledUp(int oldLevel, int newLevel)
@@ -63,7 +68,7 @@ namespace GameServerStandIn
 
 		public bool HasItems
 		{
-			get { return _itemsEarned.Count > 0; }
+			get { return _itemsEarned.Count > 0 || _equipmentEarned.Any(x => x["salvage_items"].HasValues); }
 		}
 
 		public bool HasEquipment

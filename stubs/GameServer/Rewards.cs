@@ -1,5 +1,6 @@
 // Stand-in for the game's server: granting rewards named by static data rows (currency and resource
-// reward lists, loot category groups) to the player, each recorded in the flash info.
+// reward lists, loot category groups) to the player, each recorded in the flash info. A piece of a
+// kind the player owns is salvaged into the owned piece (see Salvage).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,8 +116,8 @@ namespace GameServerStandIn
 		/// <summary>
 		/// Grants every loot of a loot category group (loot_category rows → loot rows): soft
 		/// currency, a currency by its CurrencyType number (reward_id), items added to the
-		/// player's stack, and new equipment with the next unique id. share: the part of each
-		/// quantity granted (see Share).
+		/// player's stack, and new equipment with the next unique id (or, of a kind the player
+		/// owns, salvaged into that piece). share: the part of each quantity granted (see Share).
 		/// </summary>
 		public static void LootGroup(PlayerState state, StaticData staticData, long groupId, JObject source, FlashInfo flashInfo, float share = 1f)
 		{
@@ -162,7 +163,15 @@ namespace GameServerStandIn
 				case "equipment":
 					for (int i = 0; i < Math.Max(1, quantity); i++)
 					{
-						flashInfo.Equipment(Equipment(state, staticData, rewardId), rewardId, (JObject)source.DeepClone());
+						JObject owned = state.List("player_equipment_list", "equipment").OfType<JObject>().FirstOrDefault(x => x.Value<int>("static_id") == rewardId);
+						if (owned == null)
+						{
+							flashInfo.Equipment(Equipment(state, staticData, rewardId), rewardId, (JObject)source.DeepClone());
+						}
+						else
+						{
+							flashInfo.Equipment(owned.Value<int>("unique_id"), rewardId, (JObject)source.DeepClone(), Salvage(state, staticData, owned));
+						}
 					}
 
 					break;
@@ -183,6 +192,26 @@ namespace GameServerStandIn
 			}
 
 			item["quantity"] = item.Value<int>("quantity") + quantity;
+		}
+
+		/// <summary>
+		/// A granted piece of a kind the player owns: the owned piece's stat boost rises by the
+		/// kind's salvage stat boost, up to its max stat boost, and the player gets the items its
+		/// evolve requires. Returns those items, in order, as the flash info lists them.
+		/// </summary>
+		public static JArray Salvage(PlayerState state, StaticData staticData, JObject owned)
+		{
+			var row = staticData.Row("equipment", "id", owned.Value<int>("static_id"));
+			double boost = owned.Value<double>("stat_boost") + Convert.ToDouble(StaticData.Value(row, "salvage_stat_boost") ?? 0.0);
+			owned["stat_boost"] = Math.Min(boost, Convert.ToDouble(StaticData.Value(row, "max_stat_boost") ?? 0.0));
+			var items = new JArray();
+			foreach (JObject required in JArray.Parse((string)StaticData.Value(row, "evolve_required_items") ?? "[]").OfType<JObject>())
+			{
+				Item(state, required.Value<int>("item_id"), required.Value<int>("quantity"));
+				items.Add(new JObject { ["static_item_id"] = required["item_id"], ["quantity"] = required["quantity"] });
+			}
+
+			return items;
 		}
 
 		/// <summary>

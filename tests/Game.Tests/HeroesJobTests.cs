@@ -178,11 +178,21 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => GameObject.Find(Popups + "LevelUpView_Container/LevelUpView(Clone)/CloseButton") != null, 180f));
 			Tap(Popups + "LevelUpView_Container/LevelUpView(Clone)/CloseButton");
 
-			// A reward's cell opens the material's details.
+			// The cleric owns a Plain Mace, so the dropped one is salvaged: its crate shows the stat
+			// boost and the items its evolve requires, and the owned mace takes the boost.
 			const string Reward = Popups + "Reward_Container/RewardPopupView(Clone)/";
-			UICamera.SimulateTap(GameObject.Find(Reward + "CrateTable").GetComponentsInChildren<UIButton>().Last(x => x.name == "LootButton").gameObject);
+			const string Crate = Reward + "CrateTable/CrateViewPrefab(Clone)/";
+			Assert.True(RunUntil(() => GameObject.Find(Crate + "DuplicateLabel") != null, 30f));
+			Assert.Equal("Duplicate!", Label(Crate + "DuplicateLabel"));
+			Assert.Equal("Stats +5%", Label(Crate + "StatBoostLabel"));
+			Assert.Equal("x5", Label(Crate + "DualLootTable/DualLootContainerLeft/LootQuantityLabel"));
+			JObject owned = _server.State.List("player_equipment_list", "equipment").OfType<JObject>().Single(x => (int)x["static_id"] == 1031);
+			Assert.Equal(0.05, (double)owned["stat_boost"], 5);
+
+			// A reward's cell opens the material's details.
+			Tap(Crate + "DualLootTable/DualLootContainerRight/LootButton");
 			Engine.RunFor(2f);
-			Assert.Equal("Iron Ore", Label(Popups + "Material_Container/MaterialPopupView(Clone)/MaterialView/NameLabel"));
+			Assert.Equal("Arcane Dust", Label(Popups + "Material_Container/MaterialPopupView(Clone)/MaterialView/NameLabel"));
 			Tap(Popups + "Material_Container/MaterialPopupView(Clone)/CloseButton");
 
 			// Upgrade: the heroes screen opens on the worn item of most power below its max level,
@@ -193,8 +203,8 @@ namespace Game.Tests
 			Assert.Equal("Healing 14", Label(Profile + "HeroProfileDetailsView/HealingLabel"));
 			Assert.True(personalBoss != null && personalBoss.activeInHierarchy);
 
-			// The dropped mace opens on the upgrade screen with the affix its evolve unlocks.
-			var mace = RemoteDataModel.Instance.PlayerEquipmentList.GetEquipments(x => x.StaticId == 1031).OrderBy(x => x.UniqueId).Last();
+			// The owned mace opens on the upgrade screen with the affix its evolve unlocks.
+			var mace = RemoteDataModel.Instance.PlayerEquipmentList.GetEquipments(x => x.StaticId == 1031).Single();
 			Signal<LoadUpgradeSignal>().Dispatch(mace, false);
 			Engine.RunFor(3f);
 			UILabel unlocked = GameObject.Find(Upgrade + "UpgradeEvolveView").GetComponent<UpgradeEvolveView>().UpgradeEvolveEquipmentView.UnlockedAffixLabel;

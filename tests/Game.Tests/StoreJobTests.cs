@@ -164,7 +164,8 @@ namespace Game.Tests
 			Tap(cells[2].BuyItemButton.gameObject);
 			Assert.Equal(420, (long)_server.State.Player["hard_currency"]);
 			Assert.Equal(420, RemoteDataModel.Instance.Player.HardCurrency);
-			Assert.Contains(RemoteDataModel.Instance.PlayerEquipmentList.Equipment, x => x.StaticId == 1041 && x.UniqueId > 13);
+			// The mage owns a Plain Staff, so the bundle's is salvaged into it.
+			Assert.Equal(0.05f, RemoteDataModel.Instance.PlayerEquipmentList.Equipment.Single(x => x.StaticId == 1041).StatBoost, 3);
 			Assert.NotSame(cells[0], GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>()[0]);
 
 			// A receipt the billing did not sign is refused, and nothing is granted.

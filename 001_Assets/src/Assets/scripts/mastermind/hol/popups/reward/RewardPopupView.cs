@@ -78,9 +78,19 @@ namespace Assets.scripts.mastermind.hol.popups.reward
 				foreach (EquipmentEarned earned in flashInfo.EquipmentEarned)
 				{
 					PlayerEquipment playerEquipment = RemoteDataModel.Instance.PlayerEquipmentList.GetEquipments(x => x.UniqueId == earned.EquipmentUniqueId).FirstOrDefault();
+					// A duplicate's crate shows the salvaged kind, then the items its salvage granted or,
+					// when it granted none, the owned piece.
 					if (playerEquipment != null)
 					{
-						crates.Add(new CrateReward { CrateIcon = playerEquipment.StaticEquipment.CrateIcon, RewardEquipment = playerEquipment, Quantity = 1 });
+						bool salvageItems = earned.SalvageItems != null && earned.SalvageItems.Count > 0;
+						crates.Add(new CrateReward
+						{
+							CrateIcon = playerEquipment.StaticEquipment.CrateIcon,
+							RewardEquipment = salvageItems ? null : playerEquipment,
+							RewardItem = salvageItems ? earned.SalvageItems.Select(x => new PlayerItem { StaticId = x.StaticItemId, Quantity = x.Quantity }).ToList() : null,
+							SalvagedFromEquipment = earned.SalvageItems != null ? playerEquipment.StaticEquipment : null,
+							Quantity = 1
+						});
 					}
 				}
 			}
