@@ -4,6 +4,7 @@ using Assets.scripts.mastermind.hol.profile;
 using Assets.scripts.mastermind.hol.upgrade_evolve;
 using mastermind.hol.gamedata.models;
 using mastermind.hol.main;
+using mastermind.hol.profile.heroprofile;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,14 +53,20 @@ namespace Game.Tests
 			OpenKnightProfile();
 			Assert.Equal(4, GameObject.Find(Heroes).GetComponentsInChildren<PowerWidgetView>().Length);
 			Assert.Equal("Damage 32", Label(Profile + "HeroProfileDetailsView/DamageLabel"));
+			// The profile tab shows no inventory buttons, and no piece's buttons while none is selected.
+			HeroProfileView view = GameObject.Find(Profile).GetComponent<HeroProfileView>();
+			Assert.DoesNotContain(new[] { view.SortButton, view.UpgradeButton, view.EquipButton }, x => x.gameObject.activeInHierarchy);
 
 			// The knight takes the steel sword from the inventory: the server's hero wears it, the
-			// town model is rebuilt and the badge shows the new power.
+			// town model is rebuilt and the badge shows the new power. A piece tapped again is let go.
 			GameObject knight = GameObject.Find(Town + "HeroMarkers/Hero1/Marker/knight");
 			Tap(Profile + "EquipmentTab");
 			TapCell(Profile + "Inventory/ScrollView/Grid", "inventory_knight_sword_2");
+			TapCell(Profile + "Inventory/ScrollView/Grid", "inventory_knight_sword_2");
+			Assert.False(view.UpgradeButton.gameObject.activeInHierarchy);
+			TapCell(Profile + "Inventory/ScrollView/Grid", "inventory_knight_sword_2");
 			Assert.Equal("Steel Sword", Label(Profile + "EquipmentViewContainer/EquipmentView/NameLabel"));
-			Tap(Profile + "EquipButton");
+			Tap(Profile + "EquipmentViewContainer/EquipButton");
 			Assert.Equal(new[] { 2, 3, 13 }, _server.State.List("player_hero_list", "heroes")[0]["equipment_ids"].Values<int>());
 			Assert.True(knight == null);
 			Assert.Equal(RemoteDataModel.Instance.GetPlayerHero(1).Power.ToString(), Label(Heroes + "PowerWidget(Clone)/PowerLabel"));
@@ -104,7 +111,7 @@ namespace Game.Tests
 			// The worn helm is at its max level: the upgrade screen opens on evolve. Its material
 			// cell tells how to get arcane dust, and the evolved helm is compared before evolving.
 			Tap(Profile + "HeroProfileDetailsView/inventory_knight_helm_1/InventoryEventTrigger");
-			Tap(Profile + "UpgradeButton");
+			Tap(Profile + "EquipmentViewContainer/UpgradeButton");
 			Assert.True(GameObject.Find(Upgrade + "EvolveToggle").GetComponent<UIToggle>().value);
 			Tap(Upgrade + "UpgradeEvolveView/EvolveContentContainer/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
 			Assert.Equal(3, GameObject.Find(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table").transform.childCount);
@@ -127,7 +134,7 @@ namespace Game.Tests
 			// the server takes. A fourth arcane dust of three is refused with the code's error.
 			Tap(Back);
 			Tap(Profile + "HeroProfileDetailsView/inventory_knight_sword_1/InventoryEventTrigger");
-			Tap(Profile + "UpgradeButton");
+			Tap(Profile + "EquipmentViewContainer/UpgradeButton");
 			const string Materials = Upgrade + "UpgradeEnhanceView/Inventory/ScrollView/Grid";
 			TapCell(Materials, "inventory_iron_ore");
 			TapCell(Materials, "inventory_iron_ore");

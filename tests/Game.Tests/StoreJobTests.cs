@@ -41,6 +41,8 @@ namespace Game.Tests
 			Tap("MainContext/NavContext/NavBottomBarView/StoreButton");
 			Assert.Equal(0f, GameObject.Find(TopBar + "HardCurrencyWidget").transform.localPosition.y);
 			Assert.Equal(100f, GameObject.Find(TopBar + "PersonalGuildWidget").transform.localPosition.y);
+			// Without a guild there is no restock tab, and its list does not show.
+			Assert.Null(GameObject.Find(Store + "GuildRestockScrollView"));
 
 			// The VIP popup's activate: the ticket is bought as a gem item and the player is VIP.
 			Signal<BuyItemSelectorSignal>().Dispatch(StaticDataModel.Instance.Get<IStaticItem>(2101));
