@@ -55,6 +55,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Weekly league", "Guild league", "Autumn league" }, OpenEvent(0));
 			Assert.Equal("Weekly league", Label(League + "HeaderLabel"));
 			Assert.Equal("5", Label(League + "OwnRankView/YourRankLabel"));
+			Tap(League + "RankingsTab");
 			Assert.Equal(new[] { "1.", "2.", "3.", "4.", "5.", "" }, Children(Rows).Select(x => Label(x, "ContentContainer/RankLabel")));
 
 			UICamera.SimulateTap(Children(Rows).Last().transform.Find("GetNextPageContainer/GetNextPageButton").gameObject);
@@ -67,6 +68,7 @@ namespace Game.Tests
 
 			// Back on the list, the guild league's first row opens that guild's info.
 			OpenEvent(1, Back);
+			Tap(League + "RankingsTab");
 			Tap(Rows + "EventsRankingCellView(Clone)/ContentContainer/Button");
 			Assert.Equal("Leader: [WOLF] Brenna", Label(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/LeaderLabel"));
 			Tap(Popups + "GuildInfoPopupView_Container/GuildInfoPopupView(Clone)/CloseButton");

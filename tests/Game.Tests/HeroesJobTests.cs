@@ -151,6 +151,7 @@ namespace Game.Tests
 			Tap(Popups + "Error_Container/ErrorPopup(Clone)/OkayButton");
 
 			// A way to get iron ore leads to its dungeon on the world map.
+			Tap(Upgrade + "EvolveToggle");
 			Tap(Upgrade + "UpgradeEvolveView/EvolveContentContainer/EvolveMaterialGrid/EvolveMaterialCellView(Clone)/HowToGetBtn");
 			Tap(Popups + "HowToGet_Container/HowToGetView(Clone)/ScrollView/Table/HowToGetCellView(Clone)/Button");
 			Assert.NotNull(GameObject.Find("MainContext/WorldContainer/WorldmapContext"));
@@ -203,10 +204,11 @@ namespace Game.Tests
 			Assert.Equal("Healing 14", Label(Profile + "HeroProfileDetailsView/HealingLabel"));
 			Assert.True(personalBoss != null && personalBoss.activeInHierarchy);
 
-			// The owned mace opens on the upgrade screen with the affix its evolve unlocks.
+			// The owned mace opens on the upgrade screen; its evolve tab shows the affix its evolve unlocks.
 			var mace = RemoteDataModel.Instance.PlayerEquipmentList.GetEquipments(x => x.StaticId == 1031).Single();
 			Signal<LoadUpgradeSignal>().Dispatch(mace, false);
 			Engine.RunFor(3f);
+			Tap(Upgrade + "EvolveToggle");
 			UILabel unlocked = GameObject.Find(Upgrade + "UpgradeEvolveView").GetComponent<UpgradeEvolveView>().UpgradeEvolveEquipmentView.UnlockedAffixLabel;
 			Assert.True(unlocked.gameObject.activeSelf && unlocked.text.Length > 0);
 		}
