@@ -31,6 +31,7 @@ public class AnimationProvider : MonoBehaviour
         this.lastClipPlayed = clipName;
         if (this.animMecanimComponent != null)
         {
+            this.animMecanimComponent.enabled = true;
             this.animMecanimComponent.Play(clipName, layer, normalizedTime);
         }
         else if (this.animLegacyComponent != null)
@@ -69,7 +70,7 @@ public class AnimationProvider : MonoBehaviour
     {
         if (this.animMecanimComponent != null)
         {
-            this.animMecanimComponent.StopPlayback();
+            this.animMecanimComponent.enabled = false;
         }
         else if (this.animLegacyComponent != null)
         {
