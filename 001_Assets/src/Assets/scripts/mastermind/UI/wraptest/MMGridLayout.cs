@@ -131,7 +131,7 @@ namespace Assets.scripts.mastermind.UI.wraptest {
                         {
 							_maxIndex = new MMWrapViewIndex(total, 0);
 						} else {
-							_maxIndex = new MMWrapViewIndex(0, total);
+							_maxIndex = new MMWrapViewIndex(0, _numColumns > 0 ? (total + _numColumns - 1) / _numColumns : total);
 						}
 						break;
 				}
