@@ -75,6 +75,16 @@ using mastermind.core.util;
 
 			_bufferSize = bufferSize;
 
+			if (_cellToIndexMapping != null) {
+				foreach (var cell in _cellToIndexMapping.Values) {
+					Destroy(cell);
+				}
+			}
+
+			if (_cellPool != null) {
+				_cellPool.ForEach(cell => Destroy(cell));
+			}
+
 			_cellToIndexMapping = new Dictionary<MMWrapViewIndex, GameObject>();
 
 			// Cell size comes from the prefab here, but CellForIndex recalculates it from each
@@ -265,10 +275,16 @@ using mastermind.core.util;
 
 		public void ScrollTo(MMWrapViewIndex index) {
 
+			var cellPivot = CellPrefab.GetComponent<UIWidget>().pivot;
+
 			var position = _layout.PositionForIndex(index, 
 				_cellBounds,
-				CellPrefab.GetComponent<UIWidget>().pivot,
+				cellPivot,
 				_scrollBounds);
+
+			if (cellPivot == UIWidget.Pivot.Center) {
+				position = new Vector2(position.x - _cellBounds.size.x * 0.5f, position.y + _cellBounds.size.y * 0.5f);
+			}
 
 			// Only one glide runs at a time, so a new ScrollTo cancels the one in progress.
 			StopAllCoroutines();
