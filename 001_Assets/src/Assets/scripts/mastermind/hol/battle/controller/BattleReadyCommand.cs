@@ -58,7 +58,7 @@ namespace Assets.scripts.mastermind.hol.battle.controller
                 this.BattleStartView.Show(this.BattleRunner, this.DungeonModel, BattleRunner.BattleTimer.TimeScale, true, false);
             }
 
-            if (BattleModel.IsAutobattling)
+            if (BattleModel.IsAutobattling && !(BattleModel.IsVictory || BattleModel.IsDefeat))
             {
                 // Started on ThreadHelper because a command cannot run coroutines itself.
                 ThreadHelper.Instance.StartCoroutine(ResumeAutoBattle());
