@@ -92,6 +92,8 @@ namespace Assets.scripts.mastermind.hol.battle.controller {
                 for (var i = 0; i < length; i++) {
                     lightmaps[i] = LightmapSettings.lightmaps[i];
                 }
+                LightmapSettings.lightmaps = lightmaps;
+                DungeonModel.LightmapIsLoaded = false;
             }
             
             // Models are reset only after all character views are unregistered and pooled.
