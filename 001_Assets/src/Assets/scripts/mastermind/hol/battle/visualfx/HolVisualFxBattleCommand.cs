@@ -203,7 +203,7 @@ namespace Assets.scripts.mastermind.hol.battle.visualfx
             {
                 HolResourcePool.Instance.Acquire(visualFxKey, (vfxInstance) =>
                     {
-                        if (vfxInstance != null)
+                        if (vfxInstance != null && !IsComplete)
                         {
                             BattleVisualFxView bvc = vfxInstance.GetComponent<BattleVisualFxView>();
                             if (bvc == null)
@@ -223,6 +223,10 @@ namespace Assets.scripts.mastermind.hol.battle.visualfx
 
                             bvc.Init(staticVisualFx);
                             bvc.Refresh();
+                        }
+                        else if (vfxInstance != null)
+                        {
+                            HolResourcePool.Instance.Release(vfxInstance);
                         }
                     });
             }
