@@ -307,6 +307,9 @@ namespace Assets.scripts.mastermind.hol.chat {
                         callback (whisperSuccess && success2);
                     }));
                 }
+                else {
+                    callback (false);
+                }
             }, false);
         }
         
