@@ -101,21 +101,26 @@ namespace Assets.scripts.mastermind.hol.chat
             // Duplicate names are collapsed so that total matches the number of requests issued.
             // With an empty list the callback is never invoked.
             HashSet<string> channelSet = new HashSet<string>(channelNames);
-            int loaded = 0;
+            int channelIndex = 0;
             int total = channelSet.Count;
             var allMessages = new List<T>();
+            // Latest result per channel, by its place in the set; a channel that reports again
+            // replaces its earlier result, and the merged callback runs again with the refreshed data.
+            var channelResults = new Dictionary<int, List<T>>();
             foreach (var channelName in channelSet)
             {
+                var channelKey = channelIndex++;
                 MessagesForChannel<T>(channelName, countPerChannel, (success, messages) =>
                 {
-                    loaded++;
+                    if (success || !channelResults.ContainsKey(channelKey))
+                    {
+                        channelResults[channelKey] = messages;
+                    }
 
-                    allMessages.AddRange(messages);
-
-                    if (loaded == total)
+                    if (channelResults.Count == total)
                     {
                         // Results from all channels are merged newest first.
-                        allMessages = allMessages.OrderByDescending((x) => x.TimeCreated).ToList();
+                        allMessages = channelResults.Values.SelectMany((x) => x).OrderByDescending((x) => x.TimeCreated).ToList();
                         callback(allMessages);
                     }
                 });
