@@ -63,12 +63,12 @@ namespace Assets.scripts.mastermind.hol.chat
                 return null;
             }
 
-            // Reads responseObjects[2] even though ValidateMessage only guarantees two elements,
-            // so a two-element response throws here.
+            // Reads responseObjects[2] only when present, since ValidateMessage only guarantees
+            // two elements.
             var message = new MMPubnubPresenceMessage
             {
                 Messages = new List<IPubSubMessage>(),
-                ChannelName = (string) responseObjects[2]
+                ChannelName = responseObjects.Length > 2 ? (string) responseObjects[2] : null
             };
 
             // The first element is the payload, either a single JSON object or an array of
