@@ -90,8 +90,8 @@ namespace Assets.scripts.mastermind.hol.chat.commands
 			}
 			
 			
-			// Handlers are attached here and removed only on cancel; after confirm they stay on
-			// the view.
+			// Handlers are attached here and removed on cancel or confirm; a failed request
+			// attaches them again.
 			EventDelegate.Add (_blockConfirmView.OkButton.onClick, OnOkTapped);
 			EventDelegate.Add (_blockConfirmView.CloseButton.onClick, OnCancelTapped);
 		}
@@ -107,16 +107,23 @@ namespace Assets.scripts.mastermind.hol.chat.commands
 		}
 		void OnOkTapped()
 		{					
+			EventDelegate.Remove (_blockConfirmView.OkButton.onClick, OnOkTapped);
+			EventDelegate.Remove (_blockConfirmView.CloseButton.onClick, OnCancelTapped);
 			if (_isBlocked)
 			{
 				// Already blocked, so confirming unblocks.
 				RemoveFromChatBlockListServerCommand cmd = new RemoveFromChatBlockListServerCommand ( BlockedPlayer.BlockedPlayerId, (success, objects, info) => {
 					if (success) 
 					{
-						// The popup closes only on success; on failure it stays open but the
-						// command is still released, so further taps run against a released
-						// command.
+						// The popup closes only on success; on failure it stays open with its
+						// handlers attached again, so the player may retry or cancel.
 						PopupManager.DismissPopup<BlockPlayerConfirmationPopupView> ();
+					}
+					else if (_blockConfirmView != null)
+					{
+						EventDelegate.Add (_blockConfirmView.OkButton.onClick, OnOkTapped);
+						EventDelegate.Add (_blockConfirmView.CloseButton.onClick, OnCancelTapped);
+						return;
 					}
 					
 					Release();
@@ -133,6 +140,12 @@ namespace Assets.scripts.mastermind.hol.chat.commands
 					if (success) 
 					{
 						PopupManager.DismissPopup<BlockPlayerConfirmationPopupView> ();
+					}
+					else if (_blockConfirmView != null)
+					{
+						EventDelegate.Add (_blockConfirmView.OkButton.onClick, OnOkTapped);
+						EventDelegate.Add (_blockConfirmView.CloseButton.onClick, OnCancelTapped);
+						return;
 					}
 					
 					Release();
