@@ -89,6 +89,7 @@ namespace Assets.scripts.mastermind.hol.common
 				else
 				{
 					// Otherwise, remove the file entirely and reload/redownload the bundle.
+					contents.Dispose();
 					_loadedAssetBundles.Remove( _src.BundlePath );
 				}
 			}
