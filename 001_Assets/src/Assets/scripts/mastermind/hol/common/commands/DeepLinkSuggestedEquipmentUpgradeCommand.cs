@@ -65,7 +65,7 @@ namespace Assets.scripts.mastermind.hol.common.commands
             LoadHeroesSignal.Dispatch(new LoadHeroesSignalParams
             {
                 PlayerEquipment = enhanceEquipment,
-                PlayerHeroStaticId = highestPowerScoreHero.StaticId
+                PlayerHeroStaticId = highestPowerScoreHero != null ? highestPowerScoreHero.StaticId : 0
             });
         }
     }
