@@ -16,6 +16,8 @@ namespace strange.extensions.command.api
 	{
 		/// <summary>Binds a signal type; the signal object is the one the injection binder hands out.</summary>
 		ICommandBinding Bind<T>();
+		/// <summary>Detaches the signal type's commands, if it is bound.</summary>
+		void Unbind<T>();
 	}
 
 	public interface ICommandBinding
@@ -174,6 +176,13 @@ namespace strange.extensions.command.impl
 			signal.AddCommandListener(binding.react);
 			bindings[type] = binding;
 			return binding;
+		}
+
+		public void Unbind<T>()
+		{
+			CommandBinding binding;
+			if (bindings.TryGetValue(typeof(T), out binding))
+				Unbind(binding);
 		}
 
 		internal void Unbind(CommandBinding binding)

@@ -54,7 +54,8 @@ namespace Assets.scripts.mastermind.hol.guild
 
         public override void OnRemove()
         {
-            injectionBinder.Unbind<CreateGuildCommand>();
+            commandBinder.Unbind<CreateGuildSignal>();
+            injectionBinder.Unbind<CreateGuildSignal>();
 
             base.OnRemove();
         }
