@@ -93,6 +93,8 @@ namespace Game.Tests
 			Tap(Member + "ManageView/RecruitmentMsgButton");
 			Type(Member + "ManageView/RecruitmentMsgInput", "Friendly folk wanted");
 			Tap(Member + "ManageView/EditGuildTagButton");
+			// Edit on the untouched input, which shows the hint, sends nothing and keeps the popup.
+			Tap(Popups + "EditGuildTagPopupView_Container/EditGuildTagPopupView(Clone)/EditButton");
 			Type(Popups + "EditGuildTagPopupView_Container/EditGuildTagPopupView(Clone)/GuildTagInput", "ALD");
 			Tap(Popups + "EditGuildTagPopupView_Container/EditGuildTagPopupView(Clone)/EditButton");
 			Tap(Member + "ManageView/AutoJoinToggle");

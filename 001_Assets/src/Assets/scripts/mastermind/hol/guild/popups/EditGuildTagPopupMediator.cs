@@ -32,11 +32,11 @@ namespace Assets.scripts.mastermind.hol.guild.popups
 
 
         /// <summary>
-        /// An empty tag is not sent and the popup stays open. Otherwise the popup closes without
+        /// An empty tag, or one equal to the hint text, is not sent and the popup stays open. Otherwise the popup closes without
         /// waiting for the server reply.
         /// </summary>
         private void OnEditTapped() {
-            if (!string.IsNullOrEmpty(View.GuildTagInput.value)) {
+            if (!string.IsNullOrEmpty(View.GuildTagInput.value) && View.GuildTagInput.value != LocalizationModel.Instance.Get("EDIT_GUILD_TAG_INPUT")) {
                 new GuildEditTagCommand(null, View.GuildTagInput.value).StartRequest();
                 OnCloseTapped();
             }
