@@ -61,7 +61,7 @@ namespace Assets.scripts.mastermind.hol.main.controller
 				    // game mode with zero ids.
 				    int kohId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "koh_id", 0));
 				    int castleId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "castle_id", 0));
-				    int affixId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "koh_id", 0));
+				    int affixId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "koh_affix_id", 0));
 				    var koh = StaticDataModel.Instance.Get<IStaticKoh>(kohId);
 				    var castle = StaticDataModel.Instance.Get<IStaticKohCastle>(castleId);
 				    // An id of 0 or below means no affix, so the game mode gets null instead of a
@@ -72,7 +72,7 @@ namespace Assets.scripts.mastermind.hol.main.controller
 				{ PvpMatchType.KohCastleAttacker, (battle) => {
 				    int kohId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "koh_id", 0));
 				    int castleId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "castle_id", 0));
-				    int affixId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "koh_id", 0));
+				    int affixId = Convert.ToInt32(DictionaryUtil.Get(battle.BattleParams, "koh_affix_id", 0));
 				    var koh = StaticDataModel.Instance.Get<IStaticKoh>(kohId);
 				    var castle = StaticDataModel.Instance.Get<IStaticKohCastle>(castleId);
 				    IStaticKohAffix affix = affixId > 0 ? StaticDataModel.Instance.Get<IStaticKohAffix>(affixId) : null;
