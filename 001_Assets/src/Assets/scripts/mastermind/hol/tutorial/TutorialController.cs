@@ -63,6 +63,7 @@ namespace Assets.scripts.mastermind.hol.tutorial
         public void Hide()
         {
             _activeTutorialStep = null;
+            _nextStaticTutorialStep = null;
             StopAllCoroutines();
             TutorialOverlay.gameObject.SetActive(false);
             TutorialInputBlocker.SetActive(false);            
