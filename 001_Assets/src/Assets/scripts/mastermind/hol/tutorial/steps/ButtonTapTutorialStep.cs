@@ -122,6 +122,16 @@ namespace Assets.scripts.mastermind.hol.tutorial.steps
                 this._toggledColliders.Clear();
             }
 
+            if (this._toggle != null)
+            {
+                EventDelegate.Remove(this._toggle.onChange, this.OnToggleChange);
+            }
+
+            if (this._button != null)
+            {
+                EventDelegate.Remove(this._button.onClick, this.OnButtonTap);
+            }
+
             base.CleanUpTutorialStep();
         }
     }
