@@ -40,7 +40,7 @@ namespace Assets.scripts.mastermind.hol.util
 
             /// <summary>
             /// Returns the milliseconds since the previous lap, or since the start for the first
-            /// lap. The lap baseline is not reset by Start.
+            /// lap. The lap baseline is reset by Start.
             /// </summary>
             public double Lap()
             {
@@ -76,6 +76,7 @@ namespace Assets.scripts.mastermind.hol.util
             } else {
                 profilingObject.Stopwatch.Stop();
                 profilingObject.Stopwatch.Reset();
+                profilingObject.Lap();
             }
             profilingObject.Stopwatch.Start();
         }
