@@ -30,7 +30,7 @@ namespace Assets.scripts.mastermind.hol.worldmap.common
 		private Vector3 _panToOrigin;
 		private float _zoomToOrigin;
 		private float _zoomToDestination;
-		private float _zoomToTimer;
+		private float _zoomToTimer = StaticGameProp.WorldMapCameraTransitionDuration;
 		private float _cameraMinZoom = 100f;
 		private float _cameraMaxZoom = 400f;
 		private Vector3 _zoomCenterGroundOrigin;
@@ -238,7 +238,7 @@ namespace Assets.scripts.mastermind.hol.worldmap.common
 		{
 			_panBoundMinHard = new MMVector2( Math.Min( minBound.x, maxBound.x ), Math.Min( minBound.y, maxBound.y ) );
 			_panBoundMaxHard = new MMVector2( Math.Max( minBound.x, maxBound.x ), Math.Max( minBound.y, maxBound.y ) );
-			_panBoundLength = new MMVector2( ( maxBound.x - minBound.x ), ( maxBound.y - minBound.y ) );
+			_panBoundLength = new MMVector2( ( _panBoundMaxHard.x - _panBoundMinHard.x ), ( _panBoundMaxHard.y - _panBoundMinHard.y ) );
 		    RefreshPanFrameBounds();
 		}
 
