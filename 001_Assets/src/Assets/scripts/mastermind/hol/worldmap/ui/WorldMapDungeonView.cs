@@ -431,7 +431,9 @@ namespace Assets.scripts.mastermind.hol.worldmap.ui
             }
             // Selects the cost of the currently chosen multiplier by truncated integer comparison
             // with the stepper.
-            StaticLootMultiplierCostRef lootMultiplierCost = CurrentDungeon.LootMultiplierCost.FirstOrDefault(x => ((int) x.Multiplier) == LootMultiplierStepper.Value);
+            StaticLootMultiplierCostRef lootMultiplierCost = CurrentDungeon.LootMultiplierCost != null
+                ? CurrentDungeon.LootMultiplierCost.FirstOrDefault(x => ((int) x.Multiplier) == LootMultiplierStepper.Value)
+                : null;
             DungeonCooldownInfo cooldownInfo = null;
             if (CurrentDungeon.IsActive() &&
                 (RemoteDataModel.Instance.PlayerDungeonList != null) &&
