@@ -60,9 +60,17 @@ namespace Assets.scripts.mastermind.hol.worldmap_raidboss.models
 
         public string RaidInProgressText
         {
-            // Assumes the raider is still in the loaded guild member list; Find returns null for a
-            // player who is not.
-            get { return RaidInProgress ? string.Format(LocalizationModel.Instance.Get("RAIDBOSS_IN_PROGRESS"), RemoteDataModel.Instance.Guild.Members.Find(x => x.MemberId == _raidBossDungeon.RaiderPlayerId).GetMemberName()) : string.Empty; }
+            // Find returns null for a raider who is not in the loaded guild member list; that
+            // raider is shown with an empty name.
+            get
+            {
+                if (!RaidInProgress)
+                {
+                    return string.Empty;
+                }
+                GuildMember raider = RemoteDataModel.Instance.Guild.Members.Find(x => x.MemberId == _raidBossDungeon.RaiderPlayerId);
+                return string.Format(LocalizationModel.Instance.Get("RAIDBOSS_IN_PROGRESS"), raider != null ? raider.GetMemberName() : string.Empty);
+            }
         }
 
         public string DisplayLimitedTimeText
