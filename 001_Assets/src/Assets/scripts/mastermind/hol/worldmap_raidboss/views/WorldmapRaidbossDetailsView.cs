@@ -126,10 +126,14 @@ namespace Assets.scripts.mastermind.hol.worldmap_raidboss.views
 
         private void SelectDefaultDifficulty()
         {
-            // On an empty list the index would become -1.
+            // On an empty list the clamp gives -1, which is then raised back to 0.
             if (Battle.Difficulties != null && _selectedDiffIndex >= Battle.Difficulties.Count)
             {
                 _selectedDiffIndex = Battle.Difficulties.Count - 1;
+            }
+            if (_selectedDiffIndex < 0)
+            {
+                _selectedDiffIndex = 0;
             }
         }
 
