@@ -74,7 +74,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_raidboss.views
                 AtlasLoader.Instance.LoadAtlasForSprite(iconName, (atlas) =>
                 {
                     // Guards against applying the sprite after the marker has been destroyed.
-                    if (MarkerSprite.gameObject != null)
+                    if (this != null && MarkerSprite != null)
                     {
                         MarkerSprite.atlas = atlas;
                         MarkerSprite.spriteName = iconName;
