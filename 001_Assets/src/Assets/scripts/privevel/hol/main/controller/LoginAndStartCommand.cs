@@ -124,6 +124,7 @@ namespace Assets.scripts.mastermind.hol.main.controller {
         }
 
 		public override void Execute() {
+			this.Retain();
 			this.LoadingProgressSignal.Dispatch(LoadingSequence.SERVER_LOGIN);
 
 			ProfilingUtil.MarkServer(ProfilingMetric.StartupLoad, "Player login start");
