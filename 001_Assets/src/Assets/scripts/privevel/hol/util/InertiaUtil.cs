@@ -312,6 +312,7 @@ namespace Assets.scripts.mastermind.hol.util
 				_dragPointHistory.Clear();
 				_rubberbandTimer = 0f;
 				_rubberbandAutoStartPos = trans.position;
+				_rubberbandAutoDestPos.y = trans.position.y;
 				// An untracked axis snaps back to its current value, so only tracked axes move.
 				if (!_trackHorizontal)
 				{
