@@ -228,13 +228,12 @@ public static class PreloadUtil
     }
 
     /// <summary>
-    /// Gathers non-empty icon keys of player skills into a local set that is not stored on the
-    /// collection.
+    /// Gathers non-empty icon keys of player skills into the collection's SkillIconAssetKeys.
     /// </summary>
     static void AnalyzeSkillIcons(PreloadCollection preloadCollection)
     {
         var battleHeroConfigs = preloadCollection.BattleHeroConfigs.FindAll(x => x.IsPlayer);
-        var playerIconAssetKeys = new HashSet<string>();
+        var playerIconAssetKeys = preloadCollection.SkillIconAssetKeys;
         foreach (var heroConfig in battleHeroConfigs) {
             foreach (var leveledSkill in heroConfig.GetAllSkills()) {
                 if (!String.IsNullOrEmpty(leveledSkill.StaticSkill.Icon))
@@ -261,10 +260,11 @@ public static class PreloadUtil
     {
         foreach (var effect in effects) {
             var summonedMonsters = effect.StaticEffect.SummonMonsters;
-            // Each summon is added again every time it is found, so repeated summons produce
-            // duplicate configs; a monster that summons itself recurses without end.
+            // A summoned monster type already in the collection is not added or searched again.
             if (summonedMonsters.Count > 0) {
                 foreach (IStaticMonster summonedMonster in summonedMonsters) {
+                    if (preloadCollection.BattleHeroConfigs.Exists(x => x.Type == BattleHeroType.Monster && x.TypeId == summonedMonster.Id))
+                        continue;
                     var newHeroConfig = new BattleHeroConfig { Type = BattleHeroType.Monster, TypeId = summonedMonster.Id };
                     preloadCollection.BattleHeroConfigs.Add(newHeroConfig);
                     FindSummonedCharacters(preloadCollection, newHeroConfig);
