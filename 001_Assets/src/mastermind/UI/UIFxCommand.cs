@@ -31,6 +31,7 @@ namespace mastermind.UI
         private int _tweenIndex;
         private List<List<TweenPosition>> _vfxTweenSequencesList = new List<List<TweenPosition>>();
         private List<Transform> _transforms = new List<Transform>();
+        private List<GameObject> _vfxInstances = new List<GameObject>();
 
         public override void Execute()
         {
@@ -56,9 +57,10 @@ namespace mastermind.UI
                                 // Sequences are indexed by successful loads only, matching
                                 // emitterIndex.
                                 _vfxTweenSequencesList.Add(new List<TweenPosition>());
-                                // Only the last loaded instance is kept; Cleanup releases just
-                                // that one.
+                                // The last loaded instance is kept for completion actions;
+                                // Cleanup releases every loaded instance.
                                 _vfx = vfxInstance;
+                                _vfxInstances.Add(vfxInstance);
 
                                 //Let's just make sure this is visible for starters
                                 BattleVisualFxView viewForVfx = vfxInstance.GetComponent<BattleVisualFxView>();
@@ -99,15 +101,15 @@ namespace mastermind.UI
                                     _vfxTweenSequencesList[emitterIndex].Add(tweenPos);
 
                                     // The last tween finishes the effect; the others advance the
-                                    // chain.
-                                    if (i == UIFxConfigList.Count - 1)
+                                    // chain. Only the first sequence drives the chain.
+                                    if (emitterIndex == 0 && i == UIFxConfigList.Count - 1)
                                     {
                                         //The last one
                                         EventDelegate tweenDone =
                                             new EventDelegate(Cleanup);
                                         tweenPos.AddOnFinished(tweenDone);
                                     }
-                                    else
+                                    else if (emitterIndex == 0)
                                     {
                                         EventDelegate tweenDone = new EventDelegate(ActivateNextTween);
                                         tweenPos.AddOnFinished(tweenDone);
@@ -143,6 +145,11 @@ namespace mastermind.UI
                                             tpl[_tweenIndex].PlayForward();
                                         }
                                     }
+
+                                    if (UIFxConfigList[0].Style == UITweener.Style.PingPong)
+                                    {
+                                        ThreadHelper.Instance.StartCoroutine(TweenTimer(UIFxConfigList[0].Duration));
+                                    }
                                 }
                             }
                         });
@@ -159,38 +166,41 @@ namespace mastermind.UI
         }
 
         /// <summary>
-        /// Completes the current stage and starts the next, once for each sequence; with several
-        /// sequences the shared index moves forward more than once.
+        /// Completes the current stage once and starts the next stage on each sequence.
         /// </summary>
         private void ActivateNextTween()
         {
+            if (UIFxConfigList[_tweenIndex].CompleteVfxAction != null)
+            {
+                UIFxConfigList[_tweenIndex].CompleteVfxAction(UIFxConfigList[_tweenIndex], _vfx.GetComponent<TweenPosition>());
+            }
+
+            _tweenIndex++;
+
+            UIFxConfig fxConfig = UIFxConfigList[_tweenIndex];
+
+            // Ping-pong would never end on its own, so a timer advances the chain after Duration.
+            if (fxConfig.Style == UITweener.Style.PingPong)
+            {
+                ThreadHelper.Instance.StartCoroutine(TweenTimer(fxConfig.Duration));
+            }
+
             foreach (List<TweenPosition> tpl in _vfxTweenSequencesList)
             {
                 if (tpl.Count > 0)
                 {
-                    tpl[_tweenIndex].enabled = false;
-
-                    if (UIFxConfigList[_tweenIndex].CompleteVfxAction != null)
-                    {
-                        UIFxConfigList[_tweenIndex].CompleteVfxAction(UIFxConfigList[_tweenIndex], _vfx.GetComponent<TweenPosition>());
-                    }
-
-                    _tweenIndex++;
-
-                    UIFxConfig fxConfig = UIFxConfigList[_tweenIndex];
+                    tpl[_tweenIndex - 1].enabled = false;
 
                     // Starts from wherever the object actually ended up, not from the configured
                     // start position.
                     tpl[_tweenIndex].from = tpl[_tweenIndex].transform.position;
                     tpl[_tweenIndex].duration = (fxConfig.Speed > 0) ? Vector3.Distance(tpl[_tweenIndex].to, tpl[_tweenIndex].from) / fxConfig.Speed : fxConfig.Duration;
 					
-                    // Ping-pong would never end on its own, so a timer advances the chain after
-                    // Duration, and each leg lasts 1/Speed seconds.
+                    // Each ping-pong leg lasts 1/Speed seconds.
                     if (fxConfig.Style == UITweener.Style.PingPong)
                     {
                         //let's make bounce!
                         tpl[_tweenIndex].to = tpl[_tweenIndex].transform.position + fxConfig.ScreenPositionDestination;
-                        ThreadHelper.Instance.StartCoroutine(TweenTimer(fxConfig.Duration));
                         tpl[_tweenIndex].duration = 1f / fxConfig.Speed;
                     }
 
@@ -208,11 +218,18 @@ namespace mastermind.UI
         private System.Collections.IEnumerator TweenTimer(float duration)
         {
             yield return new WaitForSeconds(duration);
-            ActivateNextTween();
+            if (_tweenIndex == UIFxConfigList.Count - 1)
+            {
+                Cleanup();
+            }
+            else
+            {
+                ActivateNextTween();
+            }
         }
 
         /// <summary>
-        /// Resets layers, removes the tweens and returns the instance to the pool; the last
+        /// Resets layers, removes the tweens and returns the instances to the pool; the last
         /// config's completion action runs before the release.
         /// </summary>
         private void Cleanup()
@@ -238,9 +255,12 @@ namespace mastermind.UI
                 UIFxConfigList[_tweenIndex].CompleteVfxAction(UIFxConfigList[_tweenIndex], _vfx.GetComponent<TweenPosition>());
             }
 
-            _vfx.transform.parent = HolResourcePool.Instance.Container;
+            foreach (GameObject vfx in _vfxInstances)
+            {
+                vfx.transform.parent = HolResourcePool.Instance.Container;
 
-            HolResourcePool.Instance.Release(_vfx);
+                HolResourcePool.Instance.Release(vfx);
+            }
         }
     }
 }
