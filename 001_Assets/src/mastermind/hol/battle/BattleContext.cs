@@ -64,22 +64,22 @@ namespace mastermind.hol.battle
 			injectionBinder.Bind<IBattleGameController>().To<BattleGameController>().ToSingleton();
 
 			//loading screen assets
-			var battleLoadingView = contextView.GetComponentsInChildren<BattleLoadingView>(true)[0];
+			var battleLoadingView = contextView.GetComponentInChildren<BattleLoadingView>(true);
             if (battleLoadingView != null)
             {
                 injectionBinder.Bind<BattleLoadingView>().ToValue(battleLoadingView).ToName(BattleElement.BattleLoadingView);
             }
-            var battleResumingView = contextView.GetComponentsInChildren<BattleResumingView>(true)[0];
+            var battleResumingView = contextView.GetComponentInChildren<BattleResumingView>(true);
             if (battleResumingView != null)
             {
                 injectionBinder.Bind<BattleResumingView>().ToValue(battleResumingView).ToName(BattleElement.BattleResumingView);
             }
-			var battleStartView = contextView.GetComponentsInChildren<BattleStartView>(true)[0];
+			var battleStartView = contextView.GetComponentInChildren<BattleStartView>(true);
             if (battleStartView != null)
             {
                 injectionBinder.Bind<BattleStartView>().ToValue(battleStartView).ToName(BattleElement.BattleStartView);
             }
-			var battleHudView = contextView.GetComponentsInChildren<BattleHudView>(true)[0];
+			var battleHudView = contextView.GetComponentInChildren<BattleHudView>(true);
             if (battleHudView != null)
             {
                 injectionBinder.Bind<BattleHudView>().ToValue(battleHudView).ToName(BattleElement.BattleHudView);
