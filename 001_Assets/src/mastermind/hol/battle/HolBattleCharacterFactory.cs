@@ -403,7 +403,7 @@ namespace mastermind.hol.battle
 			{
 				ProfilingUtil.StoreLapData(ProfilingMetric.CreateCharacter, "asset_load_time", battleHeroConfig.Character);
 
-				if (battleHeroConfig.Texture != null)
+				if (!string.IsNullOrEmpty(battleHeroConfig.Texture))
 				{
 					var renderer = characterObject.GetComponentInChildren<SkinnedMeshRenderer>();
 					if (loadedAssets.ContainsKey(battleHeroConfig.Texture))
@@ -519,9 +519,8 @@ namespace mastermind.hol.battle
 										continue;
 									}
 	
-									// This check runs against bones from the prefab, and new
-									// equipment bones are never added to boneMap. Effects below
-									// can only attach to prefab bones.
+									// This check runs against prefab bones and equipment bones
+									// already created, so effects below can attach to either.
 									if (boneMap.ContainsKey(bone.Name))
 									{
 										Logger.Warn("Multiple equipment assets define same equipment bone name, only implementing first case");
@@ -529,7 +528,7 @@ namespace mastermind.hol.battle
 									}
 	
 									Transform parentBone;
-									// A bone whose parent is not a prefab bone is skipped
+									// A bone whose parent is not a known bone is skipped
 									// silently.
 									if (boneMap.TryGetValue(bone.Parent, out parentBone))
 									{
@@ -538,6 +537,7 @@ namespace mastermind.hol.battle
 										boneTransform.parent = parentBone;
 										boneTransform.localPosition = bone.LocalPosition.ToVector3();
 										boneTransform.localRotation = bone.LocalRotation.ToQuaternion();
+										boneMap.Add(bone.Name, boneTransform);
 									}
 								}
 							}
@@ -564,8 +564,12 @@ namespace mastermind.hol.battle
 
 							foreach (var visualFxPrefab in emitter.Emitters)
 							{
-								// This indexer throws if an emitter key is missing from the loaded
-								// set, unlike the ContainsKey checks used for equipment.
+								// An emitter key missing from the loaded set is skipped, as with
+								// the ContainsKey checks used for equipment.
+								if (!loadedAssets.ContainsKey(visualFxPrefab))
+								{
+									continue;
+								}
 								var visualFxAsset = loadedAssets[visualFxPrefab];
 								if (visualFxAsset == null || !visualFxAsset.ContainsType(typeof(GameObject)))
 								{
