@@ -239,6 +239,11 @@ namespace mastermind.hol.battle.controller
                         targetType.Has<SkillTarget>(SkillTarget.Corpse))
                     {
                         targetCharacter = this.BattleCharacterByGameObject(gameObject, BattleModel.Allies(actorCharacter));
+                        if (targetCharacter == null && targetType.Has<SkillTarget>(SkillTarget.Corpse))
+                        {
+                            targetCharacter = BattleModel.Allies(actorCharacter).FirstOrDefault(
+                                x => x.IsDead && (x as IHolBattleCharacter).gameObject == gameObject);
+                        }
                     }
                     else if (targetType.Has<SkillTarget>(SkillTarget.OtherAlly))
                     {
