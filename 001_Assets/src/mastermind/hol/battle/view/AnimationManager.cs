@@ -170,8 +170,8 @@ namespace mastermind.hol.battle.view
                     }
                 }
             }
-            // Runs even while paused, so a null current entry starts the next queued animation.
-            if (this._currentAnimation == null)
+            // When not paused, a null current entry starts the next queued animation.
+            if ((this._currentAnimation == null) && !this._paused)
             {
                 this._PlayAnimation();
             }
