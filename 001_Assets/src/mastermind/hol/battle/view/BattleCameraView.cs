@@ -270,7 +270,7 @@ namespace mastermind.hol.battle.view
         private void ShakeCamera(float shakeRadius, double shakeDurationSeconds)
         {
             //if it lasts longer then we should restart the shake.
-            if (shakeDurationSeconds > _shakeTimer * _shakeDuration)
+            if (shakeDurationSeconds > (1f - _shakeTimer) * _shakeDuration)
             {
                 _shakeDuration = (float)shakeDurationSeconds;
                 _shakeTimer = 0f;
