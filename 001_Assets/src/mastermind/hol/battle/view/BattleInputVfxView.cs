@@ -48,10 +48,7 @@ namespace mastermind.hol.battle.view
 
         protected void OnDisable()
         {
-            // Drops references without stopping the effects. StartVfx builds a new root when it
-            // finds none.
-            _currentVfxList.Clear();
-            _vfxRootGameObject = null;
+            // Keeps the root and the running effects; Update or the next StartVfx stops them.
             _targetTransform = null;
         }
 
