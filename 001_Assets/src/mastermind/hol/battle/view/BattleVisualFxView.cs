@@ -353,6 +353,7 @@ namespace mastermind.hol.battle.view
 					}
 
 					_uIndex = (int) (tileIndex % _columns);
+					_vIndex = tileIndex / _columns;
 					// Rows are counted from the top because UV origin is bottom-left: row 0 starts
 					// at v = 1 - tileHeight.
 					Vector2 offset = new Vector2(_uIndex * _tileSize.x, 1.0f - _tileSize.y - _vIndex * _tileSize.y);
@@ -371,8 +372,8 @@ namespace mastermind.hol.battle.view
 					}
 					else
 					{
-						// Moves to the next row only after the last column; if frames are skipped
-						// past a row end this count can drift until tile 0 resets it.
+						// Moves to the next row only after the last column; the row is taken
+						// again from the tile index on the next tile change.
 						_vIndex += (_uIndex + 1) / _columns;
 					}
 
