@@ -99,7 +99,7 @@ namespace mastermind.hol.common
 				{
 					// The new popup sits above the last one, offset by half of each one's height
 					// on top of the last one's Y position.
-					yOffset = _lastFloatyText.transform.position.y +
+					yOffset = _lastFloatyText.transform.position.y - position.y +
 						NGUIMath.CalculateAbsoluteWidgetBounds( _lastFloatyText.transform ).extents.y +
 						NGUIMath.CalculateAbsoluteWidgetBounds( floaty.transform ).extents.y;
 				}
