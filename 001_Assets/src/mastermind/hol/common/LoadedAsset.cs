@@ -72,8 +72,8 @@ namespace mastermind.hol.common
 
         /// <summary>
         /// Loads each file of the bundle from Resources and calls back synchronously with this
-        /// instance. Files that fail to load are skipped silently, and two files of the same type
-        /// make Add throw on the second.
+        /// instance. Files that fail to load are skipped silently, and of two files of the same type
+        /// only the first is kept.
         /// </summary>
         public virtual void Load(Action<ILoadedAsset> callback)
         {
@@ -82,7 +82,7 @@ namespace mastermind.hol.common
                 var fullPath = Path.Combine(AssetLoader.ResourceBundlesPath, assetFile.AssetPath);
                 var fileType = AssetRef.EAssetTypeToTypeOf(assetFile.AssetType);
                 var loadedResource = UnityEngine.Resources.Load(fullPath, fileType);
-                if (loadedResource != null)
+                if (loadedResource != null && !_assetByType.ContainsKey(fileType))
                 {
                     _assetByType.Add(fileType, loadedResource);
                 }
