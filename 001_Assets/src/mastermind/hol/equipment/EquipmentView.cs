@@ -372,9 +372,9 @@ namespace mastermind.hol.equipment
 				{
 					// Percent change against the old floored value. Example: attack 80 to 100
 					// gives +25%. Power always stays a raw difference.
-					diffAttack = (diffAttack / oldAttackStat) * 100f;
-					diffHealth = (diffHealth / oldHealthStat) * 100f;
-					diffHealing = (diffHealing / oldHealingStat) * 100f;
+					diffAttack = oldAttackStat != 0f ? (diffAttack / oldAttackStat) * 100f : 0f;
+					diffHealth = oldHealthStat != 0f ? (diffHealth / oldHealthStat) * 100f : 0f;
+					diffHealing = oldHealingStat != 0f ? (diffHealing / oldHealingStat) * 100f : 0f;
 					isRaw = false;
 				}
 			}
@@ -394,7 +394,7 @@ namespace mastermind.hol.equipment
 				ColorUtil.GetStatColor(diffPower),
 				string.Empty,
 				(float)Math.Floor(diffPower),
-				isRaw ? string.Empty : "%");
+				string.Empty);
 
 			AttackStatInfo.Populate(
 				"EQUIPMENT_STAT_ATTACK",
