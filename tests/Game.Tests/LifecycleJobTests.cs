@@ -53,11 +53,13 @@ namespace Game.Tests
 			Assert.Equal(string.Empty, AppSettings.Instance.Settings.DeviceQualitySetting);
 			Assert.Null(GameObject.Find(LinkPopup));
 
-			// Pausing schedules the energy reminder (12 energy short); resuming cancels it.
+			// Pausing schedules the energy reminder (12 energy short, full in an hour at 0.2 a
+			// minute); resuming cancels it.
 			AndroidJavaObject.Calls.Clear();
 			Engine.SetPaused(true);
 			Assert.Single(AndroidJavaObject.Calls, x => x.EndsWith(".ScheduleNotification"));
-			Assert.Single(SavedReminders().ScheduledNotificationTimestamps);
+			int fireAt = Assert.Single(SavedReminders().ScheduledNotificationTimestamps);
+			Assert.InRange(fireAt - (int)MmDateTime.Now.SecondsSinceEpoch(), 3590, 3610);
 
 			// New static data on the server: a short pause does not ask for it, a long one does.
 			File.WriteAllText(Path.Combine(Engine.AssetsRoot, "Data", "zz_new_data.sql"), "UPDATE game_prop SET value = '3' WHERE name = 'local_notifications_per_day';");

@@ -172,10 +172,9 @@ namespace mastermind.hol.local_notifications
           {
             if (customParams.CurrentAmount < customParams.TotalAmount)
             {
-              // Dividing and then multiplying by Rate gives back the same amount, so this is the
-              // missing amount in minutes. The harvester params use Rate 1, so their value is the
-              // minutes left.
-              double totalMinutes = (customParams.TotalAmount - customParams.CurrentAmount) / customParams.Rate * customParams.Rate;
+              // Rate is seconds per unit, so the missing amount times Rate over 60 gives the
+              // minutes until full. The harvester params use Rate 60, a minute per unit.
+              double totalMinutes = (customParams.TotalAmount - customParams.CurrentAmount) * (double) customParams.Rate / 60;
               TimeSpan totalSpan = TimeSpan.FromMinutes(totalMinutes);
 
               MmDateTime totalSpanTime = MmDateTime.Now + totalSpan;
@@ -327,9 +326,9 @@ namespace mastermind.hol.local_notifications
                 int minutesLeft = (int) playerHarvester.GetTimeRemaining(MmDateTime.Now).TotalMinutes;
                 if (minutesLeft > 0)
                 {
-                  // A harvester is modelled as 0 out of minutesLeft at rate 1, so the reminder
+                  // A harvester is modelled as 0 out of minutesLeft at rate 60, so the reminder
                   // fires when the job ends.
-                  customParams = new CustomLocalNotificationParams(0, minutesLeft, 1.0f);
+                  customParams = new CustomLocalNotificationParams(0, minutesLeft, 60f);
                   paramsList.Add(customParams);
                 }
               });
