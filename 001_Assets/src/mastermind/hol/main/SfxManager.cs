@@ -22,6 +22,7 @@ namespace mastermind.hol.main
     {
         private static BattleAudioSourceView currentBgmView;
         private static int currentBgmId;
+        private static int currentBgmRequest;
         private static IBattleProxy _battleProxy;
         
         /// <summary>
@@ -125,11 +126,20 @@ namespace mastermind.hol.main
             
             StopMusic(immediate);
             currentBgmId = staticSoundFxId;
+            var request = currentBgmRequest;
             var fx = GetStaticSoundFxById(staticSoundFxId);
             // currentBgmView is set only when the pool callback runs. If StopMusic runs before
-            // that, the view that arrives later is not stopped.
+            // that, the view that arrives later is stopped at once.
             PlaySoundFx(fx, immediate, view =>
             {
+                if (request != currentBgmRequest)
+                {
+                    if (view != null)
+                    {
+                        view.Stop(true);
+                    }
+                    return;
+                }
                 currentBgmView = view;
             });
         }
@@ -137,6 +147,7 @@ namespace mastermind.hol.main
         public static void StopMusic(bool immediate = false)
         {
             currentBgmId = 0;
+            currentBgmRequest++;
 
             if (currentBgmView != null)
             {
