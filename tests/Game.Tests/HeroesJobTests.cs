@@ -50,7 +50,12 @@ namespace Game.Tests
 		[Fact]
 		public void HeroesListProfileEquipSortSalvageAndSell()
 		{
-			OpenKnightProfile();
+			// The heroes' unique ids are not their static ids, as the server may number them.
+			OpenKnightProfile(player =>
+			{
+				foreach (JToken hero in _server.State.List("player_hero_list", "heroes"))
+					hero["unique_id"] = (int)hero["unique_id"] + 100;
+			});
 			Assert.Equal(4, GameObject.Find(Heroes).GetComponentsInChildren<PowerWidgetView>().Length);
 			Assert.Equal("Damage 32", Label(Profile + "HeroProfileDetailsView/DamageLabel"));
 			// The profile tab shows no inventory buttons, and no piece's buttons while none is selected.

@@ -51,8 +51,9 @@ namespace mastermind.hol.profile
             {
                 // The town refresh is dispatched before EquipSuccessSignal, so listeners of the
                 // latter see the refreshed hero.
-                TownRefreshHeroSignal.Dispatch(RemoteDataModel.GetPlayerHero(heroId));
-                EquipSuccessSignal.Dispatch(heroId);
+                var playerHero = RemoteDataModel.PlayerHeroList.Heroes.First(hero => hero.UniqueId == heroId);
+                TownRefreshHeroSignal.Dispatch(playerHero);
+                EquipSuccessSignal.Dispatch(playerHero.StaticId);
             }
             else
             {
