@@ -406,6 +406,11 @@ namespace mastermind.hol.profile.heroprofile
             // panel closed. Otherwise only that cell's count is refreshed.
             if (playerItem == null)
             {
+                if (!gameObject.activeInHierarchy || _materialSortConfig == null)
+                {
+                    return;
+                }
+
                 LoadInventory(_materialSortConfig);
 
                 TownShowSelectedHeroSignal.Dispatch(true);
