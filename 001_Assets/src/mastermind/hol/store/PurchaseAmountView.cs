@@ -98,7 +98,7 @@ namespace mastermind.hol.store
 
             // Timed items are further limited so the total duration stays within MaxDurationHours,
             // e.g. max 72 and 24 per item gives 3 - 1 = 2, so at most 3.
-            if(item.DurationHours > 0)
+            if(item.DurationHours > 0 && item.MaxDurationHours > 0)
             {
                 _maxAmount = Math.Min(_maxAmount, (long) Math.Floor(item.MaxDurationHours / item.DurationHours) - 1);
             }
