@@ -55,8 +55,9 @@ namespace mastermind.hol.util
 						{
 							float statValue = affixStack.StatValue;
 							// The Max(1, ...) on the next line guards only the level span. Equal
-							// min and max stat values still divide by zero here.
-							float affixLevelPercentage = (statValue - staticAffix.MinLevelStatValue) / (staticAffix.MaxLevelStatValue - staticAffix.MinLevelStatValue);
+							// min and max stat values fall back to the min level.
+							float statRange = staticAffix.MaxLevelStatValue - staticAffix.MinLevelStatValue;
+							float affixLevelPercentage = statRange != 0 ? (statValue - staticAffix.MinLevelStatValue) / statRange : 0f;
 							int level = staticAffix.MinLevel + (int)System.Math.Round(affixLevelPercentage * System.Math.Max(1, staticAffix.MaxLevel - (staticAffix.MinLevel))); // prevent (max - min) = 0 below
 
 							affix = new LeveledAffix(staticAffix.Id, level);;
