@@ -58,7 +58,7 @@ namespace mastermind.hol.worldmap_castle.views
         {
             // A node already showing this castle is reused, so refreshing does not duplicate
             // markers.
-            var node = _nodes.FirstOrDefault((existing => existing.Castle.StaticId == castleStaticId));
+            var node = _nodes.Take(_nodeIndex).FirstOrDefault((existing => existing.Castle.StaticId == castleStaticId));
 
             if (node == null)
             {
@@ -90,6 +90,7 @@ namespace mastermind.hol.worldmap_castle.views
         public void Populate(IEnumerable<IStaticAct> acts)
         {
             ClearNodes();
+            ClearActNodes();
 
             // StartCoroutine fails on an inactive object, so nothing is placed while hidden.
             if (gameObject.activeSelf && gameObject.activeInHierarchy)
