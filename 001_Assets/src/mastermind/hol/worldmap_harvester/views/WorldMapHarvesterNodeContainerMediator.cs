@@ -205,6 +205,10 @@ namespace mastermind.hol.worldmap_harvester.views
                     {
                         //Find a new map location randomly.
                         var staticLocation = GetWorldMapLocation(playerHarvester, newLocations);
+                        if (staticLocation == null)
+                        {
+                            continue;
+                        }
 
                         newLocations[key] = staticLocation.Id;
 
