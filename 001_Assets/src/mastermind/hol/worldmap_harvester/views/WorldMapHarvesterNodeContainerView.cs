@@ -30,6 +30,10 @@ namespace mastermind.hol.worldmap_harvester.views
 		/// </summary>
 		private int _nodeIndex;
 
+		// Counts the resets of each node so a pending fade-out can tell whether its node was
+		// reset and reused while it waited.
+		private readonly Dictionary<WorldMapPlayerHarvesterNodeView, int> _resetCounts = new Dictionary<WorldMapPlayerHarvesterNodeView, int>();
+
 		public void Initialize(Camera mapCamera)
 		{
 			MapCamera = mapCamera;
@@ -45,6 +49,9 @@ namespace mastermind.hol.worldmap_harvester.views
 			// decrementing _nodeIndex twice.
 			if (node.gameObject.activeSelf)
 			{
+				int resetCount;
+				_resetCounts.TryGetValue(node, out resetCount);
+				_resetCounts[node] = resetCount + 1;
 				node.gameObject.SetActive(false);
 				// Parked off-screen so a reused node never flashes at its old spot before being
 				// repositioned.
@@ -195,14 +202,22 @@ namespace mastermind.hol.worldmap_harvester.views
 
 		private IEnumerator DestroyMine(WorldMapPlayerHarvesterNodeView nodeView)
 		{
+			int startResetCount;
+			_resetCounts.TryGetValue(nodeView, out startResetCount);
+
 			//fade out
 			TweenUtil.TweenAlpha(nodeView.gameObject, 0, 0.7f, .5f);
 
 			// Waits long enough for the fade to finish before the node goes back to the pool.
 			yield return new WaitForSeconds(1.5f);
 
-			//reset node
-			ResetNode(nodeView);
+			//reset node, unless it was already reset (and possibly reused) meanwhile
+			int currentResetCount;
+			_resetCounts.TryGetValue(nodeView, out currentResetCount);
+			if (currentResetCount == startResetCount)
+			{
+				ResetNode(nodeView);
+			}
 		}
 	}
 }
