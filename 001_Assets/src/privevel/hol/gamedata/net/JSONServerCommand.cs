@@ -115,6 +115,10 @@ namespace mastermind.hol.gamedata.net
                 // If serialization fails, callers still get a failed callback and no request is
                 // sent.
                 CallbackHandler(false, null);
+                if (BlockInput)
+                {
+                    PopupManager.Instance.EnableInput(EndPoint);
+                }
                 return;
             }
 
