@@ -126,7 +126,7 @@ namespace Assets.scripts.mastermind.hol.worldmap_limited.views
                 {
                     // The atlas loads asynchronously, so the marker may already be gone when the
                     // callback runs.
-                    if (this.MarkerSprite.gameObject != null)
+                    if (this.MarkerSprite != null)
                     {
                         this.MarkerSprite.atlas = atlas;
                         this.MarkerSprite.spriteName = spriteName;
