@@ -41,7 +41,7 @@ namespace mastermind.hol.battle.effects {
                 foreach (string e in staticVisualFx.Emitters) {
                     HolResourcePool.Instance.Acquire(e, vfxInstance => {
                         // An emitter arriving after CleanUp has destroyed the projectile is not
-                        // attached.
+                        // attached, but returned to the pool.
                         if (vfxInstance != null && _projectile != null) {
                             vfxInstance.SetActive(true);
                             BattleVisualFxView emitter = vfxInstance.GetComponent<BattleVisualFxView>();
@@ -56,6 +56,9 @@ namespace mastermind.hol.battle.effects {
                             emitter.DestinationPosition = destinationPosition;
                             emitter.Init(staticVisualFx);
                             emitter.Refresh();
+                        }
+                        else if (vfxInstance != null) {
+                            HolResourcePool.Instance.Release(vfxInstance);
                         }
                     });
                 }
