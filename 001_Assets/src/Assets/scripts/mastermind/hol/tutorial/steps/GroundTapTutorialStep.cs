@@ -64,6 +64,12 @@ namespace Assets.scripts.mastermind.hol.tutorial.steps
             return false;
         }
 
+        protected override void CleanUpTutorialStep()
+        {
+            BattleProxy.Instance.OnGroundTapped -= this.OnGroundTapped;
+            base.CleanUpTutorialStep();
+        }
+
         protected virtual void TutorialTargetTapped(MMVector3 position, IBattleCharacter character)
         {
             this.CompleteStep();
