@@ -1,4 +1,4 @@
--- Chat (issue 23): the chat preview and popup are on.
+-- Chat: the chat preview and popup are on.
 INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES (38, 'chat_enabled', NULL, '1');
 -- The server's answer to a whisper or lookup for a name that no player has.
 INSERT INTO error_string (id, name, display_name, code, title_text, body_text, button_text, button_function, button_function_target, dismissable, icon) VALUES

@@ -1,2 +1,2 @@
--- App life cycle (issue 24): the reminder's text, as the notification shows it.
+-- App life cycle: the reminder's text, as the notification shows it.
 UPDATE local_notification SET description = 'Your energy is full. Time for a dungeon!' WHERE name = 'energy_full';

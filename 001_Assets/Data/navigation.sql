@@ -1,4 +1,4 @@
--- Navigation, settings and VIP (issue 15): the home's VIP tile and the settings' language row are
+-- Navigation, settings and VIP: the home's VIP tile and the settings' language row are
 -- on; a second language; VIP level 0 (a player without VIP); the VIP ticket the popup sells is in store.sql.
 INSERT OR REPLACE INTO game_prop (id, name, display_name, value) VALUES
 (92, 'enable_vip', NULL, '1'),

@@ -1,4 +1,4 @@
--- Tutorial (issue 24): the new player's steps, read by TutorialController from table tutorial.
+-- Tutorial: the new player's steps, read by TutorialController from table tutorial.
 -- A step follows the step whose id is its prereq_id (prereq_type TutorialComplete); the first has
 -- prereq_type Zero. type is TutorialStepType's number: 0 Anywhere, 1 Button, 2 Character,
 -- 7 PopupClose (a Popups name), 8 Server, 9 Town, 10 BattleReady, 11 BattleComplete. Targets are object names; texts are localization keys.

@@ -1,4 +1,4 @@
--- World map, dungeons and limited dungeons (issue 17): a hard difficulty of the forest road, a
+-- World map, dungeons and limited dungeons: a hard difficulty of the forest road, a
 -- shrine with a cooldown, a tower with one attempt a day, a second act not yet reached, and
 -- limited dungeons (one bought with gems during its event, one to come; the store's file has the
 -- treasure and guild vaults).
