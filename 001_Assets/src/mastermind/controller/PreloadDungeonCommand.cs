@@ -290,10 +290,9 @@ namespace mastermind.controller
                 }
                 else
                 {
-                    BattleHeroConfig config2 = config;
                     // Each character object is created only to warm the cache. On success it goes
                     // straight back to the factory under its CacheKey.
-                    BattleCharacterProvider.Instance.Factory.CreateCharacterGameObject(config2, BattleContext.BattleContainer.gameObject, true, delegate (BattleHeroConfig innerConfig, GameObject characterObject, bool success) {
+                    BattleCharacterProvider.Instance.Factory.CreateCharacterGameObject(config, BattleContext.BattleContainer.gameObject, true, delegate (BattleHeroConfig innerConfig, GameObject characterObject, bool success) {
                         allSuccess = allSuccess && success;
                         preloadedCount++;
                         if (success)

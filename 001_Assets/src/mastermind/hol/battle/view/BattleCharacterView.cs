@@ -63,11 +63,11 @@ namespace mastermind.hol.battle.view
             // Both points are grounded so the look direction stays level. The test below compares
             // the grounded target with the raw position, so a target that is only vertically
             // offset still counts as different.
-            var target2 = MMVector3.GroundedPosition(target);
+            var groundedTarget = MMVector3.GroundedPosition(target);
             var source = MMVector3.GroundedPosition(transform.position);
-            if (target2 != transform.position)
+            if (groundedTarget != transform.position)
             {
-                targetRotation = Quaternion.LookRotation(target2 - source);
+                targetRotation = Quaternion.LookRotation(groundedTarget - source);
             }
 
             // The first call snaps straight to the facing. Later calls turn toward it in Update.

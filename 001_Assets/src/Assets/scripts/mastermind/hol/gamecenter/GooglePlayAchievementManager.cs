@@ -42,8 +42,8 @@ namespace Assets.scripts.mastermind.hol.gamecenter
 
 		private void OnPlayerGoalListChanged(object sender, PropertyChangedEventArgs e)
 		{
-			List<PlayerGoal> list = RemoteDataModel.Instance.PlayerGoalList.Goals.Where((PlayerGoal x) => x.StaticGoal.ClientDisplayType == ClientDisplayType.Achievement).ToList<PlayerGoal>();
-			foreach (PlayerGoal playerGoal in list)
+			List<PlayerGoal> achievementGoals = RemoteDataModel.Instance.PlayerGoalList.Goals.Where((PlayerGoal x) => x.StaticGoal.ClientDisplayType == ClientDisplayType.Achievement).ToList<PlayerGoal>();
+			foreach (PlayerGoal playerGoal in achievementGoals)
 			{
 				if (playerGoal.IsComplete())
 				{
@@ -55,24 +55,24 @@ namespace Assets.scripts.mastermind.hol.gamecenter
 					}
 				}
 			}
-			foreach (IGrouping<int, PlayerGoal> grouping in from x in list
+			foreach (IGrouping<int, PlayerGoal> grouping in from x in achievementGoals
 			                                                             group x by x.StaticGoal.ChainId)
 			{
-				List<PlayerGoal> list2 = grouping.Where((PlayerGoal x) => !x.IsComplete()).ToList<PlayerGoal>();
+				List<PlayerGoal> openGoals = grouping.Where((PlayerGoal x) => !x.IsComplete()).ToList<PlayerGoal>();
 				// A chain whose goals are all complete reveals nothing.
-				if (list2.Count > 0)
+				if (openGoals.Count > 0)
 				{
-					int num = list2.Min((PlayerGoal x) => x.StaticGoal.ChainStep);
-					foreach (PlayerGoal playerGoal2 in grouping)
+					int lowestOpenStep = openGoals.Min((PlayerGoal x) => x.StaticGoal.ChainStep);
+					foreach (PlayerGoal chainGoal in grouping)
 					{
 						// Reveals every step up to the lowest open one, finished ones included;
 						// open steps 2 and 3 reveal all steps up to 2.
-						if (playerGoal2.StaticGoal.ChainStep <= num)
+						if (chainGoal.StaticGoal.ChainStep <= lowestOpenStep)
 						{
-							string googleAchievementId2 = playerGoal2.StaticGoal.GoogleAchievementId;
-							if (!string.IsNullOrEmpty(googleAchievementId2))
+							string chainAchievementId = chainGoal.StaticGoal.GoogleAchievementId;
+							if (!string.IsNullOrEmpty(chainAchievementId))
 							{
-								MMThirdPartyLoginBridge.Instance.RevealAchievement(googleAchievementId2);
+								MMThirdPartyLoginBridge.Instance.RevealAchievement(chainAchievementId);
 							}
 						}
 					}

@@ -91,32 +91,32 @@ namespace Assets.scripts.mastermind.hol.battle.gamemodes
         /// </summary>
         public static List<Dictionary<string, object>> GetBattleDamages(BattleRunner battleRunner, IEnumerable<BossBattleBase> activeBattles)
         {
-            List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
+            List<Dictionary<string, object>> battleDamages = new List<Dictionary<string, object>>();
             // A budget of the total monster damage from the battle model. Amounts reported across
             // all battles and monsters never add up to more than this.
-            long num = battleRunner.BattleModel.MonsterDamage;
-            foreach (BossBattleBase base2 in activeBattles)
+            long damageBudget = battleRunner.BattleModel.MonsterDamage;
+            foreach (BossBattleBase battle in activeBattles)
             {
-                List<Dictionary<string, object>> list2 = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> monsterDamages = new List<Dictionary<string, object>>();
                 foreach (IBattleCharacter nonPlayerCharacter in battleRunner.BattleModel.NonPlayerCharacters)
                 {
                     // Each NPC is matched to a monster by StaticBattleId. An NPC whose id appears
                     // in several active battles can be counted once per battle, and the shared
                     // budget limits the total.
-                    RaidBossMonster monster = base2.Monsters.Find(x => x.StaticBattleId == nonPlayerCharacter.BattleHeroConfig.StaticBattleId);
+                    RaidBossMonster monster = battle.Monsters.Find(x => x.StaticBattleId == nonPlayerCharacter.BattleHeroConfig.StaticBattleId);
                     if ((monster != null) && (monster.StaticMonster.TrackHealth && (nonPlayerCharacter.CurrentHealth < nonPlayerCharacter.StartingHealth)))
                     {
-                        long num2 = nonPlayerCharacter.StartingHealth - nonPlayerCharacter.CurrentHealth;
+                        long damage = nonPlayerCharacter.StartingHealth - nonPlayerCharacter.CurrentHealth;
                         // A damage cap of zero or less means no per-monster cap.
                         if (battleRunner.CurrentBattleConfig.DamageCap > 0)
                         {
-                            num2 = Math.Min((long) battleRunner.CurrentBattleConfig.DamageCap, num2);
+                            damage = Math.Min((long) battleRunner.CurrentBattleConfig.DamageCap, damage);
                         }
                         // The budget is taken in iteration order, so later monsters can be
                         // reported with 0 after earlier ones use it up. Example: budget 100,
                         // losses 70 and 50 give 70 and 30.
-                        num2 = Math.Min(num2, num);
-                        num -= num2;
+                        damage = Math.Min(damage, damageBudget);
+                        damageBudget -= damage;
                         var item = new Dictionary<string, object> {
                             { 
                                 "monster_id",
@@ -124,28 +124,28 @@ namespace Assets.scripts.mastermind.hol.battle.gamemodes
                             },
                             { 
                                 "damage",
-                                num2
+                                damage
                             }
                         };
-                        list2.Add(item);
+                        monsterDamages.Add(item);
                     }
                 }
-                if (list2.Count > 0)
+                if (monsterDamages.Count > 0)
                 {
                     var item = new Dictionary<string, object> {
                         { 
                             "battle_num",
-                            base2.BattleNum
+                            battle.BattleNum
                         },
                         { 
                             "monster_damages",
-                            list2
+                            monsterDamages
                         }
                     };
-                    list.Add(item);
+                    battleDamages.Add(item);
                 }
             }
-            return list;
+            return battleDamages;
         }
 
         /// <summary>
@@ -154,10 +154,10 @@ namespace Assets.scripts.mastermind.hol.battle.gamemodes
         /// </summary>
         public static List<Dictionary<string, object>> GetEmptyBattleDamages(IEnumerable<BossBattleBase> activeBattles)
         {
-            List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-            BossBattleBase base2 = activeBattles.First<BossBattleBase>();
-            List<Dictionary<string, object>> list2 = new List<Dictionary<string, object>>();
-            foreach (RaidBossMonster monster in base2.Monsters)
+            List<Dictionary<string, object>> battleDamages = new List<Dictionary<string, object>>();
+            BossBattleBase battle = activeBattles.First<BossBattleBase>();
+            List<Dictionary<string, object>> monsterDamages = new List<Dictionary<string, object>>();
+            foreach (RaidBossMonster monster in battle.Monsters)
             {
                 if (monster.StaticMonster.TrackHealth)
                 {
@@ -171,21 +171,21 @@ namespace Assets.scripts.mastermind.hol.battle.gamemodes
                             0
                         }
                     };
-                    list2.Add(item);
+                    monsterDamages.Add(item);
                 }
             }
-            var item2 = new Dictionary<string, object> {
+            var battleItem = new Dictionary<string, object> {
                 { 
                     "battle_num",
-                    base2.BattleNum
+                    battle.BattleNum
                 },
                 { 
                     "monster_damages",
-                    list2
+                    monsterDamages
                 }
             };
-            list.Add(item2);
-            return list;
+            battleDamages.Add(battleItem);
+            return battleDamages;
         }
 
         public override PlayerBattleMonster GetPlayerBattleMonsterById(int battleIndex, int uniqueId)
