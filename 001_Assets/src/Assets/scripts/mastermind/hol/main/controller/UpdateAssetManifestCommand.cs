@@ -116,10 +116,10 @@ namespace Assets.scripts.mastermind.hol.main.controller
             try
             {
                 string[] args = filePath.Split(new char[] { Path.DirectorySeparatorChar });
-                string sS2 = args[args.Length - 1];
-                string sS3 = sS2.Replace(".tar.gz", string.Empty);
+                string archiveName = args[args.Length - 1];
+                string extractFolderName = archiveName.Replace(".tar.gz", string.Empty);
                 string reFilePath = Path.GetFullPath(Application.temporaryCachePath);
-                reFilePath = Path.GetFullPath(Path.Combine(reFilePath, sS3));
+                reFilePath = Path.GetFullPath(Path.Combine(reFilePath, extractFolderName));
                 ZipUtil.ExtractTarGz(filePath, reFilePath);
 
                 string[] amfiles = Directory.GetFiles(reFilePath);
