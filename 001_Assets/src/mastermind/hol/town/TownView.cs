@@ -77,8 +77,6 @@ namespace mastermind.hol.town
         private TownMediator.TownSceneState _sceneState;
         private bool _isLerping;
         private Action _lerpCallback;
-        private bool _lerpRotationState;
-        private bool _lerpRotationSaved;
 
         private Dictionary<int, PlayerHeroSceneObject> _playerHeroToObjectMap = new Dictionary<int, PlayerHeroSceneObject>();
         private Dictionary<GameObject, int> _gameObjectToPlayerHeroId = new Dictionary<GameObject, int>();
@@ -195,11 +193,6 @@ namespace mastermind.hol.town
             // fling from fighting the new one over the camera.
             StopAllCoroutines();
             _cameraInertiaUtil.Stop();
-            if (_lerpRotationSaved)
-            {
-                _rotationEnabled = _lerpRotationState;
-                _lerpRotationSaved = false;
-            }
             // A glide cut short hands its callback on, to run when this one ends.
             callback = _lerpCallback + callback;
             _lerpCallback = null;
@@ -222,10 +215,8 @@ namespace mastermind.hol.town
 			yield return new WaitForEndOfFrame();
 
             // Rotation is switched off during the glide and the earlier setting is restored after
-            // it, or by LerpCameraTo when a newer glide cuts this one short.
+            // it, so a glide cut short by StopAllCoroutines leaves it off.
             bool _rotationState = _rotationEnabled;
-            _lerpRotationState = _rotationState;
-            _lerpRotationSaved = true;
 			_rotationEnabled = false;
 
 			// The quart ease spans lengthSecs * 4 seconds of progress, so 0.5 s ends after 2 s;
@@ -251,7 +242,6 @@ namespace mastermind.hol.town
 			}
 
 			_rotationEnabled = _rotationState;
-			_lerpRotationSaved = false;
 			_lerpCallback = null;
 			if (callback != null)
 			{
