@@ -154,6 +154,7 @@ namespace Game.Tests
 			var cells = GameObject.Find(Iap + "ScrollViewParent/ScrollView/ScrollContent").GetComponentsInChildren<IapCellView>();
 			Assert.Equal(new[] { "Pouch of gems", "Chest of gems", "Starter bundle" }, cells.Select(x => x.NameLabel.text));
 			Assert.True(cells.All(x => x.BuyItemButton.enabled));
+			Assert.Equal("icon_gem_small", cells[0].RewardIcon.spriteName);
 			Assert.Equal(new[] { "1 Plain Staff", "1 Arcane Dust" }, cells[2].GetComponentsInChildren<IapLootCellView>().Select(x => x.LootLabel.text));
 
 			// From the start the billing answers unpaid: nothing is granted.

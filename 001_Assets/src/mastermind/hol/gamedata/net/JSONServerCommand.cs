@@ -339,7 +339,7 @@ namespace mastermind.hol.gamedata.net
                             // state before the popup appears.
                             CallbackHandler(serverResult.Success, serverResult.ResultObjects);
 
-                            if (!serverResult.Success)
+                            if (!serverResult.Success && !SuppressErrorPopup)
                             {
                                 ShowErrorPopup(responseHeaders, serverResult.Error);
                             }

@@ -42,5 +42,11 @@ namespace mastermind.hol.tutorial.steps
 
 			this._callback(this._tutorial, TutorialStepStatus.Success);
 		}
+
+		protected override void CleanUpTutorialStep()
+		{
+			BattleProxy.Instance.OnBattleCompleted -= this.OnBattleCompleted;
+			base.CleanUpTutorialStep();
+		}
 	}
 }

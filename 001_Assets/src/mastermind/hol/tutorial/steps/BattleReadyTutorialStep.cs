@@ -42,5 +42,11 @@ namespace mastermind.hol.tutorial.steps
 
 			this._callback(this._tutorial, TutorialStepStatus.Success);
 		}
+
+		protected override void CleanUpTutorialStep()
+		{
+			BattleProxy.Instance.OnLoadBattleConfigImmediate -= this.OnLoadBattleConfig;
+			base.CleanUpTutorialStep();
+		}
 	}
 }

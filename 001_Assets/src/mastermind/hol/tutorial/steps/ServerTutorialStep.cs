@@ -59,5 +59,11 @@ namespace mastermind.hol.tutorial.steps
 				}
 			}
 		}
+
+		protected override void CleanUpTutorialStep()
+		{
+			JSONServerCommand.ServerCommandStatusReceived -= this.JsonServerCommandOnServerCommandStatusReceived;
+			base.CleanUpTutorialStep();
+		}
 	}
 }

@@ -190,8 +190,8 @@ namespace Assets.scripts.mastermind.hol.upgrade_enhance
                     _currentEnhancePreviewEquipment.StaticEquipment.MaxLevel);
                 // The amount is capped at what the previewed xp still needs. Example: maxXp 1000,
                 // preview xp 850 and BaseEnhanceXp 40 give ceil(150/40) = 4, so a request for 10
-                // adds 4.
-                var amountNeeded = Mathf.Min(quantity, Mathf.CeilToInt((maxXp - _currentEnhancePreviewEquipment.Xp) / (float)material.StaticItem.BaseEnhanceXp));
+                // adds 4. A material with no xp needs no cap.
+                var amountNeeded = material.StaticItem.BaseEnhanceXp == 0 ? quantity : Mathf.Min(quantity, Mathf.CeilToInt((maxXp - _currentEnhancePreviewEquipment.Xp) / (float)material.StaticItem.BaseEnhanceXp));
                 
 			    var numberOfStackAdded = _sacrificeMaterials.First(x => x.StaticId == material.StaticId).Quantity; 
 			    var materialQuantity = _inventoryMaterials.First(x => x.StaticId == material.StaticId).Quantity;

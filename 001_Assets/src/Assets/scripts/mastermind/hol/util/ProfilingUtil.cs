@@ -164,9 +164,7 @@ namespace Assets.scripts.mastermind.hol.util
         {
             ProfilingObject profilingObject;
             if (_profilingObjects[metric].TryGetValue(secondaryKey, out profilingObject)) {
-                // Always reads the default key's stopwatch, whatever secondaryKey the data is
-                // stored under.
-                double elapsedMs = Mark(metric, string.Empty, DefaultKey);
+                double elapsedMs = Mark(metric, string.Empty, secondaryKey);
                 profilingObject.SetData(key, elapsedMs.ToString()); 
             }
         }

@@ -101,7 +101,7 @@ namespace Assets.scripts.mastermind.hol.iap.prefabs
 				RewardLabel.text = NumberFormatter.Format(item.CurrencyRewards[0].Amount);
 				if (item.CurrencyRewards[0].Type != CurrencyType.Xp)
 				{
-					RewardIcon.spriteName = "icon_checkmark_small";
+					RewardIcon.spriteName = item.CurrencyRewards[0].Type.CurrencyIconName();
 				}
 
 				if (item.DisplayBaseCurrencyReward.Count > 0)

@@ -67,11 +67,10 @@ namespace Assets.scripts.mastermind.hol.worldmap_castle.models
         
         private void _Subscribe(string newChannelName)
         {
-            // A null channel name leaves _channelName unchanged, so the next change event compares
-            // against the old channel again.
+            // A null channel name is kept too, so a later return to the old channel joins it again.
+            _channelName = newChannelName;
             if (newChannelName != null)
             {
-                _channelName = newChannelName;
                 MMPubnubClient.Instance.Subscribe<KohCastle>(newChannelName, (success) => {});
             }
         }
